@@ -1,0 +1,69 @@
+using System;
+using UnityEngine;
+
+public class CutSceneM2_2 : CSbaseNN {
+	public AnimationCurve tCarGoin;
+	public Transform tCarObj, pTCar1, pTCar2;
+	public void MainStart (CharAbout Tommy, CharAbout Main, AboutCar carTommy) {
+		tCarObj.GetComponentInChildren<MeshRenderer>(true).material.color = carTommy.Details.ModelRenderer.material.color;
+		gameObject.SetActive(true);
+		movements[0].runner = Tommy;
+		movements[1].runner = Main;
+		Script();
+	}
+	public override void Script () {
+		Refresh();
+		CutsceneMode(true);
+		Blackening(false);
+		FreeLookCam.I.enabled = false;
+		FlyingCamImproved.I.enabled = true;
+		FlyingCamImproved.I.ChangeCamPos(0,0,-6);
+		FlyingCamImproved.I.ChangePivot(0,1.5f,0);
+		FlyingCamImproved.I.ChangeClippingPlanes(1f, -1f);
+		FlyingCamImproved.I.FlySpeed = 1;
+		PlCtrl.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.FISTS);
+
+		camMoves[0].DoMovement();
+		tCarObj.rotation = pTCar1.rotation;
+		StartCoroutine(LerpMove(tCarObj, pTCar1, pTCar2, 1, tCarGoin));
+	}
+	public override void Act(int num) {
+		switch (num) {
+		case 0: 
+			movements[0].runner.gameObject.SetActive(true);
+			movements[0].DoMovement(Progress);
+			break;
+		case 1: 
+			camMoves[1].DoMovement(Progress);
+			movements[1].DoMovement();
+			break;
+		case 2: 
+			QuestMsgN.PlayDialog(1,5);
+			var fttemp = cutsceneCam.gameObject.AddComponent<FollowTargetInUpdate>();
+			fttemp.Target = movements[0].runner.transform;
+			fttemp.CopyPosX = fttemp.CopyPosY = fttemp.CopyPosZ = true;
+			movements[0].DoMovement(()=>{});
+			TimCtrlN.Instance.AddTimer(2f, ()=>{
+				BlackColScr.Instance.Show(1.5f, ()=>{
+					movements[0].runner.AI.TypeMove = MovementType.Idle;
+					Destroy(fttemp);
+					Progress();
+				});
+			});
+			break; 
+		case 3: 
+			Blackening(false);
+			movements[0].DoMovement();
+			camMoves[2].DoMovement(Progress);
+			break;
+		case 4: 
+			FlyingCamImproved.I.ChangeClippingPlanes(1f, -1f);
+			FlyingCamImproved.I.enabled = false;
+            FreeLookCam.I.enabled = true;
+			CutsceneMode(false);
+			Blackening(false);
+			break;
+		default: break;
+		}
+	}
+}

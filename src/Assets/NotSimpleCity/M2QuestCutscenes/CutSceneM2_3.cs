@@ -1,0 +1,123 @@
+using System;
+using UnityEngine;
+
+public class CutSceneM2_3 : CSbaseNN {
+	[SerializeField]
+	RuntimeAnimatorController csAnim;
+	RuntimeAnimatorController TommyAnim;
+	Transform aimTarget;
+	[SerializeField]
+	AudioClip shotAudio;
+	[SerializeField]
+	Transform shadows, shJ;
+	[SerializeField]
+	GameObject BloodTommy;
+	CharAbout Z, Jake, Tommy;
+	public void MainStart (CharAbout Tommy, CharAbout Z, CharAbout Main) {
+		aimTarget = Tommy.Anim.GetBoneTransform(HumanBodyBones.Head);
+		TommyAnim = Tommy.Anim.runtimeAnimatorController;
+		gameObject.SetActive(true);
+		movements[0].runner = Tommy;
+		movements[1].runner = Z;
+		movements[2].runner = Main;
+		Script();
+	}
+	public override void Script () {
+		Refresh();
+		CutsceneMode(true);
+		shadows.gameObject.SetActive(true);
+        FreeLookCam.I.enabled = false;
+		FlyingCamImproved.I.enabled = true;
+		FlyingCamImproved.I.ChangeCamPos(0,0,-6);
+		FlyingCamImproved.I.ChangePivot(0,1.5f,0);
+		FlyingCamImproved.I.ChangeClippingPlanes(0.03f, -1f);
+		FlyingCamImproved.I.FlySpeed = 1;
+
+		Tommy = movements[0].runner; Z = movements[1].runner; Jake = movements[2].runner;
+		Tommy.GO.SetActive(true);
+		Z.GO.SetActive(true);
+		cutsceneCam.Relocate(cutsceneCam.transform, 0);
+
+		camMoves[0].DoMovement();
+		movements[0].DoMovement();
+		Tommy.Anim.enabled = false; TommyAnim = Tommy.Anim.runtimeAnimatorController; Tommy.Anim.runtimeAnimatorController = csAnim; Tommy.Anim.enabled = true;
+		Tommy.Anim.SetBool("Scared", true);
+
+		movements[1].DoMovement();
+		movements[1].runner.Anim.PlayInFixedTime("Grounded", -1,0.7f);
+		Z.IK.MoveRightHandToNewObject(aimTarget, aimTarget,1);
+		Z.IK.SetLookAtToNewObject(aimTarget);
+		Z.WeaponControl.ChooseWeapon(WeaponsSubTypes.PISTOLS);
+		Z.WeaponControl.PW.GunReloadAmmo();
+
+		movements[2].DoMovement();
+		shJ.SetParent(Jake.transform);
+		Jake.IK.MoveRightHandToNewObject(aimTarget, aimTarget,1);
+		Jake.IK.SetLookAtToNewObject(aimTarget);
+		PlCtrl.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.PISTOLS);
+		Jake.WeaponControl.PW.GunReloadAmmo();
+
+		BlackColScr.Instance.Hide(0.5f, Progress);
+	}
+	public override void Act(int num) {
+		switch (num) {
+		case 0:
+			QuestMsgN.PlayDialog(1,6, Progress);
+			TimCtrlN.Instance.AddTimer(3.5f, ()=>camMoves[1].DoMovement());
+			break;
+		case 1:
+			BlackColScr.Instance.Show(0.5f);
+			QuestMsgN.PlayDialog(1,7, Progress);
+			break;
+		case 2:
+			AudioController.PlaySoundAtPosition(shotAudio, Z.TF.position, 0);
+			TimCtrlN.Instance.AddTimer(0.2f, ()=>{
+				AudioController.PlaySoundAtPosition(shotAudio, Z.TF.position, 0);
+				TimCtrlN.Instance.AddTimer(0.2f, ()=>{AudioController.PlaySoundAtPosition(shotAudio, Z.TF.position, 0);});
+			});
+			Tommy.Anim.SetBool("Scared", false);
+			Tommy.Anim.runtimeAnimatorController = TommyAnim;
+			Tommy.MoveControl.FallBack(true);
+			Tommy.Anim.PlayInFixedTime("FallBack", -1,4);
+			TimCtrlN.Instance.AddTimer(0.5f, ()=>BloodTommy.SetActive(true));
+			Z.IK.OnMoveRightHandToObject(false);
+			Z.IK.LookToObject(false);
+			Jake.IK.OnMoveRightHandToObject(false);
+			Jake.IK.LookToObject(false);
+			Jake.AI.LookAtTarget(movements[1].runner.transform);
+			TimCtrlN.Instance.AddTimer(1, ()=>Progress());
+			break;
+		case 3:
+			BlackColScr.Instance.Hide(1, Progress);
+			break;
+		case 4:
+			QuestMsgN.PlayDialog(1,8, Progress);
+			break;
+		case 5:
+			movements[1].DoMovement(Progress);
+			TimCtrlN.Instance.AddTimer(1.5f, ()=>movements[2].DoMovement(Progress));
+			TimCtrlN.Instance.AddTimer(3f, ()=>BlackColScr.Instance.Show(2));
+			break;
+		case 6: 
+			BlackColScr.Instance.Hide(2);
+			cutsceneCam.Relocate(cutsceneCam.transform, -6);
+			Z.GO.SetActive(false);
+			Tommy.GO.SetActive(false);
+			shJ.SetParent(shadows);
+			shadows.gameObject.SetActive(false);
+			FlyingCamImproved.I.ChangeClippingPlanes(1f, -1f);
+			FlyingCamImproved.I.enabled = false;
+            FreeLookCam.I.enabled = true;
+			if (CopContrlN.Instance != null) {
+				CopContrlN.Instance.CanAddStars = true;
+				CopContrlN.Instance.SetStarsToZero();
+			}
+			if (TStraffSpawnItN.I != null)
+				TStraffSpawnItN.I.ActiveAllCars();
+			if (WMetaCtrlN.I != null)
+				WMetaCtrlN.I.IsSpawningOnDistance = true;
+			CutsceneMode(false);
+			break;
+		}
+	}
+}

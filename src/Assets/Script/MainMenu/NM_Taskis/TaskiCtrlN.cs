@@ -1,0 +1,261 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using System.Linq;
+
+public class TaskiCtrlN : MonoBehaviour
+{
+    //UI
+    [Header("UI:")]
+    public Text ChangeModeButtonText;
+    public Text TasksNumberText;
+    public Text TasksModeText;
+    public Text ButtonOrderText;
+    public RectTransform ButtonOrderTransform;
+
+    private string[] engTypesN = new string[] { "ACTIVE", "COMPLETE", "ALL"};
+    private string[] rusTypeN = new string[] { "АКТИВНЫЕ", "ЗАВЕРШЕННЫЕ", "ВСЕ" };
+
+    private string[] engOrdersN = new string[] { "ASCENDING", "DESCENDING"};
+    private string[] rusOrdersN = new string[] { "ПО ВОЗРАСТАНИЮ", "ПО УБЫВАНИЮ" };
+
+    //Sort:
+    private enum SortMode { ACTIVE, COMPLETE, ALL }
+    private SortMode Mode;
+    private enum OrderMode { ASC, DESC }
+    private OrderMode Order;
+    private int crntMod;
+    private int modCount;
+    //Constants
+    private float flSomeN = 320;
+
+    public List<TaskiInfoViewN> taskViews;
+    public List<TasksModel> taskModels;
+
+    //Test
+    [Header("Test:")]
+    public RectTransform ContentTransform;
+    public GameObject ViewPrefab;
+    //Icons
+    public Sprite[] QuestIcons;
+    public Sprite DefaultQuestIcon;
+    private enum QuestType { KILLER, HIJACK, MADNESS, BOMBER }
+
+    public Dropdown CategoriesDropdown;
+    void Awake()
+    {
+        modCount = System.Enum.GetValues(typeof(SortMode)).Length;
+        
+        GenerateData();
+		
+        CheckNextMode();
+        ViewCurrentMode();
+    }
+
+    private void OnEnable()
+    {
+        SetCurrentModeText();
+        SetOrderText();
+    }
+
+    private void OnDisable()
+    {
+      
+    }
+
+    public void ChangeSortMode()
+    {
+        crntMod++;
+        if (crntMod >= modCount)
+        {
+            crntMod = 0;
+        }
+        Mode = (SortMode)crntMod;
+        ViewCurrentMode();
+
+        SetCurrentModeText();
+        CheckNextMode();
+    }
+
+    private void SetCurrentModeText()
+    {
+        TasksModeText.text = !StaticData.RUL ? engTypesN[crntMod] : rusTypeN[crntMod];
+    }
+
+    private void ViewCurrentMode()
+    {
+        switch (Mode)
+        {
+            case SortMode.ACTIVE:
+                ViewActiveQuests();
+                break;
+            case SortMode.ALL:
+                ViewAllQuests();
+                break;
+            case SortMode.COMPLETE:
+                ViewCompletedQuests();
+                break;
+        }
+        ViewCurrentOrder();
+    }
+
+    private void CheckNextMode()
+    {
+        int crnt = crntMod + 1;
+        if (crnt >= modCount)
+        {
+            crnt = 0;
+        }
+        ChangeModeButtonText.text = !StaticData.RUL ? engTypesN[crnt] : rusTypeN[crnt];
+    }
+
+    
+
+    private void ViewActiveQuests()
+    {
+        int questCount = 0;
+        foreach (TaskiInfoViewN kv in taskViews)
+        {
+            if (!kv.model.isComplete)
+            {
+                questCount++;
+            }
+            
+            kv.SetActive(!kv.model.isComplete);
+        }
+        SetContentHeight(questCount);
+        TasksNumberText.text = questCount.ToString();
+    }
+
+    private void ViewCompletedQuests()
+    {
+        int questCount = 0;
+        foreach (TaskiInfoViewN kv in taskViews)
+        {
+            if (kv.model.isComplete)
+            {
+                questCount++;
+            }
+            kv.SetActive(kv.model.isComplete);
+        }
+        SetContentHeight(questCount);
+        TasksNumberText.text = questCount.ToString();
+    }
+
+    private void ViewAllQuests()
+    {
+        foreach (TaskiInfoViewN kv in taskViews)
+        {
+            kv.SetActive(true);
+        }
+        int questCount = taskViews.Count;
+        SetContentHeight(questCount);
+        TasksNumberText.text = questCount.ToString();
+    }
+
+
+
+    public void ChangeOrderMode()
+    {
+        Order = (Order == OrderMode.ASC) ? (OrderMode.DESC) : (OrderMode.ASC);
+        ButtonOrderTransform.Rotate(0f, 0f, 180f);
+        SetOrderText();
+
+        ChangeOrder();
+        ViewCurrentOrder();
+    }
+
+    private void ChangeOrder()
+    {
+        if (Order == OrderMode.ASC)
+        {
+            taskViews = taskViews.OrderBy(x => x.model.ID).ToList();
+        }
+        else if (Order == OrderMode.DESC)
+        {
+            taskViews = taskViews.OrderByDescending(x => x.model.ID).ToList();
+        }
+
+    }
+
+    private void ViewCurrentOrder()
+    {
+        int hoverPosition = 0;
+        foreach (TaskiInfoViewN tView in taskViews)
+        {
+            if (tView.gameObject.activeSelf)
+            {
+                tView.SetPosition((hoverPosition + 0.5f) * flSomeN + 10f);
+                hoverPosition++;
+            }
+        }
+    }
+
+    private void SetOrderText()
+    {
+        ButtonOrderText.text = !StaticData.RUL ? engOrdersN[(int)Order] : rusOrdersN[(int)Order];
+    }
+
+    private void SetContentHeight(int nums)
+    {
+        ContentTransform.sizeDelta = new Vector2(flSomeN * nums, ContentTransform.sizeDelta.y);
+    }
+
+    private void GenerateData()
+    {
+        taskViews = new List<TaskiInfoViewN>();
+        taskModels = new List<TasksModel>();
+
+        GameObject tmpView;
+        TaskiInfoViewN view;
+        TasksModel model;
+
+        int counts = Random.Range(5, 10);
+        int completecount = 0;
+        SetContentHeight(counts);
+        for (int i = 0; i < counts; i++)
+        {
+            tmpView = GameObject.Instantiate(ViewPrefab);
+            view = tmpView.GetComponent<TaskiInfoViewN>();
+
+            model = new TasksModel();
+            model.ID = i + 1;
+            model.Description = "Task " + model.ID;
+            model.isComplete = Random.Range(0, 100) % 2 == 0;
+
+            if (model.isComplete && completecount <= counts / 2)
+            {
+                completecount++;
+            }
+            else
+            {
+                model.isComplete = false;
+            }
+            model.Reward = Random.Range(100, 500);
+            model.Type = Random.Range(0, 5);
+
+            taskModels.Add(model);
+            view.SetModel(model);
+
+
+
+            if (model.Type < QuestIcons.Length)
+            {
+                view.TaskIcon.sprite = QuestIcons[model.Type];
+            }
+            else
+            {
+                view.TaskIcon.sprite = DefaultQuestIcon;
+            }
+
+            view.transform.SetParent(ContentTransform);
+            view.SetPosition(new Vector2((i + 0.5f) * flSomeN + 10f, ContentTransform.sizeDelta.y * 0.5f + 10f));
+            
+            view.transform.localScale = Vector3.one;
+            view.gameObject.SetActive(true);
+            taskViews.Add(view);
+        }
+
+    }
+
+}

@@ -1,0 +1,148 @@
+using UnityEngine;
+using SOLTAZO;
+
+namespace SOLTAZO
+{
+    public class SOLTAZOMissionCarSteal : SOLTAZOMissionTemplate
+    {
+        private VechInfN curVeh;
+
+        private IconFollower iconTF;
+
+        public SOLTAZOMissionCarSteal(SOLTAZOMissionInfo _info)
+        {
+            info = _info;
+        }
+
+
+
+        private void CreateAuto()
+        {
+            Vector3 pos = new Vector3(0, 0, 0);
+            Quaternion rot = new Quaternion();
+            rot.eulerAngles = new Vector3(0, 270, 0);
+
+            curVeh = StaticCarData.CreateCarByIDAtPosition(UnityEngine.Random.Range(1, 8), pos, rot).GetComponent<VechInfN>();
+            if (curVeh.VehicleType == VechInfN.cVType.Traffic)
+            {
+                TsNavN T1 = curVeh.GO.GetComponent<TsNavN>();
+                TScarsAITraff T2 = curVeh.GO.GetComponent<TScarsAITraff>();
+
+                T1.enabled = false;
+                T2.enabled = false;
+            }
+            
+            curVeh.TF.position = WaypointsCars.I.GetWaypoint().position;
+
+            Transform myIconMarker = (GameObject.Instantiate(PrefabsData.Get("Icon")) as GameObject).transform;
+            myIconMarker.localScale = Vector3.one * 30;
+
+            iconTF = myIconMarker.gameObject.GetComponent<IconFollower>();
+
+            iconTF.InitScr(curVeh.transform);
+
+            if (!curVeh.GO.activeSelf) curVeh.GO.SetActive(true);
+
+            curVeh.GO.AddComponent<StikCarRotate>();
+        }
+
+
+        protected override void AddMission()
+        {
+            if (info.TypeMissionMod == SOLTAZOMissionInfo.TypeMissionModifier.Timed)
+            {
+                SOLTAZOTimeController.I.ActivateTimer(info.CurrentTimer, false);
+                SOLTAZOTimeController.I.TimedEvent += ChangeTime;
+            }
+
+            CreateAuto();
+
+            CheckPointArrow.Instance.AddTarget(curVeh.TF);
+
+            curVeh.LifeControlVehicle.OnDeath += CarDestroyed;
+            WaypointsCars.I.MainCheckPoint.Enter += CompleteMission;
+            PlCtrl.I.CarControl.InVeh += EnterVehicle;
+            PlCtrl.I.CarControl.OutVeh += ExitVehicle;
+            PlScrN.Info.LifeControl.OnDeath += PlayerIsDead;
+
+            OnChange();
+        }
+
+        private void PlayerIsDead(GameObject sender)
+        {
+            FailMission();
+        }
+
+        private void ExitVehicle(VechInfN sender)
+        {
+            if (sender == curVeh)
+            {
+                CheckPointArrow.Instance.AddTarget(curVeh.TF);
+                WaypointsCars.I.InActiveMainCheckPoint();
+            }
+        }
+
+        private void EnterVehicle(VechInfN sender)
+        {
+            if (sender == curVeh)
+            {
+                CheckPointArrow.Instance.Remove(sender.transform);
+                WaypointsCars.I.ActiveMainCheckPoint();
+            }
+        }
+
+        private void CarDestroyed(GameObject sender)
+        {
+            FailMission();
+        }
+
+        private void ChangeTime(System.TimeSpan newTimer)
+        {
+            info.CurrentTimer = newTimer;
+            OnChange();
+
+            if (info.CurrentTimer.TotalSeconds <= 0)
+                FailMission();
+        }
+
+        protected override void EndMission()
+        {
+            if (curVeh != null)
+            {
+                curVeh.LifeControlVehicle.OnDeath -= CarDestroyed;
+            }
+
+            CheckPointArrow.Instance.Clear();
+            WaypointsCars.I.InActiveMainCheckPoint();
+            WaypointsCars.I.MainCheckPoint.Enter -= CompleteMission;
+            PlCtrl.I.CarControl.InVeh -= EnterVehicle;
+            PlCtrl.I.CarControl.OutVeh -= ExitVehicle;
+            PlCtrl.I.CarControl.GetOutOfVehicle();
+
+            PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
+
+            GameObject.Destroy(curVeh.GO);
+
+            if (info.TypeMissionMod == SOLTAZOMissionInfo.TypeMissionModifier.Timed)
+            {
+                SOLTAZOTimeController.I.DeactivateTimer();
+                SOLTAZOTimeController.I.TimedEvent -= ChangeTime;
+            }
+
+            bool haveCar = false;
+            Vector3 pos = new Vector3(-327, 21, 694);
+            Collider[] cs = Physics.OverlapSphere(pos, 5f);
+            foreach (var item in cs)
+            {
+                if (item.gameObject.tag == "TrafficCar")
+                {
+                    haveCar = true;
+                }
+            }
+            if (!haveCar)
+            {
+                StaticCarData.CreateCarByIDAtPosition(5, pos, Quaternion.identity);
+            }
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using UnityEngine;
+using SOLTAZO;
+using UnityEngine.Events;
+
+namespace SOLTAZO
+{
+    public class SOLTAZOMissionTemplate : OneShotMission
+    {
+        protected SOLTAZOMissionInfo info;
+
+        public event UnityAction Change;
+        public event UnityAction ChangeState;
+
+        public SOLTAZOMissionState State
+        {
+            set
+            {
+                info.State = value;
+                switch (value)
+                {
+                    case SOLTAZOMissionState.Cancel:
+                        QuestKosiliCtrl.I.haveMission = false;
+                        EndMission();
+                        break;
+                    case SOLTAZOMissionState.Start:
+                        QuestKosiliCtrl.I.haveMission = true;
+                        AddMission();
+                        break;
+                    case SOLTAZOMissionState.Fail:
+                        QuestKosiliCtrl.I.haveMission = false;
+                        EndMission();
+                        break;
+                    case SOLTAZOMissionState.Complete:
+                        QuestKosiliCtrl.I.haveMission = false;
+                        EndMission();
+                        break;
+
+                }
+                if (ChangeState != null) ChangeState();
+            }
+        }
+
+        protected void OnChangeState()
+        {
+            if (ChangeState != null) ChangeState();
+        }
+
+        protected void OnChange()
+        {
+            if (Change != null) Change();
+        }
+
+        public SOLTAZOMissionInfo Info { get { return info; } }
+
+        public void StartMission()
+        {
+            State = SOLTAZOMissionState.Start;
+        }
+
+        public void CancelMission()
+        {
+            State = SOLTAZOMissionState.Cancel;
+        }
+
+        protected virtual void EndMission() { }
+        protected virtual void AddMission() { }
+
+        protected void FailMission()
+        {
+            State = SOLTAZOMissionState.Fail;
+        }
+
+        protected void CompleteMission()
+        {
+            State = SOLTAZOMissionState.Complete;
+        }
+    }
+
+}

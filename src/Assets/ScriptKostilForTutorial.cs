@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class ScriptKostilForTutorial:MonoBehaviour
+{
+
+	public void FireCycle ()
+	{
+
+	}
+}

@@ -1,0 +1,3 @@
+public struct AAAAA {
+    public BBBB JJ;
+}

@@ -1,0 +1,6 @@
+public static class UserAnalytics
+{
+    public static void PushMessageSent(string message)
+    {
+    }
+}

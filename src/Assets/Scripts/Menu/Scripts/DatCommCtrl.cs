@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DatCommCtrl : MonoBehaviour {
+
+	void Awake () {
+		
+	}
+}

@@ -1,0 +1,62 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using System.Collections.Generic;
+
+public class GoToHousePanN : MonoBehaviour {
+    public DatCtrlMngr DCManager;
+	public EnterToBuildingPanelUI EnterPanelUI;
+	public Button EnterButton, ExitButton;
+	public Text EnterPanelText;
+    ObjectType Type;
+    int nameID;
+	Dictionary <ObjectType, string[]> Translations;
+	public event UnityAction ApplyHousePanelEvent;
+	public event UnityAction CancelHousePanelEvent;
+    public static GoToHousePanN Instance {get; private set;}
+	
+	void Awake () {
+		if (!Instance) {
+			Instance = this;
+		}else {
+			Destroy (gameObject);
+		}
+		if (EnterPanelUI) {
+			EnterPanelUI.Active (false);
+		}
+	}
+	void Start () {
+        
+    }
+	public void OpenPanel (ObjectType type, int id) {
+		if (EnterPanelUI) {
+			EnterPanelUI.Active (true);
+			if (EnterPanelText) {
+				EnterPanelText.text = !StaticData.RUL ?
+				Translations[type][1] : Translations[type][0];
+			}
+			Type = type;
+			nameID = id;
+		}
+	}
+
+    void EnterToHouse () {
+		EnterPanelUI.Active (false);
+        if (DCManager) {
+			if (ApplyHousePanelEvent != null) {
+				ApplyHousePanelEvent();
+			}
+			UserAnalytics.PushMessageSent ("USER_ACTION_EVENTS:{ Open "+Type.ToString()+" }");
+        }
+    }
+	void ClosePanel () {
+		nameID = -1;
+		EnterPanelUI.Active (false);
+		if (CancelHousePanelEvent != null) {
+			CancelHousePanelEvent();
+		}
+	}
+
+	void InitTranslations () {
+	}
+}

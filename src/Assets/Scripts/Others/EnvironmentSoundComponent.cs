@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class EnvironmentSoundComponent : MonoBehaviour
+{
+    public AudioClip citySoundsClip;
+
+    private AudioSource m_City;
+
+    void Start()
+    {
+        AudioController.RegisterFreeSource(out m_City, false);
+        m_City.clip = citySoundsClip;
+        m_City.spatialBlend = 0;
+        m_City.loop = true;
+        m_City.volume = 0.7f;
+        m_City.Play();
+    }
+
+    private void OnGetInVehicle(VechInfN sender)
+    {
+        m_City.Stop();
+    }
+
+    private void OnGetOutOfVehicle(VechInfN sender)
+    {
+        m_City.Play();
+    }
+
+    private void OnEnable()
+    {
+        PlCtrl.I.CarControl.InVeh += OnGetInVehicle;
+        PlCtrl.I.CarControl.OutVeh += OnGetOutOfVehicle;
+    }
+
+    private void OnDisable()
+    {
+        PlCtrl.I.CarControl.InVeh -= OnGetInVehicle;
+        PlCtrl.I.CarControl.OutVeh -= OnGetOutOfVehicle;
+        
+    }
+}

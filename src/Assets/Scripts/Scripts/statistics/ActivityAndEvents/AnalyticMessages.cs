@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AnalyticMessages {
+	public static void OpenInteractiveBulding (string str) {
+        
+	}
+}

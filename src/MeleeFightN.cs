@@ -1,0 +1,127 @@
+using System.Collections;
+using UnityEngine;
+
+public class MeleeFightN : MonoBehaviour {
+
+    private DmgScr dmg;
+
+    public int Damage = 1;
+    private bool itMob;
+    private bool itCrime;
+    private bool itPolice;
+
+    private HealScr victimHeal;
+    private HealScr myHeal;
+
+    public Transform parentTransform;
+    private Animator mAni;
+    public Collider mainCollider;
+
+    private BandCtrlScrN bndCtrl;
+    private CopNPC copCtrl;
+
+    void Awake() {
+        myHeal = GetComponentInParent<HealScr>();
+
+        mainCollider = GetComponent<Collider>();
+        mainCollider.enabled = false;
+
+        mAni = GetComponentInParent<Animator>();
+
+        if (parentTransform == null)
+            parentTransform = transform.root;
+
+        dmg = GetComponentInParent<DmgScr>();
+        itCrime = parentTransform.GetComponent<BandCtrlScrN>() ? true : false;
+        itPolice = parentTransform.GetComponent<CopNPC>() ? true : false;
+        bool itEnemyDefault = parentTransform.GetComponent<NpcCtrlN>() ? true : false;
+        itMob = itCrime || itPolice ? true : itEnemyDefault;
+
+
+        Physics.IgnoreCollision(parentTransform.GetComponent<Collider>(), mainCollider);
+
+        myHeal.OnDeath += DisableFist;
+    }
+
+    void OnTriggerEnter(Collider coll) {
+        if (coll.gameObject.CompareTag("AI") || coll.gameObject.CompareTag("Player")) {
+            if (mAni != null && mAni.GetBool(AnimatorHashes.b_KickHand)) {
+                if (itMob) {
+                    bndCtrl = coll.GetComponentInChildren<BandCtrlScrN>();
+                    if (bndCtrl != null) {
+                        bndCtrl.AttackBand(parentTransform, true);
+                    }
+                    
+                    victimHeal = coll.gameObject.GetComponentInParent<HealScr>();
+
+                    if ((itPolice && copCtrl == null) || !itPolice) {
+                        victimHeal.TakeDamage(Damage <= victimHeal.HP ? Damage : victimHeal.HP, false, myHeal.gameObject);
+                        
+                    }
+                }
+
+                else if (!itMob && dmg != null && dmg.FightMode) {
+                    
+                    victimHeal = coll.gameObject.GetComponentInParent<HealScr>();
+
+                    if (victimHeal != myHeal) {
+
+                        victimHeal.TakeDamage(Damage <= victimHeal.HP ? Damage : victimHeal.HP, false, myHeal.gameObject);
+
+                        copCtrl = coll.GetComponentInChildren<CopNPC>();
+                        if (copCtrl != null) {
+                            copCtrl.FightMode = true;
+                            copCtrl.GetComponent<DmgScr>().SetTarget(parentTransform.gameObject);
+                            copCtrl.SetTarget(parentTransform);
+                        }
+                        bndCtrl = coll.GetComponentInChildren<BandCtrlScrN>();
+                        if (bndCtrl != null) {
+                            bndCtrl.FightMode = true;
+                            bndCtrl.AttackBand(parentTransform, true);
+                        }
+                        NpcCtrlN npcTarget = coll.GetComponent<NpcCtrlN>();
+                        if (npcTarget != null) {
+                            npcTarget.CheckStateAfterPunch(parentTransform);
+                        }
+                        
+                    }
+                    if (victimHeal != null && victimHeal != myHeal)
+                    {
+                        EnemyHealCtrlN.Instance.ViewHealthSlider((float)victimHeal.HP / (float)victimHeal.Health, coll.gameObject.transform);
+                    }
+                    
+                    if (CopContrlN.Instance.Stars < 2) {
+                        CopContrlN.Instance.AddCrimeStar(1);
+                    }
+
+                    if (victimHeal.HP <= 0) {
+                        CopContrlN.Instance.AddCrimeStar(coll.GetComponentInChildren<CopNPC>() != null ? 5 : 2);
+                        if (CopContrlN.Instance.Stars > 1) {
+                            ShootCtrlSctN.Instance.CheckPedestriansAfterDeath(coll.gameObject);
+                        }
+                        
+                    }
+                }
+            }
+        }
+    }
+
+    private IEnumerator DisableTrigger() {
+        mainCollider.enabled = false;
+        yield return new WaitForSeconds(0.35F);
+        mainCollider.enabled = true;
+    }
+
+    private void DisableFist(GameObject sender) {
+        Active(false);
+    }
+
+    public void Active(bool state)
+    {
+        if(mainCollider != null && mainCollider.enabled != state)
+        {
+            mainCollider.enabled = state;
+        }
+        
+    }
+}

@@ -1,0 +1,268 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BandContrl : MonoBehaviour
+{
+    public static BandContrl Instance;
+
+    #region External Fields
+
+    public GameObject[] BanditPrefabs;
+    public Transform[] BanditStartPoints;
+    public List<BandCtrlScrN> livedBandits;
+    public List<BandCtrlScrN> pull;
+
+    #endregion
+
+    #region Internal Fields
+
+    private const int MAX_BANDITS_NUMBER = 20;
+
+    private List<int> deletedBandits;
+
+    private Transform playerTransform;
+    private List<int> freePointsForBandits;
+
+    private float minDistForViewing = 75;
+    private float sqrMinDistance = 1000f;
+    public int MaxBanditsInGroup = 5;
+    public int MaxBandits = 20;
+    public int AvgMobsInBand = 3;
+    private float CheckIntervalTime = 2.5f;
+
+    #endregion
+
+    void Awake()
+    {
+        if (Instance == null) { Instance = this; } else { Destroy(gameObject); }
+        pull = new List<BandCtrlScrN>();
+        freePointsForBandits = new List<int>();
+    }
+
+    void Start()
+    {
+        playerTransform = PlScrN.Info.TF;
+		MaxBandits = BanditsNumberByFPS();
+        sqrMinDistance = minDistForViewing * minDistForViewing;
+        livedBandits = new List<BandCtrlScrN>();
+        GenerateWalkers();
+        StartCoroutine(CheckBanditsOnPoint(CheckIntervalTime));
+    }
+
+	private int BanditsNumberByFPS()
+	{
+		return (int)((float)MAX_BANDITS_NUMBER * ((TmngrScr.FPS <= 60) ? ((TmngrScr.FPS > 30) ? 0.7f : 0.5f) : 1.0f)); 
+	}
+
+    void GeneratedRandomBands(int nums) { GenerateBands(generatedNumber: nums, createGhetto: false, pointNumber: 0); }
+    void GeneratedSimpleBands(int nums, int point) { GenerateBands(generatedNumber: nums, random: false, createGhetto: false, pointNumber: point); }
+    void GeneratedGhettoBands(int nums, int point) { GenerateBands(generatedNumber: nums, random: false, createGhetto: true, pointNumber: point); }
+
+    private void GenerateWalkers()
+    {
+        int walkerNumber = MaxBandits / 3;
+        for (int i = 0; i < walkerNumber; i++)
+        {
+            GameObject bandit = Instantiate(BanditPrefabs[Random.Range(0, BanditPrefabs.Length)]) as GameObject;
+            bandit.name += bandit.GetInstanceID();
+            BandCtrlScrN bs_script = bandit.GetComponent<BandCtrlScrN>();
+            bs_script.isWalker = true;
+            bs_script.Controller = this;
+            bool ifCommon = (Random.Range(0, 100) % 2) == 1 ? true : false;
+			bs_script.SetParametersForBandit(hp: ifCommon ? Random.Range(30, 46) : Random.Range(40, 61), attack: 0.5f, armour: 0.3f, viewingRange: Random.Range(15f, 20f),
+				power: 1, max_score: ifCommon ? Random.Range(2, 5) : Random.Range(4, 11), validPrb: 100);
+            livedBandits.Add(bs_script);
+        }
+    }
+
+    private void GenerateBands(int generatedNumber = 1, bool random = true, bool createGhetto = false, int pointNumber = 0)
+    {
+        int leadersNum = 0;
+        int friendNum = 0;
+        int bandNum = 0;
+        int pntNum = 0;
+        int typeMob;
+        Vector3 cntr = Vector3.zero;
+        List<GameObject> banditsInGroup;
+        int commander = 0;
+        float centerMobsDistance = 0.95f;
+
+        MaxBandits = BanditsNumberByFPS();
+        
+        for (int i = 0; i < generatedNumber; i++)
+        {
+            bool isPointFree = false;
+            banditsInGroup = new List<GameObject>();
+            bandNum = Random.Range(2, MaxBanditsInGroup + 1);
+            int lev = livedBandits.Count;
+            if (lev + bandNum > MaxBandits)
+            {
+                bandNum = MaxBandits - lev;
+                if (bandNum < 2) { break; }
+            }
+            leadersNum = bandNum / 3;
+            pntNum = pointNumber;
+            cntr = BanditStartPoints[pntNum].position;
+            bool isGhetto = createGhetto;
+            isPointFree = true;
+            if (isPointFree)
+            {
+                centerMobsDistance *= bandNum / 2;
+                float angleStep = 360 / bandNum;
+                for (int b = 0; b < bandNum; b++)
+                {
+                    typeMob = Random.Range(0, 100) % BanditPrefabs.Length;
+                    Vector3 offset = new Vector3((centerMobsDistance) * Mathf.Cos(b * angleStep * Mathf.PI / 180f), 0, (centerMobsDistance) * Mathf.Sin(b * angleStep * Mathf.PI / 180f));
+                    GameObject tempBandit;
+                    if (pull.Count > 0)
+                    {
+                        tempBandit = pull[0].gameObject;
+                        tempBandit.transform.position = cntr + offset;
+                        tempBandit.transform.rotation = Quaternion.identity;
+                        if (!livedBandits.Contains(pull[0])) { livedBandits.Add(pull[0]); }
+                        pull.RemoveAt(0);
+                    }
+                    else { tempBandit = Instantiate(BanditPrefabs[typeMob], cntr + offset, Quaternion.identity) as GameObject; }
+                    tempBandit.name += tempBandit.GetInstanceID();
+                    banditsInGroup.Add(tempBandit);
+                    BandCtrlScrN bs_script = tempBandit.GetComponent<BandCtrlScrN>();
+                    if (!livedBandits.Contains(bs_script)) { livedBandits.Add(bs_script); }
+                    tempBandit.transform.LookAt(cntr);
+                }
+
+                for (int b = 0; b < banditsInGroup.Count; b++)
+                {
+                    GameObject band = banditsInGroup[b];
+                    if (band != null)
+                    {
+                        BandCtrlScrN bs_script = band.GetComponent<BandCtrlScrN>();
+                        bs_script.Controller = this;
+                        bs_script.Friends = new List<BandCtrlScrN>();
+                        foreach (GameObject bnd2 in banditsInGroup)
+                        {
+                            if (!band.Equals(bnd2)) { bs_script.Friends.Add(bnd2.GetComponent<BandCtrlScrN>()); }
+                        }
+                        bs_script.bandPoint = pntNum;
+                        bs_script.Center = cntr;
+                        bs_script.isGhetto = isGhetto;
+						bs_script.SetParametersForBandit(hp: !isGhetto ? Random.Range(30, 46) : Random.Range(40, 61), attack: 0.5f, armour: 0.3f,
+							viewingRange: Random.Range(15f, 20f), power: 1, max_score: !isGhetto ? Random.Range(2, 5) : Random.Range(4, 11), 
+							validPrb: ((leadersNum <= friendNum) ? 0 : Random.Range(15, 30)));
+                    }
+                }
+                commander = Random.Range(0, 100) % bandNum;
+                banditsInGroup[commander].GetComponent<BandCtrlScrN>().SetTimer(Random.Range(10f, 20f));
+
+                for (int b = 0; b < banditsInGroup.Count; b++)
+                {
+                    GameObject band = banditsInGroup[b];
+                    if (band != null)
+                    {
+                        if ((playerTransform.position - band.transform.position).sqrMagnitude > sqrMinDistance) { band.SetActive(false); }
+                    }
+                }
+            }
+        }
+    }
+
+    public void DeleteBandit(BandCtrlScrN bandit)
+    {
+        int ind = livedBandits.IndexOf(bandit);
+        if (ind != -1)
+        {
+            livedBandits.Remove(bandit);
+            ind = pull.IndexOf(bandit);
+            if (ind != -1) { pull.Remove(bandit); }
+        }
+    }
+
+    private bool CheckPoint(int pnt)
+    {
+        int max = livedBandits.Count;
+        if (livedBandits != null && max > 0)
+        {
+            for (int i = 0; i < max; i++)
+            {
+                BandCtrlScrN bc_script = livedBandits[i];
+                if (bc_script != null && bc_script.bandPoint == pnt || bc_script == null) { return false; }
+            }
+        }
+        return true;
+    }
+
+    IEnumerator CheckBanditsOnPoint(float intervalTime)
+    {
+        yield return new WaitForSeconds(intervalTime);
+        CheckBanditsVisibility();
+    }
+
+    void CheckBanditsVisibility()
+    {
+        freePointsForBandits.Clear();
+        int bNum = 0;
+        int pNum = -1;
+        int bLen = livedBandits.Count;
+        if (bLen > 0)
+        {
+            for (int i = 0; i < bLen; i++)
+            {
+                BandCtrlScrN person = livedBandits[i];
+                if (person != null)
+                {
+                    float dist;
+                    if (person.isWalker)
+                    {
+                        Vector3 dir = playerTransform.position - person.transform.position;
+						dist = dir.sqrMagnitude;
+                    }
+                    else
+                    {
+                        pNum = person.bandPoint;
+                        if (!freePointsForBandits.Contains(pNum)) { freePointsForBandits.Add(pNum); }
+                        Vector3 dir = playerTransform.position - BanditStartPoints[pNum].position;
+						dist = dir.sqrMagnitude;
+                    }
+                    if (dist < sqrMinDistance) { person.gameObject.SetActive(true); }
+                    else if (dist >= 2 * sqrMinDistance) { person.gameObject.SetActive(false); }
+                    else
+                    {
+                        BandCtrlScrN bs;
+                        bool activeFriend = false;
+                        for (int f = 0; f < person.Friends.Count; f++)
+                        {
+                            bs = person.Friends[f];
+                            if (bs != null && bs.gameObject.activeInHierarchy)
+                            {
+                                activeFriend = true;
+                                break;
+                            }
+                            else { person.Friends.RemoveAt(f); f--; }
+                        }
+                        person.gameObject.SetActive(activeFriend);
+                    }
+                }
+            }
+        }
+
+        for (int i = 0; i < BanditStartPoints.Length; i++)
+        {
+            if (!freePointsForBandits.Contains(i))
+            {
+                Vector3 dir = playerTransform.position - BanditStartPoints[i].position;
+                if (dir.sqrMagnitude >= 1.5 * sqrMinDistance)
+                {
+                    if ((playerTransform.position - BanditStartPoints[i].position).sqrMagnitude <= 2 * sqrMinDistance)
+                    {
+                        if (livedBandits.Count < MaxBandits)
+                        {
+                            bNum = Random.Range(0, 1000) % 5;
+                            if (bNum == 0) { GeneratedGhettoBands(1, i); }
+                            else { GeneratedSimpleBands(1, i); }
+                        }
+                    }
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class InteractiveCreateZone 
+{
+    public int ID;
+    public Vector3 PositionTriggerZone;
+    public Vector3 Position;
+    public Vector3 Center;       
+    public Vector3 HalfSize;    
+    public Vector3 Rotation;
+    [NonSerialized, HideInInspector]
+    public Quaternion Qua;
+
+    public InteractiveCreateZone()
+    {
+        Qua = Quaternion.Euler(Rotation);
+    }
+}

@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+using UnityEngine;
+
+public class DestroyedVechN : MonoBehaviour {
+
+	public static DestroyedVechN I;
+	private Dictionary<int, List<WreckedCar>> CarPools;
+	private int destrVechLenght;
+
+	public float timeToHideWrecks = 30f;
+	public float timeToDeleteWrecks = 60f;
+	public float sqrDistOff = 3000f;
+
+	void Awake() {
+		I = this;
+	}
+
+	void Start() {
+		destrVechLenght = StaticCarData.CountCars;
+
+		CarPools = new Dictionary<int, List<WreckedCar>>();
+		for (int i = StaticCarData.ArrayIndexAccessCars.Length - 1; i >= 0; i--) {
+			CarPools.Add(StaticCarData.ArrayIndexAccessCars[i], new List<WreckedCar>());
+		}
+	}
+
+	void Update() {
+		Vector3 playPos = PlScrN.CurrentObjectPlayerControl.position;
+
+		foreach (var wreckCars in CarPools.Values) {
+			for (int i = wreckCars.Count - 1; i >= 0; i--) {
+				WreckedCar item = wreckCars[i];
+				item.lifeTimer += TmngrScr.TimeDeltaTime;
+
+				if (item.isActive) {
+					var trPoss = item.thisTrans.position;
+					if (item.lifeTimer > timeToHideWrecks || 
+						((trPoss.x - playPos.x) * (trPoss.x - playPos.x) +
+						(trPoss.y - playPos.y) * (trPoss.y - playPos.y) +
+						(trPoss.z - playPos.z) * (trPoss.z - playPos.z)) > sqrDistOff) {
+						item.hull.SetActive(false);
+						item.isActive = false;
+						continue;
+					}
+				} else if (item.lifeTimer > timeToDeleteWrecks)
+				{
+					Destroy(item.hull);
+					wreckCars.RemoveAt(i);
+				}
+
+			}
+		}
+	}
+
+	public void Clear() {
+		foreach (var wreckCars in CarPools.Values) {
+			for (int i = wreckCars.Count - 1; i >= 0; i--) {
+				WreckedCar item = wreckCars[i];
+
+				if (item.isActive) {
+					item.hull.SetActive(false);
+					item.isActive = false;
+				}
+			}
+		}
+	}
+
+	public void PutWreckAtPos
+	(Transform posTransform, 
+		MeshFilter meshFilter, 
+		[Optional, DefaultParameterValue(0)]int type, 
+		[Optional]Vector3 velocity) {
+
+		if (!CarPools.ContainsKey(type)) {
+			Debug.Log($"{type} {destrVechLenght}");
+			EditorDebugError.AnyError(GetType(), "Type wreck car not exist",false);
+			return;
+		}
+
+		WreckedCar wreckCar = null;
+		List<WreckedCar> allData = CarPools[type];
+
+		bool wreckIsEnd = false;
+		for (int j = allData.Count-1; j >= 0; j--) {
+			if (!allData[j].isActive) {
+				wreckCar = allData[j];
+				wreckIsEnd = true;
+				break;
+			}
+		}
+
+		if (!wreckIsEnd)
+		{
+			wreckCar = new WreckedCar();
+			wreckCar.hull = Instantiate(StaticCarData.GetPrefabWreckedCar(type));
+			if (wreckCar.hull == null)
+			{
+				EditorDebugError.AnyError(GetType(), "Wreck car is not Instantiate",false);
+				return;
+			}
+			wreckCar.thisTrans = wreckCar.hull.transform;
+			wreckCar.lifeTimer = 0f;
+			allData.Add(wreckCar);
+		}
+
+		wreckCar.thisTrans.position = posTransform.position;
+		wreckCar.thisTrans.rotation = posTransform.rotation;
+		var componMF = wreckCar.hull.GetComponentInChildren<MeshFilter>();
+		componMF.mesh = meshFilter.mesh;
+
+		if (StaticCarData.CheckColorCarByID(type) > 0)
+		{
+			componMF.GetComponent<MeshRenderer>().material.color = meshFilter.GetComponent<MeshRenderer>().material.color;
+		}
+
+		wreckCar.hull.GetComponent<Rigidbody>().velocity = velocity;
+
+		wreckCar.hull.SetActive(true);
+		wreckCar.isActive = true;
+		wreckCar.lifeTimer = 0f;
+	}
+
+	class WreckedCar {
+		public GameObject hull;
+		public Transform thisTrans;
+		public float lifeTimer;
+		public bool isActive;
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class npcTestTrash : WlkrMainCtrl
+{   
+    void Start () {
+        AI.Character.MoveControl.Info.TypeMove = MovementType.Walk;
+    }
+
+    public Transform Old;
+    public Transform New;
+
+    [ContextMenu("Check")]
+    public void Check ()
+    {       
+    }
+}

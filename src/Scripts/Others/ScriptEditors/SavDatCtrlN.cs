@@ -1,0 +1,65 @@
+using UnityEngine;
+
+public class SavDatCtrlN : MonoBehaviour 
+{
+    public static SavDatCtrlN I;
+    [SerializeField] private float timeChangeData = 10f;
+    private bool isChange = false;
+    private float tempTime;
+    private bool stop = false;
+
+    public bool Stop
+    {
+        get
+        {
+            return stop;
+        }
+
+        set
+        {
+            stop = value;
+        }
+    }
+
+    void OnValidate()
+    {
+        if (timeChangeData < 0) timeChangeData = 10f;
+    }
+ 
+	void Awake ()
+    {
+        I = this;
+    }
+
+    void Start () 
+	{
+        ResetTimer(); 
+	}
+
+    public static void ResetTimer ()
+    {
+        if (I != null) I.tempTime = Time.unscaledTime + I.timeChangeData;
+    }
+
+    void OnEnable ()
+    {
+        StaticData.SavePD += ResetTimer;
+    }
+
+    void OnDisable ()
+    {
+        StaticData.SavePD -= ResetTimer;
+    }
+	
+	void Update () 
+	{
+        if (stop)
+        {
+            return;
+        }
+        if (tempTime <= Time.unscaledTime) 
+        {
+            StaticData.SavePlayerData();
+        }  
+    }
+}

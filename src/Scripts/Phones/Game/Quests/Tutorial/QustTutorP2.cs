@@ -1,0 +1,186 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
+{
+    public TriggerZone Checkpoint;
+    public CharAbout Z;
+
+    public Transform PosZ;
+    public Transform CarStartPos;
+    public Transform PlayerStartPos;
+
+    public GameObject Crane;
+    public GameObject Container;
+
+    public Transform[] ContainerDoors;
+
+    private QuestTutorMainN ctrlTutor;
+    private Transform targTFn;
+
+    private int stateTask = 0;
+
+    #region Custom Events
+    public event System.Action EndPartMission;
+
+    #endregion
+
+    private void EndPart()
+    {
+        Checkpoint.Enter -= EndPart;
+        CheckPointArrow.Instance.Remove(Checkpoint.TF);
+        PlCtrl.I.CarControl.InVeh -= ChangeArrowTargetCP;
+        PlCtrl.I.CarControl.OutVeh -= ChangeArrowTargetCar;
+        UserAnalytics.PushMessageSent("CHECKPOINTS:{ Mission_1_Part_2 - Complete } ");
+        ctrlTutor.TaskComplete();
+    }
+
+    private void StartMoveToContainer()
+    {
+        CheckPointArrow.Instance.AddTarget(targTFn);
+
+        PlCtrl.I.CarControl.InVeh += ChangeArrowTargetCP;
+        PlCtrl.I.CarControl.OutVeh += ChangeArrowTargetCar;
+        Checkpoint.Enter += EndPart;
+    }
+
+
+    private void ChangeArrowTargetCP(VechInfN sender)
+    {
+        if (sender.TF == targTFn)
+        {
+            Checkpoint.Active(true);
+            CheckPointArrow.Instance.Remove(targTFn);
+            CheckPointArrow.Instance.AddTarget(Checkpoint.TF);
+        }
+    }
+
+    private void ChangeArrowTargetCar(VechInfN sender)
+    {
+        Checkpoint.Active(false);
+        CheckPointArrow.Instance.Remove(Checkpoint.TF);
+        CheckPointArrow.Instance.AddTarget(targTFn);
+    }
+
+    #region Quest Logic
+
+    private void ActionOnShowBlackScreen(System.Action act, float time = -1f)
+    {
+        BlackColScr.Instance.Show(time, act, true);
+    }
+
+    private void ActionOnHideBlackScreen(System.Action act, float time = -1f)
+    {
+        BlackColScr.Instance.Hide(time, act, true);
+    }
+
+    public void TaskStart(QuestTutorMainN task)
+    {
+        ctrlTutor = task;
+        CheckPointArrow.Instance.Clear();
+        ctrlTutor.Global.Crane = Crane;
+        Crane.transform.SetParent(null, true);
+        ctrlTutor.Global.Container = Container;
+        Container.transform.SetParent(null, true);
+        ctrlTutor.Global.ContainerDoors = ContainerDoors;
+        foreach (var it in ContainerDoors)
+            it.SetParent(Container.transform, true);
+        targTFn = ctrlTutor.Global.PlayerCar.TF;
+        InitDefault();
+        ActionOnHideBlackScreen(Z_CUTSCENE, 1.5f);
+    }
+
+    // Стандратный сброс
+    private void InitDefault()
+    {
+        CopContrlN.Instance.SetStarsToZero();
+        AboutCar temp = ctrlTutor.Global.PlayerCar;
+
+        if (temp.GO.activeSelf)
+        {
+            ctrlTutor.Global.PlayerCar.LifeControl.SetDefault();
+        }
+        else
+        {
+            temp.GO.SetActive(true);
+        }
+
+        temp.Controller.canControl = false;
+        temp.LifeControl.Immortal = false;
+        temp.TF.position = CarStartPos.position;
+        temp.TF.rotation = CarStartPos.rotation;
+        temp.Controller.FullStop();
+        temp.LifeControl.OnDeath -= OnDeathCar;
+        temp.LifeControl.OnDeath += OnDeathCar;
+
+        Vector3 lookAt = Z.TF.position;
+        lookAt.y = FreeLookCam.I.thisTrans.position.y;
+        FreeLookCam.I.thisTrans.LookAt(lookAt);
+        FreeLookCam.I.SetMode(CameraState.FixedDirection);
+
+        UIGamePanel.I.gameObject.SetActive(false);
+
+        // Сброс значений игрока
+        if (!PlScrN.Info.LifeControl.isLived)
+        {
+            WlkLifeCtrlN.I.OnRespawnPlayer();
+            PlScrN.Info.Character.SetDefault(PlayerStartPos.position, PlayerStartPos.rotation, true);
+        }
+        else
+        {
+            PlScrN.Info.Character.SetDefault(PlayerStartPos.position, PlayerStartPos.rotation, false);
+        }
+    }
+
+    private void OnDeathCar(GameObject sender)
+    {
+        TaskBreak();
+    }
+
+    private void Z_CUTSCENE()
+    {
+        QuestMsgN.PlayDialog(0, 10, delegate
+        {
+            AdGenerator.I.ShowAnyAD(true, -1);
+        }, false);
+
+        Z.GO.SetActive(true);
+        Z.AI.SetTarget(PosZ);
+        TStraffSpawnItN.I.ActiveAllCars(false, true);
+        Z.AI.WasReachedTarget += ZComplete;
+    }
+
+    private void ZComplete()
+    {
+        UIGamePanel.I.gameObject.SetActive(true);
+        FreeLookCam.I.SetMode(CameraState.HANDLE);
+        TStraffSpawnItN.I.ActiveAllCars(true, true);
+        WMetaCtrlN.I.IsSpawningOnDistance = true;
+        Z.GO.SetActive(false);
+        StartMoveToContainer();
+    }
+
+    public void TaskRelease()
+    {
+        PlCtrl.I.CarControl.InVeh -= ChangeArrowTargetCP;
+        PlCtrl.I.CarControl.OutVeh -= ChangeArrowTargetCar;
+        ctrlTutor.Global.PlayerCar.LifeControl.OnDeath -= OnDeathCar;
+        Destroy(gameObject);
+    }
+
+    public int GetState()
+    {
+        return stateTask;
+    }
+
+    public void TaskBreak()
+    {
+        if (stateTask == 2)
+            return;
+
+        stateTask = 2;
+        ActionOnShowBlackScreen(ctrlTutor.TaskFail, 3f);
+    }
+
+    #endregion
+}

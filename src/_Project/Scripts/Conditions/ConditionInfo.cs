@@ -1,0 +1,7 @@
+using UnityEngine.Events;
+
+// Этот класс содержит значение для условия
+public class ConditionInfo
+{
+    public int Value;
+}
