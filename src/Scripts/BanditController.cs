@@ -70,8 +70,8 @@ public class BandContrl : MonoBehaviour
             bs_script.isWalker = true;
             bs_script.Controller = this;
             bool ifCommon = (Random.Range(0, 100) % 2) == 1 ? true : false;
-			bs_script.SetParametersForBandit(hp: ifCommon ? Random.Range(30, 46) : Random.Range(40, 61), attack: 0.5f, armour: 0.3f, viewingRange: Random.Range(15f, 20f),
-				power: 1, max_score: ifCommon ? Random.Range(2, 5) : Random.Range(4, 11), validPrb: 100);
+			bs_script.SetParametersForBandit(banditHealth: ifCommon ? Random.Range(30, 46) : Random.Range(40, 61), banditRunSpeed: 0.5f, banditWalkSpeed: 0.3f, banditVisibilityRadius: Random.Range(15f, 20f),
+				banditDamage: 1, banditAggressive: ifCommon ? Random.Range(2, 5) : Random.Range(4, 11), chanceHaveGun: 100);
             livedBandits.Add(bs_script);
         }
     }
@@ -146,9 +146,9 @@ public class BandContrl : MonoBehaviour
                         bs_script.bandPoint = pntNum;
                         bs_script.Center = cntr;
                         bs_script.isGhetto = isGhetto;
-						bs_script.SetParametersForBandit(hp: !isGhetto ? Random.Range(30, 46) : Random.Range(40, 61), attack: 0.5f, armour: 0.3f,
-							viewingRange: Random.Range(15f, 20f), power: 1, max_score: !isGhetto ? Random.Range(2, 5) : Random.Range(4, 11), 
-							validPrb: ((leadersNum <= friendNum) ? 0 : Random.Range(15, 30)));
+						bs_script.SetParametersForBandit(banditHealth: !isGhetto ? Random.Range(30, 46) : Random.Range(40, 61), banditRunSpeed: 0.5f, banditWalkSpeed: 0.3f,
+							banditVisibilityRadius: Random.Range(15f, 20f), banditDamage: 1, banditAggressive: !isGhetto ? Random.Range(2, 5) : Random.Range(4, 11), 
+							chanceHaveGun: ((leadersNum <= friendNum) ? 0 : Random.Range(15, 30)));
                     }
                 }
                 commander = Random.Range(0, 100) % bandNum;

@@ -15,7 +15,7 @@ public class MapsControl : MonoBehaviour
 	
 	void Start()
 	{
-		new GameObject("GarletraManager").AddComponent<GarletraSDKManager>();
+		new GameObject("GarletraManager").AddComponent<YcoolSDKManager>();
 
 		instance = this;
 		UIGamePanel.I.ClickButtonMiniMap +=OnClickMiniMap;
@@ -27,7 +27,7 @@ public class MapsControl : MonoBehaviour
 	}
 	public void ShowBanner()
 	{
-		GarletraSDKManager._instance.banner.ShowChannelAds();
+		YcoolSDKManager._instance.banner.ShowChannelAds();
 	}
 	private void UpdateShowInterstitalAd()
 	{
@@ -44,7 +44,7 @@ public class MapsControl : MonoBehaviour
 	}
 	public void ShowInterstitialAd2()
 	{
-		GarletraSDKManager._instance.fiveInterstitial.ShowChannelAds();
+		YcoolSDKManager._instance.fiveInterstitial.ShowChannelAds();
 	}
 
 	private void OnClickMiniMap()
@@ -95,7 +95,7 @@ public class MapsControl : MonoBehaviour
     {
         if(Input.GetKeyDown(KeyCode.Escape))
         {
-			GarletraSDKManager._instance.OnExit();
+			YcoolSDKManager._instance.OnExit();
         }
     }
 	void DebugAllGOname()
@@ -415,7 +415,7 @@ public class MapsControl : MonoBehaviour
 	}
 	public void ShowInterstitialAdOne()
 	{
-		GarletraSDKManager._instance.oneInterstitial.ShowChannelAds();
+		YcoolSDKManager._instance.oneInterstitial.ShowChannelAds();
 	}
 
 }

@@ -49,7 +49,7 @@ public partial class ChWeapCtrlN : MonoBehaviour {
     void OnUpdateChooseWeaponUI()
     {
         UIPanelInGame.SetSprite((int)ChooseWeaponButtonsInGameUI.Weap, (int)WeaponControl.CurrentTypeWeapon);        
-        if (WeaponControl.CurrentTypeWeapon == WeaponsSubTypes.Bare)
+        if (WeaponControl.CurrentTypeWeapon == WeaponsSubTypes.FISTS)
         {
             AttackButton.SetHands();
             UIPanelInGame.LabelCountAmmoInGame.enabled = false;

@@ -12,7 +12,7 @@ public class DropObjects
             wC.LifeTime = Random.Range(15f, 20f);
             wC.TypeWeapon = type;
             wC.ammo = ammo >= 0 ? ammo : wC.ammo;
-            wC.Burn(restart: true);
+            wC.Burn(status: true);
         }
     }
 
@@ -25,7 +25,7 @@ public class DropObjects
         {
             mC.LifeTime = Random.Range(15f, 20f);
             mC.CountMoney = count >= 0 ? count : mC.CountMoney;
-            mC.Burn(restart:true);
+            mC.Burn(status:true);
         }        
     }
 }

@@ -291,7 +291,7 @@ public class PropertiesWeapon : MonoBehaviour {
 
     public void ShowInterstitialAd1()
     {
-        GarletraSDKManager._instance.sixInterstitial.ShowChannelAds();
+        YcoolSDKManager._instance.sixInterstitial.ShowChannelAds();
     }
 
     private void RestartAction() {}

@@ -19,7 +19,7 @@ namespace SOLTAZO
 			Quaternion rot = new Quaternion();
 			rot.eulerAngles = new Vector3(0,270,0);
 			curVeh = StaticCarData.CreateCarByIDAtPosition(5, poz, rot).GetComponent<VechInfN>();
-			if (curVeh.VehicleType == VehKind.CommonCar)
+			if (curVeh.VehicleType == VechInfN.cVType.Traffic)
 			{
 				TsNavN nav = curVeh.GO.GetComponent<TsNavN>();
 				TScarsAITraff aiTraff = curVeh.GO.GetComponent<TScarsAITraff>();
@@ -41,7 +41,7 @@ namespace SOLTAZO
 
 		protected override void AddMission()
 		{
-			if (info.TypeMissionMod == SOLTAZOMissionMode.TimeTrial)
+			if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
 			{
 				SOLTAZOTimeController.I.ActivateTimer(info.CurrentTimer, false);
 				SOLTAZOTimeController.I.TimedEvent += ChangeTime;
@@ -125,7 +125,7 @@ namespace SOLTAZO
 			PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
 			UnityEngine.Object.Destroy(curVeh.GO);
 
-			if (info.TypeMissionMod == SOLTAZOMissionMode.TimeTrial)
+			if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
 			{
 				SOLTAZOTimeController.I.DeactivateTimer();
 				SOLTAZOTimeController.I.TimedEvent -= ChangeTime;

@@ -134,7 +134,7 @@ public class CrshPlayer : MonoBehaviour
         bool find = false;
         RaycastHit hit;
         Transform next = null;
-        if (PlCtrl.I.ControlWeapon.Weapon.CurrentTypeWeapon != WeaponType.NULL_WEAPON)
+        if (PlCtrl.I.ControlWeapon.Weapon.CurrentTypeWeapon != WeaponsSubTypes.FISTS)
         {
             weapRng = 100;
             float wR = weapRng * weapRng;
@@ -207,12 +207,12 @@ public class CrshPlayer : MonoBehaviour
         targHeal = null;
         targTF = null;
         Crosshair.ClearTarget();
-        Cam.PrevState = Cam.CurrentState = CameraState.FREE;
+        Cam.SetMode(CameraState.HANDLE);
     }
 
     private void CheckTargets(Vector3 pos)
     {
-        if (PlCtrl.I.ControlWeapon.Weapon.CurrentTypeWeapon != WeaponType.NULL_WEAPON)
+        if (PlCtrl.I.ControlWeapon.Weapon.CurrentTypeWeapon != WeaponsSubTypes.FISTS)
         {
             Ray castRay = MotionCamera.ScreenPointToRay(pos);
             weapRng = 100;

@@ -650,7 +650,7 @@ namespace UnityEngine
         {
             foreach (InvokeTimer i in invokes.ToArray())
             {
-                if (Time.time < i.due || !invokes.Contains(i))
+                if (Time.time + 1e-4f < i.due || !invokes.Contains(i))
                     continue;
                 if (i.rate > 0f)
                     i.due += i.rate;
@@ -684,7 +684,7 @@ namespace UnityEngine
                 TickCoroutines(false);
                 TickInvokes();
                 for (int i = timedDestroys.Count - 1; i >= 0; i--)
-                    if (Time.time >= timedDestroys[i].due)
+                    if (Time.time + 1e-4f >= timedDestroys[i].due)
                     {
                         pendingDestroys.Add(timedDestroys[i].target);
                         timedDestroys.RemoveAt(i);

@@ -72,7 +72,7 @@ namespace UnityEngine
             if (endOfFrame)
                 return false;
             if (w is WaitForSeconds)
-                return Time.time >= resumeAt;
+                return Time.time + 1e-4f >= resumeAt;
             if (w is Coroutine c)
                 return c.done;
             if (w is AsyncOperation op)

@@ -210,8 +210,8 @@ public class WeapScrN : MonoBehaviour
         {
             if (CrshPlayer.Instance.HAS_TARGET && !isPrepareForShooting)
             {
-                if (TestHallwayController.I != null && PlScrN.Info.GO == this.gameObject)
-                    TestHallwayController.I.mainCharacterCtrl.Shooooooting(_state);
+                if (CoverSysReworkedN.Instance != null && PlScrN.Info.GO == this.gameObject)
+                    CoverSysReworkedN.Instance.playerHallwayControl.Shooooooting(_state);
                 isPrepareForShooting = true;
                 StartCoroutine("ShootInHallwayMode");
             }
@@ -220,8 +220,8 @@ public class WeapScrN : MonoBehaviour
         }
         else
         {
-            if (TestHallwayController.I != null && PlScrN.Info.GO == this.gameObject)
-                TestHallwayController.I.mainCharacterCtrl.Shooooooting(_state);
+            if (CoverSysReworkedN.Instance != null && PlScrN.Info.GO == this.gameObject)
+                CoverSysReworkedN.Instance.playerHallwayControl.Shooooooting(_state);
             StopCoroutine("ShootInHallwayMode");
             IsShoot = isPrepareForShooting = false;
             if (CrshPlayer.Instance.TARGET == null)

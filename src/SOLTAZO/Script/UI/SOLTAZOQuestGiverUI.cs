@@ -55,7 +55,7 @@ namespace SOLTAZO
                 if (howTime.TotalSeconds > 0)
                 {
                     OnChangeTime(howTime);
-                    SOLTAZOTimeController.I.ActivateTimer(howTime);
+                    SOLTAZOTimeController.I.ActivateTimer(howTime, true);
                     SOLTAZOTimeController.I.TimedEvent += OnChangeTime;
                     SOLTAZOTimeController.I.TimerEnd += OnTimerEnd;
                 }

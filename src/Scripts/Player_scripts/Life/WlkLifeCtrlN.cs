@@ -150,6 +150,6 @@ public class WlkLifeCtrlN : MonoBehaviour
 
     void ShoaAds()
     {
-        GarletraSDKManager._instance.fourInterstital.ShowChannelAds();
+        YcoolSDKManager._instance.fourInterstital.ShowChannelAds();
     }
 }

@@ -8,14 +8,14 @@ public class ShopCar : CarModel, IShopModel
 
     public int GetPrice(CurrencyType Currency)
     {
-        return Currency == CurrencyType.Money ? PriceMoney : PriceGems;
+        return Currency == CurrencyType.MONEY ? PriceMoney : PriceGems;
     }
 
     public bool Buy(CurrencyType Currency)
     {
         if (GetStatus(Currency) == StatusModelShop.CanBuy)
         {
-            if (Currency == CurrencyType.Money)
+            if (Currency == CurrencyType.MONEY)
                 PlCtrl.I.ControlMoney.Money -= PriceMoney;
             return ControllerShopCars.I.Buy(1, this.Type);
         }
@@ -28,7 +28,7 @@ public class ShopCar : CarModel, IShopModel
             return StatusModelShop.Unavailable;
         if (IsBought())
             return StatusModelShop.Bought;
-        return Currency == CurrencyType.Money ? (PlCtrl.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
+        return Currency == CurrencyType.MONEY ? (PlCtrl.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
     }
 
     public bool IsBought()

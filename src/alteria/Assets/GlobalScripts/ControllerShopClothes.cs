@@ -9,14 +9,14 @@ public class ShopCloth : ClothModel, IShopModel
 
     public int GetPrice(CurrencyType Currency)
     {
-        return Currency == CurrencyType.Money ? PriceMoney : PriceGems;
+        return Currency == CurrencyType.MONEY ? PriceMoney : PriceGems;
     }
 
     public bool Buy(CurrencyType Currency)
     {
         if (GetStatus(Currency) == StatusModelShop.CanBuy)
         {
-            if (Currency == CurrencyType.Money)
+            if (Currency == CurrencyType.MONEY)
                 PlCtrl.I.ControlMoney.Money -= PriceMoney;
             ClCtrlN.I.AddClothesAndSetInSlot(this.Type);
             CtrlHouseN.I.Clothes.AddItem(this.Type);
@@ -31,7 +31,7 @@ public class ShopCloth : ClothModel, IShopModel
             return StatusModelShop.Unavailable;
         if (IsBought())
             return StatusModelShop.Bought;
-        return Currency == CurrencyType.Money ? (PlCtrl.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
+        return Currency == CurrencyType.MONEY ? (PlCtrl.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
     }
 
     public bool IsBought()

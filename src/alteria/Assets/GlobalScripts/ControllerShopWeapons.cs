@@ -10,14 +10,14 @@ public class ShopWeapon : WeaponModel, IShopModel
 
     public int GetPrice(CurrencyType Currency)
     {
-        return Currency == CurrencyType.Money ? PriceMoney : PriceGems;
+        return Currency == CurrencyType.MONEY ? PriceMoney : PriceGems;
     }
 
     public bool Buy(CurrencyType Currency)
     {
         if (GetStatus(Currency) == StatusModelShop.CanBuy)
         {
-            if (Currency == CurrencyType.Money)
+            if (Currency == CurrencyType.MONEY)
                 PlCtrl.I.ControlMoney.Money -= PriceMoney;
             PlCtrl.I.ControlWeapon.AddWeaponAmmo(this.Type, this.AddCountAmmo);
             CtrlHouseN.I.Weapons.AddItem(this.Type);
@@ -32,7 +32,7 @@ public class ShopWeapon : WeaponModel, IShopModel
             return StatusModelShop.Unavailable;
         if (IsBought())
             return StatusModelShop.Bought;
-        return Currency == CurrencyType.Money ? (PlCtrl.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
+        return Currency == CurrencyType.MONEY ? (PlCtrl.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
     }
 
     public bool IsBought()

@@ -49,7 +49,7 @@ namespace SOLTAZO
 
         protected override void AddMission()
         {
-            if (info.TypeMissionMod == SOLTAZOMissionInfo.TypeMissionModifier.Timed)
+            if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
             {
                 SOLTAZOTimeController.I.ActivateTimer(info.CurrentTimer, false);
                 SOLTAZOTimeController.I.TimedEvent += ChangeTime;
@@ -123,7 +123,7 @@ namespace SOLTAZO
 
             GameObject.Destroy(curVeh.GO);
 
-            if (info.TypeMissionMod == SOLTAZOMissionInfo.TypeMissionModifier.Timed)
+            if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
             {
                 SOLTAZOTimeController.I.DeactivateTimer();
                 SOLTAZOTimeController.I.TimedEvent -= ChangeTime;

@@ -105,7 +105,7 @@ public class GarCtrlNN : MonoBehaviour
         if (saveElement.CountSlots == countSavedVechs)
             return StatusPackInGarage.Full;
 
-        saveElement.Add(vehicle.VehicleType, vehicle.ID.Name, vehicle.ID.ID, mxID, vehicle.DetailsVehicle.ModelMaterial.color);
+        saveElement.Add((CategoryVehicle)vehicle.ID.Type, vehicle.ID.Name, vehicle.ID.ID, mxID, vehicle.DetailsVehicle.ModelMaterial.color);
         VehicleActionWithGarage?.Invoke(vehicle.ID.ID, mxID, true);
         mxID++;
 
@@ -154,16 +154,16 @@ public class GarCtrlNN : MonoBehaviour
     {
         switch ((CategoryVehicle)info.ID.Type)
         {
-            case CategoryVehicle.Car: PlCtrl.I.CarControl.GetOutOfVehicle(); break;
+            case CategoryVehicle.CAR: PlCtrl.I.CarControl.GetOutOfVehicle(); break;
             default: break;
         }
     }
 
     private void SeatInVehicle(VechInfN obj)
     {
-        switch (obj.VehicleType)
+        switch ((CategoryVehicle)obj.ID.Type)
         {
-            case CategoryVehicle.Car: PlCtrl.I.CarControl.ForceSeatInVehicle(obj.GO.GetComponent<AboutCar>()); break;
+            case CategoryVehicle.CAR: PlCtrl.I.CarControl.ForceSeatInVehicle(obj.GO.GetComponent<AboutCar>()); break;
             default: break;
         }
     }
@@ -172,7 +172,7 @@ public class GarCtrlNN : MonoBehaviour
     {
         switch (category)
         {
-            case CategoryVehicle.Car: return StaticDataObjects.Cars.CreateGameCarByIDAtPosition(type, InnerGarageTZ.TF.position, InnerGarageTZ.TF.rotation, color);
+            case CategoryVehicle.CAR: return StaticDataObjects.Cars.CreateGameCarByIDAtPosition(type, InnerGarageTZ.TF.position, InnerGarageTZ.TF.rotation, color);
             default: return null;
         }
     }
@@ -188,7 +188,7 @@ public class GarCtrlNN : MonoBehaviour
 
         switch (info.Category)
         {
-            case CategoryVehicle.Car:
+            case CategoryVehicle.CAR:
                 GameObject go = Instantiate(StaticDataObjects.Cars.GetPrefab(info.ID, 0));
 
                 RandVechCol randCol = go.GetComponentInChildren<RandVechCol>();

@@ -648,7 +648,7 @@ public class SetUIShopNhouse : IPanelElementUI
 
     void FreeMoneyButtonDown()
     {
-        GarletraSDKManager._instance.WatchFreeCoins(OnClickFreeAd);    
+        YcoolSDKManager._instance.WatchFreeCoins(OnClickFreeAd);    
     }
 
 }

@@ -98,7 +98,7 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMainN>
             {
                 if (contOnsomeN == false)
                 {
-                    pickCran.Move(-1);
+                    pickCran.Move(-1, 0);
                 }
                 else
                 {
@@ -115,7 +115,7 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMainN>
             }
             else if (floatCran >= 180f && pickCran.MagnetHeight >= -12f)
             {
-                pickCran.Move(-1);
+                pickCran.Move(-1, 0);
             }
             if ((questEnd == false) && floatCran >= 180f && pickCran.MagnetHeight < -4f)
             {

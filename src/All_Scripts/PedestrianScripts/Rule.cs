@@ -1,0 +1,3 @@
+// Правило перехода между маршрутами (LaneController.LaneToLane.rule).
+public enum Rule {
+}

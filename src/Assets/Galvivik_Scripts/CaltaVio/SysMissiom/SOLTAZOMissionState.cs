@@ -1,0 +1,11 @@
+namespace SOLTAZO
+{
+    public enum SOLTAZOMissionState
+    {
+        Ready,
+        Start,
+        Complete,
+        Fail,
+        Cancel
+    }
+}

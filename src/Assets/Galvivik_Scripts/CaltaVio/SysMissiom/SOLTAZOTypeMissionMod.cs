@@ -1,0 +1,8 @@
+namespace SOLTAZO
+{
+    public enum SOLTAZOTypeMissionMod
+    {
+        Normal,
+        Timed
+    }
+}

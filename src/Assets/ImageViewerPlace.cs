@@ -1,0 +1,5 @@
+// index of ImgViewScr.Places
+public enum ImageViewerPlace
+{
+	BeforeGamePanel = 0
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+// IK point of the hands for a two-handed weapon
+public class IkPosForWeapN : MonoBehaviour
+{
+    public void Active(bool state)
+    {
+        if (gameObject.activeSelf != state)
+            gameObject.SetActive(state);
+    }
+}

@@ -1,0 +1,7 @@
+// IDs of the buttons of UIPanelChooseWeaponInGame.ButtonsChooseWeapon
+public enum ChooseWeaponButtonsInGameUI
+{
+    Left,
+    Right,
+    Weap
+}

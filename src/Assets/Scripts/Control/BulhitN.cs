@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// A surface that shows a bullet hit effect from BullHitCtrlPool
+public class BulhitN : MonoBehaviour
+{
+    public int hitType;
+
+    public void Hit(Vector3 point, Vector3 normal)
+    {
+        GameObject effect = BullHitCtrlPool.I.GetHitObjectFromPool(hitType);
+        effect.transform.position = point;
+        effect.transform.rotation = Quaternion.LookRotation(normal);
+        effect.SetActive(true);
+    }
+}

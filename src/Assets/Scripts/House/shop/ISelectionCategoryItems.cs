@@ -1,0 +1,5 @@
+public interface ISelectionCategoryItems
+{
+    DataCategory[] GetCategories();
+    Model GetItem(int category, int id);
+}

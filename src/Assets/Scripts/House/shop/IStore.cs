@@ -1,0 +1,5 @@
+public interface IStore
+{
+    IShopModel GetShopModel(int category, int id);
+    string StatusMessage(StatusModelShop status);
+}

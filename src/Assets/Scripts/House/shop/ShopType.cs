@@ -1,0 +1,7 @@
+//Indexes SpriteData.Shops[].
+public enum ShopType
+{
+    CARS,
+    CLOTHES,
+    WEAPONS
+}

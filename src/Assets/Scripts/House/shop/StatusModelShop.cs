@@ -1,0 +1,9 @@
+//Indexes ControllerShop.statusMessage[].
+public enum StatusModelShop
+{
+    Unavailable,
+    CanBuy,
+    Bought,
+    NoEnoughMoney,
+    NoCanBuyForCurrency
+}

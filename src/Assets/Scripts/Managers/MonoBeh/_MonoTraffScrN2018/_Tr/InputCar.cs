@@ -1,0 +1,7 @@
+public class InputCar
+{
+	public float throttle;
+	public float brake;
+	public float steer;
+	public bool isUpDown;
+}

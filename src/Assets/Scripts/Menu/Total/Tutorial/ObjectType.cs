@@ -1,0 +1,8 @@
+//Buildings the player can enter (MapInteractiveObject.Type, CtrlGoToBild).
+public enum ObjectType
+{
+	HOUSE,
+	CARS_SHOP,
+	CLOTHES_SHOP,
+	WEAPON_SHOP
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class TutorialStep {
+	public TutEleN HighlightedElement;
+	public AnimationsInCanvas.TypeAnimation ElementAnimationType = AnimationsInCanvas.TypeAnimation.SwipeImage;
+}

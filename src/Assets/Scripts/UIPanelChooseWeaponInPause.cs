@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UIPanelChooseWeaponInPause : IPanelElementUI
+{
+    public Button[] ButtonsWeapon; // index = (int)WeaponsSubTypes
+    WeapScrN weaponControl;
+
+    void Awake()
+    {
+        for (int i = 0; i < ButtonsWeapon.Length; i++)
+        {
+            WeaponsSubTypes subType = (WeaponsSubTypes)i;
+            ButtonsWeapon[i].onClick.AddListener(() => OnClickWeapon(subType));
+        }
+    }
+
+    public void Init(WeapScrN weapon)
+    {
+        weaponControl = weapon;
+    }
+
+    void OnClickWeapon(WeaponsSubTypes subType)
+    {
+        PlCtrl.I.ControlWeapon.ChooseWeapon(subType);
+        Active(false);
+    }
+
+    public void OnUpdateUIPanelChooseWeaponInPause()
+    {
+        PropertiesWeapon pw = null;
+        for (int i = 0; i < ButtonsWeapon.Length; i++)
+        {
+            WeaponsSubTypes subType = (WeaponsSubTypes)i;
+            ButtonsWeapon[i].interactable = subType == WeaponsSubTypes.FISTS || weaponControl.data.CheckAvailableWeapon(subType, ref pw);
+        }
+    }
+}

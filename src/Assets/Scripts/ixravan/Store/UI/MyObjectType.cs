@@ -1,0 +1,6 @@
+//Mode of the SetUIShopNhouse window.
+public enum MyObjectType
+{
+    SHOP,
+    HOUSE
+}

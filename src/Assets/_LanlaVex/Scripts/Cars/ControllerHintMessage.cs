@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ControllerHintMessage : MonoBehaviour
+{
+    public static ControllerHintMessage I;
+
+    private void Awake()
+    {
+        I = this;
+    }
+}

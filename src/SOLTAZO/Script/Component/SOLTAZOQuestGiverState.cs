@@ -1,0 +1,13 @@
+namespace SOLTAZO
+{
+    public enum SOLTAZOQuestGiverState
+    {
+        Init,
+        NoReady,
+        EmptyMission,
+        Ready,
+        Wait,
+        MissionStart,
+        MissionComplete
+    }
+}

@@ -1,0 +1,6 @@
+namespace MissionTask.Tutor
+{
+    public interface ITaskProgress<T>
+    {
+    }
+}

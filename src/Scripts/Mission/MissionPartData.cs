@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class MissionPartData
+{
+    public int ID;
+    public string InnerPath;
+}

@@ -1,0 +1,74 @@
+using UnityEngine;
+
+// Миссия 1, часть 1: под огнем полиции (PoliceShootFunnyN) добраться до машины и сесть в нее.
+public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
+{
+    public static QuestTutorP1 I;
+
+    // Машина миссии, дальше ее берут следующие части (Global.PlayerCar).
+    public AboutCar PlayerCar;
+
+    private QuestTutorMainN ctrlTutor;
+
+    private int stateTask = 0;
+
+    private void Awake()
+    {
+        I = this;
+    }
+
+    // Попадание пули полицейских рядом с игроком.
+    public void SetVisualHit(Vector3 pos)
+    {
+        GameObject hit = BullHitCtrlPool.I.GetHitObjectFromPool(2);
+        hit.transform.position = pos;
+        hit.SetActive(true);
+        hit.GetComponent<ParticleSystem>().Play();
+    }
+
+    public void TaskStart(QuestTutorMainN task)
+    {
+        ctrlTutor = task;
+        // При перезапуске части машина прошлой попытки заменяется новой.
+        if (ctrlTutor.Global.PlayerCar != null && ctrlTutor.Global.PlayerCar != PlayerCar)
+            Destroy(ctrlTutor.Global.PlayerCar.GO);
+        ctrlTutor.Global.PlayerCar = PlayerCar;
+        PlayerCar.TF.SetParent(null, true);
+        PlayerCar.LifeControl.OnDeath += OnDeathCar;
+        PlCtrl.I.CarControl.InVeh += OnInVehicle;
+
+        CheckPointArrow.Instance.Clear();
+        CheckPointArrow.Instance.AddTarget(PlayerCar.TF);
+        BlackColScr.Instance.Hide(1.5f, null, true);
+    }
+
+    private void OnInVehicle(VechInfN sender)
+    {
+        if (sender.TF != PlayerCar.TF)
+            return;
+        CheckPointArrow.Instance.Remove(PlayerCar.TF);
+        UserAnalytics.PushMessageSent("CHECKPOINTS:{ Mission_1_Part_1 - Complete } ");
+        ctrlTutor.TaskComplete();
+    }
+
+    private void OnDeathCar(GameObject sender)
+    {
+        TaskBreak();
+    }
+
+    public void TaskRelease()
+    {
+        PlCtrl.I.CarControl.InVeh -= OnInVehicle;
+        PlayerCar.LifeControl.OnDeath -= OnDeathCar;
+        Destroy(gameObject);
+    }
+
+    public void TaskBreak()
+    {
+        if (stateTask == 2)
+            return;
+
+        stateTask = 2;
+        BlackColScr.Instance.Show(3f, ctrlTutor.TaskFail, true);
+    }
+}

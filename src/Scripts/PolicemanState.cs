@@ -1,0 +1,10 @@
+public enum PolicemanState
+{
+    Idle,
+    Patrol,
+    Moving,
+    Attack,
+    RunToTarget,
+    Search,
+    FallBack
+}

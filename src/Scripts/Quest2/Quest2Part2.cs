@@ -1,0 +1,23 @@
+using UnityEngine;
+
+// part 2 of mission 2: not made, it is complete as soon as it starts
+public class Quest2part2 : MonoBehaviour
+{
+	private Quest2MainLineN ctrlMngr;
+
+	public void TaskStart(Quest2MainLineN task)
+	{
+		ctrlMngr = task;
+		ctrlMngr.TaskComplete(1);
+	}
+
+	public void RestartMission()
+	{
+		TaskStart(ctrlMngr);
+	}
+
+	public void TaskRelease()
+	{
+		Destroy(this.gameObject);
+	}
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+// Told by AnimatorLoopBegin/AnimatorLoopEnd (animator_hacks) when the looped animation begins and ends
+public abstract class CheatKostilForAnimatorLoop : MonoBehaviour
+{
+	protected bool inLoop;
+
+	public virtual void Begin()
+	{
+		inLoop = true;
+	}
+
+	public virtual void End()
+	{
+		inLoop = false;
+	}
+}

@@ -1,0 +1,10 @@
+//Animation state of an AboutPanN notification panel.
+public enum PanelState
+{
+    WAIT,
+    MOVE_APPEREANCE,
+    SQUEEZE,
+    WIDENING,
+    VIEWED,
+    MOVE_HIDING
+}
