@@ -267,6 +267,7 @@ public class NpcCtrlN : WlkrMainCtrl {
         ci.MoveControl.Info.TypeMove = moveType;
         AI.TypeMove = moveType;
         targTF = __target;
+        targGO = __target.gameObject;
         InvokeRepeating("CheckDistance", 0f, 0.5f);
     }
 

@@ -14,6 +14,7 @@ public static partial class Scenes
         EngineHost.RegisterScene("Boot", Boot, BuildBoot);
         EngineHost.RegisterScene("MainMenu", MainMenu, BuildMainMenu);
         EngineHost.RegisterScene("City", City, BuildCity);
+        RegisterTutorial();
         RegisterPrefabs();
     }
 
@@ -52,6 +53,7 @@ public static partial class Scenes
         CitySideMissions(city);
         CityStory(city);
         CityShops(city);
+        CityTutorialPanel(city);
         if (city.Camera == null)
             city.Camera = MainCamera();
     }

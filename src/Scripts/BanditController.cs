@@ -193,8 +193,11 @@ public class BandContrl : MonoBehaviour
 
     IEnumerator CheckBanditsOnPoint(float intervalTime)
     {
-        yield return new WaitForSeconds(intervalTime);
-        CheckBanditsVisibility();
+        while (true)
+        {
+            yield return new WaitForSeconds(intervalTime);
+            CheckBanditsVisibility();
+        }
     }
 
     void CheckBanditsVisibility()

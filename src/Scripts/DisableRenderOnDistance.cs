@@ -242,7 +242,7 @@ namespace OptimizeOnDistance
                 }
             }
 
-            i = remainsObjs;
+            i = remainsObjs - 1;
             while (i >= 0)
             {
                 currentRod = objs[i];

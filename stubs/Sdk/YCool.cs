@@ -31,8 +31,11 @@ namespace YCoolSDK.ChannelSDK.Common
         {
         }
 
+        public int ExitCount { get; private set; }
+
         public void OnExit()
         {
+            ExitCount++;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 
 // управление машиной игрока: посадка и высадка через CharAbout, события для остальных систем
 public class CrUsMoveScrN
@@ -6,6 +7,8 @@ public class CrUsMoveScrN
     private CharAbout character;
     private VechInfN currentVehicle;
     private string vehicleTag;
+    private InputCar input = new InputCar();
+    private const float ReachCar = 5f; // до машины, в которую садимся кнопкой
 
     public event Action<VechInfN> InVeh;
     public event Action<VechInfN> OutVeh;
@@ -16,6 +19,43 @@ public class CrUsMoveScrN
         this.character = character;
         character.GetCarControl.InVehicle += OnInVehicle;
         character.GetCarControl.OutVehicle += OnOutVehicle;
+        UIGamePanel.I.CarButton.onClick.AddListener(OnClickCar);
+    }
+
+    // кнопка машины: выйти из машины или сесть в ближайшую
+    void OnClickCar()
+    {
+        if (currentVehicle != null)
+        {
+            GetOutOfVehicle();
+            return;
+        }
+        AboutCar nearest = null;
+        float best = float.MaxValue;
+        foreach (Collider c in Physics.OverlapSphere(character.TF.position, ReachCar))
+        {
+            AboutCar car = c.GetComponentInParent<AboutCar>();
+            float dist = car != null ? (car.TF.position - character.TF.position).sqrMagnitude : best;
+            if (dist < best)
+            {
+                best = dist;
+                nearest = car;
+            }
+        }
+        if (nearest != null)
+            character.GetCarControl.SeatInVehicle(nearest);
+    }
+
+    // джойстик правит машиной игрока: вперёд газ, назад задний ход
+    public void ManualControl(Vector2 motion)
+    {
+        AboutCar car = currentVehicle as AboutCar;
+        if (car == null)
+            return;
+        input.throttle = Mathf.Clamp01(Mathf.Abs(motion.y));
+        input.steer = Mathf.Clamp(motion.x, -1f, 1f);
+        car.Controller.reverseGear = motion.y < 0f;
+        car.Controller.SetInputParam(input);
     }
 
     public void GetOutOfVehicle()
@@ -40,6 +80,7 @@ public class CrUsMoveScrN
         currentVehicle = vehicle;
         vehicleTag = vehicle.GO.tag;
         vehicle.GO.tag = "Player";
+        PlScrN.CurrentObjectPlayerControl = vehicle.TF;
         AboutCar car = vehicle as AboutCar;
         if (car != null)
         {
@@ -59,6 +100,7 @@ public class CrUsMoveScrN
     {
         currentVehicle = null;
         vehicle.GO.tag = vehicleTag;
+        PlScrN.CurrentObjectPlayerControl = null;
         AboutCar car = vehicle as AboutCar;
         if (car != null)
         {

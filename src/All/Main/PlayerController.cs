@@ -86,6 +86,7 @@ public class PlCtrl : MonoBehaviour
     void Update()
     {
         MoveControl.ManualControl(MobileJoystick.I.PublicMotion, FreeLookCam.I.camTrans.rotation);
+        CarControl.ManualControl(MobileJoystick.I.PublicMotion);
     }
 
     // класс контроля выбора игрова-го оружия
@@ -130,7 +131,7 @@ public class PlCtrl : MonoBehaviour
         {
             PropertiesWeapon wtype = GetWeaponByKind(weaponKind);
             if (wtype != null) {
-                return wtype.OverAllAmmo == wtype.Info.MaxCountAmmo;
+                return wtype.OverAllAmmo >= wtype.Info.MaxCountAmmo;
             }
 
             return false;
@@ -179,12 +180,12 @@ public class PlCtrl : MonoBehaviour
             WeaponsSubTypes beforeW = Weapon.CurrentTypeWeapon;
             if (Weapon.ChooseWeapon(subType))
             {
-                if (subType == WeaponsSubTypes.MELEE)
+                if (subType == WeaponsSubTypes.FISTS)
                 {
                     UIGamePanel.I.ClickButtonAttack -= Weapon.EbaniyKostilForShoot;
                     UIGamePanel.I.ClickButtonAttack += Damager.FightOn;
                 }
-                else if(beforeW == WeaponsSubTypes.MELEE)
+                else if(beforeW == WeaponsSubTypes.FISTS)
                 {
                     UIGamePanel.I.ClickButtonAttack += Weapon.EbaniyKostilForShoot;
                     UIGamePanel.I.ClickButtonAttack -= Damager.FightOn;
@@ -200,7 +201,7 @@ public class PlCtrl : MonoBehaviour
             do
             {
                 beforeT = (WeaponsSubTypes)(((int)beforeT + 1) % 9);
-            }while(!ChooseWeapon(beforeT) && beforeT != WeaponsSubTypes.MELEE);                            
+            }while(!ChooseWeapon(beforeT) && beforeT != WeaponsSubTypes.FISTS);                            
         }
 
         public void ChoosePrevSubTypeWeapon()
@@ -212,7 +213,7 @@ public class PlCtrl : MonoBehaviour
                 if(num < 0)
                     num = 8;
                 beforeT = (WeaponsSubTypes)num;
-            }while(!ChooseWeapon(beforeT) && beforeT != WeaponsSubTypes.MELEE);                            
+            }while(!ChooseWeapon(beforeT) && beforeT != WeaponsSubTypes.FISTS);                            
         }
 
         public bool AvailableWeapon(WeaponsKinds kind)
@@ -353,7 +354,7 @@ public class PlCtrl : MonoBehaviour
         {
             Healther.Health = StaticData.MaxPlayerHealth;
             Healther.Armor = StaticData.MaxPlayerArmor;
-            Healther.HP = StaticData.PD.CurrentHealth;
+            Healther.HP = StaticData.PD.CurrentHealth > 0 ? StaticData.PD.CurrentHealth : Healther.Health;
             Healther.ARMOR = StaticData.PD.CurrentArmor;
         }
 

@@ -14,7 +14,7 @@ public class UIGamePanel : MonoBehaviour
     }
 
     public PointerButton AttackButton;
-    public Button MiniMapButton, JumpButton, CrouchButton;
+    public Button MiniMapButton, JumpButton, CrouchButton, CarButton;
 
     public event Action<bool> ClickButtonAttack;
     public event Action ClickButtonMiniMap;

@@ -36,7 +36,7 @@ public sealed class MTLCtrlN : MonoBehaviour {
     public Vector3[] SpawnQuads;
     [HideInInspector]
     public int CountSpawnQuads;
-    [NonSerialized]
+    [HideInInspector]
     public List<Transform> points;
     #endregion
     void Awake() {
@@ -136,6 +136,12 @@ public sealed class MTLCtrlN : MonoBehaviour {
         return Vector3.zero;
     }
     public Transform GetNearPoint(Transform zzz, float yyy) {
-        return null;
+        Transform near = null;
+        float min = yyy * yyy;
+        foreach (Transform p in points) {
+            float d = (p.position - zzz.position).sqrMagnitude;
+            if (d < min) { min = d; near = p; }
+        }
+        return near;
     }
 }

@@ -78,7 +78,7 @@ public class BullHitCtrlPool : MonoBehaviour {
         else
             bloodCountEff = 0;
 
-        ParticleSystem part = BloodPoolPool[bloodCountEff].GetComponentInChildren<ParticleSystem>();
+        ParticleSystem part = BloodPoolPool[bloodCountEff].GetComponentInChildren<ParticleSystem>(true);
         part.Stop();
         return BloodPoolPool[bloodCountEff];
     }
@@ -119,14 +119,14 @@ public class BullHitCtrlPool : MonoBehaviour {
                 target = GetHitObjectFromPool( target.GetComponent<HealScr>() != null ? 5 : 1);
                 target.transform.position = p;
                 target.transform.rotation = Quaternion.LookRotation(n);
-                target.SetActive(false);
+                target.SetActive(true);
                 break;
             case 1:
                 target = GetHitObjectFromPool(5);
                 target.transform.position = p;
                 target.transform.rotation = Quaternion.LookRotation(n);
                 ChangeColor(target);
-                target.SetActive(false);
+                target.SetActive(true);
                 break;
             case 2:
                 target = GetHitObjectFromPool(0);
@@ -164,7 +164,7 @@ public class BullHitCtrlPool : MonoBehaviour {
 
     public void ChangeColor(GameObject obj)
     {
-        obj.GetComponentInChildren<ParticleSystem>().startColor = Color.blue;
+        obj.GetComponentInChildren<ParticleSystem>(true).startColor = Color.blue;
     }
 
     public void Hit(Transform point, GameObject obj)

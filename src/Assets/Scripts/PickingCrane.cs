@@ -89,7 +89,7 @@ public class PickingCrane : MonoBehaviour {
 			}
 
 		} else {
-			if (!(currAngle - startAngle >= 0.01f && currAngle - startAngle <= -0.01f && currPos - upPos >= 0.01f && currPos - upPos <= -0.01f)) {
+			if (!(Mathf.Abs (Mathf.DeltaAngle (startAngle, currAngle)) < 0.01f && Mathf.Abs (currPos - upPos) < 0.01f)) {
 
 				if (GetArrowDeviation () >= 180 && GetArrowDeviation () <= 359.5f) {
 					Move (Mathf.Max (2 * 1, currPos - upPos), Mathf.Min (0.2f, GetArrowDeviation ()));
@@ -145,6 +145,11 @@ public class PickingCrane : MonoBehaviour {
 			rope.localScale = Mathf.Abs (rope.localPosition.y / 3.110673f) * vUp + vRight + vForw;
 		}
 
+	}
+
+	void OnTriggerEnter(Collider other) {
+		if (other.CompareTag ("Box"))
+			MagnetInteraction (other.attachedRigidbody);
 	}
 
 	public void MagnetInteraction(Rigidbody rig) {

@@ -133,9 +133,9 @@ public class PropertiesWeapon : MonoBehaviour {
             if (value < 0) value = 0;
             else if (value > Info.MaxCountAmmo) value = Info.MaxCountAmmo;
             CountAmmo = value;
-            if (SG == StateGun.busy)
+            if (SG == StateGun.busy && IsEmptyCage)
             {
-                GunReloadAmmo();
+                SetAmmoInCage();
             }
             else if (!IsEmpty && SG == StateGun.empty)
             {

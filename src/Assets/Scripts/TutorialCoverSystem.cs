@@ -229,10 +229,10 @@ public class TutorialCoverSystem : MonoBehaviour {
 			switch(currentCoverPoint.type)
 			{
 			case CoverType.TALL_R:
-				lookTarget = new Vector3(end.x - (playerTransform.right * 0.4f).x, playerTransform.position.y, end.z - (playerTransform.right * 0.4f).x);
+				lookTarget = new Vector3(end.x - (playerTransform.right * 0.4f).x, playerTransform.position.y, end.z - (playerTransform.right * 0.4f).z);
 				break;
 			case CoverType.TALL_L:
-				lookTarget = new Vector3(end.x + (playerTransform.right * 0.4f).x, playerTransform.position.y, end.z + (playerTransform.right * 0.4f).x);
+				lookTarget = new Vector3(end.x + (playerTransform.right * 0.4f).x, playerTransform.position.y, end.z + (playerTransform.right * 0.4f).z);
 				break;
 			case CoverType.TALL_B:
 				break;
@@ -245,10 +245,11 @@ public class TutorialCoverSystem : MonoBehaviour {
 			}
 		}
 		playerTransform.rotation = Quaternion.Lerp(playerTransform.rotation, Quaternion.LookRotation(lookTarget - playerTransform.position), Time.fixedDeltaTime * 4);
-		outOfCover = true;
-		if (OnTestKostili)
+		if (OnTestKostili && !outOfCover && PlayerBeginShoot != null)
 		{
+			PlayerBeginShoot();
 		}
+		outOfCover = true;
 		playerControl.StartShooting();
 	}
 
@@ -343,6 +344,8 @@ public class TutorialCoverSystem : MonoBehaviour {
 			currentCoverIndex = 0;
 			currentCoverPoint = combatLines[currentLineIndex].linePoints[0];
 			running = true;
+			foreach (var enemy in combatLines[currentLineIndex].lineEnemies)
+				enemy.OnDeath += CheckLineCompletion;
 			playerControl.SetNormalState();
 			playerCharacterControl.SetTarget(combatLines[currentLineIndex].linePoints[currentCoverIndex].gameObject.transform);
 			lookTarget = currentCoverPoint.transform.position;

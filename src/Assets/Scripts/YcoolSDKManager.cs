@@ -63,6 +63,7 @@ public class YcoolSDKManager : MonoBehaviour
 
     void Start()
     {
+        if (_instance != null && _instance != this) { Destroy(gameObject); return; }
         _instance = this;
         channelClient = new ChannelClient();
         channelClient.InitStoreClient();

@@ -144,6 +144,7 @@ public class WlkrMainCtrl : MonoBehaviour
     public void Retreat(Vector3 pos)
     {
         if (IgnoreWalking) return;
+        if (Info.lane == null) { MoveNearLane(); return; }
 
         lc = Info.lane;
         Vector3 p = AI.Character.TF.position;
@@ -162,6 +163,7 @@ public class WlkrMainCtrl : MonoBehaviour
     public void GoNext()
     {
         if (IgnoreWalking) return;
+        if (Info.lane == null) { MoveNearLane(); return; }
 
         lc = Info.lane;
         if (Info.inverseDirection)

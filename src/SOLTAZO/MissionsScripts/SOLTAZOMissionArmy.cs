@@ -12,7 +12,12 @@ namespace SOLTAZO
 
 		protected override void AddMission()
 		{
-
+			SOLTAZOTimeController.I.ActivateTimer(info.CurrentTimer, false);
+			SOLTAZOTimeController.I.TimedEvent += ChangeTime;
+			PlScrN.Info.LifeControl.OnDeath += PlayerIsDead;
+			CopContrlN.Instance.Stars = info.TargetCount;
+			CopContrlN.Instance.freezeStarTimer = true;
+			OnChange();
 		}
 
 		void ChangeTime(TimeSpan newTimer)
@@ -28,7 +33,10 @@ namespace SOLTAZO
 
 		protected override void EndMission()
 		{
-
+			SOLTAZOTimeController.I.DeactivateTimer();
+			SOLTAZOTimeController.I.TimedEvent -= ChangeTime;
+			PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
+			CopContrlN.Instance.freezeStarTimer = false;
 		}
 
 		void PlayerIsDead(GameObject sender)

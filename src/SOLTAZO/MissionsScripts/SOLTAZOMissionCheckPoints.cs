@@ -119,6 +119,7 @@ namespace SOLTAZO
 			}
 			CheckPointArrow.Instance.Clear();
 			CheckpointsCars.I.MainCheckPoint.Enter -= AddTime;
+			CheckpointsCars.I.Finish -= CompleteMission;
 			PlCtrl.I.CarControl.InVeh -= EnterVeh;
 			PlCtrl.I.CarControl.OutVeh -= ExitVeh;
 			PlCtrl.I.CarControl.GetOutOfVehicle();

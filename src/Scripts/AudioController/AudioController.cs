@@ -155,7 +155,7 @@ public static class AudioController
             playing.RemoveAt(i);
             UnRegisterSource(data.ID);
             data.AS.Stop();
-            data.pool.ReturnElement(data);
+            pool.ReturnElement(data);
         }
     }
 }

@@ -60,7 +60,9 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable {
 		camTrans = cam.transform;
 		camOriginalPos = camTrans.localPosition;
 		currentCamPos = this.camOriginalPos;
-		SetMode(CurrentState);
+		CameraState startState = CurrentState;
+		CurrentState = CameraState.NONE;
+		SetMode(startState);
 
 	}
 

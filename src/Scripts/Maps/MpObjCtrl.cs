@@ -34,6 +34,7 @@ namespace GameMaps
         /// </summary>
         public void Active(bool state)
         {
+            enabled = state;
         }
 
         public void Registry(MpObjN obj)

@@ -16,6 +16,7 @@ public class NMMCtrlN : MonoBehaviour
     }
     public void Show(bool state)
     {
-
+        UIElement.SetActive(state);
+        enabled = state;
     }
 }

@@ -54,6 +54,7 @@ namespace UnityEngine
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
         static readonly Dictionary<string, Func<GameObject>> prefabBuilders = new Dictionary<string, Func<GameObject>>();
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+        static readonly Dictionary<string, Type> artFolders = new Dictionary<string, Type>();
         static List<GameObject> deferred;
         internal static bool buildingPrefab;
         static bool cloning;
@@ -79,6 +80,20 @@ namespace UnityEngine
         {
             prefabBuilders[path] = build;
             prefabs.Remove(path);
+        }
+
+        // Art the game loads by path without a type (Resources.Load(path)): under folder, a blank placeholder of type.
+        public static void RegisterArt(string folder, Type type)
+        {
+            artFolders[folder.TrimEnd('/') + "/"] = type;
+        }
+
+        internal static Type ArtType(string path)
+        {
+            foreach (var f in artFolders)
+                if (path.StartsWith(f.Key, StringComparison.Ordinal))
+                    return f.Value;
+            return null;
         }
 
         internal static GameObject LoadPrefab(string path)
@@ -341,13 +356,22 @@ namespace UnityEngine
             }
         }
 
+        // As Unity does, also a component whose only constructor takes optional arguments (their defaults).
+        static Component NewComponent(Type type)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            ConstructorInfo ctor = type.GetConstructor(all, null, Type.EmptyTypes, null)
+                ?? type.GetConstructors(all).First(k => k.GetParameters().All(p => p.IsOptional));
+            return (Component)ctor.Invoke(ctor.GetParameters().Select(p => p.DefaultValue).ToArray());
+        }
+
         internal static Component AddComponent(GameObject go, Type type)
         {
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (t != null && go.GetComponent(t) == null)
                         AddComponent(go, t);
-            var c = (Component)Activator.CreateInstance(type, true);
+            var c = NewComponent(type);
             c.go = go;
             if (typeof(Transform).IsAssignableFrom(type))
             {
@@ -518,7 +542,7 @@ namespace UnityEngine
             {
                 if (c.destroyed)
                     continue;
-                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                var copy = NewComponent(c.GetType());
                 copy.go = go;
                 if (c is Behaviour b)
                     ((Behaviour)copy).enabledFlag = b.enabledFlag;
@@ -750,6 +774,10 @@ namespace UnityEngine
 
         public static void Reset(string persistentDataPath = null)
         {
+            // The old run ends as a quitting player's does: its objects get OnDisable/OnDestroy (they drop static subscriptions).
+            foreach (GameObject go in objects.ToArray())
+                if (!go.destroyed && !go.isAsset && ReferenceEquals(go.transform.parent, null))
+                    DestroyNow(go);
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
@@ -764,6 +792,7 @@ namespace UnityEngine
             scenes.Clear();
             prefabBuilders.Clear();
             prefabs.Clear();
+            artFolders.Clear();
             deferred = null;
             buildingPrefab = cloning = inFrame = false;
             pendingScene = -1;

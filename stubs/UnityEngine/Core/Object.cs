@@ -178,7 +178,9 @@ namespace UnityEngine
                     if (!c.destroyed && type.IsInstanceOfType(c))
                         found.Add(c);
             }
-            return found.ToArray();
+            var typed = Array.CreateInstance(type, found.Count); // typed as Unity's, so `as Text[]` works
+            Array.Copy(found.ToArray(), typed, found.Count);
+            return (Object[])typed;
         }
     }
 }

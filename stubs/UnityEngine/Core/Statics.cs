@@ -304,6 +304,8 @@ namespace UnityEngine
                     if (File.Exists(file))
                         return new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
                 }
+                if (type == typeof(Object) && EngineHost.ArtType(path) != null)
+                    return Load(path, EngineHost.ArtType(path));
                 return null;
             }
             if (!typeof(Object).IsAssignableFrom(type) || type.IsAbstract || typeof(Component).IsAssignableFrom(type))

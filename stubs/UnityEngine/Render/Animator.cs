@@ -1,4 +1,5 @@
 // Stand-in for Unity's Animator: keeps parameters (name and hash share a slot), layer weights and the last state played, plays nothing; written from this project's callers.
+// Root motion (deltaPosition, as Unity gives it with or without applyRootMotion) is plain: along the body's forward, the "Forward" parameter times RootMotionSpeed per second.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -169,9 +170,11 @@ namespace UnityEngine
             get { return true; }
         }
 
+        public const float RootMotionSpeed = 5f;
+
         public Vector3 deltaPosition
         {
-            get { return Vector3.zero; }
+            get { return transform.forward * (GetFloat("Forward") * RootMotionSpeed * Time.deltaTime); }
         }
 
         public Quaternion deltaRotation

@@ -45,14 +45,27 @@ namespace UnityEngine
                 Deliver<IPointerUpHandler>(go, NewPointerData(go), (h, d) => h.OnPointerUp(d), false);
         }
 
+        // The finger going down on, or lifted from, go (a touch area) at a screen point: taps and swipes.
+        public static void PointerDown(GameObject go, Vector2 at)
+        {
+            if (Tappable(go))
+                Deliver<IPointerDownHandler>(go, NewPointerData(go, at), (h, d) => h.OnPointerDown(d), true);
+        }
+
+        public static void PointerUp(GameObject go, Vector2 at)
+        {
+            if (Tappable(go))
+                Deliver<IPointerUpHandler>(go, NewPointerData(go, at), (h, d) => h.OnPointerUp(d), false);
+        }
+
         static bool Tappable(GameObject go)
         {
             return go != null && go.activeInHierarchy;
         }
 
-        static PointerEventData NewPointerData(GameObject go)
+        static PointerEventData NewPointerData(GameObject go, Vector2? at = null)
         {
-            Vector2 p = ScreenPointOf(go);
+            Vector2 p = at ?? ScreenPointOf(go);
             var data = new PointerEventData(EventSystem.current);
             data.pointerId = 0;
             data.button = PointerEventData.InputButton.Left;

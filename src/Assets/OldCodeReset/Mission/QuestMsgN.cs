@@ -570,7 +570,7 @@ public class QuestMsgN : MonoBehaviour {
     }
 
     public static void PlayDialogAudio(RecordDialogAudio[] aus, Action callback = null, bool isMacro = false) {
-        if (aus == null || aus.Length == 0) { Debug.Log("Empty Dialog"); return; }
+        if (aus == null || aus.Length == 0) { Debug.Log("Empty Dialog"); if (callback != null) callback(); return; }
 
         float time = 0;
         for (int i = 0; i < aus.Length; i++) {

@@ -34,7 +34,7 @@ public class GameController : MonoBehaviour
         TmngrScr.SetScaleTime(1);
 
         Instance = this;
-        GameController.Paused = false;
+        Pause(false);
     }
 
     void Start()

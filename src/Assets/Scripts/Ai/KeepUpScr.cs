@@ -14,6 +14,7 @@ public class KeepUpScr : MonoBehaviour
     {
         car = GetComponent<AboutCar>();
         playerTransform = PlScrN.CurrentObjectPlayerControl;
+        CarPlayer = playerTransform.GetComponent<AboutCar>();
     }
 
     void Update()

@@ -201,7 +201,7 @@ public class ThirdPersonCharacter : MonoBehaviour
 		}
 	}
 
-    void Start()
+    void Awake()
     {
         Init();
     }

@@ -184,6 +184,8 @@ public class TutorialMissionController : MonoBehaviour
 	public void SkipTutorial()
 	{
 		UserAnalytics.PushMessageSent("Событие на сцене tutorial: пропустил сцену");
+		if (eSkipLevel != null)
+			eSkipLevel();
 		ENDLEVEL();
 	}
 }

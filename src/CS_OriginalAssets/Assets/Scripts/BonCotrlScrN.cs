@@ -32,8 +32,6 @@ public class BonCotrlScrN : MonoBehaviour
 		Init ();		
 		PlusButton.Callback += OnClickPlusButton;
 		this.SetBonuses ();
-
-        this.SetFindGOfalse();
 	}
 
     private void SetFindGOfalse()

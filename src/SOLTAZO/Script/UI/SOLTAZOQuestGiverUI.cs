@@ -81,11 +81,9 @@ namespace SOLTAZO
 
         public void Hide()
         {
+            SOLTAZOQuestGiverControl.Change -= Show;
             if (PanelNotAvailable.activeSelf)
-            {
                 SOLTAZOTimeController.I.DeactivateTimer();
-                SOLTAZOQuestGiverControl.Change -= Show;
-            }
 
             if (PanelSOLTAZOQuestGiverUI.activeSelf) PanelSOLTAZOQuestGiverUI.SetActive(false);
         }

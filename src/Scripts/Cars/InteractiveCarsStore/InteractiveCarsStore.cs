@@ -41,7 +41,7 @@ public class InteractiveCarsStore : MonoBehaviour
             }
         }
 
-        return new GameObject("EmptyCar");
+        return null;
     }
 
     GameObject CreateCar(InteractiveCreateZone icz, CarsKinds typeCar)

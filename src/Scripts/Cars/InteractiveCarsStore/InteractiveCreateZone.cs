@@ -10,11 +10,5 @@ public class InteractiveCreateZone
     public Vector3 Center;       
     public Vector3 HalfSize;    
     public Vector3 Rotation;
-    [NonSerialized, HideInInspector]
-    public Quaternion Qua;
-
-    public InteractiveCreateZone()
-    {
-        Qua = Quaternion.Euler(Rotation);
-    }
+    public Quaternion Qua { get { return Quaternion.Euler(Rotation); } }
 }

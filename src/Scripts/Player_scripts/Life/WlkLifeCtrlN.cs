@@ -128,7 +128,7 @@ public class WlkLifeCtrlN : MonoBehaviour
 
     IEnumerator OffVisualDamagePanel()
     {
-        VisualDamagePanel.SetActive(false);
+        VisualDamagePanel.SetActive(true);
         yield return yi_VisualDamagePanel;
         VisualDamagePanel.SetActive(false);
         damageTake = null;

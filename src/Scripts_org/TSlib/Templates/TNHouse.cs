@@ -209,7 +209,6 @@ public class CtrlHouseN : MonoBehaviour, IBuildingInteractive
 	// Update is called once per frame
 	void Update ()
 	{
-		SetFindGOtransform ();
 	}
 
 	private void SetFindGOtransform()

@@ -32,12 +32,12 @@ public class CellarPhoneUI : MonoBehaviour
 
     void OnEnable()
     {
-
+        CellarPhCtrlN.ViewPanel += SetPanel;
     }
 
     void OnDisable()
     {
-        
+        CellarPhCtrlN.ViewPanel -= SetPanel;
     }
     
     #region Actions

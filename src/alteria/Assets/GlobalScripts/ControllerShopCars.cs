@@ -106,7 +106,7 @@ public sealed class ControllerShopCars : ControllerShop<ShopCarCategory, ShopCar
         PlCtrl.I.CarControl.ForceSeatInVehicle(aboutCar);
         UI.Active(false);
 
-        return false;
+        return true;
     }
 
     #endregion

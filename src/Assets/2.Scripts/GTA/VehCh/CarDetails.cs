@@ -14,7 +14,7 @@ public sealed class CarDetails : VechDetN
     public bool Police;
     bool policeCar;
     public int carType, carSkin;
-    bool InitColor;
+    bool InitColor, chasing;
 
     static string[] message;
 
@@ -108,6 +108,8 @@ public sealed class CarDetails : VechDetN
         {
             StartPlayerChase();
         }
+        else if (Police && chasing)
+            StopChase();
     }
     void Start()
     {
@@ -177,12 +179,14 @@ public sealed class CarDetails : VechDetN
 
     public void StartPlayerChase()
     {
+        chasing = true;
         if (OnChangeChasePlayer != null)
             OnChangeChasePlayer(true);
     }
 
     public void StopChase()
     {
+        chasing = false;
         if (OnChangeChasePlayer != null)
             OnChangeChasePlayer(false);
     }

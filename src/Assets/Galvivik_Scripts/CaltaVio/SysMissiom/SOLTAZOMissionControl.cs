@@ -80,6 +80,8 @@ namespace SOLTAZO
         {
             if (MissionPreStart != null)
                 MissionPreStart();
+            info.CurrentCount = 0;
+            info.CurrentTimer = info.TargetTimer;
 
             switch (info.TypeMission)
             {
@@ -139,13 +141,13 @@ namespace SOLTAZO
             {
                 RemoveMission();
                 int Momney = info.Reward.Rewards["money"];
-                int AmmoLeft;
+                int AmmoLeft = 0;
                 if (info.Reward.Rewards.ContainsKey("ammo_m16"))
                 {
                     AmmoLeft = info.Reward.Rewards["ammo_m16"];
                 }
 
-                QuestKosiliCtrl.I.MissionUI.Completed.Set(Momney, 0);
+                QuestKosiliCtrl.I.MissionUI.Completed.Set(Momney, AmmoLeft);
                 info.Reward.Get();
                 if (MissionComplete != null)
                     MissionComplete(info);
@@ -220,6 +222,10 @@ namespace SOLTAZO
                 {
                     case "money":
                         PlCtrl.I.ControlMoney.Money += Rewards[key];
+                        break;
+
+                    case "ammo_m16":
+                        PlCtrl.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.RifleM16, Rewards[key]);
                         break;
 
                     case "gold":

@@ -53,6 +53,10 @@ namespace SOLTAZO
                 case SOLTAZOTypeMission.CrushTruck:
                     CrushTruck(ref newInfo);
                     break;
+
+                case SOLTAZOTypeMission.Survival:
+                    Chaoswalk(ref newInfo);
+                    break;
             }
             return newInfo;
         }

@@ -57,8 +57,9 @@ public class GarCtrlNN : MonoBehaviour
         };
     }
 
-    private void Start()
+    private System.Collections.IEnumerator Start()
     {
+        yield return null; // дом подписывается в своём Start
         for (int i = 0; i < saveElement.SaveInfo.Count; i++)
             VehicleActionWithGarage?.Invoke(saveElement.SaveInfo[i].ID, i, true);
     }

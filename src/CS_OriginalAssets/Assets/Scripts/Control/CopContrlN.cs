@@ -258,7 +258,8 @@ public class CopContrlN : MonoBehaviour
         {
             crimeTime -= checkTime;
         }
-        CrimeLVL = Mathf.CeilToInt(crimeTime / crimeIntN);
+        if (CrimeLVL != (CrimeLVL = Mathf.CeilToInt(crimeTime / crimeIntN)) && CrimeLVL > 0 && ChangeStars != null)
+            ChangeStars(CrimeLVL);
 
         if (crimeTime <= 0)
         {
@@ -304,7 +305,7 @@ public class CopContrlN : MonoBehaviour
                                 policeComponent = policemanObject.GetComponent<CopNPC>();
                             }
                         }
-						if (policeComponent != null && policeComponent.transform.parent.GetComponent<CarCtrlStyleTGA>() == null)
+						if (policeComponent != null && policeComponent.GetComponentInParent<CarCtrlStyleTGA>() == null)
                         {
                             policeComponent.controller = this;
                             policeComponent.selfGO.SetActive(true);
@@ -360,7 +361,7 @@ public class CopContrlN : MonoBehaviour
             cnpc = cn;
             if (cnpc.behaviorType != PolicemanState.Attack)
             {
-				if ((cnpc.selfTrans.position - playerTransform.position).sqrMagnitude >= 5000f && cnpc.transform.parent.GetComponent<CarCtrlStyleTGA>() == null)
+				if ((cnpc.selfTrans.position - playerTransform.position).sqrMagnitude >= 5000f && cnpc.GetComponentInParent<CarCtrlStyleTGA>() == null)
                     return cnpc;
             }
         }

@@ -7,7 +7,7 @@ public class CtrlQuestUIn : MonoBehaviour
     public UIMissionCanceledInfo Canceled;
 
     private IPanelElementUI[] elements;
-    private int itID;
+    private int itID = -1;
     public void Deactive()
     {
         if (itID != -1)

@@ -69,7 +69,7 @@ public class UIPanelLoading : MonoBehaviour
     private void Update()
     {
         if (active != 1) { return; }
-        if (Async == null) { active = -1; }
+        if (Async == null) { active = -1; return; }
         float delta = Time.unscaledDeltaTime;
         float progress = Async.progress;     //прогресс статики
 

@@ -47,6 +47,15 @@ public class CheckPoint : MonoBehaviour
         isActive = false;
     }
 
+    private void OnTriggerEnter(Collider coll)
+    {
+        if (isActive && coll.tag == "Player" && OnChecked != null)
+        {
+            SetInActive();
+            OnChecked(gameObject);
+        }
+    }
+
     public virtual bool IsActive() { return isActive; }
 
     public virtual void Check()

@@ -88,7 +88,7 @@ public class BildTutor : MonoBehaviour, ITutorialScheme {
 	public void EndTutorial () {
 		isTutorialCompleted = true;
 		if (HomeDoor) {
-			HomeDoor.Enter -= StartTutorial;
+			HomeDoor.Enter -= AddEvents;
 		}
         LockButtons(null, true);
 	}

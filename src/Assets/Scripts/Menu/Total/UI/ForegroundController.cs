@@ -3,7 +3,7 @@ using UnityEngine.Events;
 using System.Collections.Generic;
 
 public class ForegroundController {
-    List <SelItByOnclickN> elementsList;
+    List <SelItByOnclickN> elementsList = new List<SelItByOnclickN>();
 
 	void Awake () {
         Init();

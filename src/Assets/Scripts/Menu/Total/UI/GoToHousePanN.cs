@@ -24,6 +24,7 @@ public class GoToHousePanN : MonoBehaviour {
 		if (EnterPanelUI) {
 			EnterPanelUI.Active (false);
 		}
+		InitTranslations ();
 	}
 	void Start () {
         
@@ -40,7 +41,7 @@ public class GoToHousePanN : MonoBehaviour {
 		}
 	}
 
-    void EnterToHouse () {
+    public void EnterToHouse () {
 		EnterPanelUI.Active (false);
         if (DCManager) {
 			if (ApplyHousePanelEvent != null) {
@@ -49,7 +50,7 @@ public class GoToHousePanN : MonoBehaviour {
 			UserAnalytics.PushMessageSent ("USER_ACTION_EVENTS:{ Open "+Type.ToString()+" }");
         }
     }
-	void ClosePanel () {
+	public void ClosePanel () {
 		nameID = -1;
 		EnterPanelUI.Active (false);
 		if (CancelHousePanelEvent != null) {
@@ -58,5 +59,8 @@ public class GoToHousePanN : MonoBehaviour {
 	}
 
 	void InitTranslations () {
+		Translations = new Dictionary <ObjectType, string[]> {
+			{ObjectType.HOUSE, new [] {"ВЫ ХОТИТЕ ЗАЙТИ В ДОМ?", "你是否想进入藏身屋?"}}
+		};
 	}
 }

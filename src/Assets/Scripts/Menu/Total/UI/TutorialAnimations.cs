@@ -48,8 +48,8 @@ public class TutorialAnimations : AnimationsInCanvas {
         float oldTimeScale = Time.timeScale, sbam = 0f, spap = 0f;
 		while (true) {
             if (RandomSpeed) {
-                YI_SpeedBetweenAnim = new WaitForSeconds(Random.Range(MinSpeedBetweenAnim, MaxSpeedBetweenAnim));
-                YI_SpeedPlayAnim = new WaitForSeconds(Random.Range(MinSpeedPlayAnim, MaxSpeedPlayAnim));
+                YI_SpeedBetweenAnim = new WaitForSeconds(sbam = Random.Range(MinSpeedBetweenAnim, MaxSpeedBetweenAnim));
+                YI_SpeedPlayAnim = new WaitForSeconds(spap = Random.Range(MinSpeedPlayAnim, MaxSpeedPlayAnim));
             }
 
             if (oldTimeScale > 0.0f) {

@@ -581,7 +581,7 @@ public class SetUIShopNhouse : IPanelElementUI
         if (type == MyObjectType.SHOP)
         {
             SetItem = SetShopItem;
-            AddFreeMoneyGameObject();
+            if (ShopHead.HeadLinePanel.transform.Find("FreeAds") == null) AddFreeMoneyGameObject();
         }
         if (type == MyObjectType.HOUSE)
         {

@@ -77,7 +77,7 @@ public class CtrlMainQuest : MonoBehaviour
 	/// </summary>
     private void DeathPlayer(GameObject sender)
     {
-        currentActive.BreakMission();
+        if (currentActive != null) currentActive.BreakMission();
     }
 
     private void Awake()

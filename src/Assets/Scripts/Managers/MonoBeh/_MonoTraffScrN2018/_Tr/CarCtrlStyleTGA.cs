@@ -82,14 +82,6 @@ public class CarCtrlStyleTGA : MonoBehaviour
 			gasInput = 0f;
 			steerInput = 0f;
 		}
-		else if (!AIController && MobileJoystick.I != null)
-		{
-			// машиной игрока правит джойстик: вперёд газ, назад задний ход
-			Vector2 motion = MobileJoystick.I.PublicMotion;
-			steerInput = Mathf.Clamp(motion.x, -1f, 1f);
-			gasInput = Mathf.Clamp01(Mathf.Abs(motion.y));
-			reverseGear = motion.y < 0f;
-		}
 
 		float dt = Time.deltaTime;
 		Vector3 velocity = rigid.velocity;

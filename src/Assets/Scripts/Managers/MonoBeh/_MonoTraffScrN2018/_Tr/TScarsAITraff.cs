@@ -1284,6 +1284,7 @@ public class TScarsAITraff : MonoBehaviour
 			num = 3f;
 		}
 		newInputSteer = 0f;
+		raycasting = false;
 		float[] array = ((!carController.reverseGear) ? angles : angles2);
 		float num2 = num;
 		float num3 = num;
@@ -1292,7 +1293,7 @@ public class TScarsAITraff : MonoBehaviour
 		RaycastHit hitInfo;
 		for (int num5 = array.Length - 1; num5 >= 0; num5--)
 		{
-			if (Physics.Raycast(localPosition, Quaternion.AngleAxis(array[num5], up) * forward, out hitInfo, (num5 <= 3) ? num2 : num3, obstacleLayers, QueryTriggerInteraction.Ignore) && !(hitInfo.transform.root == base.transform) && !(hitInfo.collider.gameObject == PlScrN.CurrentObjectPlayerControl))
+			if (Physics.Raycast(localPosition, Quaternion.AngleAxis(array[num5], up) * forward, out hitInfo, (num5 <= 3) ? num2 : num3, obstacleLayers, QueryTriggerInteraction.Ignore) && !(hitInfo.transform.root == base.transform) && !(hitInfo.collider.transform == PlScrN.CurrentObjectPlayerControl))
 			{
 				newInputSteer += lerp_Steer[num5] * (1f - hitInfo.distance * num4);
 				raycasting = true;

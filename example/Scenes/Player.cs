@@ -1,0 +1,169 @@
+// Part B (player): the hero as the game holds it, the camera rig, the HUD canvas (joystick, touch
+// pad, attack/jump/crouch/minimap buttons, game menu), the death popup, the black fade, the
+// respawn place and the autosave. As a scene file would hold them: src/ classes, references, blank art.
+using UnityEngine;
+using UnityEngine.UI;
+using UserDialogMessage;
+
+public static partial class Scenes
+{
+    static partial void CityPlayer(CityScene city)
+    {
+        // The controller object first: the player's components look up PlScrN.Info when enabled.
+        var plCtrl = new GameObject("PlayerController").AddComponent<PlCtrl>();
+
+        var player = new GameObject("Player");
+        player.tag = "Player";
+        var about = player.AddComponent<CharAbout>();
+        player.AddComponent<Rigidbody>();
+        var capsule = player.AddComponent<CapsuleCollider>();
+        capsule.center = new Vector3(0f, 0.9f, 0f);
+        capsule.height = 1.8f;
+        capsule.radius = 0.3f;
+        player.AddComponent<Animator>();
+        player.AddComponent<ThirdPersonCharacter>();
+        player.AddComponent<HealScr>();
+        var data = player.AddComponent<WeapDatN>();
+        data.AS = player.AddComponent<AudioSource>();
+        player.AddComponent<WeapScrN>().data = data;
+        player.AddComponent<DmgScr>();
+        player.AddComponent<Character>();
+        player.AddComponent<CharCarControl>();
+        player.AddComponent<CharIKControl>();
+        var ai = player.AddComponent<ImprovedAICharacterControl>();
+        ai.Agent = player.AddComponent<NavMeshAgent>();
+        ai.Character = about;
+        ai.TypeMove = MovementType.Walk;
+        plCtrl.PlayerTarget = about;
+        city.Player = player;
+        city.PlayerControl = plCtrl;
+
+        // Camera rig: root (FreeLookCam) -> pivot -> camera.
+        var rig = new GameObject("FreeLookCameraRig");
+        var pivot = new GameObject("Pivot");
+        pivot.transform.SetParent(rig.transform, false);
+        var cam = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener));
+        cam.tag = "MainCamera";
+        cam.transform.SetParent(pivot.transform, false);
+        cam.transform.localPosition = new Vector3(0f, 0f, -6f);
+
+        // HUD canvas.
+        var canvasGo = new GameObject("Canvas", typeof(RectTransform));
+        var canvas = canvasGo.AddComponent<Canvas>();
+        canvas.worldCamera = cam.GetComponent<Camera>();
+        city.Canvas = canvasGo;
+
+        var pad = BUiObject("TouchPad", canvasGo).AddComponent<TouchPad>();
+        pad.TouchAreas = new[] { BUiImage("TouchAreaFull", pad.gameObject), BUiImage("TouchAreaSmall", pad.gameObject) };
+        var freeLook = rig.AddComponent<FreeLookCam>();
+        BSetField(freeLook, "TPad", pad);
+        BSetField(freeLook, "m_TurnSmoothing", 10f);
+        city.Camera = cam;
+        city.CameraRig = freeLook;
+
+        BUiImage("Joystick", canvasGo).AddComponent<MobileJoystick>();
+
+        var panelGo = BUiObject("UIGamePanel", canvasGo);
+        var panel = panelGo.AddComponent<UIGamePanel>();
+        var attack = BUiObject("AttackButtons", panelGo).AddComponent<UIPointerDownUpElements>();
+        attack.Elements = new[] { BUiImage("Attack", attack.gameObject).GetComponent<Image>() };
+        panel.AttackButton = new UIGamePanel.PointerButton { Button = attack };
+        panel.MiniMapButton = BUiButton("MiniMap", panelGo);
+        panel.JumpButton = BUiButton("Jump", panelGo);
+        panel.CrouchButton = BUiButton("Crouch", panelGo);
+
+        var pause = BUiObject("PausePanel", canvasGo);
+        pause.SetActive(false);
+        city.PausePanel = pause.AddComponent<UIPausePanel>();
+
+        var menu = canvasGo.AddComponent<GameMenu>();
+        menu.Canvas = canvas;
+        menu.CanvasRoot = canvasGo.GetComponent<RectTransform>();
+        menu.GamePanel = panel;
+        menu.PausePanel = city.PausePanel;
+        menu.ParentTakenMoneyView = BUiObject("TakenMoney", canvasGo).GetComponent<RectTransform>();
+
+        // Sprites of the popups (blank art).
+        var sprites = canvasGo.AddComponent<SpriteData>();
+        sprites.AdVideoWatch = new Sprite();
+        sprites.Restart = new Sprite();
+        sprites.Health = new Sprite();
+        sprites.Armor = new Sprite();
+        sprites.Money = new Sprite();
+
+        // Dialog popup (death: Continue / Restart).
+        var dlgGo = BUiObject("UserDialogMessage", canvasGo);
+        var ui = dlgGo.AddComponent<UIUserDialogMessage>();
+        ui.Panel = BUiImage("Panel", dlgGo);
+        ui.MainText = BUiText("MainText", ui.Panel);
+        ui.MainImage = BUiImage("MainImage", ui.Panel).GetComponent<Image>();
+        ui.AcceptButton = BUiButton("Accept", ui.Panel);
+        ui.AcceptText = BUiText("Text", ui.AcceptButton.gameObject);
+        ui.AcceptImage = BUiImage("Icon", ui.AcceptButton.gameObject).GetComponent<Image>();
+        ui.CancelButton = BUiButton("Cancel", ui.Panel);
+        ui.CancelText = BUiText("Text", ui.CancelButton.gameObject);
+        ui.CancelImage = BUiImage("Icon", ui.CancelButton.gameObject).GetComponent<Image>();
+        ui.Panel.SetActive(false);
+        var dialog = dlgGo.AddComponent<ControllerUserDialogMessage>();
+        dialog.UIUserDialogMessagePanel = ui;
+        city.Dialog = dialog;
+
+        // Death, respawn, hit flash and fade.
+        var life = new GameObject("WalkLifeControl").AddComponent<WlkLifeCtrlN>();
+        life.VisualDamagePanel = BUiImage("VisualDamagePanel", canvasGo);
+        life.VisualDamagePanel.SetActive(false);
+        var respawn = new GameObject("PlayerRespawnPlace");
+        respawn.transform.position = new Vector3(0f, 0f, 10f);
+        life.PlayerRespawnPlace = respawn.transform;
+        city.Life = life;
+        var black = BUiImage("BlackScreen", canvasGo).AddComponent<BlackColScr>();
+        black.Image = black.GetComponent<Image>();
+        black.Image.color = Color.black;
+        city.BlackScreen = black;
+
+        new GameObject("SaveDataControl").AddComponent<SavDatCtrlN>();
+        city.GameController = new GameObject("GameController").AddComponent<GameController>(); // saves on quit
+    }
+
+    static GameObject BUiObject(string name, GameObject parent)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static GameObject BUiImage(string name, GameObject parent)
+    {
+        var go = BUiObject(name, parent);
+        go.AddComponent<Image>().sprite = new Sprite();
+        return go;
+    }
+
+    static Button BUiButton(string name, GameObject parent)
+    {
+        return BUiImage(name, parent).AddComponent<Button>();
+    }
+
+    static Text BUiText(string name, GameObject parent)
+    {
+        return BUiObject(name, parent).AddComponent<Text>();
+    }
+
+    static void BSetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+    }
+}
+
+public partial class CityScene
+{
+    public GameObject Player;
+    public PlCtrl PlayerControl;
+    public FreeLookCam CameraRig;
+    public GameObject Canvas;
+    public UIPausePanel PausePanel;
+    public ControllerUserDialogMessage Dialog;
+    public WlkLifeCtrlN Life;
+    public BlackColScr BlackScreen;
+    public GameController GameController;
+}

@@ -1,0 +1,281 @@
+// Part I (shops, house and bonuses): the weapon, clothes and car shops and the safe house, each
+// entered by walking into its door zone; the shop/house window with its 3D preview camera; the
+// car delivery zone; the mask slot on the hero's head; the bonus panel; the catalogues' prefabs.
+// As a scene file would hold them: src/ classes, inspector references, blank art.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static partial void CityShops(CityScene city)
+    {
+        RegisterShopPrefabs();
+        GameObject canvas = city.Canvas != null ? city.Canvas : ShUi("Canvas", null, typeof(Canvas));
+        SpriteData sprites = canvas.GetComponent<SpriteData>();
+        if (sprites == null)
+            sprites = canvas.AddComponent<SpriteData>();
+        sprites.Shops = new[] { new Sprite(), new Sprite(), new Sprite() };
+        sprites.House = new Sprite();
+        sprites.Gems = new Sprite();
+        if (sprites.Money == null)
+            sprites.Money = new Sprite();
+
+        city.Buildings = new GameObject("GoToBuilding").AddComponent<CtrlGoToBild>();
+
+        // Preview: root -> pivot -> camera (not the main camera); the model place spins.
+        var viewRoot = new GameObject("ViewModelRoot");
+        viewRoot.transform.position = new Vector3(0f, -500f, 0f);
+        var viewPivot = new GameObject("Pivot");
+        viewPivot.transform.SetParent(viewRoot.transform, false);
+        var viewCam = new GameObject("ViewCamera").AddComponent<Camera>();
+        viewCam.transform.SetParent(viewPivot.transform, false);
+        viewCam.enabled = false;
+        var place = new GameObject("PlaceModel");
+        place.transform.position = viewRoot.transform.position;
+        var view = viewRoot.AddComponent<CamViewScrN>();
+        view.Cam = viewCam;
+        view.PlaceModel = place.transform;
+        view.RotateScript = place.AddComponent<RotateObjectOnPlace>();
+        view.RotateScript.SpeedRotate = 30f;
+        view.RotateScript.Unscale = true;
+
+        SetUIShopNhouse window = ShWindow(canvas);
+        city.ShopWindow = window;
+
+        var weapons = new GameObject("WeaponShop").AddComponent<ControllerShopWeapons>();
+        weapons.UI = window;
+        ShSetField(weapons, "categories", new List<ShopWeaponCategory>
+        {
+            new ShopWeaponCategory { Category = WeaponsSubTypes.PISTOLS, Available = 1, Visible = 1, Models = new List<ShopWeapon>
+                { new ShopWeapon { Type = WeaponsKinds.DefaultPistol, PriceMoney = 200, AddCountAmmo = 30, Available = 1, Visible = 1 } } },
+            new ShopWeaponCategory { Category = WeaponsSubTypes.RIFLES, Available = 1, Visible = 1, Models = new List<ShopWeapon>
+                { new ShopWeapon { Type = WeaponsKinds.RifleM16, PriceMoney = 500, AddCountAmmo = 60, Available = 1, Visible = 1 } } },
+        });
+
+        var masks = new List<ShopCloth>();
+        foreach (ClothKinds kind in new[] { ClothKinds.JasonD, ClothKinds.WildTiger, ClothKinds.Grin, ClothKinds.Panda })
+            masks.Add(new ShopCloth { Type = kind, PriceMoney = 100 + 50 * masks.Count, Available = 1, Visible = 1 });
+        var clothes = new GameObject("ClothesShop").AddComponent<ControllerShopClothes>();
+        clothes.UI = window;
+        ShSetField(clothes, "categories", new List<ShopClothCategory>
+            { new ShopClothCategory { Category = ClothesSubTypes.MASKS, Available = 1, Visible = 1, Models = masks } });
+
+        // The car shop and the zone (ID 1) where a bought car is delivered.
+        var cars = new GameObject("CarShop").AddComponent<ControllerShopCars>();
+        cars.UI = window;
+        ShSetField(cars, "categories", new List<ShopCarCategory>
+        {
+            new ShopCarCategory { Category = CategoryCar.CUSTOM, Available = 1, Visible = 1, Models = new List<ShopCar> {
+                new ShopCar { Type = CarsKinds.AlfaTown, PriceMoney = 1000, Available = 1, Visible = 1 },
+                new ShopCar { Type = CarsKinds.GreenSun, PriceMoney = 1500, Available = 1, Visible = 1 } } },
+            new ShopCarCategory { Category = CategoryCar.SPORTCARS, Available = 1, Visible = 1, Models = new List<ShopCar> {
+                new ShopCar { Type = CarsKinds.Dominator, PriceMoney = 5000, Available = 1, Visible = 1 } } },
+        });
+        // Buy delivers to zone 1: the vehicles part's store if it has that zone, else one beside the shop.
+        cars.InteractiveCarsStore = city.CarsStore;
+        if (cars.InteractiveCarsStore == null || Array.Find(cars.InteractiveCarsStore.InteractiveZones, z => z.ID == 1) == null)
+        {
+            var delivery = new Vector3(80f, 0f, -52f);
+            cars.InteractiveCarsStore = new GameObject("CarShopDelivery").AddComponent<InteractiveCarsStore>();
+            cars.InteractiveCarsStore.InteractiveZones = new[] { new InteractiveCreateZone
+                { ID = 1, Position = delivery, Center = delivery + Vector3.up, HalfSize = new Vector3(2f, 1f, 3f), PositionTriggerZone = delivery } };
+        }
+
+        city.House = new GameObject("SafeHouse").AddComponent<CtrlHouseN>();
+        city.House.UI = window;
+
+        // Door zones, walked into by the player.
+        city.WeaponShopDoor = ShDoor("WeaponShopDoor", ObjectType.WEAPON_SHOP, 0, new Vector3(60f, 0f, -40f));
+        city.ClothesShopDoor = ShDoor("ClothesShopDoor", ObjectType.CLOTHES_SHOP, 0, new Vector3(70f, 0f, -40f));
+        city.CarShopDoor = ShDoor("CarShopDoor", ObjectType.CARS_SHOP, 0, new Vector3(80f, 0f, -40f));
+        city.HouseDoor = ShDoor("SafeHouseDoor", ObjectType.HOUSE, 0, new Vector3(90f, 0f, -40f));
+
+        // Masks are worn on the hero's head.
+        if (city.Player != null)
+        {
+            var head = new GameObject("HeadPoint");
+            head.transform.SetParent(city.Player.transform, false);
+            head.transform.localPosition = new Vector3(0f, 1.7f, 0f);
+            city.Player.AddComponent<ClCtrlN>().HeadPoint = head.transform;
+        }
+
+        city.Bonuses = ShBonuses(canvas);
+    }
+
+    // The catalogues' prefabs (StaticDataObjects), blank art with a renderer for the preview.
+    static void RegisterShopPrefabs()
+    {
+        foreach (ClothKinds kind in Enum.GetValues(typeof(ClothKinds)))
+        {
+            ClothInfo info = StaticDataObjects.Clothes.GetInfo((int)kind);
+            if (info == null) continue;
+            ShPrefab("Clothes/Game/Head/" + info.Name);
+            ShPrefab("Clothes/Models/Head/" + info.Name);
+        }
+        for (int id = 0; id < 8; id++)
+        {
+            WeaponInfo info = StaticDataObjects.Weapons.GetInfo(id);
+            if (info != null) ShPrefab("Weapons/Models/" + info.Name);
+        }
+        foreach (CarsKinds kind in Enum.GetValues(typeof(CarsKinds)))
+        {
+            CarStatsInfo info = StaticDataObjects.Cars.GetInfo((int)kind);
+            if (info != null) ShPrefab("Cars/Models/M_" + info.Name);
+        }
+    }
+
+    static void ShPrefab(string path)
+    {
+        string name = path.Substring(path.LastIndexOf('/') + 1);
+        EngineHost.RegisterPrefab(path, () => new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer)));
+    }
+
+    static MapInteractiveObject ShDoor(string name, ObjectType type, int id, Vector3 position)
+    {
+        var door = new GameObject(name);
+        door.transform.position = position;
+        var box = door.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(3f, 3f, 3f);
+        var zone = door.AddComponent<MapInteractiveObject>();
+        zone.Type = type;
+        zone.ID = id;
+        return zone;
+    }
+
+    // The shop and house window: categories, item with stats and count, prev/next, buy, house sections.
+    static SetUIShopNhouse ShWindow(GameObject canvas)
+    {
+        var go = ShUi("ShopWindow", canvas);
+        var w = go.AddComponent<SetUIShopNhouse>();
+
+        w.Items = new SetUIShopNhouse.WindowItems
+        {
+            PrevNextButtons = ShButtons("PrevNext", go, "Prev", "Next"),
+            InfoItems = new SetUIShopNhouse.WindowItems.ItemsInfo
+            {
+                Name = ShText("ItemName", go), LockImg = ShImage("ItemLock", go), IconItem = ShImage("AmmoIcon", go), Count = ShText("AmmoCount", go)
+            },
+            Property = new SetUIShopNhouse.WindowItems.PropertyItems { stats = new SetUIShopNhouse.WindowItems.PropertyItems.PropertyStats[3] },
+            Count = ShText("ItemNumber", go),
+        };
+        for (int i = 0; i < 3; i++)
+            w.Items.Property.stats[i] = new SetUIShopNhouse.WindowItems.PropertyItems.PropertyStats
+                { Name = ShText("StatName" + i, go), Slider = ShUi("Stat" + i, go, typeof(Slider)).GetComponent<Slider>() };
+
+        var tabs = ShButtons("Categories", go, "Category0", "Category1", "Category2", "Category3");
+        w.Categories = new SetUIShopNhouse.WindowCategories
+        {
+            CategoryButtons = tabs, ActiveCategory = new Sprite(), DeactiveCategory = new Sprite(), Categories = new SetUIShopContN[tabs.Elements.Length]
+        };
+        for (int i = 0; i < tabs.Elements.Length; i++)
+        {
+            var tab = tabs.Elements[i].gameObject.AddComponent<SetUIShopContN>();
+            tab.Button = tabs.Elements[i];
+            tab.Name = ShText("Name", tab.gameObject);
+            tab.Lock = ShImage("Lock", tab.gameObject);
+            w.Categories.Categories[i] = tab;
+        }
+
+        var shopHead = ShUi("ShopHeadLine", go);
+        w.ShopHead = new SetUIShopNhouse.ShopHeadLine { HeadLinePanel = shopHead, Money = ShText("Money", shopHead) };
+        var buy = ShButtons("BuyButtons", go, "Buy");
+        w.ButtonsStore = new SetUIShopNhouse.BuyButtons
+        {
+            BuyButtonsTrigger = buy, ActiveSprite = new Sprite(), DeactiveSprite = new Sprite(),
+            Buttons = new[] { new SetUIShopNhouse.BuyButtons.BuyButton {
+                PriceText = ShText("Price", buy.Elements[0].gameObject), IconCurrency = ShImage("Currency", buy.Elements[0].gameObject),
+                Message = ShText("Message", buy.Elements[0].gameObject) } }
+        };
+
+        var houseHead = ShUi("HouseHeadLine", go);
+        var sections = ShButtons("Sections", houseHead, "ButtonWeapons", "ButtonClothes", "ButtonCars");
+        w.HouseHead = new SetUIShopNhouse.HouseHeadLine
+        {
+            HeadLinePanel = houseHead, Buttons = sections, ActiveSprite = new Sprite(), DeactiveSprite = new Sprite(),
+            Names = Array.ConvertAll(sections.Elements, e => ShText("Name", e.gameObject))
+        };
+        var use = ShButtons("HouseButtons", go, "Use");
+        w.ButtonsHouse = new SetUIShopNhouse.HouseButtons
+            { ButtonTrigger = use, Message = ShText("Message", use.Elements[0].gameObject), ActiveSprite = new Sprite(), DeactiveSprite = new Sprite() };
+
+        w.ModelView = new SetUIShopNhouse.ViewModel { Img = ShUi("ModelView", go, typeof(RawImage)).GetComponent<RawImage>() };
+        ShUi("Close", go, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => w.Active(false));
+        go.SetActive(false);
+        return w;
+    }
+
+    // The bonus panel: "+" opens it; one card per quick bonus (health, armour, ammo, stars).
+    static BonCotrlScrN ShBonuses(GameObject canvas)
+    {
+        var bonuses = new GameObject("Bonuses").AddComponent<BonCotrlScrN>();
+        bonuses.PlusButton = ShButtons("PlusButtons", canvas, "PlusButton");
+        var panelGo = ShUi("BonusesPanel", canvas);
+        var panel = panelGo.AddComponent<UIBonusesPanel>();
+        panel.BonusesMainPanel = panelGo;
+        panel.TimeBonusesContainers = new BonPan[0];
+        panel.QuickBonusesContainers = new BonPan[4];
+        panel.BonusImagesDictionary = new BonusImages[0];
+        for (int i = 0; i < 4; i++)
+        {
+            var card = ShUi("Bonus" + i, panelGo).AddComponent<BonPan>();
+            card.TakeBonusButton = ShUi("Take", card.gameObject, typeof(Image), typeof(Button)).GetComponent<Button>();
+            card.TakeBonusButton.image = card.TakeBonusButton.GetComponent<Image>();
+            card.NameText = ShText("Name", card.gameObject);
+            card.NumberText = ShText("Number", card.gameObject);
+            card.TimeText = ShText("Time", card.gameObject);
+            card.BonusImage = ShImage("Icon", card.gameObject);
+            card.TimeSlider = ShUi("TimeSlider", card.gameObject, typeof(Slider)).GetComponent<Slider>();
+            panel.QuickBonusesContainers[i] = card;
+        }
+        ShUi("Cancel", panelGo, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OnClickCancelButton);
+        panelGo.SetActive(false);
+        bonuses.UIPanel = panel;
+        return bonuses;
+    }
+
+    static GameObject ShUi(string name, GameObject parent, params Type[] components)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        if (parent != null)
+            go.transform.SetParent(parent.transform, false);
+        foreach (Type t in components)
+            go.AddComponent(t);
+        return go;
+    }
+
+    static Image ShImage(string name, GameObject parent)
+    {
+        var image = ShUi(name, parent, typeof(Image)).GetComponent<Image>();
+        image.sprite = new Sprite();
+        return image;
+    }
+
+    static Text ShText(string name, GameObject parent)
+    {
+        return ShUi(name, parent, typeof(Text)).GetComponent<Text>();
+    }
+
+    static void ShSetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+    }
+
+    static UIPointerDownUpElements ShButtons(string name, GameObject parent, params string[] buttons)
+    {
+        var group = ShUi(name, parent).AddComponent<UIPointerDownUpElements>();
+        group.Elements = Array.ConvertAll(buttons, b => ShImage(b, group.gameObject));
+        return group;
+    }
+}
+
+public partial class CityScene
+{
+    public CtrlGoToBild Buildings;
+    public SetUIShopNhouse ShopWindow;
+    public MapInteractiveObject WeaponShopDoor, ClothesShopDoor, CarShopDoor, HouseDoor;
+    public CtrlHouseN House;
+    public BonCotrlScrN Bonuses;
+}

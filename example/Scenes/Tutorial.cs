@@ -1,0 +1,331 @@
+// Part H (tutorial): the tutorial level as a scene of its own (intro cutscene, look and walk lessons,
+// checkpoints, cover lesson, companion Zed, end cutscene, skip/restart), and the building-panel
+// tutorial at the home door of the city. As a scene file would hold them: src/ classes, their
+// inspector references, blank art.
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    public const int Tutorial = 3;
+
+    public static void RegisterTutorial()
+    {
+        EngineHost.RegisterScene("Tutorial", Tutorial, BuildTutorial);
+        EngineHost.RegisterArt("Missions/MissionSounds", typeof(AudioClip));
+        EngineHost.RegisterPrefab("Prefab/WalkTut", () => TUi("WalkTut", null));
+        EngineHost.RegisterPrefab("Prefab/WalkTut2", () => TUi("WalkTut2", null));
+        EngineHost.RegisterPrefab("Prefab/Targeter", () => TTargeter(null).gameObject);
+        EngineHost.RegisterPrefab("Prefab/TutorialEffect", () => new GameObject("Effect", typeof(ParticleSystem)));
+        if (Resources.Load("UI/LoadingPanel") == null)
+            EngineHost.RegisterPrefab("UI/LoadingPanel", () =>
+            {
+                var panel = TUi("LoadingPanel", null).AddComponent<UIPanelLoading>();
+                panel.LoadPercent = TUi("Percent", panel.gameObject).AddComponent<Text>();
+                panel.LoadText = TUi("Text", panel.gameObject).AddComponent<Text>();
+                panel.LoadSlider = TUi("Slider", panel.gameObject).AddComponent<Slider>();
+                return panel.gameObject;
+            });
+    }
+
+    static void BuildTutorial()
+    {
+        var city = new CityScene();
+        CityPlayer(city);
+        GameObject player = city.Player, canvas = city.Canvas;
+        Camera cam = city.Camera.GetComponent<Camera>();
+        var joystick = canvas.GetComponentInChildren<MobileJoystick>(true);
+        var touchPad = canvas.GetComponentInChildren<TouchPad>(true);
+        player.GetComponent<ImprovedAICharacterControl>().TypeMove = MovementType.Run;
+        var hud = canvas.GetComponentInChildren<UIGamePanel>(true);
+        if (hud.CarButton == null)
+            hud.CarButton = TUi("CarButton", hud.gameObject).AddComponent<Button>();
+        var cover = player.AddComponent<CoverCombatMainCharController>();
+        cover.gun = TAt("Gun", player, new Vector3(0.4f, 1.5f, 1.5f)).AddComponent<GunfireScrN>();
+        cover.gun.transform.localRotation = Quaternion.Euler(0f, -90f, 0f); // the barrel along the hero's forward
+        cover.targetPos = TAt("TargetPos", player, new Vector3(0f, 1.5f, 0f)).transform;
+
+        new GameObject("GameController").AddComponent<GameController>().IsTutorial = true;
+        new GameObject("TimeControl").AddComponent<TimCtrlN>();
+        var dialog = TUi("DialogViewer", canvas).AddComponent<DialogViewer>();
+        dialog.Panel = TUi("Panel", dialog.gameObject);
+        dialog.DialogText = TUi("Text", dialog.Panel).AddComponent<Text>();
+        var images = TUi("ImageViewer", canvas).AddComponent<ImgViewScr>();
+        images.Places = new[] { TUi("BeforeGamePanel", canvas).GetComponent<RectTransform>() };
+        var pool = new GameObject("BulletHitPool").AddComponent<BullHitCtrlPool>();
+        var effect = (GameObject)Resources.Load("Prefab/TutorialEffect");
+        pool.BloodPoolPrefab = effect;
+        pool.HitPrefabs = new[] { effect, effect, effect, effect, effect, effect };
+
+        // Level 1 (the flat) and level 2 (the parking), the door the look lesson looks for.
+        var part1 = new GameObject("Part1");
+        var part2 = new GameObject("Part2");
+        part2.SetActive(false);
+        var door = TAt("Door", part1, new Vector3(-10f, 1f, 0f));
+        var warp = TAt("Warp", null, new Vector3(100f, 0f, 0f));
+        var zed = TNpc("Zed", new Vector3(2f, 0f, -2f), "zed");
+        var cop = TNpc("Cop", new Vector3(-3f, 0f, 2f), "AI");
+        var mate = TNpc("Mate", new Vector3(3f, 0f, 2f), "AI");
+
+        // Cover lesson: two lines of cover points and cops behind them.
+        var lesson = TAt("CoverLesson", part1, new Vector3(-20f, 0f, 0f));
+        var lessonBox = lesson.AddComponent<BoxCollider>();
+        lessonBox.isTrigger = true;
+        lessonBox.size = new Vector3(2f, 3f, 2f);
+        var tcs = lesson.AddComponent<TutorialCoverSystem>();
+        var enemies = new TutorialEnemyDude[3];
+        tcs.combatLines = new[]
+        {
+            new TutorialCoverSystem.CoverLine
+            {
+                linePoints = new[] { TCover(part1, new Vector3(-22f, 0f, -3f), CoverType.TALL_R), TCover(part1, new Vector3(-18f, 0f, -3f), CoverType.TALL_L) },
+                lineEnemies = new[] { enemies[0] = TEnemy(part1, tcs, canvas, new Vector3(-22f, 0f, -12f)), enemies[1] = TEnemy(part1, tcs, canvas, new Vector3(-18f, 0f, -12f)) },
+            },
+            new TutorialCoverSystem.CoverLine
+            {
+                linePoints = new[] { TCover(part1, new Vector3(-20f, 0f, -8f), CoverType.LOW) },
+                lineEnemies = new[] { enemies[2] = TEnemy(part1, tcs, canvas, new Vector3(-20f, 0f, -16f)) },
+            },
+        };
+        tcs.joystick = joystick.gameObject;
+        tcs.lookTpad = touchPad.gameObject;
+        tcs.TPCam = cam;
+        tcs.tpad = TUi("CoverTouchPad", canvas).AddComponent<CoverControlTouchPad>();
+        tcs.cameraRig = city.CameraRig;
+        tcs.targeter = TTargeter(canvas);
+        tcs.player = player;
+        tcs.MoveToLeftShelvingTutor = TUi("MoveLeftHint", canvas);
+        tcs.MoveToLeftShelvingTutor.SetActive(false);
+        tcs.ShootButton = TUi("ShootButton", canvas);
+        tcs.ShootButton.AddComponent<EventTrigger>();
+        tcs.ShootButton.AddComponent<AnimationsInCanvas>();
+        tcs.ButtonFireText = TUi("Text", tcs.ShootButton).AddComponent<Text>();
+
+        // Level 2's cover fight (story part's CoverSysScr) and its hints.
+        var cs2 = TAt("CoverFight2", part2, new Vector3(100f, 0f, 20f)).AddComponent<CoverSysScr>();
+        cs2.player = player;
+        cs2.TPCam = cam;
+        cs2.tpad = tcs.tpad;
+        cs2.targeter = tcs.targeter;
+        cs2.combatLines = new CoverSysScr.CoverLine[0];
+        cs2.ShootButton = TUi("ShootButton2", canvas);
+        cs2.ShootButton.AddComponent<EventTrigger>();
+
+        // The lessons' handler (disabled until the cutscene hands over), its hints and Zed's route.
+        var handlerGo = TAt("TutorialHandler", null, new Vector3(0f, -50f, 0f));
+        handlerGo.AddComponent<BoxCollider>().isTrigger = true;
+        var handler = handlerGo.AddComponent<TutHandlerScr>();
+        handler.enabled = false;
+        handler.playerObj = player;
+        handler.joy = joystick.gameObject;
+        handler.lookTutorialTarget = door;
+        handler.freeCam = city.CameraRig;
+        handler.PlayerAnimator = player.GetComponent<Animator>();
+        handler.checkPointWalk1 = TAt("Walk1", part1, new Vector3(-4f, 0f, 0f)).transform;
+        handler.checkPointWalk2 = TAt("Walk2", part1, new Vector3(-8f, 0f, 0f)).transform;
+        handler.checkPointJump = TAt("Jump", part1, new Vector3(-30f, 0f, 0f)).transform;
+        handler.MoveTouchpad = joystick;
+        handler.playerControl = cover;
+        handler.TCS = tcs;
+        handler.CS2 = cs2;
+        handler.Pt2Tutor = TUi("Part2Hints", canvas).AddComponent<Tutor2ndPartGraphicsController>();
+        handler.Pt2Tutor.enabled = false;
+        handler.TED = enemies;
+        handler.LookTut = TUi("LookTut", canvas);
+        handler.LookTut.SetActive(false);
+        handler.jumpButton = TUi("JumpHint", canvas).GetComponent<Image>();
+        tcs.handler = handler;
+
+        var zedScr = zed.gameObject.AddComponent<ZtutorScrN>();
+        zedScr.enabled = false;
+        zedScr.waypoints = new[] { TCover(part1, new Vector3(-16f, 0f, -3f), CoverType.TALL_R).gameObject, TAt("ZedExit", part1, new Vector3(-28f, 0f, 0f)) };
+        zedScr.tutor = handler;
+        zedScr.target = enemies[0].targetPos;
+        zedScr.tutorCoverCombat = tcs;
+        zedScr.shootModule = TAt("Gun", zed.gameObject, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
+        zedScr.shotSound = zed.gameObject.AddComponent<AudioSource>();
+
+        // Intro cutscene: the camera that flies off in the blast, sirens, VHS noise, the shoot-out.
+        var csCam = TAt("CutSceneCamera", null, new Vector3(0f, 2f, -5f));
+        csCam.AddComponent<Camera>();
+        var rigCam = csCam.AddComponent<Rigidbody>();
+        rigCam.isKinematic = true;
+        var noise = csCam.AddComponent<TV_NOISE>();
+        noise.enabled = false;
+        var cs1 = new GameObject("CutScene1").AddComponent<CtSc_1>();
+        cs1.Cam = csCam.transform;
+        cs1.RigCamera = rigCam;
+        cs1.TvNoise = noise;
+        cs1.TV80 = csCam.AddComponent<CameraFilterPack_TV_80>();
+        cs1.SpriteForNotSupport = TAt("NotSupport", csCam, Vector3.forward).AddComponent<SpriteRenderer>();
+        cs1.SpriteForNotSupport.enabled = false;
+        cs1.Boom = TAt("Boom", part1, new Vector3(0f, 0f, 8f));
+        cs1.Boom.SetActive(false);
+        cs1.Positions = new Transform[8];
+        var spots = new[] { new Vector3(-3f, 0f, 4f), new Vector3(3f, 0f, 4f), new Vector3(0f, 2f, -4f), new Vector3(0f, 1f, 5f), new Vector3(-1f, 0f, 4f), Vector3.zero, new Vector3(0f, 2f, -6f), new Vector3(0f, 0f, 3f) };
+        for (int i = 0; i < spots.Length; i++)
+            cs1.Positions[i] = TAt("Position" + i, part1, spots[i]).transform;
+        cs1.Signals = new[] { TSignal(part1, new Vector3(-2f, 3f, 8f)), TSignal(part1, new Vector3(2f, 3f, 8f)) };
+        cs1.IACC = new[] { cop, mate, player.GetComponent<ImprovedAICharacterControl>(), zed };
+        cs1.PS = TAt("CopFire", cop.gameObject, Vector3.up).AddComponent<ParticleSystem>();
+        cs1.PS2 = TAt("ZedFire", zed.gameObject, Vector3.up).AddComponent<ParticleSystem>();
+        cs1.MiscPS = new[] { TAt("Smoke", part1, new Vector3(0f, 0f, 8f)).AddComponent<ParticleSystem>() };
+        cs1.ShootM4 = Resources.Load<AudioClip>("Sounds/ShootM4");
+        cs1.Sirena = TAt("Siren", part1, new Vector3(0f, 3f, 8f)).AddComponent<AudioSource>();
+        cs1.Sirena.enabled = false;
+        cs1.BoomAS = cs1.Boom.AddComponent<AudioSource>();
+        cs1.Cracks = TUi("Cracks", canvas);
+        cs1.Cracks.SetActive(false);
+        cs1.TH = handler;
+        cs1.GameObjectForActiveBetweenParts = new[] { hud.gameObject };
+        cs1.Rec = TUi("Rec", canvas);
+        cs1.Blocker = TAt("Blocker", part1, new Vector3(4f, 1f, 0f));
+        cs1.Blocker.AddComponent<BoxCollider>().enabled = false;
+
+        // The mission: checkpoints (door, the corner, the warp to the parking, the end), the arrow.
+        var mission = new GameObject("Mission").AddComponent<TutorialMissionController>();
+        mission.MissionInfoObject = new GameObject("CheckPoints");
+        TCheckPoint(mission.MissionInfoObject, 0, new Vector3(-10f, 0f, 0f), CheckPointType.BEGIN);
+        TCheckPoint(mission.MissionInfoObject, 3, new Vector3(-14f, 0f, 0f), CheckPointType.CHECK);
+        TCheckPoint(mission.MissionInfoObject, 6, new Vector3(-28f, 0f, 0f), CheckPointType.CHECK);
+        TCheckPoint(mission.MissionInfoObject, 7, new Vector3(100f, 0f, -8f), CheckPointType.END);
+        mission.PlayerGO = player;
+        mission.WarpGO = warp;
+        mission.ZedGO = zed.gameObject;
+        mission.part1 = part1;
+        mission.part2 = part2;
+        mission.arrow = TUi("CheckPointArrow", canvas).AddComponent<GUICheckPointFinder>();
+        mission.arrow.arrowImage = mission.arrow.GetComponent<Image>();
+        mission.arrow.viewCam = cam;
+        mission.DA_DETKA_ETO_KOSTIL_SHELL_PERVIY_CHAS_NOCHI = cs1;
+        mission.Cutscene3 = new GameObject("CutScene3").AddComponent<CtSc_3>();
+        new GameObject("TutorialAnalytics").AddComponent<TuturAnalizeN>();
+
+        cs1.SkipButton = TUi("Skip", canvas);
+        cs1.SkipButton.AddComponent<Button>().onClick.AddListener(mission.SkipTutorial);
+        TUi("Restart", canvas).AddComponent<Button>().onClick.AddListener(mission.RESTART);
+    }
+
+    // The building-panel tutorial at the home door (part I's house door; its building panel sits in
+    // part I's house window): the enter panel, joined to its buttons, and the steps that blink one
+    // panel button at a time.
+    static void CityTutorialPanel(CityScene city)
+    {
+        var pan = TUi("GoToHousePanel", city.Canvas).AddComponent<GoToHousePanN>();
+        pan.DCManager = pan.gameObject.AddComponent<DatCtrlMngr>();
+        pan.EnterPanelUI = TUi("EnterPanel", pan.gameObject).AddComponent<EnterToBuildingPanelUI>();
+        pan.EnterPanelText = TUi("Text", pan.EnterPanelUI.gameObject).AddComponent<Text>();
+        pan.EnterButton = TUi("Enter", pan.EnterPanelUI.gameObject).AddComponent<Button>();
+        pan.ExitButton = TUi("Exit", pan.EnterPanelUI.gameObject).AddComponent<Button>();
+        pan.EnterButton.onClick.AddListener(pan.EnterToHouse);
+        pan.ExitButton.onClick.AddListener(pan.ClosePanel);
+        var tutor = new GameObject("BuildingTutorial").AddComponent<BildTutor>();
+        tutor.HomeDoor = city.HouseDoor;
+        tutor.BuildingPanelUI = TUi("BuildingPanel", city.ShopWindow.gameObject);
+        TUi("Other", tutor.BuildingPanelUI).AddComponent<Button>();
+        tutor.StepsForTutorial = new TutorialStep[2];
+        for (int i = 0; i < 2; i++)
+        {
+            var element = TUi("Step" + i, tutor.BuildingPanelUI).AddComponent<TutEleN>();
+            element.SelfButton = element.gameObject.AddComponent<Button>();
+            element.AnimatedComponent = element.gameObject.AddComponent<TutorialAnimations>();
+            element.AnimatedComponent.PlayOnEnable = false;
+            element.AnimatedComponent.ListSpriteSwipeImage = new[] { new Sprite(), new Sprite() };
+            tutor.StepsForTutorial[i] = new TutorialStep { HighlightedElement = element };
+        }
+    }
+
+    static GameObject TUi(string name, GameObject parent)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        if (parent != null)
+            go.transform.SetParent(parent.transform, false);
+        go.AddComponent<Image>().sprite = new Sprite();
+        return go;
+    }
+
+    static GameObject TAt(string name, GameObject parent, Vector3 position)
+    {
+        var go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent.transform, false);
+        go.transform.localPosition = position;
+        return go;
+    }
+
+    static TargeterController TTargeter(GameObject canvas)
+    {
+        var targeter = TUi("Targeter", canvas).AddComponent<TargeterController>();
+        targeter.ImageMarkers = new RectTransform[4];
+        for (int i = 0; i < 4; i++)
+            targeter.ImageMarkers[i] = TUi("Corner" + i, targeter.gameObject).GetComponent<RectTransform>();
+        return targeter;
+    }
+
+    static ImprovedAICharacterControl TNpc(string name, Vector3 position, string tag)
+    {
+        var go = TAt(name, null, position);
+        go.tag = tag;
+        var about = go.AddComponent<CharAbout>();
+        go.AddComponent<Rigidbody>();
+        var capsule = go.AddComponent<CapsuleCollider>();
+        capsule.center = new Vector3(0f, 0.9f, 0f);
+        capsule.height = 1.8f;
+        capsule.radius = 0.3f;
+        go.AddComponent<Animator>();
+        go.AddComponent<ThirdPersonCharacter>();
+        var ai = go.AddComponent<ImprovedAICharacterControl>();
+        ai.Agent = go.AddComponent<NavMeshAgent>();
+        ai.Character = about;
+        ai.TypeMove = MovementType.Walk;
+        return ai;
+    }
+
+    static CoverPoint TCover(GameObject parent, Vector3 position, CoverType type)
+    {
+        var point = TAt("CoverPoint", parent, position).AddComponent<CoverPoint>();
+        point.type = type;
+        return point;
+    }
+
+    static TutorialEnemyDude TEnemy(GameObject parent, TutorialCoverSystem tcs, GameObject canvas, Vector3 position)
+    {
+        var go = TAt("Cop", parent, position);
+        go.tag = "Team1";
+        var capsule = go.AddComponent<CapsuleCollider>();
+        capsule.center = new Vector3(0f, 0.9f, 0f);
+        capsule.height = 1.8f;
+        capsule.radius = 0.3f;
+        go.AddComponent<HealScr>().Health = 30;
+        go.AddComponent<Animator>();
+        TAt("Gun", go, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
+        var dude = go.AddComponent<TutorialEnemyDude>();
+        dude.coverPos = TCover(parent, position + new Vector3(0f, 0f, 1f), CoverType.TALL_R).transform;
+        dude.targetPos = TAt("TargetPos", go, new Vector3(0f, 1.2f, 0f)).transform;
+        dude.targeterPanel = canvas;
+        dude.coverSystem = tcs;
+        return dude;
+    }
+
+    static Signaling TSignal(GameObject parent, Vector3 position)
+    {
+        var go = TAt("Signal", parent, position);
+        TAt("Light", go, Vector3.left).AddComponent<Light>();
+        TAt("Light", go, Vector3.right).AddComponent<Light>();
+        var signal = go.AddComponent<Signaling>();
+        signal.enabled = false;
+        return signal;
+    }
+
+    static void TCheckPoint(GameObject parent, int index, Vector3 position, CheckPointType type)
+    {
+        var go = TAt("CheckPoint" + index, parent, position);
+        var box = go.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(2f, 3f, 2f);
+        var point = go.AddComponent<CheckPoint>();
+        point.Index = index;
+        point.type = type;
+    }
+}

@@ -1,0 +1,284 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class StoryTests
+{
+    static void City()
+    {
+        EngineHost.Reset();
+        Scenes.Register();
+        EngineHost.LoadScene(Scenes.City);
+        EngineHost.Step();
+    }
+
+    static Text Label(string name) { return GameObject.Find(name).GetComponent<Text>(); }
+    static CellarPhoneUI Phone { get { return Object.FindObjectOfType<CellarPhoneUI>(); } }
+
+    // Zed's call rings 5 s after the city starts; answering plays his lines, then mission 2 starts.
+    static Quest2MainLineN AnswerZed()
+    {
+        City();
+        EngineHost.Run(5.5f, 0.1f);
+        EngineHost.Click(Phone.Buttons.Elements[0].gameObject);
+        EngineHost.Run(5f, 0.1f);
+        return Object.FindObjectOfType<Quest2MainLineN>();
+    }
+
+    // On foot the start zone asks for a car; in the parked car it starts part 1: Zed walks up and gets in.
+    static AboutCar ZedInCar(Quest2MainLineN mission)
+    {
+        Transform player = PlScrN.Info.TF;
+        Teleport(player, mission.TZBeginMission.TF.position);
+        Assert.Equal("需要一辆车", Label("Subtitles").text);
+        Teleport(player, Vector3.zero);
+        var car = GameObject.Find("Alfa Town").GetComponent<AboutCar>();
+        PlCtrl.I.CarControl.ForceSeatInVehicle(car);
+        Teleport(car.TF, mission.TZBeginMission.TF.position);
+        Assert.True(mission.Part1.Z.GO.activeSelf);
+        EngineHost.Run(6f, 0.1f);
+        Assert.Same(car, mission.Part1.Z.GetCarControl.GetCurrentVehicle());
+        return car;
+    }
+
+    static void Teleport(Transform t, Vector3 pos) { t.position = pos; EngineHost.Run(0.2f, 0.1f); }
+
+    [Fact]
+    public void StoryProgressQueuesZedsCallWhichRings()
+    {
+        City();
+        Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION1"));
+        GameObject panel = Phone.MobilePhonePanel;
+        EngineHost.Run(4.5f, 0.1f);
+        Assert.False(panel.activeSelf);
+        EngineHost.Run(1f, 0.1f);
+        Assert.True(panel.activeSelf);
+        // MapsControl turns any text holding "Z" into "设置" each frame (the game's own substitution).
+        Assert.Equal("设置", Label("CallerName").text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void AnsweringZedPlaysHisLinesThenStartsMission2()
+    {
+        City();
+        EngineHost.Run(5.5f, 0.1f);
+        EngineHost.Click(Phone.Buttons.Elements[0].gameObject);
+        Assert.False(Phone.MobilePhonePanel.activeSelf);
+        Assert.Equal(QuestMsgN.GetDialog(1, 0)[0].text, Label("Subtitles").text);
+        Assert.Null(Object.FindObjectOfType<Quest2MainLineN>());
+        EngineHost.Run(5f, 0.1f);
+        Quest2MainLineN mission = Object.FindObjectOfType<Quest2MainLineN>();
+        Assert.NotNull(mission);
+        Assert.True(mission.TZBeginMission.gameObject.activeSelf);
+        Assert.True(QuestKosiliCtrl.I.haveMission);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void RejectedCallRingsAgainAfter30sAndBusyPlayerCannotAnswer()
+    {
+        City();
+        EngineHost.Run(5.5f, 0.1f);
+        EngineHost.Click(Phone.Buttons.Elements[1].gameObject);
+        Assert.False(Phone.MobilePhonePanel.activeSelf);
+        EngineHost.Run(29f, 0.1f);
+        Assert.False(Phone.MobilePhonePanel.activeSelf);
+        EngineHost.Run(1.5f, 0.1f);
+        Assert.True(Phone.MobilePhonePanel.activeSelf);
+        QuestKosiliCtrl.I.haveMission = true; // a side mission runs: answer is a reject
+        EngineHost.Click(Phone.Buttons.Elements[0].gameObject);
+        Assert.False(Phone.MobilePhonePanel.activeSelf);
+        EngineHost.Run(6f, 0.1f);
+        Assert.Null(Object.FindObjectOfType<Quest2MainLineN>());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void Mission2NeedsACarThenZedRidesToTheMeetingAndPays()
+    {
+        Quest2MainLineN mission = AnswerZed();
+        AboutCar car = ZedInCar(mission);
+        CharAbout zed = mission.Part1.Z;
+        Assert.True(mission.Part1.TZCar.gameObject.activeSelf);
+        int money = PlCtrl.I.ControlMoney.Money;
+        Teleport(car.TF, mission.Part1.TZCar.TF.position);
+        Assert.Null(zed.GetCarControl.GetCurrentVehicle());
+        Teleport(car.TF, mission.Part1.TZCutscene.TF.position);
+        Assert.Equal(money + 50000, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION2"));
+        Assert.Equal("50000", Label("Coins").text);
+        Assert.False(QuestKosiliCtrl.I != null && QuestKosiliCtrl.I.haveMission);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ZedDyingWithTheCarFailsMission2()
+    {
+        Quest2MainLineN mission = AnswerZed();
+        AboutCar car = ZedInCar(mission);
+        car.LifeControl.SetDamage(1000f);
+        EngineHost.Step();
+        Assert.True(Label("Text").transform.parent.gameObject.activeSelf);
+        Assert.Equal("设置", Object.FindObjectOfType<UIMissionFailedInfo>().FailedText.text);
+        Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION1"));
+        Assert.False(PlayerPrefs.HasKey("COMPLETE_MISSION2"));
+    }
+
+    [Fact]
+    public void VoicedDialogueShowsSubtitlesThenCallsBack()
+    {
+        City();
+        int called = 0;
+        QuestMsgN.PlayDialog(1, 2, () => called++);
+        GameObject panel = Object.FindObjectOfType<DialogViewer>().Panel;
+        Assert.Equal(QuestMsgN.GetDialog(1, 2)[0].text, Label("Subtitles").text);
+        EngineHost.Run(4.2f, 0.1f);
+        Assert.Equal(QuestMsgN.GetDialog(1, 2)[1].text, Label("Subtitles").text);
+        EngineHost.Run(4f, 0.1f);
+        Assert.False(panel.activeSelf);
+        Assert.Equal(1, called);
+        QuestMsgN.PlayDialogAudio(null, () => called++); // no clips: the callback still comes
+        QuestMsgN.PlayDialog(9, 0, () => called++);      // no such dialogue: nothing
+        Assert.Equal(2, called);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void ScreenFadesCallBackWhenBlackOrClear()
+    {
+        City();
+        BlackColScr fade = BlackColScr.Instance;
+        string log = "";
+        fade.Show(1f, () => log += "shown ");
+        EngineHost.Run(0.5f, 0.1f);
+        Assert.True(fade.Image.enabled && fade.Image.color.a > 0.3f && fade.Image.color.a < 0.7f);
+        EngineHost.Run(0.7f, 0.1f);
+        Assert.Equal("shown ", log);
+        Assert.True(fade.Image.enabled);
+        fade.Hide(0.5f, () => log += "hidden ");
+        fade.Show(1f, () => log += "ignored "); // a fade runs: a new one without force waits for nothing
+        EngineHost.Run(0.7f, 0.1f);
+        Assert.Equal("shown hidden ", log);
+        Assert.False(fade.Image.enabled);
+        fade.ShowAndHide(1f, () => log += "both");
+        EngineHost.Run(1.2f, 0.1f);
+        Assert.Equal("shown hidden both", log);
+        Assert.False(fade.Image.enabled);
+    }
+
+    class Mission : IControllerMission
+    {
+        public event System.Action MissionEnd, MissionStart;
+        public bool Active_ = true;
+        public void Active(bool state) { Active_ = state; }
+        public void BreakMission() { }
+        public bool StartMission() { MissionStart(); return true; }
+        public void End() { MissionEnd(); }
+    }
+
+    [Fact]
+    public void OneStoryMissionAtATime()
+    {
+        City();
+        PlScrN.Info.LifeControl.TakeDamage(100000, true); // no mission runs: the death breaks nothing
+        EngineHost.Step();
+        Assert.Empty(EngineHost.Exceptions);
+        Mission a = new Mission(), b = new Mission();
+        CtrlMainQuest.I.Register(a);
+        CtrlMainQuest.I.Register(b);
+        a.StartMission();
+        Assert.False(a.Active_ || b.Active_);
+        a.End();
+        Assert.True(a.Active_ && b.Active_);
+        CtrlMainQuest.I.UnRegister(b);
+        a.StartMission();
+        Assert.True(b.Active_);
+    }
+
+    [Fact]
+    public void MissionResultPanelHidesAfter5sAndKeepsOtherTimers()
+    {
+        City();
+        int fired = 0;
+        TimCtrlN.Instance.AddTimer(8f, () => fired++);
+        UIMissionCompletedInfo done = QuestKosiliCtrl.I.MissionUI.Completed;
+        QuestKosiliCtrl.I.MissionUI.Deactive();
+        done.Set(100, 0);
+        Assert.True(done.gameObject.activeSelf);
+        Assert.False(done.RewardAmmoText.enabled);
+        EngineHost.Run(5.2f, 0.1f);
+        Assert.False(done.gameObject.activeSelf);
+        EngineHost.Run(3f, 0.1f);
+        Assert.Equal(1, fired);
+    }
+
+    [Fact]
+    public void Mission1CarZedPortCraneThenReward()
+    {
+        City();
+        int money = PlCtrl.I.ControlMoney.Money;
+        QuestKosiliCtrl.I.SendMessage("CreateMISSION1"); // CheckState's path when mission 1 is not saved done
+        EngineHost.Run(0.5f, 0.1f);
+        Assert.True(QuestKosiliCtrl.I.haveMission);
+        AboutCar car = Object.FindObjectOfType<QuestTutorP1>().PlayerCar;
+        PlCtrl.I.CarControl.ForceSeatInVehicle(car);
+        EngineHost.Run(2f, 0.1f);
+        QuestTutorP2 part2 = Object.FindObjectOfType<QuestTutorP2>();
+        Assert.Equal(QuestMsgN.GetDialog(0, 10)[0].text, Label("Subtitles").text);
+        EngineHost.Run(6f, 0.1f);
+        Assert.False(part2.Z.GO.activeSelf);
+        PlCtrl.I.CarControl.ForceSeatInVehicle(car);
+        Assert.True(part2.Checkpoint.gameObject.activeSelf);
+        Teleport(car.TF, part2.Checkpoint.TF.position);
+        QuestTutorP3 part3 = Object.FindObjectOfType<QuestTutorP3>();
+        Assert.NotNull(part3);
+        PickingCrane crane = part2.Crane.GetComponent<PickingCrane>();
+        EngineHost.Run(8f, 0.1f); // the magnet goes down onto the container and takes it
+        Assert.Same(part2.Container.transform, crane.GetComponentInChildren<FixedJoint>().connectedBody.transform);
+        EngineHost.Run(20f, 0.1f); // swings it round, lowers and drops it, then the crane goes back
+        Assert.False(part2.Container.activeSelf);
+        Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(0f, crane.GetArrowDeviation())), 0f, 0.1f);
+        Assert.Equal(0f, crane.MagnetHeight, 1);
+        Assert.Equal(money + 20000, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal("20000", QuestKosiliCtrl.I.MissionUI.Completed.RewardCoinsText.text);
+        Assert.False(QuestKosiliCtrl.I.haveMission);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    static void Hold(KeyCode key, float seconds)
+    {
+        EngineHost.SetKey(key, true);
+        EngineHost.Run(seconds, 0.1f);
+        EngineHost.SetKey(key, false);
+        EngineHost.Step(0.1f);
+    }
+
+    [Fact]
+    public void CraneByKeysTurnsLiftsAContainerAndDropsIt()
+    {
+        City();
+        var part2 = ((GameObject)Object.Instantiate(StaticMissionData.Get("Tutorial/MissionTutorialPart2"))).GetComponent<QuestTutorP2>();
+        PickingCrane crane = part2.Crane.GetComponent<PickingCrane>();
+        part2.Crane.SetActive(true); // as mission 1's part 3 does
+        int picked = 0;
+        crane.OnPickedUp += () => picked++;
+        EngineHost.Step();
+        Hold(KeyCode.RightArrow, 0.5f);
+        Assert.InRange(crane.GetArrowDeviation(), 50f, 70f);
+        Hold(KeyCode.LeftArrow, 0.5f);
+        Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(0f, crane.GetArrowDeviation())), 0f, 1f);
+        Hold(KeyCode.DownArrow, 3f);
+        EngineHost.Run(0.5f, 0.1f);
+        Assert.Equal(1, picked);
+        Transform box = part2.Container.transform;
+        float y = box.position.y;
+        Hold(KeyCode.UpArrow, 1f);
+        Assert.True(box.position.y > y + 3f);
+        Hold(KeyCode.Space, 0.1f);
+        y = box.position.y;
+        Hold(KeyCode.UpArrow, 1f);
+        Assert.Equal(y, box.position.y, 2);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}

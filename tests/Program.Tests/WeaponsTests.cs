@@ -1,0 +1,331 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UserDialogMessage;
+using Xunit;
+
+public class WeaponsTests
+{
+    static GameObject Dummy => GameObject.Find("TargetDummy");
+    static HealScr DummyLife => Dummy.GetComponent<HealScr>();
+    static PlCtrl.WeaponControl Control => PlCtrl.I.ControlWeapon;
+    static UIPanelChooseWeaponInGame Hud => ChWeapCtrlN.Instance.UIPanelInGame;
+    static GameObject AttackButton => UIGamePanel.I.AttackButton.Button.Elements[0].gameObject;
+    static PropertiesWeapon Pistol => Control.GetWeaponByKind(WeaponsKinds.DefaultPistol);
+    static string Reserve(int clip) => clip + "/" + (Pistol.OverAllAmmo - clip);
+
+    static void City(int pistol = 50, int rifle = 100)
+    {
+        EngineHost.Reset();
+        Scenes.Register();
+        StaticData.PD = new StaticData.PlayerData();
+        StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.DefaultPistol] = pistol;
+        StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.RifleM16] = rifle;
+        EngineHost.LoadScene(Scenes.City);
+        EngineHost.Step();
+    }
+
+    static void Tap(GameObject go)
+    {
+        EngineHost.Click(go);
+        EngineHost.Step();
+    }
+
+    static void Tap(ChooseWeaponButtonsInGameUI id) => Tap(Hud.ButtonsChooseWeapon.Elements[(int)id].gameObject);
+
+    // A short tap on the screen where the dummy's chest is.
+    static void TapDummy()
+    {
+        Vector2 at = Camera.main.WorldToScreenPoint(Dummy.transform.position + Vector3.up);
+        EngineHost.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
+        EngineHost.Step();
+        EngineHost.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });
+        EngineHost.Step();
+        EngineHost.SetTouches();
+        EngineHost.Step();
+    }
+
+    // Kinds (15 pooled effects each, in the pool's order) of the hit effects on show.
+    static int[] ShownEffects()
+    {
+        var kinds = new System.Collections.Generic.List<int>();
+        Transform pool = BullHitCtrlPool.I.transform;
+        for (int i = 0; i < 90; i++)
+            if (pool.GetChild(i).gameObject.activeSelf)
+                kinds.Add(i / 15);
+        return kinds.ToArray();
+    }
+
+    static void StandBeforeDummy(float distance)
+    {
+        PlScrN.Info.TF.position = Dummy.transform.position - new Vector3(0f, 0f, distance);
+        PlScrN.Info.TF.rotation = Quaternion.identity;
+    }
+
+    [Fact]
+    public void LeftRightButtonsChangeTheWeaponInHand()
+    {
+        City();
+        WeapScrN weapon = Control.Weapon;
+        Assert.Equal(WeaponsSubTypes.FISTS, weapon.CurrentTypeWeapon);
+        Tap(ChooseWeaponButtonsInGameUI.Right);
+        Assert.Equal(WeaponsSubTypes.PISTOLS, weapon.CurrentTypeWeapon);
+        Assert.True(GameObject.Find("Glock").activeSelf);
+        Assert.Equal(2, PlScrN.Info.Anim.GetInteger(AnimatorHashes.i_CurrentGun));
+        Tap(ChooseWeaponButtonsInGameUI.Right);
+        Assert.Equal(WeaponsSubTypes.RIFLES, weapon.CurrentTypeWeapon);
+        Assert.Null(GameObject.Find("Glock"));
+        Tap(ChooseWeaponButtonsInGameUI.Right);
+        Assert.Equal(WeaponsSubTypes.FISTS, weapon.CurrentTypeWeapon);
+        Tap(ChooseWeaponButtonsInGameUI.Left);
+        Assert.Equal(WeaponsSubTypes.RIFLES, weapon.CurrentTypeWeapon);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void HudShowsWeaponAmmoAndAttackIcon()
+    {
+        City();
+        ButtonAttack attack = ChWeapCtrlN.Instance.AttackButton;
+        Image attackImage = UIGamePanel.I.AttackButton.Button.Elements[0];
+        Assert.Same(attack.HandsSprite, attackImage.sprite);
+        Assert.False(Hud.LabelCountAmmoInGame.enabled);
+        Tap(ChooseWeaponButtonsInGameUI.Right);
+        Assert.Same(attack.ShootSprite, attackImage.sprite);
+        Assert.Same(Hud.WeaponSprites[(int)WeaponsSubTypes.PISTOLS], Hud.ButtonsChooseWeapon.Elements[(int)ChooseWeaponButtonsInGameUI.Weap].sprite);
+        Assert.True(Hud.LabelCountAmmoInGame.enabled);
+        Assert.Equal(Reserve(17), Hud.LabelCountAmmoInGame.text);
+
+        // The weapon panel (with an interstitial: the SDK loads it 8 s after start): owned weapons only; a pick closes it.
+        EngineHost.Run(9f, 0.25f);
+        Tap(ChooseWeaponButtonsInGameUI.Weap);
+        UIPanelChooseWeaponInPause panel = ChWeapCtrlN.Instance.UIPanelInPause;
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.True(panel.ButtonsWeapon[(int)WeaponsSubTypes.RIFLES].interactable);
+        Assert.False(panel.ButtonsWeapon[(int)WeaponsSubTypes.SHOTGUNS].interactable);
+        Tap(panel.ButtonsWeapon[(int)WeaponsSubTypes.RIFLES].gameObject);
+        Assert.False(panel.gameObject.activeSelf);
+        Assert.Equal(Control.ViewCountAmmo(WeaponsKinds.RifleM16), Hud.LabelCountAmmoInGame.text);
+        Assert.StartsWith("30/", Hud.LabelCountAmmoInGame.text);
+
+        // In a car the weapon buttons hide.
+        Tap(GameObject.Find("CarButton"));
+        Assert.False(Hud.ButtonsChooseWeapon.Elements[0].gameObject.activeSelf);
+        Tap(GameObject.Find("CarButton"));
+        Assert.True(Hud.ButtonsChooseWeapon.Elements[0].gameObject.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void AttackButtonShootsTheGunInHand()
+    {
+        City();
+        Tap(ChooseWeaponButtonsInGameUI.Right);
+        TapDummy();
+        Tap(AttackButton);
+        Assert.Equal(85, DummyLife.HP);
+        Assert.Equal(Reserve(16), Hud.LabelCountAmmoInGame.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void AttackButtonPunchesWithFists()
+    {
+        City();
+        StandBeforeDummy(1.2f);
+        Tap(AttackButton);
+        EngineHost.Step();
+        Assert.Equal(90, DummyLife.HP);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TapOnAManLocksHimWithTheCrosshair()
+    {
+        City();
+        Tap(ChooseWeaponButtonsInGameUI.Right);
+        TapDummy();
+        Assert.Same(Dummy.transform, CrshPlayer.Instance.TARGET);
+        Assert.True(PlScrN.Info.GetComponent<TargetCrosshair>().ParentForTargets.activeSelf);
+        EngineHost.Run(1f);
+        Vector3 toDummy = Dummy.transform.position - PlScrN.Info.TF.position;
+        Assert.True(Vector3.Angle(PlScrN.Info.TF.forward, new Vector3(toDummy.x, 0f, toDummy.z)) < 5f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void HitShowsEnemyHealthBarAndFleshEffect()
+    {
+        City();
+        Tap(ChooseWeaponButtonsInGameUI.Right);
+        TapDummy();
+        Tap(AttackButton);
+        Slider bar = EnemyHealCtrlN.Instance.HealthSlider;
+        Assert.True(bar.gameObject.activeSelf);
+        Assert.Equal(0.85f, bar.value, 3);
+        Assert.Equal(Color.green, EnemyHealCtrlN.Instance.SliderFill.color);
+        Assert.Equal(new[] { 5 }, ShownEffects());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void PickupsGiveMoneyAndAmmo()
+    {
+        City(pistol: 50, rifle: 300);
+        PlCtrl.I.ControlMoney.Money = 0;
+        Tap(ChooseWeaponButtonsInGameUI.Left);
+        TapDummy();
+        EngineHost.PointerDown(AttackButton);
+        EngineHost.Run(1f);
+        EngineHost.PointerUp(AttackButton);
+        Assert.False(DummyLife.isLived);
+        GameObject money = GameObject.Find("Money(Clone)");
+        Assert.NotNull(money);
+        PlScrN.Info.TF.position = money.transform.position - Vector3.up * 0.5f;
+        EngineHost.Step();
+        EngineHost.Step();
+        Assert.Null(GameObject.Find("Money(Clone)"));
+        int got = PlCtrl.I.ControlMoney.Money;
+        Assert.InRange(got, 50, 150);
+        Assert.Equal("+" + got, Object.FindObjectOfType<TakenMoneyView>().Label.text);
+
+        int ammo = Pistol.OverAllAmmo;
+        PlScrN.Info.TF.position = GameObject.Find("PistolCash").transform.position - Vector3.up * 0.5f;
+        EngineHost.Step();
+        EngineHost.Step();
+        Assert.Null(GameObject.Find("PistolCash"));
+        Assert.Equal(ammo + 17, Pistol.OverAllAmmo);
+        Assert.Equal(ammo + 17, StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.DefaultPistol]);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void EmptyGunOffersAmmo()
+    {
+        City(rifle: 0);
+        Tap(ChooseWeaponButtonsInGameUI.Left);
+        UIUserDialogMessage popup = Object.FindObjectOfType<UIUserDialogMessage>();
+        EngineHost.PointerDown(AttackButton);
+        EngineHost.Run(3f);
+        EngineHost.PointerUp(AttackButton);
+        Assert.Equal("0/0", Hud.LabelCountAmmoInGame.text);
+        Assert.True(popup.Panel.activeSelf);
+        Assert.Equal(StaticData.RUL ? "Мало брони" : "子弹不足", popup.MainText.text);
+        // No ad loaded: the +30 ammo offer is not shown, only Cancel.
+        Assert.False(popup.AcceptButton.gameObject.activeSelf);
+        Tap(popup.CancelButton.gameObject);
+        Assert.False(popup.Panel.activeSelf);
+        Assert.Equal("0/0", Hud.LabelCountAmmoInGame.text);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void AmmoCallsRaiseAndSaveTheReserve()
+    {
+        City(pistol: 20);
+        int ammo = Pistol.OverAllAmmo;
+        Assert.Equal(Reserve(17), Control.ViewCountAmmo(WeaponsKinds.DefaultPistol));
+        Control.AddWeaponAmmo(WeaponsKinds.DefaultPistol);
+        Assert.Equal(ammo + 17, Pistol.OverAllAmmo);
+        Assert.Equal(ammo + 17, StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.DefaultPistol]);
+        Assert.False(Control.IsFullAmmo(WeaponsKinds.DefaultPistol));
+        Control.AddWeaponAmmo(WeaponsKinds.DefaultPistol, 5000);
+        Assert.Equal("17/1003", Control.ViewCountAmmo(WeaponsKinds.DefaultPistol));
+        Assert.True(Control.IsFullAmmo(WeaponsKinds.DefaultPistol));
+        Assert.Equal(string.Empty, Control.ViewCountAmmo((WeaponsKinds)2));
+        Assert.False(Control.IsFullAmmo((WeaponsKinds)2));
+
+        // What the save holds (clip and reserve) comes back as clip and reserve, plus what the start gives every gun.
+        Control.AddWeaponAmmo(WeaponsKinds.DefaultPistol, -1000);
+        StaticData.SavePlayerData();
+        int pistol = StaticData.PD.CountAmmoWeapons[0], rifle = StaticData.PD.CountAmmoWeapons[3];
+        Assert.Equal(20, pistol);
+        City(pistol, rifle);
+        int gift = Control.GetWeaponByKind(WeaponsKinds.RifleM16).OverAllAmmo - rifle;
+        Assert.Equal(17, Pistol.CurrentCountAmmoInCage);
+        Assert.Equal(pistol + gift, Pistol.OverAllAmmo);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void FistsNeedSomeoneWithinReach()
+    {
+        City();
+        StandBeforeDummy(3f);
+        Tap(AttackButton);
+        Assert.True(Control.Damager.FightMode);
+        EngineHost.Run(1f);
+        Assert.False(Control.Damager.FightMode);
+        Assert.Equal(100, DummyLife.HP);
+        // Nor does a tap on a man lock him with bare hands.
+        TapDummy();
+        Assert.Null(CrshPlayer.Instance.TARGET);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void RifleEmptiesItsClipThenReloadsAndLosesTheDeadTarget()
+    {
+        City(rifle: 300);
+        Tap(ChooseWeaponButtonsInGameUI.Left);
+        TapDummy();
+        EngineHost.PointerDown(AttackButton);
+        EngineHost.Run(2.6f);
+        EngineHost.PointerUp(AttackButton);
+        Assert.False(DummyLife.isLived);
+        EngineHost.Step();
+        Assert.Null(CrshPlayer.Instance.TARGET);
+        Assert.False(PlScrN.Info.GetComponent<TargetCrosshair>().ParentForTargets.activeSelf);
+        PropertiesWeapon rifle = Control.GetWeaponByKind(WeaponsKinds.RifleM16);
+        Assert.Equal(0, rifle.CurrentCountAmmoInCage);
+        EngineHost.Run(3.5f);
+        Assert.Equal(30, rifle.CurrentCountAmmoInCage);
+        Assert.Equal(rifle.OverAllAmmo - 30, rifle.CountAmmo);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Theory]
+    [InlineData("Wood", 0)]
+    [InlineData("Car", 1)]
+    [InlineData("Untagged", 2)]
+    [InlineData("Player", 5)]
+    public void HitEffectFollowsTheSurface(string tag, int kind)
+    {
+        City();
+        Dummy.tag = tag;
+        Tap(ChooseWeaponButtonsInGameUI.Right);
+        TapDummy();
+        Tap(AttackButton);
+        Assert.Equal(new[] { kind }, ShownEffects());
+        EngineHost.Run(6f, 0.25f);
+        Assert.Empty(ShownEffects());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void HealthBarColourAndHiding()
+    {
+        City();
+        EnemyHealCtrlN bar = EnemyHealCtrlN.Instance;
+        bar.ViewHealthSlider(0.5f, Dummy.transform);
+        Assert.Equal(Color.yellow, bar.SliderFill.color);
+        bar.ViewHealthSlider(0.2f);
+        Assert.Equal(Color.red, bar.SliderFill.color);
+        EngineHost.Run(1.5f);
+        Assert.True(bar.HealthSlider.gameObject.activeSelf);
+        bar.ViewHealthSlider(0f);
+        EngineHost.Step();
+        Assert.False(bar.HealthSlider.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DroppedMoneyBurnsAway()
+    {
+        City();
+        Vector3 at = new Vector3(20f, 0f, 20f);
+        DropObjects.DropMoney(10, ref at);
+        Assert.NotNull(GameObject.Find("Money(Clone)"));
+        EngineHost.Run(20.5f, 0.5f);
+        Assert.Null(GameObject.Find("Money(Clone)"));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+}
