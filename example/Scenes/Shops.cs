@@ -119,11 +119,6 @@ public static partial class Scenes
             WeaponInfo info = StaticDataObjects.Weapons.GetInfo(id);
             if (info != null) ShPrefab("Weapons/Models/" + info.Name);
         }
-        foreach (CarsKinds kind in Enum.GetValues(typeof(CarsKinds)))
-        {
-            CarStatsInfo info = StaticDataObjects.Cars.GetInfo((int)kind);
-            if (info != null) ShPrefab("Cars/Models/M_" + info.Name);
-        }
     }
 
     static void ShPrefab(string path)

@@ -53,6 +53,148 @@ public static partial class Scenes
         story.Mission1 = GMissions + "Tutorial/MissionTutorialMain";
         story.Mission2 = GMissions + "Mission2/Mission2Main";
         city.Story = story;
+        GCutscenes(city);
+        GHallway(city);
+    }
+
+    // Mission 2's cutscenes (Tommy arrives; Tommy shot) and the cutscene camera rig they fly:
+    // rig -> pivot -> camera, off until a cutscene or the hallway fight takes it.
+    static void GCutscenes(CityScene city)
+    {
+        var rig = new GameObject("FlyingCam");
+        var cam = GAt("Camera", GChild("Pivot", rig), Vector3.zero).gameObject.AddComponent<Camera>();
+        cam.transform.localPosition = new Vector3(0f, 0f, -6f);
+        var fly = rig.AddComponent<FlyingCamImproved>();
+        fly.enabled = false;
+        city.FlyingCam = fly;
+        var root = new GameObject("Mission2Cutscenes");
+        root.transform.position = new Vector3(200f, 0f, 200f);
+        var tommy = GActor("Tommy", root, new Vector3(230f, 0f, 200f));
+        GAt("Head", tommy.gameObject, new Vector3(230f, 1.7f, 200f));
+        tommy.gameObject.SetActive(false);
+        var zed = GActor("Zed", root, new Vector3(195f, 0f, 200f));
+        var data = zed.gameObject.AddComponent<WeapDatN>();
+        data.AS = zed.gameObject.AddComponent<AudioSource>();
+        zed.gameObject.AddComponent<WeapScrN>().data = data;
+        data.CurrentWeapons.Add(WpGun("Glock", WeaponsKinds.DefaultPistol, data));
+        zed.gameObject.SetActive(false);
+        city.Tommy = tommy;
+        city.Zed = zed;
+        var car = DCar(0, "TommyCar", new Vector3(240f, 0f, 210f));
+        car.GetComponent<TScarsAITraff>().enabled = false;
+        car.GetComponent<TsNavN>().enabled = false;
+        city.TommyCar = car.GetComponent<AboutCar>();
+
+        // Tommy's car drives in, he walks up; the player walks to meet him; the dialogue; he walks off.
+        var m2 = GChild("CutSceneM2_2", root).AddComponent<CutSceneM2_2>();
+        m2.tCarObj = GAt("TommyCarProp", m2.gameObject, new Vector3(260f, 0f, 205f));
+        GChild("Body", m2.tCarObj.gameObject).AddComponent<MeshRenderer>();
+        m2.pTCar1 = GAt("CarFrom", m2.gameObject, new Vector3(260f, 0f, 205f));
+        m2.pTCar2 = GAt("CarTo", m2.gameObject, new Vector3(235f, 0f, 205f));
+        m2.camMoves = GCamMoves(m2.gameObject, 3, new Vector3(225f, 3f, 195f));
+        m2.movements = new[] { GSteps(m2.gameObject, false, new Vector3(228f, 0f, 203f), new Vector3(224f, 0f, 201f), new Vector3(240f, 0f, 205f)), GSteps(m2.gameObject, false, new Vector3(220f, 0f, 200f)) };
+        m2.stepLength = new[] { 1, 1, 1, 1, 1 };
+        m2.gameObject.SetActive(false);
+
+        // Zed and the player hold Tommy at gunpoint; shots; Tommy falls; they walk off.
+        var m3 = GChild("CutSceneM2_3", root).AddComponent<CutSceneM2_3>();
+        var shadows = GAt("Shadows", m3.gameObject, new Vector3(220f, 0f, 200f));
+        shadows.gameObject.SetActive(false);
+        var blood = GChild("BloodTommy", m3.gameObject);
+        blood.SetActive(false);
+        GSet(m3, "csAnim", new RuntimeAnimatorController());
+        GSet(m3, "shadows", shadows);
+        GSet(m3, "shJ", GAt("ShadowJake", shadows.gameObject, new Vector3(220f, 0f, 200f)));
+        GSet(m3, "BloodTommy", blood);
+        m3.camMoves = GCamMoves(m3.gameObject, 2, new Vector3(215f, 3f, 195f));
+        m3.movements = new[] { GSteps(m3.gameObject, false, new Vector3(230f, 0f, 200f)), GSteps(m3.gameObject, true, new Vector3(226f, 0f, 202f), new Vector3(210f, 0f, 202f)), GSteps(m3.gameObject, true, new Vector3(226f, 0f, 198f), new Vector3(210f, 0f, 198f)) };
+        m3.stepLength = new[] { 1, 1, 1, 1, 1, 1, 2 };
+        m3.gameObject.SetActive(false);
+        city.CutScene2 = m2;
+        city.CutScene3 = m3;
+    }
+
+    static CamMovement[] GCamMoves(GameObject parent, int count, Vector3 from)
+    {
+        var moves = new CamMovement[count];
+        for (int i = 0; i < count; i++)
+            moves[i] = new CamMovement { EndPoint = GAt("CamPoint" + i, parent, from + new Vector3(2f * i, 0f, 0f)) };
+        return moves;
+    }
+
+    // A runner's steps; warp: the first puts him in place at once.
+    static CutsceneCharMovememnts GSteps(GameObject parent, bool warp, params Vector3[] points)
+    {
+        var steps = new CutsceneCharMovememnts.Step[points.Length];
+        for (int i = 0; i < points.Length; i++)
+            steps[i] = new CutsceneCharMovememnts.Step { point = GAt("Step" + i, parent, points[i]), warp = warp && i == 0 };
+        return new CutsceneCharMovememnts { steps = steps };
+    }
+
+    // Mission 2's hallway: cover points joined left/right with camera points, two lines of enemies.
+    static void GHallway(CityScene city)
+    {
+        EngineHost.RegisterPrefab("Prefab/TargetMarkerNew", () =>
+        {
+            var marker = GUi("TargetMarkerNew", new GameObject("Markers"));
+            marker.transform.SetParent(null, false);
+            var targ = marker.AddComponent<TargReworkN>();
+            targ.ImageMarkers = new RectTransform[4];
+            for (int i = 0; i < 4; i++)
+                targ.ImageMarkers[i] = GUiImage("Corner" + i, marker).GetComponent<RectTransform>();
+            return marker;
+        });
+        city.Player.AddComponent<HWMainCharCtrl>();
+        var root = new GameObject("Hallway");
+        var sys = root.AddComponent<CoverSysReworkedN>();
+        sys.playerHallwayControl = city.Player.GetComponent<HWMainCharCtrl>();
+        sys.DefaultController = new RuntimeAnimatorController();
+        sys.HallwayController = new RuntimeAnimatorController();
+        var quest = GChild("HallwayQuest", root).AddComponent<HWquest>();
+        CoverPoint a = GPoint(root, new Vector3(300f, 0f, 300f), CoverType.TALL_R), b = GPoint(root, new Vector3(304f, 0f, 300f), CoverType.TALL_L), c = GPoint(root, new Vector3(302f, 0f, 292f), CoverType.LOW);
+        a.RightNode = b;
+        b.LeftNode = a;
+        b.RightNode = c;
+        c.IsFree = false; // an enemy's point, free when he dies
+        quest.StartPoint = a;
+        quest.Lines = new[]
+        {
+            new NewCoverLine { LinePoints = new[] { a, b }, EnemiesInLine = new[] { GHwEnemy(root, city, c), GHwEnemy(root, city, GPoint(root, new Vector3(298f, 0f, 290f), CoverType.TALL_L)) } },
+            new NewCoverLine { LinePoints = new[] { c }, EnemiesInLine = new[] { GHwEnemy(root, city, GPoint(root, new Vector3(302f, 0f, 280f), CoverType.TALL_R)) } },
+        };
+        sys.CurrentMission = quest;
+        city.Hallway = sys;
+    }
+
+    static CoverPoint GPoint(GameObject parent, Vector3 position, CoverType type)
+    {
+        var point = GAt("CoverPoint", parent, position).gameObject.AddComponent<CoverPoint>();
+        point.type = type;
+        point.CameraPointTransform = GAt("CameraPoint", point.gameObject, position + new Vector3(0f, 2f, 4f));
+        point.CameraPointTransform.rotation = Quaternion.Euler(20f, 180f, 0f);
+        return point;
+    }
+
+    static HWenemy GHwEnemy(GameObject parent, CityScene city, CoverPoint cover)
+    {
+        var go = GChild("HallwayEnemy", parent);
+        go.transform.position = cover.transform.position;
+        go.tag = "Team1";
+        var capsule = go.AddComponent<CapsuleCollider>();
+        capsule.center = new Vector3(0f, 0.9f, 0f);
+        capsule.height = 1.8f;
+        capsule.radius = 0.3f;
+        go.AddComponent<HealScr>().Health = 100;
+        go.AddComponent<Animator>();
+        go.AddComponent<EnemyHallwayAnimator>();
+        var gun = GAt("Gun", go, cover.transform.position + new Vector3(0.4f, 1.5f, 0f)).gameObject.AddComponent<GunFireReworkN>();
+        gun.shootPoint = gun.transform;
+        var enemy = go.AddComponent<HWenemy>();
+        enemy.weapon = gun;
+        enemy.coverPoint = cover;
+        enemy.targetPos = GAt("TargetPos", go, cover.transform.position + new Vector3(0f, 1.2f, 0f)).gameObject;
+        enemy.targeterPanel = city.Canvas;
+        return enemy;
     }
 
     // Mission 2: the start zone, part 1 (Zed, the car zone, the cutscene zone), parts 2 and 3.
@@ -221,4 +363,10 @@ public partial class CityScene
 {
     public QuestKosiliCtrl Story;
     public CtrlMainQuest MainQuest;
+    public FlyingCamImproved FlyingCam;
+    public CharAbout Tommy, Zed;
+    public AboutCar TommyCar;
+    public CutSceneM2_2 CutScene2;
+    public CutSceneM2_3 CutScene3;
+    public CoverSysReworkedN Hallway;
 }

@@ -46,7 +46,7 @@ public static partial class Scenes
         cover.gun.transform.localRotation = Quaternion.Euler(0f, -90f, 0f); // the barrel along the hero's forward
         cover.targetPos = TAt("TargetPos", player, new Vector3(0f, 1.5f, 0f)).transform;
 
-        new GameObject("GameController").AddComponent<GameController>().IsTutorial = true;
+        city.GameController.IsTutorial = true;
         new GameObject("TimeControl").AddComponent<TimCtrlN>();
         var dialog = TUi("DialogViewer", canvas).AddComponent<DialogViewer>();
         dialog.Panel = TUi("Panel", dialog.gameObject);
@@ -108,9 +108,9 @@ public static partial class Scenes
         cs2.TPCam = cam;
         cs2.tpad = tcs.tpad;
         cs2.targeter = tcs.targeter;
-        cs2.combatLines = new CoverSysScr.CoverLine[0];
         cs2.ShootButton = TUi("ShootButton2", canvas);
         cs2.ShootButton.AddComponent<EventTrigger>();
+        TAmbush(part2, cs2, tcs, canvas, player, city.Camera);
 
         // The lessons' handler (disabled until the cutscene hands over), its hints and Zed's route.
         var handlerGo = TAt("TutorialHandler", null, new Vector3(0f, -50f, 0f));
@@ -289,9 +289,10 @@ public static partial class Scenes
         return point;
     }
 
-    static TutorialEnemyDude TEnemy(GameObject parent, TutorialCoverSystem tcs, GameObject canvas, Vector3 position)
+    // An enemy of the cover fights: body, health, animator and gun.
+    static GameObject TFoe(string name, GameObject parent, Vector3 position)
     {
-        var go = TAt("Cop", parent, position);
+        var go = TAt(name, parent, position);
         go.tag = "Team1";
         var capsule = go.AddComponent<CapsuleCollider>();
         capsule.center = new Vector3(0f, 0.9f, 0f);
@@ -300,12 +301,91 @@ public static partial class Scenes
         go.AddComponent<HealScr>().Health = 30;
         go.AddComponent<Animator>();
         TAt("Gun", go, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
+        return go;
+    }
+
+    static TutorialEnemyDude TEnemy(GameObject parent, TutorialCoverSystem tcs, GameObject canvas, Vector3 position)
+    {
+        var go = TFoe("Cop", parent, position);
         var dude = go.AddComponent<TutorialEnemyDude>();
         dude.coverPos = TCover(parent, position + new Vector3(0f, 0f, 1f), CoverType.TALL_R).transform;
         dude.targetPos = TAt("TargetPos", go, new Vector3(0f, 1.2f, 0f)).transform;
         dude.targeterPanel = canvas;
         dude.coverSystem = tcs;
         return dude;
+    }
+
+    // Level 2 (story part): the ambush cutscene on the way (Zed shot in the leg by two thugs), then the
+    // cover fight it turns on: the hero's cover points in two lines, the thugs (-x, where the camera looks).
+    static void TAmbush(GameObject part2, CoverSysScr cs2, TutorialCoverSystem tcs, GameObject canvas, GameObject player, GameObject cam)
+    {
+        cs2.gameObject.SetActive(false);
+        cs2.ShootButton.SetActive(false);
+        cs2.transform.localPosition = new Vector3(100f, 0f, 12f);
+        var box = cs2.gameObject.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(2f, 3f, 2f);
+        cs2.joystick = tcs.joystick;
+        cs2.lookTpad = tcs.lookTpad;
+        cs2.defaultStartingPointIndex = 1;
+        var thugs = new EnStrangerScr[3];
+        cs2.combatLines = new[]
+        {
+            new CoverSysScr.CoverLine
+            {
+                linePoints = new[] { TCover(part2, new Vector3(96f, 0f, 16f), CoverType.TALL_L), TCover(part2, new Vector3(96f, 0f, 12f), CoverType.TALL_R) },
+                lineEnemies = new[] { thugs[0] = TThug(part2, cs2, canvas, new Vector3(86f, 0f, 16f)), thugs[1] = TThug(part2, cs2, canvas, new Vector3(86f, 0f, 12f)) },
+            },
+            new CoverSysScr.CoverLine
+            {
+                linePoints = new[] { TCover(part2, new Vector3(92f, 0f, 14f), CoverType.LOW) },
+                lineEnemies = new[] { thugs[2] = TThug(part2, cs2, canvas, new Vector3(82f, 0f, 14f)) },
+            },
+        };
+
+        var go = TAt("CutScene2", part2, new Vector3(100f, 0f, 6f));
+        var trigger = go.AddComponent<BoxCollider>();
+        trigger.isTrigger = true;
+        trigger.size = new Vector3(2f, 3f, 2f);
+        var cs = go.AddComponent<CtSc_2>();
+        var csCam = TAt("CutScene2Camera", part2, new Vector3(100f, 3f, 0f));
+        csCam.AddComponent<Camera>();
+        csCam.SetActive(false);
+        cs.CutSceneCam = csCam;
+        cs.TPCam = tcs.cameraRig.gameObject;
+        cs.CoverCombat2 = cs2.gameObject;
+        var spots = new[] { new Vector3(100f, 0f, 6f), new Vector3(102f, 0f, 8f), new Vector3(90f, 0f, 20f), new Vector3(98f, 0f, 10f), new Vector3(97f, 0f, 12f), new Vector3(100f, 0f, 12f), new Vector3(98f, 0f, 9f), new Vector3(90f, 0f, 4f) };
+        cs.Positions = new Transform[spots.Length];
+        for (int i = 0; i < spots.Length; i++)
+            cs.Positions[i] = TAt("Position" + i, part2, spots[i]).transform;
+        cs.CamPositions = new Transform[4];
+        for (int i = 0; i < 4; i++)
+            cs.CamPositions[i] = TAt("CamPosition" + i, part2, new Vector3(104f, 3f, 4f + 3f * i)).transform;
+        var zed = TNpc("WoundedZed", spots[1], "zed");
+        zed.transform.SetParent(part2.transform, true);
+        zed.gameObject.AddComponent<HealScr>();
+        zed.enabled = false;
+        cs.zedLeg = TAt("Leg", zed.gameObject, new Vector3(0f, 0.5f, 0f)).transform;
+        cs.IACC = new[] { player.GetComponent<ImprovedAICharacterControl>(), zed, TShooter(part2, spots[2]), TShooter(part2, spots[7]) };
+    }
+
+    static ImprovedAICharacterControl TShooter(GameObject parent, Vector3 position)
+    {
+        var ai = TNpc("Thug", position, "Untagged");
+        ai.transform.SetParent(parent.transform, true);
+        ai.gameObject.AddComponent<CutScene_EnemySimpleFire>().weapon = TAt("Gun", ai.gameObject, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
+        return ai;
+    }
+
+    static EnStrangerScr TThug(GameObject parent, CoverSysScr cs, GameObject canvas, Vector3 position)
+    {
+        var go = TFoe("Thug", parent, position);
+        var thug = go.AddComponent<EnStrangerScr>();
+        thug.coverPos = TCover(parent, position + new Vector3(1f, 0f, 0f), CoverType.TALL_R).transform;
+        thug.targetPos = TAt("TargetPos", go, new Vector3(0f, 1.2f, 0f)).transform;
+        thug.targeterPanel = canvas;
+        thug.coverSystem = cs;
+        return thug;
     }
 
     static Signaling TSignal(GameObject parent, Vector3 position)

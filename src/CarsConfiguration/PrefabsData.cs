@@ -41,6 +41,8 @@ public class PrefabsData
 				return "Prefab/JumpTut";
 			case "TargetMarker":
 				return "Prefab/Targeter";
+			case "TargetMarkerNew":
+				return "Prefab/TargetMarkerNew";
 			case "PistolCash":
 				return "Prefab/PistolCash";
 			case "CheckPointArrow":

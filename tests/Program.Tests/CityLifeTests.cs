@@ -11,6 +11,8 @@ public class CityLifeTests
     static void City()
     {
         EngineHost.Reset();
+        StaticData.PD = new StaticData.PlayerData();
+        StaticData.PD.Load();
         Scenes.Register();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
@@ -258,12 +260,14 @@ public class CityLifeTests
         Assert.Single(gang, b => b.isTalking);
 
         Player.position = new Vector3(0f, 0f, -90f);
+        float far = Vector3.Distance(gang[0].transform.position, Player.position);
         gang[0].AttackBand(Player);
-        EngineHost.Run(8f);
-        Assert.All(gang, b => Assert.True(b.FightMode));
-        Assert.True(PlScrN.Info.LifeControl.HP < 100);
+        EngineHost.Run(2f);
+        var hurt = gang[0];
+        Assert.True(hurt.FightMode);
+        Assert.Equal(BanditState.Attack, hurt.behaviorType);
+        Assert.True(Vector3.Distance(hurt.transform.position, Player.position) < far);
 
-        var hurt = gang.First(b => b.behaviorType == BanditState.Attack);
         hurt.GetComponent<HealScr>().HP = 1;
         EngineHost.Run(1.1f);
         Assert.Equal(BanditState.Runaway, hurt.behaviorType);

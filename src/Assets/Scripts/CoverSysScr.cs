@@ -300,7 +300,7 @@ public class CoverSysScr : MonoBehaviour
             combatStarted = true;
             PlCtrl.I.SetAIControl();
             playerCharacterControl.SetTarget(combatLines[currentLineIndex].linePoints[defaultStartingPointIndex].gameObject.transform);
-            currentCoverIndex = 0;
+            currentCoverIndex = defaultStartingPointIndex;
             this.GetComponent<BoxCollider>().enabled = false;
         }
     }

@@ -155,6 +155,7 @@ public class CoverSysReworkedN : MonoBehaviour
 			if (CurrentMission.StartPoint)
 			{
 				CurrentMission.SetStartPoint();
+				PlCtrl.I.SetAIControl();
 				plCharControl.Agent.enabled = true;
 				plCharControl.SetTarget(CurrentMission.CurrentCoverPoint.selfTransform);
 				PlScrN.Info.TF.position = CurrentMission.StartPoint.selfTransform.position + Vector3.forward;

@@ -121,6 +121,7 @@ public class HWMainCharCtrl : CheatKostilForAnimatorLoop
 
 	void ShootingAnimation(bool isShoot)
 	{
+		isShooting = isShoot;
 		if(isShoot)
 		{
 			playerTPCharControl.IsCrouch = false;

@@ -13,7 +13,7 @@ public class HWenemy : MonoBehaviour
 
 	public GameObject hitPrefab;
 	private GameObject selfTargetMarker;
-	private GameObject targeterPanel;
+	public GameObject targeterPanel;
 
 	private TargReworkN TFtarg;
 	[HideInInspector]public HealScr selfHealther;
@@ -234,6 +234,7 @@ public class HWenemy : MonoBehaviour
 		selfTargetMarker.transform.SetParent(targeterPanel.transform);
 		selfTargetMarker.transform.localScale = Vector3.one;
 		TFtarg = selfTargetMarker.GetComponent<TargReworkN>();
+		TFtarg.combatCam = Camera.main;
 	}
 
 	public void SetMarker()
