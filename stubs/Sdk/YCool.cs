@@ -62,13 +62,11 @@ namespace YCoolSDK.ChannelAds.Common
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdRewarded;
 
-        public string NodeId { get; private set; }
         public bool IsLoaded { get; private set; }
         public int ShowCount { get; private set; }
 
         public void CreateChannelAds(string nodeId)
         {
-            NodeId = nodeId;
             IsLoaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }
