@@ -47,11 +47,7 @@ public class TSLaneInfo
 {
     public enum VehicleType
     {
-        Light,
-        Medium,
-        Heavy,
-        Bus,
-        Pedestrian
+        Light
     }
 
     public TSPoints[] points = new TSPoints[0];

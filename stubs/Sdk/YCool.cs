@@ -15,7 +15,6 @@ namespace YCoolSDK.ChannelSDK.Common
 
     public class ProductInfo
     {
-        public string ProductId;
         public string Price;
     }
 

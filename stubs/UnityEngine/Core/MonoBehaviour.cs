@@ -33,7 +33,6 @@ namespace UnityEngine
     {
         internal int doneFrame;
         internal Action onDone;
-        public bool allowSceneActivation = true;
 
         public bool isDone
         {
@@ -120,7 +119,6 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -194,21 +192,6 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineHost.invokes.Exists(i => i.owner == this && i.method == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return EngineHost.invokes.Exists(i => i.owner == this);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 }

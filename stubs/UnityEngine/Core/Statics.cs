@@ -23,11 +23,6 @@ namespace UnityEngine
         public static int frameCount { get; private set; }
         internal static float timeSinceLevelLoadStart;
 
-        public static float timeSinceLevelLoad
-        {
-            get { return time - timeSinceLevelLoadStart; }
-        }
-
         internal static void Advance(float dt)
         {
             frameCount++;
@@ -73,7 +68,6 @@ namespace UnityEngine
         public Vector2 position;
         public Vector2 deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public static class Input
@@ -134,10 +128,7 @@ namespace UnityEngine
     {
         Chinese,
         English,
-        Russian,
-        ChineseSimplified,
-        ChineseTraditional,
-        Unknown
+        Russian
     }
 
     public static class Application
@@ -169,11 +160,6 @@ namespace UnityEngine
             Log(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            EngineHost.WriteLog("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             EngineHost.WriteLog("Error: " + message);
@@ -182,11 +168,6 @@ namespace UnityEngine
         public static void LogError(object message, Object context)
         {
             LogError(message);
-        }
-
-        public static void LogException(Exception exception)
-        {
-            EngineHost.ReportException(exception);
         }
 
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f)
@@ -269,11 +250,6 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             Values.Remove(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         public static void Save()
@@ -366,15 +342,6 @@ namespace UnityEngine
             {
                 float z = Range(-1f, 1f), a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(1f - z * z);
                 return new Vector3(r * Mathf.Cos(a), r * Mathf.Sin(a), z);
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float a = Range(0f, 2f * Mathf.PI), r = Mathf.Sqrt(value);
-                return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a));
             }
         }
     }

@@ -7,8 +7,7 @@ namespace UnityEngine
     public enum QueryTriggerInteraction
     {
         UseGlobal = 0,
-        Ignore = 1,
-        Collide = 2
+        Ignore = 1
     }
 
     public struct RaycastHit
@@ -60,7 +59,6 @@ namespace UnityEngine
         public Vector3 normal { get { return contactNormal; } }
         public Collider thisCollider { get { return self; } }
         public Collider otherCollider { get { return other; } }
-        public float separation { get { return contactSeparation; } }
     }
 
     public class Collision

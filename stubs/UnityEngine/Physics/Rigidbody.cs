@@ -7,7 +7,6 @@ namespace UnityEngine
     {
         Force = 0,
         Impulse = 1,
-        VelocityChange = 2,
         Acceleration = 5
     }
 
@@ -18,10 +17,6 @@ namespace UnityEngine
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
         FreezeRotation = 112,
         FreezeAll = 126
     }
@@ -81,16 +76,6 @@ namespace UnityEngine
         {
             sleeping = true;
             linearVelocity = Vector3.zero;
-        }
-
-        public void WakeUp()
-        {
-            sleeping = false;
-        }
-
-        public bool IsSleeping()
-        {
-            return sleeping;
         }
 
         internal void Advance(float dt)

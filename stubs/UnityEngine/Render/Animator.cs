@@ -6,31 +6,9 @@ namespace UnityEngine
 {
     public enum HumanBodyBones
     {
-        Hips = 0,
-        LeftUpperLeg = 1,
-        RightUpperLeg = 2,
-        LeftLowerLeg = 3,
-        RightLowerLeg = 4,
-        LeftFoot = 5,
-        RightFoot = 6,
-        Spine = 7,
-        Chest = 8,
-        Neck = 9,
         Head = 10,
-        LeftShoulder = 11,
-        RightShoulder = 12,
-        LeftUpperArm = 13,
         RightUpperArm = 14,
-        LeftLowerArm = 15,
-        RightLowerArm = 16,
-        LeftHand = 17,
-        RightHand = 18,
-        LeftToes = 19,
-        RightToes = 20,
-        LeftEye = 21,
-        RightEye = 22,
-        Jaw = 23,
-        UpperChest = 54
+        RightHand = 18
     }
 
     public struct AnimatorStateInfo
@@ -49,31 +27,6 @@ namespace UnityEngine
             return Animator.StringToHash(name) == stateHash || (dot >= 0 && Animator.StringToHash(name.Substring(dot + 1)) == stateHash);
         }
 
-        public bool IsTag(string tag)
-        {
-            return false;
-        }
-
-        public int shortNameHash
-        {
-            get { return stateHash; }
-        }
-
-        public int fullPathHash
-        {
-            get { return stateHash; }
-        }
-
-        public int nameHash
-        {
-            get { return stateHash; }
-        }
-
-        public int tagHash
-        {
-            get { return 0; }
-        }
-
         public float normalizedTime
         {
             get { return normalized; }
@@ -87,11 +40,6 @@ namespace UnityEngine
         public float speed
         {
             get { return stateSpeed; }
-        }
-
-        public float speedMultiplier
-        {
-            get { return 1f; }
         }
 
         public bool loop
@@ -116,13 +64,6 @@ namespace UnityEngine
 
     public class StateMachineBehaviour : Object
     {
-        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-        {
-        }
-
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-        {
-        }
 
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
         {
@@ -175,16 +116,6 @@ namespace UnityEngine
         public Vector3 deltaPosition
         {
             get { return transform.forward * (GetFloat("Forward") * RootMotionSpeed * Time.deltaTime); }
-        }
-
-        public Quaternion deltaRotation
-        {
-            get { return Quaternion.identity; }
-        }
-
-        public int layerCount
-        {
-            get { return 1; }
         }
 
         public void SetFloat(string name, float value)
@@ -268,24 +199,9 @@ namespace UnityEngine
             SetBool(id, true);
         }
 
-        public void ResetTrigger(string name)
-        {
-            SetBool(name, false);
-        }
-
-        public void ResetTrigger(int id)
-        {
-            SetBool(id, false);
-        }
-
         public void SetLayerWeight(int layerIndex, float weight)
         {
             layerWeights[layerIndex] = weight;
-        }
-
-        public float GetLayerWeight(int layerIndex)
-        {
-            return layerWeights.TryGetValue(layerIndex, out float w) ? w : layerIndex == 0 ? 1f : 0f;
         }
 
         void Enter(int hash, string name, int layer, float normalizedTime)
@@ -318,21 +234,6 @@ namespace UnityEngine
             Enter(stateNameHash, null, layer, float.IsNegativeInfinity(fixedTime) ? 0f : fixedTime / StateLength);
         }
 
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
-        {
-            Play(stateName, layer, normalizedTimeOffset);
-        }
-
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity)
-        {
-            Play(stateHashName, layer, normalizedTimeOffset);
-        }
-
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0f)
-        {
-            PlayInFixedTime(stateName, layer, fixedTimeOffset);
-        }
-
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             var info = new AnimatorStateInfo { stateLength = StateLength, stateSpeed = speed };
@@ -343,11 +244,6 @@ namespace UnityEngine
                 info.normalized = (Time.time - s.startTime) * speed / StateLength;
             }
             return info;
-        }
-
-        public bool IsInTransition(int layerIndex)
-        {
-            return false;
         }
 
         public Transform GetBoneTransform(HumanBodyBones humanBoneId)

@@ -57,17 +57,6 @@ namespace UnityEngine
             set { SetColor("_Color", value); }
         }
 
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
-        public bool HasProperty(string name)
-        {
-            return colors.ContainsKey(name) || floats.ContainsKey(name) || vectors.ContainsKey(name) || textures.ContainsKey(name);
-        }
-
         public void SetColor(string name, Color value)
         {
             colors[name] = value;
@@ -101,21 +90,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value)
         {
             vectors[name] = value;
-        }
-
-        public Vector4 GetVector(string name)
-        {
-            return vectors.TryGetValue(name, out Vector4 v) ? v : default;
-        }
-
-        public void SetTexture(string name, Texture value)
-        {
-            textures[name] = value;
-        }
-
-        public Texture GetTexture(string name)
-        {
-            return textures.TryGetValue(name, out Texture t) ? t : null;
         }
     }
 
@@ -152,18 +126,13 @@ namespace UnityEngine
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
-        Default = 7,
-        DefaultHDR = 9
+        Default = 7
     }
 
     public enum RenderTextureReadWrite
     {
         Default,
-        Linear,
-        sRGB
+        Linear
     }
 
     public class RenderTexture : Texture
@@ -190,11 +159,6 @@ namespace UnityEngine
             this.depth = depth;
             this.format = format;
             this.readWrite = readWrite;
-        }
-
-        public bool IsCreated()
-        {
-            return created;
         }
 
         public bool Create()
@@ -236,7 +200,6 @@ namespace UnityEngine
         Color[] colorArray = new Color[0];
         int[] triangleArray = new int[0];
         Bounds meshBounds;
-        public bool isDynamic;
 
         internal static Mesh Copy(Mesh source)
         {
@@ -318,11 +281,6 @@ namespace UnityEngine
             meshBounds = default;
         }
 
-        public void MarkDynamic()
-        {
-            isDynamic = true;
-        }
-
         public void RecalculateBounds()
         {
             if (vertexArray.Length == 0)
@@ -334,24 +292,6 @@ namespace UnityEngine
             foreach (Vector3 v in vertexArray)
                 b.Encapsulate(v);
             meshBounds = b;
-        }
-
-        public void RecalculateNormals()
-        {
-            var n = new Vector3[vertexArray.Length];
-            for (int i = 0; i + 2 < triangleArray.Length; i += 3)
-            {
-                int a = triangleArray[i], b = triangleArray[i + 1], c = triangleArray[i + 2];
-                if (a >= n.Length || b >= n.Length || c >= n.Length)
-                    continue;
-                Vector3 face = Vector3.Cross(vertexArray[b] - vertexArray[a], vertexArray[c] - vertexArray[a]);
-                n[a] += face;
-                n[b] += face;
-                n[c] += face;
-            }
-            for (int i = 0; i < n.Length; i++)
-                n[i] = n[i].normalized;
-            normalArray = n;
         }
     }
 

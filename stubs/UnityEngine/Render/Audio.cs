@@ -33,13 +33,11 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         public float spatialBlend;
         public float minDistance = 1f;
         public float maxDistance = 500f;
         public int priority = 128;
-        public bool ignoreListenerPause;
         bool playing;
         bool paused;
         float startedAt;
@@ -122,10 +120,6 @@ namespace UnityEngine
         }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
-        {
-        }
-
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
         {
         }
 

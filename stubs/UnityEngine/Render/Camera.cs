@@ -1,17 +1,7 @@
 // Stand-in for Unity's Camera: keeps its settings and projects with a plain pinhole model (vertical fov, Screen or target size), draws nothing; written from this project's callers.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public class Camera : Behaviour
     {
         public float fieldOfView = 60f;
@@ -20,11 +10,7 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float depth;
-        public int cullingMask = -1;
         public RenderTexture targetTexture;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-        float aspectOverride = -1f;
 
         public static Camera main
         {
@@ -42,20 +28,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera[] allCameras
-        {
-            get
-            {
-                var list = new List<Camera>();
-                foreach (GameObject go in EngineHost.SceneObjects())
-                    if (go.activeInHierarchy)
-                        foreach (Camera c in go.GetComponents<Camera>())
-                            if (c.enabled)
-                                list.Add(c);
-                return list.ToArray();
-            }
-        }
-
         public int pixelWidth
         {
             get { return targetTexture != null ? targetTexture.width : Screen.width; }
@@ -64,17 +36,6 @@ namespace UnityEngine
         public int pixelHeight
         {
             get { return targetTexture != null ? targetTexture.height : Screen.height; }
-        }
-
-        public float aspect
-        {
-            get { return aspectOverride > 0f ? aspectOverride : pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; }
-            set { aspectOverride = value; }
-        }
-
-        public void ResetAspect()
-        {
-            aspectOverride = -1f;
         }
 
         // Pixels per unit of camera-space x/z (perspective) or per world unit (orthographic).
@@ -95,12 +56,6 @@ namespace UnityEngine
             return new Vector3(pixelWidth * 0.5f + local.x * k, pixelHeight * 0.5f + local.y * k, z);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            Vector3 s = WorldToScreenPoint(position);
-            return new Vector3(s.x / Mathf.Max(1, pixelWidth), s.y / Mathf.Max(1, pixelHeight), s.z);
-        }
-
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             float f = Focal();
@@ -109,19 +64,9 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return ScreenToWorldPoint(ViewportToScreenPoint(position));
-        }
-
         public Vector3 ViewportToScreenPoint(Vector3 position)
         {
             return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / Mathf.Max(1, pixelWidth), position.y / Mathf.Max(1, pixelHeight), position.z);
         }
 
         public Ray ScreenPointToRay(Vector3 position)
@@ -129,11 +74,6 @@ namespace UnityEngine
             Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
             Vector3 direction = orthographic ? transform.forward : origin - transform.position;
             return new Ray(origin, direction);
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            return ScreenPointToRay(ViewportToScreenPoint(position));
         }
     }
 }

@@ -18,10 +18,7 @@ namespace UnityEngine
         public float stoppingDistance;
         public float radius = 0.5f;
         public float height = 2f;
-        public float baseOffset;
         public int avoidancePriority = 50;
-        public bool autoBraking = true;
-        public bool autoRepath = true;
         public bool updatePosition = true;
         public bool updateRotation = true;
         public bool isStopped;
@@ -42,12 +39,6 @@ namespace UnityEngine
                 }
                 return simulated;
             }
-        }
-
-        public Vector3 destination
-        {
-            get { return path ? target : Simulated; }
-            set { SetDestination(value); }
         }
 
         public bool SetDestination(Vector3 target)
@@ -144,11 +135,6 @@ namespace UnityEngine
         public Vector3 pathEndPosition
         {
             get { return path ? target : Simulated; }
-        }
-
-        public bool isOnNavMesh
-        {
-            get { return true; }
         }
 
         void OnEnable()

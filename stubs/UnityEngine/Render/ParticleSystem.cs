@@ -55,12 +55,6 @@ namespace UnityEngine
                 get { return system.startSpeed; }
                 set { system.startSpeed = value; }
             }
-
-            public float simulationSpeed
-            {
-                get { return system.playbackSpeed; }
-                set { system.playbackSpeed = value; }
-            }
         }
 
         internal float durationValue = 5f;
@@ -102,24 +96,9 @@ namespace UnityEngine
             get { return Running && !paused; }
         }
 
-        public bool isPaused
-        {
-            get { return Running && paused; }
-        }
-
         public bool isStopped
         {
             get { return !Running; }
-        }
-
-        public bool isEmitting
-        {
-            get { return isPlaying; }
-        }
-
-        public int particleCount
-        {
-            get { return emitted; }
         }
 
         public float time
@@ -193,11 +172,6 @@ namespace UnityEngine
         {
             foreach (ParticleSystem ps in Systems(withChildren))
                 ps.emitted = 0;
-        }
-
-        public void Emit(int count)
-        {
-            emitted += count;
         }
 
         public bool IsAlive(bool withChildren = true)

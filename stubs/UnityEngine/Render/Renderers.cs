@@ -35,16 +35,6 @@ namespace UnityEngine
             }
         }
 
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])shared.Clone(); }
-            set
-            {
-                shared = value == null ? new Material[0] : (Material[])value.Clone();
-                instanced = false;
-            }
-        }
-
         // As in Unity, reading material(s) gives this renderer its own copies of the shared materials.
         void Instance()
         {
@@ -72,20 +62,6 @@ namespace UnityEngine
             set
             {
                 sharedMaterial = value;
-                instanced = true;
-            }
-        }
-
-        public Material[] materials
-        {
-            get
-            {
-                Instance();
-                return (Material[])shared.Clone();
-            }
-            set
-            {
-                sharedMaterials = value;
                 instanced = true;
             }
         }
@@ -134,8 +110,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
 
         protected override Bounds LocalBounds()
         {
@@ -182,8 +156,7 @@ namespace UnityEngine
     {
         Spot,
         Directional,
-        Point,
-        Area
+        Point
     }
 
     public class Light : Behaviour

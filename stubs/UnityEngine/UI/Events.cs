@@ -13,7 +13,6 @@ namespace UnityEngine.Events
     [Serializable]
     public abstract class UnityEventBase
     {
-        public abstract int listenerCount { get; }
         public abstract void RemoveAllListeners();
     }
 
@@ -25,8 +24,6 @@ namespace UnityEngine.Events
         private List<TAction> runtime;
 
         private List<TAction> listeners { get { return runtime ?? (runtime = new List<TAction>()); } }
-
-        public override int listenerCount { get { return listeners.Count; } }
 
         public void AddListener(TAction call)
         {

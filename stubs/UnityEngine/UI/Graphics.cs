@@ -90,9 +90,7 @@ namespace UnityEngine.UI
         public enum Type
         {
             Simple = 0,
-            Sliced = 1,
-            Tiled = 2,
-            Filled = 3
+            Sliced = 1
         }
 
         [SerializeField]
@@ -117,19 +115,11 @@ namespace UnityEngine.UI
     {
         [SerializeField]
         Texture m_Texture;
-        [SerializeField]
-        Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
 
         public Texture texture
         {
             get { return m_Texture; }
             set { m_Texture = value; }
-        }
-
-        public Rect uvRect
-        {
-            get { return m_UVRect; }
-            set { m_UVRect = value; }
         }
     }
 }

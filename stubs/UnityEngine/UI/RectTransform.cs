@@ -16,19 +16,6 @@ namespace UnityEngine
         {
         }
 
-        // Changing anchors or pivot keeps anchoredPosition, as in Unity.
-        public Vector2 anchorMin
-        {
-            get { return m_AnchorMin; }
-            set { Vector2 p = anchoredPosition; m_AnchorMin = value; anchoredPosition = p; }
-        }
-
-        public Vector2 anchorMax
-        {
-            get { return m_AnchorMax; }
-            set { Vector2 p = anchoredPosition; m_AnchorMax = value; anchoredPosition = p; }
-        }
-
         public Vector2 pivot
         {
             get { return m_Pivot; }
@@ -89,7 +76,6 @@ namespace UnityEngine
     public enum RenderMode
     {
         ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
         WorldSpace = 2
     }
 
@@ -104,14 +90,7 @@ namespace UnityEngine
     public enum TextAnchor
     {
         UpperLeft = 0,
-        UpperCenter = 1,
-        UpperRight = 2,
-        MiddleLeft = 3,
-        MiddleCenter = 4,
-        MiddleRight = 5,
-        LowerLeft = 6,
-        LowerCenter = 7,
-        LowerRight = 8
+        MiddleCenter = 4
     }
 
     public enum HorizontalWrapMode
