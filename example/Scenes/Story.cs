@@ -53,65 +53,16 @@ public static partial class Scenes
         story.Mission1 = GMissions + "Tutorial/MissionTutorialMain";
         story.Mission2 = GMissions + "Mission2/Mission2Main";
         city.Story = story;
-        GCutscenes(city);
+        GFlyingCam(city);
         GHallway(city);
     }
 
-    // Mission 2's cutscenes (Tommy arrives; Tommy shot) and the cutscene camera rig they fly:
-    // rig -> pivot -> camera, off until a cutscene or the hallway fight takes it.
-    static void GCutscenes(CityScene city)
+    // The cutscene camera: it flies the player's camera rig (rig -> pivot -> camera) while a cutscene
+    // or the hallway fight has it, off otherwise.
+    static void GFlyingCam(CityScene city)
     {
-        var rig = new GameObject("FlyingCam");
-        var cam = GAt("Camera", GChild("Pivot", rig), Vector3.zero).gameObject.AddComponent<Camera>();
-        cam.transform.localPosition = new Vector3(0f, 0f, -6f);
-        var fly = rig.AddComponent<FlyingCamImproved>();
-        fly.enabled = false;
-        city.FlyingCam = fly;
-        var root = new GameObject("Mission2Cutscenes");
-        root.transform.position = new Vector3(200f, 0f, 200f);
-        var tommy = GActor("Tommy", root, new Vector3(230f, 0f, 200f));
-        GAt("Head", tommy.gameObject, new Vector3(230f, 1.7f, 200f));
-        tommy.gameObject.SetActive(false);
-        var zed = GActor("Zed", root, new Vector3(195f, 0f, 200f));
-        var data = zed.gameObject.AddComponent<WeapDatN>();
-        data.AS = zed.gameObject.AddComponent<AudioSource>();
-        zed.gameObject.AddComponent<WeapScrN>().data = data;
-        data.CurrentWeapons.Add(WpGun("Glock", WeaponsKinds.DefaultPistol, data));
-        zed.gameObject.SetActive(false);
-        city.Tommy = tommy;
-        city.Zed = zed;
-        var car = DCar(0, "TommyCar", new Vector3(240f, 0f, 210f));
-        car.GetComponent<TScarsAITraff>().enabled = false;
-        car.GetComponent<TsNavN>().enabled = false;
-        city.TommyCar = car.GetComponent<AboutCar>();
-
-        // Tommy's car drives in, he walks up; the player walks to meet him; the dialogue; he walks off.
-        var m2 = GChild("CutSceneM2_2", root).AddComponent<CutSceneM2_2>();
-        m2.tCarObj = GAt("TommyCarProp", m2.gameObject, new Vector3(260f, 0f, 205f));
-        GChild("Body", m2.tCarObj.gameObject).AddComponent<MeshRenderer>();
-        m2.pTCar1 = GAt("CarFrom", m2.gameObject, new Vector3(260f, 0f, 205f));
-        m2.pTCar2 = GAt("CarTo", m2.gameObject, new Vector3(235f, 0f, 205f));
-        m2.camMoves = GCamMoves(m2.gameObject, 3, new Vector3(225f, 3f, 195f));
-        m2.movements = new[] { GSteps(m2.gameObject, false, new Vector3(228f, 0f, 203f), new Vector3(224f, 0f, 201f), new Vector3(240f, 0f, 205f)), GSteps(m2.gameObject, false, new Vector3(220f, 0f, 200f)) };
-        m2.stepLength = new[] { 1, 1, 1, 1, 1 };
-        m2.gameObject.SetActive(false);
-
-        // Zed and the player hold Tommy at gunpoint; shots; Tommy falls; they walk off.
-        var m3 = GChild("CutSceneM2_3", root).AddComponent<CutSceneM2_3>();
-        var shadows = GAt("Shadows", m3.gameObject, new Vector3(220f, 0f, 200f));
-        shadows.gameObject.SetActive(false);
-        var blood = GChild("BloodTommy", m3.gameObject);
-        blood.SetActive(false);
-        GSet(m3, "csAnim", new RuntimeAnimatorController());
-        GSet(m3, "shadows", shadows);
-        GSet(m3, "shJ", GAt("ShadowJake", shadows.gameObject, new Vector3(220f, 0f, 200f)));
-        GSet(m3, "BloodTommy", blood);
-        m3.camMoves = GCamMoves(m3.gameObject, 2, new Vector3(215f, 3f, 195f));
-        m3.movements = new[] { GSteps(m3.gameObject, false, new Vector3(230f, 0f, 200f)), GSteps(m3.gameObject, true, new Vector3(226f, 0f, 202f), new Vector3(210f, 0f, 202f)), GSteps(m3.gameObject, true, new Vector3(226f, 0f, 198f), new Vector3(210f, 0f, 198f)) };
-        m3.stepLength = new[] { 1, 1, 1, 1, 1, 1, 2 };
-        m3.gameObject.SetActive(false);
-        city.CutScene2 = m2;
-        city.CutScene3 = m3;
+        city.FlyingCam = city.CameraRig.gameObject.AddComponent<FlyingCamImproved>();
+        city.FlyingCam.enabled = false;
     }
 
     static CamMovement[] GCamMoves(GameObject parent, int count, Vector3 from)
@@ -171,7 +122,7 @@ public static partial class Scenes
         var point = GAt("CoverPoint", parent, position).gameObject.AddComponent<CoverPoint>();
         point.type = type;
         point.CameraPointTransform = GAt("CameraPoint", point.gameObject, position + new Vector3(0f, 2f, 4f));
-        point.CameraPointTransform.rotation = Quaternion.Euler(20f, 180f, 0f);
+        point.CameraPointTransform.rotation = Quaternion.Euler(0f, 180f, 0f); // down the hallway (the rig's pivot tilts it 15°)
         return point;
     }
 
@@ -179,7 +130,8 @@ public static partial class Scenes
     {
         var go = GChild("HallwayEnemy", parent);
         go.transform.position = cover.transform.position;
-        go.tag = "Team1";
+        go.tag = "AI";
+        GChild("Body", go).AddComponent<SkinnedMeshRenderer>();
         var capsule = go.AddComponent<CapsuleCollider>();
         capsule.center = new Vector3(0f, 0.9f, 0f);
         capsule.height = 1.8f;
@@ -207,10 +159,63 @@ public static partial class Scenes
         part1.TZCar = GZone("TZCar", part1.gameObject, new Vector3(80f, 0f, 0f));
         part1.TZCutscene = GZone("TZCutscene", part1.gameObject, new Vector3(90f, 0f, 0f));
         part1.Z = GActor("Z", part1.gameObject, new Vector3(35f, 0f, 5f));
+        var data = part1.Z.gameObject.AddComponent<WeapDatN>(); // the pistol he aims at Tommy at the end
+        data.AS = part1.Z.gameObject.AddComponent<AudioSource>();
+        part1.Z.gameObject.AddComponent<WeapScrN>().data = data;
+        data.CurrentWeapons.Add(WpGun("Glock", WeaponsKinds.DefaultPistol, data));
         main.Part1 = part1;
-        main.Part2 = GChild("Mission2Part2", root).AddComponent<Quest2part2>();
-        main.Part3 = GChild("Mission2Part3", root).AddComponent<Quest2part3>();
+        main.Part2 = GMission2Part2(root);
+        main.Part3 = GMission2Part3(root);
         return root;
+    }
+
+    // Part 2: Tommy and his car; the cutscene past the meeting zone: his car drives in, he walks up,
+    // the player walks to meet him; the dialogue; he walks off.
+    static Quest2part2 GMission2Part2(GameObject root)
+    {
+        var part = GChild("Mission2Part2", root).AddComponent<Quest2part2>();
+        part.Tommy = GActor("Tommy", part.gameObject, new Vector3(110f, 0f, 0f));
+        GAt("Head", part.Tommy.gameObject, new Vector3(110f, 1.7f, 0f));
+        part.Tommy.gameObject.SetActive(false);
+        var car = DCar(0, "TommyCar", new Vector3(120f, 0f, 10f));
+        car.transform.SetParent(part.transform, true);
+        car.GetComponent<TScarsAITraff>().enabled = false;
+        car.GetComponent<TsNavN>().enabled = false;
+        part.CarTommy = car.GetComponent<AboutCar>();
+
+        var m2 = GChild("CutSceneM2_2", part.gameObject).AddComponent<CutSceneM2_2>();
+        m2.tCarObj = GAt("TommyCarProp", m2.gameObject, new Vector3(140f, 0f, 5f));
+        GChild("Body", m2.tCarObj.gameObject).AddComponent<MeshRenderer>();
+        m2.pTCar1 = GAt("CarFrom", m2.gameObject, new Vector3(140f, 0f, 5f));
+        m2.pTCar2 = GAt("CarTo", m2.gameObject, new Vector3(115f, 0f, 5f));
+        m2.camMoves = GCamMoves(m2.gameObject, 3, new Vector3(105f, 3f, -5f));
+        m2.movements = new[] { GSteps(m2.gameObject, false, new Vector3(108f, 0f, 3f), new Vector3(104f, 0f, 1f), new Vector3(120f, 0f, 5f)), GSteps(m2.gameObject, false, new Vector3(100f, 0f, 0f)) };
+        m2.stepLength = new[] { 1, 1, 1, 1, 1 };
+        m2.gameObject.SetActive(false);
+        part.CutScene = m2;
+        return part;
+    }
+
+    // Part 3 (after the city's hallway fight): Zed and the player hold Tommy at gunpoint; shots; Tommy
+    // falls; they walk off.
+    static Quest2part3 GMission2Part3(GameObject root)
+    {
+        var part = GChild("Mission2Part3", root).AddComponent<Quest2part3>();
+        var m3 = GChild("CutSceneM2_3", part.gameObject).AddComponent<CutSceneM2_3>();
+        var shadows = GAt("Shadows", m3.gameObject, new Vector3(100f, 0f, 0f));
+        shadows.gameObject.SetActive(false);
+        var blood = GChild("BloodTommy", m3.gameObject);
+        blood.SetActive(false);
+        GSet(m3, "csAnim", new RuntimeAnimatorController());
+        GSet(m3, "shadows", shadows);
+        GSet(m3, "shJ", GAt("ShadowJake", shadows.gameObject, new Vector3(100f, 0f, 0f)));
+        GSet(m3, "BloodTommy", blood);
+        m3.camMoves = GCamMoves(m3.gameObject, 2, new Vector3(95f, 3f, -5f));
+        m3.movements = new[] { GSteps(m3.gameObject, false, new Vector3(110f, 0f, 0f)), GSteps(m3.gameObject, true, new Vector3(106f, 0f, 2f), new Vector3(90f, 0f, 2f)), GSteps(m3.gameObject, true, new Vector3(106f, 0f, -2f), new Vector3(90f, 0f, -2f)) };
+        m3.stepLength = new[] { 1, 1, 1, 1, 1, 1, 2 };
+        m3.gameObject.SetActive(false);
+        part.CutScene = m3;
+        return part;
     }
 
     // Mission 1, part 1: the mission car to get into.
@@ -298,7 +303,7 @@ public static partial class Scenes
         capsule.radius = 0.3f;
         go.AddComponent<Animator>();
         go.AddComponent<ThirdPersonCharacter>();
-        go.AddComponent<HealScr>();
+        go.AddComponent<HealScr>().Health = 100;
         go.AddComponent<Character>();
         go.AddComponent<CharCarControl>();
         go.AddComponent<CharIKControl>();
@@ -364,9 +369,5 @@ public partial class CityScene
     public QuestKosiliCtrl Story;
     public CtrlMainQuest MainQuest;
     public FlyingCamImproved FlyingCam;
-    public CharAbout Tommy, Zed;
-    public AboutCar TommyCar;
-    public CutSceneM2_2 CutScene2;
-    public CutSceneM2_3 CutScene3;
     public CoverSysReworkedN Hallway;
 }

@@ -131,6 +131,9 @@ public static partial class Scenes
         handler.CS2 = cs2;
         handler.Pt2Tutor = TUi("Part2Hints", canvas).AddComponent<Tutor2ndPartGraphicsController>();
         handler.Pt2Tutor.enabled = false;
+        handler.Pt2Tutor.Hints = new[] { TUi("SwipeHint", handler.Pt2Tutor.gameObject), TUi("TapAndFireHint", handler.Pt2Tutor.gameObject) };
+        foreach (GameObject hint in handler.Pt2Tutor.Hints)
+            hint.SetActive(false);
         handler.TED = enemies;
         handler.LookTut = TUi("LookTut", canvas);
         handler.LookTut.SetActive(false);

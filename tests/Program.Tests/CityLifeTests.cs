@@ -11,6 +11,7 @@ public class CityLifeTests
     static void City()
     {
         EngineHost.Reset();
+        PlayerPrefs.SetString("COMPLETE_MISSION1", "1"); // a profile past mission 1
         StaticData.PD = new StaticData.PlayerData();
         StaticData.PD.Load();
         Scenes.Register();
@@ -260,13 +261,11 @@ public class CityLifeTests
         Assert.Single(gang, b => b.isTalking);
 
         Player.position = new Vector3(0f, 0f, -90f);
-        float far = Vector3.Distance(gang[0].transform.position, Player.position);
+        var far = gang.ToDictionary(b => b, b => Vector3.Distance(b.transform.position, Player.position));
         gang[0].AttackBand(Player);
         EngineHost.Run(2f);
-        var hurt = gang[0];
-        Assert.True(hurt.FightMode);
-        Assert.Equal(BanditState.Attack, hurt.behaviorType);
-        Assert.True(Vector3.Distance(hurt.transform.position, Player.position) < far);
+        var hurt = gang.First(b => b.FightMode && b.behaviorType == BanditState.Attack); // one that a friend's call did not send off
+        Assert.True(Vector3.Distance(hurt.transform.position, Player.position) < far[hurt]);
 
         hurt.GetComponent<HealScr>().HP = 1;
         EngineHost.Run(1.1f);

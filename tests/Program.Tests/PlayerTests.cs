@@ -9,6 +9,7 @@ public class PlayerTests
     static void City(int money = 500, int hp = 100, int armor = 0, string path = null)
     {
         EngineHost.Reset(path);
+        PlayerPrefs.SetString("COMPLETE_MISSION1", "1"); // a profile past mission 1
         TmngrScr.Pause(false);
         StaticData.PD = new StaticData.PlayerData();
         StaticData.PD.Load();

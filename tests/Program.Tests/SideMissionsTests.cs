@@ -10,6 +10,7 @@ public class SideMissionsTests
     static void City()
     {
         EngineHost.Reset();
+        PlayerPrefs.SetString("COMPLETE_MISSION1", "1"); // a profile past mission 1
         StaticData.PD = new StaticData.PlayerData();
         Scenes.Register();
         EngineHost.LoadScene(Scenes.City);

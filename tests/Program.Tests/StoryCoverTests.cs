@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Part G, the rest: the ambush cutscene and the cover fight of the tutorial's level 2, the mission-2
-// cutscenes and the hallway cover fight (public calls, no caller in src).
+// Part G, the rest: the ambush cutscene and the cover fight of the tutorial's level 2, and the hallway
+// hero's shooting state (mission 2's cutscenes and hallway fight: StoryTests).
 public class StoryCoverTests
 {
     static bool Until(Func<bool> done, float seconds)
@@ -24,6 +24,7 @@ public class StoryCoverTests
         Scenes.Register();
         EngineHost.LoadScene(Scenes.Tutorial);
         Assert.True(Until(() => TutHandlerScr.I.enabled, 40f)); // the intro hands over
+        EngineHost.Step(); // the lessons' handler starts (it listens to the cover fight)
         TutHandlerScr.I.enabled = false; // level 1's lessons are behind (they watch only level 1)
         var mission = TutorialMissionController.Instance;
         mission.part1.SetActive(false);
@@ -81,6 +82,8 @@ public class StoryCoverTests
         Until(() => cs.CoverCombat2.activeSelf, 40f);
         CoverSysScr fight = cs.CoverCombat2.GetComponent<CoverSysScr>();
         Assert.True(Until(fight.IsInCombat, 5f));
+        Tutor2ndPartGraphicsController hints = TutHandlerScr.I.Pt2Tutor;
+        Assert.True(hints.Hints.Length > 0 && hints.Hints.All(h => h.activeSelf)); // the lesson's hints show
         Assert.False(MobileJoystick.I.gameObject.activeInHierarchy);
         Assert.True(Until(() => Vector3.Distance(Hero, fight.combatLines[0].linePoints[1].transform.position) < 1f, 10f));
         Assert.Equal(1, fight.GetCoverIndex()); // the starting point it runs to (was 0)
@@ -92,6 +95,7 @@ public class StoryCoverTests
         Assert.True(Until(() => Vector3.Distance(Hero, fight.combatLines[1].linePoints[0].transform.position) < 1f, 10f));
         Assert.True(TapAndShoot(thugs[2]));
         Assert.False(fight.IsInCombat() || fight.enabled);
+        Assert.DoesNotContain(hints.Hints, h => h.activeSelf);
         Assert.True(MobileJoystick.I.gameObject.activeInHierarchy);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -102,85 +106,6 @@ public class StoryCoverTests
         Scenes.Register();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
-    }
-
-    [Fact]
-    public void TommyArrivesTalksAndLeavesThenControlReturns()
-    {
-        City();
-        var cs = GameObject.Find("Mission2Cutscenes").GetComponentInChildren<CutSceneM2_2>(true);
-        CharAbout tommy = GameObject.Find("Mission2Cutscenes").transform.Find("Tommy").GetComponent<CharAbout>();
-        int ended = 0;
-        cs.EndCutScene += () => ended++;
-        cs.MainStart(tommy, PlScrN.Info, GameObject.Find("TommyCar").GetComponent<AboutCar>());
-        Assert.False(UIGamePanel.I.gameObject.activeSelf || FreeLookCam.I.enabled);
-        Assert.True(FlyingCamImproved.I.enabled);
-        Assert.True(Until(() => DialogViewer.I.Panel.activeSelf, 30f));
-        Assert.Equal(QuestMsgN.GetDialog(1, 5)[0].text, DialogViewer.I.DialogText.text);
-        Assert.True(tommy.GO.activeSelf);
-        Assert.True(Vector3.Distance(cs.pTCar2.position, cs.tCarObj.position) < 2f); // the car drove in
-        Assert.True(Until(() => ended == 1, 60f));
-        Assert.True(UIGamePanel.I.gameObject.activeSelf && FreeLookCam.I.enabled && !FlyingCamImproved.I.enabled);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void TommyIsShotThenCopsAndTrafficComeBack()
-    {
-        City();
-        Transform root = GameObject.Find("Mission2Cutscenes").transform;
-        var cs = root.GetComponentInChildren<CutSceneM2_3>(true);
-        CharAbout tommy = root.Find("Tommy").GetComponent<CharAbout>(), zed = root.Find("Zed").GetComponent<CharAbout>();
-        tommy.gameObject.SetActive(true); // as the first cutscene and the mission leave them
-        zed.gameObject.SetActive(true);
-        WMetaCtrlN.I.IsSpawningOnDistance = false;
-        int ended = 0;
-        cs.EndCutScene += () => ended++;
-        cs.MainStart(tommy, zed, PlScrN.Info);
-        Assert.True(tommy.GO.activeSelf && zed.GO.activeSelf);
-        Assert.True(tommy.Anim.GetBool("Scared"));
-        Assert.True(Until(() => DialogViewer.I.DialogText.text == QuestMsgN.GetDialog(1, 6)[0].text, 5f));
-        Assert.True(Until(() => tommy.Anim.GetBool("Scared") == false, 40f)); // the shots
-        Assert.True(Until(() => ended == 1, 60f));
-        Assert.False(tommy.GO.activeSelf || zed.GO.activeSelf);
-        Assert.True(WMetaCtrlN.I.IsSpawningOnDistance);
-        Assert.True(UIGamePanel.I.gameObject.activeSelf && FreeLookCam.I.enabled);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
-    public void HallwayFightSwipesBetweenCoversAndEnemiesPopOut()
-    {
-        City();
-        CoverSysReworkedN sys = CoverSysReworkedN.Instance;
-        HWquest quest = sys.CurrentMission;
-        sys.ActivateMobsAndLines();
-        Assert.True(sys.InCombat && FlyingCamImproved.I.enabled && !FreeLookCam.I.enabled);
-        Assert.True(Until(() => Vector3.Distance(Hero, quest.StartPoint.transform.position) < 0.1f, 10f));
-        HWenemy[] line0 = quest.Lines[0].EnemiesInLine;
-        Assert.True(Until(() => line0[0].GetComponent<Animator>().GetBool(AnimatorHashes.b_Fire), 6f)); // pops out to shoot (his shots come from an animation event: none here)
-        line0[0].SetMarker(); // the marker over an enemy (was: no panel, no prefab)
-        Assert.Same(line0[0].targetPos, GameObject.Find("Canvas").GetComponentInChildren<TargReworkN>().target);
-        line0[0].StopHighLight();
-        GameObject pad = TouchPad.I.gameObject;
-        EngineHost.PointerDown(pad);
-        EngineHost.SetTouches(new Touch { fingerId = 0, deltaPosition = new Vector2(30f, 0f) });
-        EngineHost.Step();
-        EngineHost.SetTouches();
-        EngineHost.PointerUp(pad);
-        Assert.Same(quest.StartPoint.RightNode, quest.CurrentCoverPoint);
-        Assert.True(Until(() => Vector3.Distance(Hero, quest.CurrentCoverPoint.transform.position) < 0.1f, 10f));
-        Assert.True(Until(() => Vector3.Distance(FlyingCamImproved.I.transform.position, quest.CurrentCoverPoint.CameraPointTransform.position) < 0.1f, 5f));
-        foreach (HWenemy e in line0)
-            e.selfHealther.TakeDamage(1000, false, e.transform.position);
-        EngineHost.Step();
-        Assert.True(quest.Lines[0].isFreeLine && quest.StartPoint.RightNode.RightNode.IsFree);
-        HWenemy last = quest.Lines[1].EnemiesInLine[0];
-        last.selfHealther.TakeDamage(1000, false, last.transform.position);
-        EngineHost.Step();
-        Assert.False(sys.InCombat || last.gameObject.activeSelf);
-        Assert.True(FreeLookCam.I.enabled);
-        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]

@@ -4,13 +4,25 @@ using Xunit;
 
 public class StoryTests
 {
-    static void City()
+    // The city; mission1Done: a profile past mission 1, else a new one (its city starts mission 1).
+    static void City(bool mission1Done = true)
     {
         EngineHost.Reset();
         Scenes.Register();
+        if (mission1Done)
+            PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
     }
+
+    static bool Until(System.Func<bool> done, float seconds)
+    {
+        for (float t = 0f; t < seconds && !done(); t += 0.1f)
+            EngineHost.Step(0.1f);
+        return done();
+    }
+
+    static void Tap(GameObject go) { EngineHost.Click(go); EngineHost.Step(); }
 
     static Text Label(string name) { return GameObject.Find(name).GetComponent<Text>(); }
     static CellarPhoneUI Phone { get { return Object.FindObjectOfType<CellarPhoneUI>(); } }
@@ -47,7 +59,6 @@ public class StoryTests
     public void StoryProgressQueuesZedsCallWhichRings()
     {
         City();
-        Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION1"));
         GameObject panel = Phone.MobilePhonePanel;
         EngineHost.Run(4.5f, 0.1f);
         Assert.False(panel.activeSelf);
@@ -94,20 +105,67 @@ public class StoryTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // A tap on the screen where the enemy's body is, then the attack button held till he falls.
+    static bool TapAndShoot(HWenemy enemy)
+    {
+        Vector2 at = Camera.main.WorldToScreenPoint(enemy.transform.position + Vector3.up * 0.9f);
+        EngineHost.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
+        EngineHost.Step();
+        EngineHost.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });
+        EngineHost.Step();
+        EngineHost.SetTouches();
+        GameObject attack = UIGamePanel.I.AttackButton.Button.Elements[0].gameObject;
+        EngineHost.PointerDown(attack);
+        bool dead = Until(enemy.IsDead, 15f);
+        EngineHost.PointerUp(attack);
+        return dead;
+    }
+
     [Fact]
-    public void Mission2NeedsACarThenZedRidesToTheMeetingAndPays()
+    public void Mission2RunsThroughTommyTheHallwayAndBothCutscenesToItsReward()
     {
         Quest2MainLineN mission = AnswerZed();
         AboutCar car = ZedInCar(mission);
-        CharAbout zed = mission.Part1.Z;
-        Assert.True(mission.Part1.TZCar.gameObject.activeSelf);
+        CharAbout zed = mission.Part1.Z, tommy = mission.Part2.Tommy;
         int money = PlCtrl.I.ControlMoney.Money;
         Teleport(car.TF, mission.Part1.TZCar.TF.position);
         Assert.Null(zed.GetCarControl.GetCurrentVehicle());
         Teleport(car.TF, mission.Part1.TZCutscene.TF.position);
+
+        // Part 2: Jake gets out; Tommy's car drives in, he walks up and talks; he walks off.
+        Assert.Null(PlScrN.Info.GetCarControl.GetCurrentVehicle());
+        Assert.False(UIGamePanel.I.gameObject.activeSelf || FreeLookCam.I.enabled);
+        Assert.True(Until(() => DialogViewer.I.DialogText.text == QuestMsgN.GetDialog(1, 5)[0].text, 30f));
+        Assert.True(tommy.GO.activeSelf);
+        Assert.True(Vector3.Distance(mission.Part2.CutScene.pTCar2.position, mission.Part2.CutScene.tCarObj.position) < 3f); // the car drove in
+
+        // Part 3: the hallway; a swipe runs the hero to the next cover; each enemy tapped and shot.
+        CoverSysReworkedN hallway = CoverSysReworkedN.Instance;
+        HWquest quest = hallway.CurrentMission;
+        Assert.True(Until(() => hallway.InCombat, 30f));
+        Assert.True(Until(() => Vector3.Distance(PlScrN.Info.TF.position, quest.StartPoint.transform.position) < 0.1f, 10f));
+        Tap(ChWeapCtrlN.Instance.UIPanelInGame.ButtonsChooseWeapon.Elements[(int)ChooseWeaponButtonsInGameUI.Right].gameObject);
+        GameObject pad = TouchPad.I.gameObject;
+        EngineHost.PointerDown(pad);
+        EngineHost.SetTouches(new Touch { fingerId = 0, deltaPosition = new Vector2(30f, 0f) });
+        EngineHost.Step();
+        EngineHost.SetTouches();
+        EngineHost.PointerUp(pad);
+        Assert.Same(quest.StartPoint.RightNode, quest.CurrentCoverPoint);
+        Assert.True(Until(() => Vector3.Distance(PlScrN.Info.TF.position, quest.CurrentCoverPoint.transform.position) < 0.1f, 10f));
+        Assert.True(Until(() => Vector3.Distance(Camera.main.transform.position, quest.CurrentCoverPoint.CameraPointTransform.position) < 0.1f, 5f));
+        foreach (NewCoverLine line in quest.Lines)
+            foreach (HWenemy enemy in line.EnemiesInLine)
+                Assert.True(TapAndShoot(enemy));
+        Assert.False(hallway.InCombat);
+
+        // Tommy's end: held at gunpoint, shot; then the reward.
+        Assert.True(Until(() => DialogViewer.I.DialogText.text == QuestMsgN.GetDialog(1, 6)[0].text, 5f));
+        Assert.True(Until(() => !tommy.Anim.GetBool("Scared"), 40f));
+        Assert.True(Until(() => PlayerPrefs.HasKey("COMPLETE_MISSION2"), 60f));
         Assert.Equal(money + 50000, PlCtrl.I.ControlMoney.Money);
-        Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION2"));
         Assert.Equal("50000", Label("Coins").text);
+        Assert.True(UIGamePanel.I.gameObject.activeSelf && FreeLookCam.I.enabled && !FlyingCamImproved.I.enabled);
         Assert.False(QuestKosiliCtrl.I != null && QuestKosiliCtrl.I.haveMission);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -121,7 +179,6 @@ public class StoryTests
         EngineHost.Step();
         Assert.True(Label("Text").transform.parent.gameObject.activeSelf);
         Assert.Equal("设置", Object.FindObjectOfType<UIMissionFailedInfo>().FailedText.text);
-        Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION1"));
         Assert.False(PlayerPrefs.HasKey("COMPLETE_MISSION2"));
     }
 
@@ -213,39 +270,6 @@ public class StoryTests
         Assert.Equal(1, fired);
     }
 
-    [Fact]
-    public void Mission1CarZedPortCraneThenReward()
-    {
-        City();
-        int money = PlCtrl.I.ControlMoney.Money;
-        QuestKosiliCtrl.I.SendMessage("CreateMISSION1"); // CheckState's path when mission 1 is not saved done
-        EngineHost.Run(0.5f, 0.1f);
-        Assert.True(QuestKosiliCtrl.I.haveMission);
-        AboutCar car = Object.FindObjectOfType<QuestTutorP1>().PlayerCar;
-        PlCtrl.I.CarControl.ForceSeatInVehicle(car);
-        EngineHost.Run(2f, 0.1f);
-        QuestTutorP2 part2 = Object.FindObjectOfType<QuestTutorP2>();
-        Assert.Equal(QuestMsgN.GetDialog(0, 10)[0].text, Label("Subtitles").text);
-        EngineHost.Run(6f, 0.1f);
-        Assert.False(part2.Z.GO.activeSelf);
-        PlCtrl.I.CarControl.ForceSeatInVehicle(car);
-        Assert.True(part2.Checkpoint.gameObject.activeSelf);
-        Teleport(car.TF, part2.Checkpoint.TF.position);
-        QuestTutorP3 part3 = Object.FindObjectOfType<QuestTutorP3>();
-        Assert.NotNull(part3);
-        PickingCrane crane = part2.Crane.GetComponent<PickingCrane>();
-        EngineHost.Run(8f, 0.1f); // the magnet goes down onto the container and takes it
-        Assert.Same(part2.Container.transform, crane.GetComponentInChildren<FixedJoint>().connectedBody.transform);
-        EngineHost.Run(20f, 0.1f); // swings it round, lowers and drops it, then the crane goes back
-        Assert.False(part2.Container.activeSelf);
-        Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(0f, crane.GetArrowDeviation())), 0f, 0.1f);
-        Assert.Equal(0f, crane.MagnetHeight, 1);
-        Assert.Equal(money + 20000, PlCtrl.I.ControlMoney.Money);
-        Assert.Equal("20000", QuestKosiliCtrl.I.MissionUI.Completed.RewardCoinsText.text);
-        Assert.False(QuestKosiliCtrl.I.haveMission);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
     static void Hold(KeyCode key, float seconds)
     {
         EngineHost.SetKey(key, true);
@@ -254,31 +278,47 @@ public class StoryTests
         EngineHost.Step(0.1f);
     }
 
+    // A new profile: the city starts mission 1: into the car, Zed's lines, the drive to the port, the
+    // crane (the arrow keys turn and lower it, Space lets the container go), the reward, Zed's call.
     [Fact]
-    public void CraneByKeysTurnsLiftsAContainerAndDropsIt()
+    public void Mission1StartsInANewCityEndsAtTheCraneThenZedCalls()
     {
-        City();
-        var part2 = ((GameObject)Object.Instantiate(StaticMissionData.Get("Tutorial/MissionTutorialPart2"))).GetComponent<QuestTutorP2>();
+        City(false);
+        EngineHost.Run(0.5f, 0.1f);
+        Assert.True(QuestKosiliCtrl.I.haveMission);
+        int money = PlCtrl.I.ControlMoney.Money;
+        AboutCar car = Object.FindObjectOfType<QuestTutorP1>().PlayerCar;
+        Teleport(PlScrN.Info.TF, car.TF.position + new Vector3(2f, 0f, 0f));
+        Tap(GameObject.Find("CarButton"));
+        EngineHost.Run(2f, 0.1f);
+        QuestTutorP2 part2 = Object.FindObjectOfType<QuestTutorP2>();
+        Assert.Equal(QuestMsgN.GetDialog(0, 10)[0].text, Label("Subtitles").text);
+        EngineHost.Run(6f, 0.1f);
+        Assert.False(part2.Z.GO.activeSelf);
+        Teleport(PlScrN.Info.TF, car.TF.position + new Vector3(2f, 0f, 0f));
+        Tap(GameObject.Find("CarButton"));
+        Assert.True(part2.Checkpoint.gameObject.activeSelf);
+        Teleport(car.TF, part2.Checkpoint.TF.position);
+
         PickingCrane crane = part2.Crane.GetComponent<PickingCrane>();
-        part2.Crane.SetActive(true); // as mission 1's part 3 does
-        int picked = 0;
-        crane.OnPickedUp += () => picked++;
-        EngineHost.Step();
+        Assert.True(Until(() => crane.gameObject.activeSelf, 3f));
         Hold(KeyCode.RightArrow, 0.5f);
         Assert.InRange(crane.GetArrowDeviation(), 50f, 70f);
         Hold(KeyCode.LeftArrow, 0.5f);
         Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(0f, crane.GetArrowDeviation())), 0f, 1f);
-        Hold(KeyCode.DownArrow, 3f);
-        EngineHost.Run(0.5f, 0.1f);
-        Assert.Equal(1, picked);
+        Hold(KeyCode.DownArrow, 1f); // the magnet goes down onto the container and takes it
+        Assert.True(Until(() => crane.GetComponentInChildren<FixedJoint>() != null, 5f));
         Transform box = part2.Container.transform;
-        float y = box.position.y;
-        Hold(KeyCode.UpArrow, 1f);
-        Assert.True(box.position.y > y + 3f);
+        Assert.True(Until(() => box.position.y > 4f, 5f)); // lifted
         Hold(KeyCode.Space, 0.1f);
-        y = box.position.y;
-        Hold(KeyCode.UpArrow, 1f);
-        Assert.Equal(y, box.position.y, 2);
+        float y = box.position.y;
+        EngineHost.Run(1f, 0.1f);
+        Assert.Equal(y, box.position.y, 2); // let go: the magnet goes on without it
+        Assert.True(Until(() => !QuestKosiliCtrl.I.haveMission, 30f));
+        Assert.Equal(money + 20000, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal("20000", QuestKosiliCtrl.I.MissionUI.Completed.RewardCoinsText.text);
+        Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION1"));
+        Assert.True(Until(() => Phone.MobilePhonePanel.activeSelf, 6f)); // Zed calls for mission 2
         Assert.Empty(EngineHost.Exceptions);
     }
 }

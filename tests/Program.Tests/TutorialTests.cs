@@ -252,8 +252,17 @@ public class TutorialTests
         Assert.False(PlayerPrefs.HasKey("Tutorial"));
         WalkTo(100f, -8f, () => mission.activeCheckPoint.isCompleted);
         Assert.Empty(EngineHost.Exceptions);
-        Assert.True(Until(() => EngineHost.ActiveSceneIndex == Scenes.City, 10f));
+        var lines = new List<string>(); // the end cutscene's closing lines, in turn
+        Assert.True(Until(() =>
+        {
+            if (Dialog != "" && !lines.Contains(Dialog))
+                lines.Add(Dialog);
+            return EngineHost.ActiveSceneIndex == Scenes.City;
+        }, 25f));
+        Assert.Equal(new[] { QuestMsgN.GetDialog(0, 7)[0].text, QuestMsgN.GetDialog(0, 8)[0].text, QuestMsgN.GetDialog(0, 9)[0].text, QuestMsgN.GetDialog(0, 9)[1].text }, lines);
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
+        EngineHost.Step();
+        Assert.NotNull(Object.FindObjectOfType<QuestTutorMainN>()); // the city goes on with mission 1
     }
 
     [Fact]

@@ -10,6 +10,7 @@ public class VehiclesTests
     static void City(string garage = null)
     {
         EngineHost.Reset();
+        PlayerPrefs.SetString("COMPLETE_MISSION1", "1"); // a profile past mission 1
         StaticData.PD = new StaticData.PlayerData();
         StaticData.PD.Load();
         if (garage != null)

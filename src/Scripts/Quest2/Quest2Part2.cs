@@ -1,23 +1,51 @@
 using UnityEngine;
 
-// part 2 of mission 2: not made, it is complete as soon as it starts
+// part 2 of mission 2: Tommy drives up in his car and talks with Jake (CutSceneM2_2)
 public class Quest2part2 : MonoBehaviour
 {
+	public CharAbout    Tommy;
+	public AboutCar     CarTommy;
+	public CutSceneM2_2 CutScene;
+
 	private Quest2MainLineN ctrlMngr;
 
 	public void TaskStart(Quest2MainLineN task)
 	{
 		ctrlMngr = task;
+		ctrlMngr.Global.Tommy = Tommy;
+		ctrlMngr.Global.CarTommy = CarTommy;
+		PlCtrl.I.CarControl.GetOutOfVehicle();
+		StartMission();
+	}
+
+	private void SetToDefault()
+	{
+		CutScene.EndCutScene -= OnEndCutScene;
+		Tommy.GO.SetActive(false);
+	}
+
+	private void StartMission()
+	{
+		CutScene.EndCutScene += OnEndCutScene;
+		CutScene.MainStart(Tommy, PlScrN.Info, CarTommy);
+	}
+
+	private void OnEndCutScene()
+	{
+		CutScene.EndCutScene -= OnEndCutScene;
+		UserAnalytics.PushMessageSent("CHECKPOINTS:{ Mission_2_Part_2 - Complete } ");
 		ctrlMngr.TaskComplete(1);
 	}
 
 	public void RestartMission()
 	{
-		TaskStart(ctrlMngr);
+		SetToDefault();
+		StartMission();
 	}
 
 	public void TaskRelease()
 	{
+		SetToDefault();
 		Destroy(this.gameObject);
 	}
 }

@@ -1,23 +1,63 @@
 using UnityEngine;
 
-// part 3 of mission 2: not made, it is complete as soon as it starts
+// part 3 of mission 2: the hallway cover fight (CoverSysReworkedN), then Tommy's end (CutSceneM2_3)
 public class Quest2part3 : MonoBehaviour
 {
-	private Quest2MainLineN ctrlMngr;
+	public CutSceneM2_3 CutScene;
+
+	private Quest2MainLineN    ctrlMngr;
+	private CoverSysReworkedN  hallway;
+	private HWquest            fight;
 
 	public void TaskStart(Quest2MainLineN task)
 	{
 		ctrlMngr = task;
+		hallway = CoverSysReworkedN.Instance;
+		fight = hallway.CurrentMission;
+		StartMission();
+	}
+
+	private void SetToDefault()
+	{
+		hallway.OnCombatEnd -= OnCombatEnd;
+		CutScene.EndCutScene -= OnEndCutScene;
+		if(hallway.InCombat) hallway.DisableMobs();
+	}
+
+	private void StartMission()
+	{
+		// the city holds still through the fight and Tommy's end (CutSceneM2_3 brings it back)
+		CopContrlN.Instance.CanAddStars = false;
+		TStraffSpawnItN.I.ActiveAllCars(false, false);
+		WMetaCtrlN.I.IsSpawningOnDistance = false;
+		hallway.CurrentMission = fight;
+		hallway.OnCombatEnd += OnCombatEnd;
+		hallway.ActivateMobsAndLines();
+	}
+
+	private void OnCombatEnd()
+	{
+		hallway.OnCombatEnd -= OnCombatEnd;
+		CutScene.EndCutScene += OnEndCutScene;
+		CutScene.MainStart(ctrlMngr.Global.Tommy, ctrlMngr.Global.Z, PlScrN.Info);
+	}
+
+	private void OnEndCutScene()
+	{
+		CutScene.EndCutScene -= OnEndCutScene;
+		UserAnalytics.PushMessageSent("CHECKPOINTS:{ Mission_2_Part_3 - Complete } ");
 		ctrlMngr.TaskComplete(2);
 	}
 
 	public void RestartMission()
 	{
-		TaskStart(ctrlMngr);
+		SetToDefault();
+		StartMission();
 	}
 
 	public void TaskRelease()
 	{
+		SetToDefault();
 		Destroy(this.gameObject);
 	}
 }

@@ -193,6 +193,7 @@ public class CoverSysReworkedN : MonoBehaviour
 		SetCombatMode(true);
 		playerHallwayControl.OnEndShootingAnimation += StopShooting;
 		plAnimator.runtimeAnimatorController = HallwayController;
+		PlScrN.Info.WeaponControl.ShootingMode = WeaponMode.HALLWAY;
 		plCharControl.WasReachedTarget += CheckTargetReached;
 		FreeLook.enabled = false;
         FlyingCamera.enabled = true;
@@ -214,6 +215,7 @@ public class CoverSysReworkedN : MonoBehaviour
 		PlCtrl.I.SetUserControl();
 		playerHallwayControl.OnEndShootingAnimation -= StopShooting;
 		plAnimator.runtimeAnimatorController = DefaultController;
+		PlScrN.Info.WeaponControl.ShootingMode = WeaponMode.CUSTOM;
 		plCharControl.WasReachedTarget -= CheckTargetReached;
 		running = false;
 	}

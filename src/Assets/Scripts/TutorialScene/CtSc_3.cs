@@ -1,23 +1,29 @@
-using System.Collections;
 using UnityEngine;
 using UnityEngine.Events;
 
-// end cutscene of the tutorial: the player stops, then the level ends
+// end cutscene of the tutorial: the player stops, the closing lines (0,7), (0,8), (0,9) play in turn, then the level ends
 public class CtSc_3 : MonoBehaviour
 {
 	public event UnityAction OnEnd;
 
-	const float duration = 3f;
+	int line;
 
 	public void StartCS()
 	{
 		PlCtrl.I.SetAIControl();
-		StartCoroutine(Act());
+		line = 7;
+		DialogViewer.I.OnDialogWasShown += NextLine;
+		NextLine();
 	}
 
-	IEnumerator Act()
+	void NextLine()
 	{
-		yield return new WaitForSeconds(duration);
+		if (line <= 9)
+		{
+			QuestMsgN.PlayDialog(0, line++, null, false);
+			return;
+		}
+		DialogViewer.I.OnDialogWasShown -= NextLine;
 		if (OnEnd != null)
 			OnEnd();
 	}

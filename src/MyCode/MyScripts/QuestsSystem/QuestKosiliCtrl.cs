@@ -67,7 +67,6 @@ public class QuestKosiliCtrl : MonoBehaviour
 
     void CheckState()
     {
-        PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
         PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(30);
 
         if (PlayerPrefs.HasKey("COMPLETE_MISSION1"))
