@@ -122,21 +122,27 @@ public class PlayerTests
     }
 
     [Fact]
-    public void CameraFitsTheCarAndLooksBackWhenReversing()
+    public void CameraFitsTheCarLooksBackWhenReversingAndComesBackToTheHero()
     {
         City();
         FreeLookCam cam = FreeLookCam.I;
         EngineHost.Click(GameObject.Find("CarButton"));
         EngineHost.Step();
         VechInfN car = PlScrN.Info.GetCarControl.GetCurrentVehicle();
-        Assert.NotNull(car);
+        Assert.Equal(CameraState.AUTO_CAR, cam.CurrentState);
         Assert.Equal(-6f - car.DetailsVehicle.SizeVeh.z * 0.5f, cam.camTrans.localPosition.z, 3);
         Assert.Equal(car.TF.position, cam.thisTrans.position);
-        cam.SetMode(CameraState.AUTO_CAR);
-        EngineHost.PointerDown(GameObject.Find("Joystick"));
+        var stick = GameObject.Find("Joystick");
+        EngineHost.PointerDown(stick);
         EngineHost.SetTouches(Finger(0f, -100f)); // stick back: reverse
         EngineHost.Run(2f);
         Assert.Equal(car.TF.eulerAngles.y + 180f, cam.thisTrans.eulerAngles.y, 0);
+        EngineHost.PointerUp(stick);
+        EngineHost.Click(GameObject.Find("CarButton"));
+        EngineHost.Step();
+        Assert.Equal(CameraState.HANDLE, cam.CurrentState);
+        Assert.Equal(new Vector3(0f, 0f, -6f), cam.camTrans.localPosition);
+        Assert.Equal(cam.pivotPos, cam.camTrans.parent.localPosition);
         Assert.Empty(EngineHost.Exceptions);
     }
 

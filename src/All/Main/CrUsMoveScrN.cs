@@ -81,6 +81,7 @@ public class CrUsMoveScrN
         vehicleTag = vehicle.GO.tag;
         vehicle.GO.tag = "Player";
         PlScrN.CurrentObjectPlayerControl = vehicle.TF;
+        FreeLookCam.I.SetMode(CameraState.AUTO_CAR);
         AboutCar car = vehicle as AboutCar;
         if (car != null)
         {
@@ -101,6 +102,7 @@ public class CrUsMoveScrN
         currentVehicle = null;
         vehicle.GO.tag = vehicleTag;
         PlScrN.CurrentObjectPlayerControl = null;
+        FreeLookCam.I.SetMode(CameraState.HANDLE);
         AboutCar car = vehicle as AboutCar;
         if (car != null)
         {
