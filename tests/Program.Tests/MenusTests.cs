@@ -9,10 +9,11 @@ using Xunit;
 
 public class MenusTests
 {
-    static void Load(int scene)
+    static void Load(int scene, string path = null)
     {
-        EngineHost.Reset();
+        EngineHost.Reset(path);
         StaticData.PD = new StaticData.PlayerData();
+        StaticData.PD.Load();
         Scenes.Register();
         EngineHost.LoadScene(scene);
         EngineHost.Step();
@@ -169,21 +170,30 @@ public class MenusTests
     }
 
     [Fact]
-    public void SoundAndMusicButtonsSwitchTheVolumesAndSwap()
+    public void SoundAndMusicButtonsSwitchTheVolumesAndSwapAndSoundOffHolds()
     {
         Load(Scenes.City);
         Tap("PauseButton");
         Tap("PausePanel/Tabs/SettingsTab");
         Tap("PausePanel/Tabs/SettingsPanel/SoundOn");
-        Assert.Equal(0f, AudioController.SoundVolume);
-        Assert.Equal(0f, CitySound.volume);
+        Assert.Equal(0, StaticData.PD.Sound);
+        Assert.Equal("0", PlayerPrefs.GetString("PD.Sound", "")); // saved with the profile
+        Assert.True(CitySound.mute);
         Assert.Null(Ui("PausePanel/Tabs/SettingsPanel/SoundOn"));
         Tap("PausePanel/Tabs/SettingsPanel/MusicOn");
         Assert.Equal(0f, AudioController.MusicVolume);
         Assert.NotNull(Ui("PausePanel/Tabs/SettingsPanel/MusicOff"));
+        Tap("PausePanel/Tabs/SettingsPanel/Reload");
+        EngineHost.Run(0.1f);
+        Assert.True(CitySound.isPlaying && CitySound.mute); // the new city's loop, given 0.7 after registering
+        Load(Scenes.City, Application.persistentDataPath); // the program restarted
+        Assert.True(CitySound.mute);
+        Tap("PauseButton");
+        Tap("PausePanel/Tabs/SettingsTab");
         Tap("PausePanel/Tabs/SettingsPanel/SoundOff");
         Tap("PausePanel/Tabs/SettingsPanel/MusicOff");
-        Assert.Equal(1f, AudioController.SoundVolume);
+        Assert.Equal(1, StaticData.PD.Sound);
+        Assert.False(CitySound.mute);
         Assert.Equal(1f, AudioController.MusicVolume);
         Assert.NotNull(Ui("PausePanel/Tabs/SettingsPanel/SoundOn"));
         Assert.Null(Ui("PausePanel/Tabs/SettingsPanel/SoundOff"));

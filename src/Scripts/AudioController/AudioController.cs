@@ -1,15 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-//Registry of the game's AudioSources: their volumes follow SoundVolume (MusicVolume for music),
-//Pause pauses them all. One-shot sounds are played by pooled free sources.
+//Registry of the game's AudioSources: they are muted while SoundVolume (MusicVolume for music) is 0,
+//whatever volume their owners set; Pause pauses them all. One-shot sounds are played by pooled free sources.
 public static class AudioController
 {
     private class RegisteredSource
     {
         public AudioSource AS;
         public bool IsMusic;
-        public float Volume; //own volume, before SoundVolume/MusicVolume
     }
 
     private class SourceFactory : IFactoryElement<AudioSourceData>
@@ -31,7 +30,6 @@ public static class AudioController
         }
     }
 
-    private static float soundVolume = 1f;
     private static float musicVolume = 1f;
     private static bool paused;
     private static int lastID;
@@ -40,12 +38,14 @@ public static class AudioController
     private static PoolElement<AudioSourceData> pool;
     private static Transform root;
 
+    //The player's setting, kept in the profile.
     public static float SoundVolume
     {
-        get { return soundVolume; }
+        get { return StaticData.PD.Sound; }
         set
         {
-            soundVolume = value;
+            StaticData.PD.Sound = (int)value;
+            StaticData.PD.SaveOneElement("Sound");
             UpdateVolumes();
         }
     }
@@ -62,7 +62,7 @@ public static class AudioController
 
     public static int RegisterSource(AudioSource source, bool isMusic)
     {
-        RegisteredSource registered = new RegisteredSource { AS = source, IsMusic = isMusic, Volume = source.volume };
+        RegisteredSource registered = new RegisteredSource { AS = source, IsMusic = isMusic };
         sources.Add(++lastID, registered);
         SetVolume(registered);
         if (paused) source.Pause();
@@ -73,7 +73,7 @@ public static class AudioController
     {
         RegisteredSource registered;
         if (!sources.TryGetValue(id, out registered)) return;
-        if (registered.AS != null) registered.AS.volume = registered.Volume;
+        if (registered.AS != null) registered.AS.mute = false;
         sources.Remove(id);
     }
 
@@ -118,7 +118,7 @@ public static class AudioController
 
     private static void SetVolume(RegisteredSource registered)
     {
-        registered.AS.volume = registered.Volume * (registered.IsMusic ? musicVolume : soundVolume);
+        registered.AS.mute = (registered.IsMusic ? musicVolume : SoundVolume) == 0f;
     }
 
     private static void UpdateVolumes()

@@ -31,6 +31,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
+        public bool mute;
         public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;
