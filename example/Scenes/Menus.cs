@@ -138,7 +138,7 @@ public static partial class Scenes
 
         // City sound and the listener that follows the player.
         new GameObject("EnvironmentSound").AddComponent<EnvironmentSoundComponent>().citySoundsClip = Resources.Load<AudioClip>("Sounds/City");
-        new GameObject("AudioListener").AddComponent<AudioListenerController>();
+        new GameObject("AudioListener", typeof(AudioListener)).AddComponent<AudioListenerController>();
     }
 
     static void JMapMark(string name, Vector3 at, float maxDist, MpObjN.ObjectType type)

@@ -42,7 +42,7 @@ public static partial class Scenes
         var rig = new GameObject("FreeLookCameraRig");
         var pivot = new GameObject("Pivot");
         pivot.transform.SetParent(rig.transform, false);
-        var cam = new GameObject("Main Camera", typeof(Camera), typeof(AudioListener));
+        var cam = new GameObject("Main Camera", typeof(Camera));
         cam.tag = "MainCamera";
         cam.transform.SetParent(pivot.transform, false);
         cam.transform.localPosition = new Vector3(0f, 0f, -6f);

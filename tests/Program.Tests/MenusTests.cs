@@ -204,7 +204,7 @@ public class MenusTests
     public void CitySoundStopsInCarsAndTheListenerFollows()
     {
         Load(Scenes.City);
-        Transform listener = AudioListenerController.I.transform;
+        Transform listener = Object.FindObjectsOfType<AudioListener>().Single().transform;
         Assert.True(CitySound.isPlaying);
         EngineHost.Click(GameObject.Find("CarButton"));
         PlScrN.CurrentObjectPlayerControl.position = new Vector3(3f, 0f, 4f);
