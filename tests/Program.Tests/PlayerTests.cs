@@ -53,12 +53,17 @@ public class PlayerTests
     }
 
     [Fact]
-    public void JumpAndCrouchButtons()
+    public void JumpAndCrouchButtonsAlsoAfterAReload()
     {
         City();
+        ThirdPersonCharacter old = PlScrN.Info.MoveControl;
+        foreach (string tap in new[] { "PauseButton", "SettingsTab", "Reload" })
+            EngineHost.Click(GameObject.Find(tap));
+        EngineHost.Run(0.1f);
         ThirdPersonCharacter move = PlScrN.Info.MoveControl;
         EngineHost.Click(GameObject.Find("Crouch"));
         Assert.True(move.IsCrouch);
+        Assert.False(old.IsCrouch); // no handler of the old hero ran
         Assert.Equal(0.9f, PlScrN.Info.CLD.height, 3);
         EngineHost.Click(GameObject.Find("Jump"));
         Assert.True(move.IsJump);

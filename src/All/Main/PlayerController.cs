@@ -21,6 +21,8 @@ public class PlCtrl : MonoBehaviour
     void OnDestroy()
     {
         GlobalEventInGame.SetDefault();
+        UserInterfaceCallback.SetDefault();
+        PlScrN.Active = null;
     }
 
     void Start()

@@ -16,4 +16,10 @@ public static class UserInterfaceCallback
         if (ClickCrouch != null)
             ClickCrouch();
     }
+
+    public static void SetDefault()
+    {
+        ClickJump = null;
+        ClickCrouch = null;
+    }
 }
