@@ -1,7 +1,7 @@
 // Part J (menus, HUD, map, sound, ads): the main menu (Play, the tasks screen, sound settings, the
-// notification widgets, the ad and store SDK manager kept across scenes) and the city's pause menu
-// (tabs, reload, menu), the big map and minimap with their icons, the city sound, the listener and
-// the loading panel. As a scene file would hold them: src/ classes, inspector references, blank art.
+// notification widgets) and the city's pause menu (tabs, reload, menu), the big map and minimap with
+// their icons, the city sound, the listener and the loading panel. As a scene file would hold them:
+// src/ classes, inspector references, blank art.
 using GameMaps;
 using UnityEngine;
 using UnityEngine.Events;
@@ -11,7 +11,6 @@ public static partial class Scenes
 {
     static partial void MenuParts(MenuScene menu)
     {
-        new GameObject("YcoolSDKManager").AddComponent<YcoolSDKManager>();
         var canvas = JUi("MenuCanvas", null, typeof(Canvas));
         // Play: the tutorial level until the tutorial has been played through, then the city.
         JButton("Play", canvas, "PLAY", () => SceneLoadAnalytics.SceneLoad(PlayerPrefs.GetInt("Tutorial", 0) == 1 ? City : Tutorial));

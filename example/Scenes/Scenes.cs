@@ -30,6 +30,7 @@ public static partial class Scenes
     static void BuildBoot()
     {
         new GameObject("SceneLoadAnalytics", typeof(SceneLoadAnalytics));
+        new GameObject("YcoolSDKManager").AddComponent<YcoolSDKManager>();
     }
 
     static void BuildMainMenu()

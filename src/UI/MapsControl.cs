@@ -15,7 +15,6 @@ public class MapsControl : MonoBehaviour
 	
 	void Start()
 	{
-		new GameObject("GarletraManager").AddComponent<YcoolSDKManager>();
 
 		instance = this;
 		UIGamePanel.I.ClickButtonMiniMap +=OnClickMiniMap;

@@ -14,6 +14,7 @@ public class CityLifeTests
         StaticData.PD = new StaticData.PlayerData();
         StaticData.PD.Load();
         Scenes.Register();
+        StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
     }

@@ -15,6 +15,7 @@ public class MenusTests
         StaticData.PD = new StaticData.PlayerData();
         StaticData.PD.Load();
         Scenes.Register();
+        StartTests.Boot();
         EngineHost.LoadScene(scene);
         EngineHost.Step();
     }
@@ -279,9 +280,9 @@ public class MenusTests
     }
 
     [Fact]
-    public void TheMenusSdkManagerStaysAloneAcrossScenesWithItsAdsReady()
+    public void TheBootSdkManagerStaysAloneAcrossScenesWithItsAdsReady()
     {
-        Load(Scenes.Boot);
+        Load(Scenes.MainMenu);
         EngineHost.Run(17f);
         YcoolSDKManager sdk = Sdk;
         Assert.True(sdk.completeMissionVideo.IsLoaded);

@@ -18,6 +18,7 @@ public class ShopsTests
         if (profile != null)
             profile(StaticData.PD);
         Scenes.Register();
+        StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
     }

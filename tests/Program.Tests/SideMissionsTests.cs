@@ -12,6 +12,7 @@ public class SideMissionsTests
         EngineHost.Reset();
         StaticData.PD = new StaticData.PlayerData();
         Scenes.Register();
+        StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
         EngineHost.Run(17f, 0.25f); // the ad nodes load (the giver shows one)

@@ -8,6 +8,7 @@ public class StoryTests
     {
         EngineHost.Reset();
         Scenes.Register();
+        StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
     }

@@ -15,6 +15,7 @@ public class VehiclesTests
         if (garage != null)
             PlayerPrefs.SetString("HouseVehicles", garage);
         Scenes.Register();
+        StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
     }

@@ -20,6 +20,7 @@ public class WeaponsTests
         StaticData.PD = new StaticData.PlayerData();
         StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.DefaultPistol] = pistol;
         StaticData.PD.CountAmmoWeapons[(int)WeaponsKinds.RifleM16] = rifle;
+        StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
     }

@@ -63,7 +63,6 @@ public class YcoolSDKManager : MonoBehaviour
 
     void Start()
     {
-        if (_instance != null && _instance != this) { Destroy(gameObject); return; }
         _instance = this;
         channelClient = new ChannelClient();
         channelClient.InitStoreClient();
