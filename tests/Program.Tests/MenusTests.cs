@@ -330,7 +330,7 @@ public class MenusTests
         Assert.False(called);
         Assert.False(AdCernel.IsLoadedInterstitial());
         Assert.False(AdCernel.IsLoadedRewardedVideoOrInterstitial());
-        Assert.True(AdCernel.IsLoadedRewardVideo());
+        Assert.False(AdCernel.IsLoadedRewardVideo()); // nothing loads Appodeal
         AdCernel.HideAd();
         Assert.True(AdGenerator.I.ShowAnyAD(true, 5));
         Assert.Equal(1, Sdk.fiveInterstitial.ShowCount);
