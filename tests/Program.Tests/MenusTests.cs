@@ -9,11 +9,13 @@ using Xunit;
 
 public class MenusTests
 {
-    static void Load(int scene)
+    static void Load(int scene, string path = null)
     {
-        EngineHost.Reset();
+        EngineHost.Reset(path);
         StaticData.PD = new StaticData.PlayerData();
+        StaticData.PD.Load();
         Scenes.Register();
+        StartTests.Boot();
         EngineHost.LoadScene(scene);
         EngineHost.Step();
     }
@@ -169,21 +171,30 @@ public class MenusTests
     }
 
     [Fact]
-    public void SoundAndMusicButtonsSwitchTheVolumesAndSwap()
+    public void SoundAndMusicButtonsSwitchTheVolumesAndSwapAndSoundOffHolds()
     {
         Load(Scenes.City);
         Tap("PauseButton");
         Tap("PausePanel/Tabs/SettingsTab");
         Tap("PausePanel/Tabs/SettingsPanel/SoundOn");
-        Assert.Equal(0f, AudioController.SoundVolume);
-        Assert.Equal(0f, CitySound.volume);
+        Assert.Equal(0, StaticData.PD.Sound);
+        Assert.Equal("0", PlayerPrefs.GetString("PD.Sound", "")); // saved with the profile
+        Assert.True(CitySound.mute);
         Assert.Null(Ui("PausePanel/Tabs/SettingsPanel/SoundOn"));
         Tap("PausePanel/Tabs/SettingsPanel/MusicOn");
         Assert.Equal(0f, AudioController.MusicVolume);
         Assert.NotNull(Ui("PausePanel/Tabs/SettingsPanel/MusicOff"));
+        Tap("PausePanel/Tabs/SettingsPanel/Reload");
+        EngineHost.Run(0.1f);
+        Assert.True(CitySound.isPlaying && CitySound.mute); // the new city's loop, given 0.7 after registering
+        Load(Scenes.City, Application.persistentDataPath); // the program restarted
+        Assert.True(CitySound.mute);
+        Tap("PauseButton");
+        Tap("PausePanel/Tabs/SettingsTab");
         Tap("PausePanel/Tabs/SettingsPanel/SoundOff");
         Tap("PausePanel/Tabs/SettingsPanel/MusicOff");
-        Assert.Equal(1f, AudioController.SoundVolume);
+        Assert.Equal(1, StaticData.PD.Sound);
+        Assert.False(CitySound.mute);
         Assert.Equal(1f, AudioController.MusicVolume);
         Assert.NotNull(Ui("PausePanel/Tabs/SettingsPanel/SoundOn"));
         Assert.Null(Ui("PausePanel/Tabs/SettingsPanel/SoundOff"));
@@ -194,7 +205,7 @@ public class MenusTests
     public void CitySoundStopsInCarsAndTheListenerFollows()
     {
         Load(Scenes.City);
-        Transform listener = AudioListenerController.I.transform;
+        Transform listener = Object.FindObjectsOfType<AudioListener>().Single().transform;
         Assert.True(CitySound.isPlaying);
         EngineHost.Click(GameObject.Find("CarButton"));
         PlScrN.CurrentObjectPlayerControl.position = new Vector3(3f, 0f, 4f);
@@ -269,9 +280,9 @@ public class MenusTests
     }
 
     [Fact]
-    public void TheMenusSdkManagerStaysAloneAcrossScenesWithItsAdsReady()
+    public void TheBootSdkManagerStaysAloneAcrossScenesWithItsAdsReady()
     {
-        Load(Scenes.Boot);
+        Load(Scenes.MainMenu);
         EngineHost.Run(17f);
         YcoolSDKManager sdk = Sdk;
         Assert.True(sdk.completeMissionVideo.IsLoaded);
@@ -319,7 +330,7 @@ public class MenusTests
         Assert.False(called);
         Assert.False(AdCernel.IsLoadedInterstitial());
         Assert.False(AdCernel.IsLoadedRewardedVideoOrInterstitial());
-        Assert.True(AdCernel.IsLoadedRewardVideo());
+        Assert.False(AdCernel.IsLoadedRewardVideo()); // nothing loads Appodeal
         AdCernel.HideAd();
         Assert.True(AdGenerator.I.ShowAnyAD(true, 5));
         Assert.Equal(1, Sdk.fiveInterstitial.ShowCount);

@@ -54,12 +54,17 @@ public class PlayerTests
     }
 
     [Fact]
-    public void JumpAndCrouchButtons()
+    public void JumpAndCrouchButtonsAlsoAfterAReload()
     {
         City();
+        ThirdPersonCharacter old = PlScrN.Info.MoveControl;
+        foreach (string tap in new[] { "PauseButton", "SettingsTab", "Reload" })
+            EngineHost.Click(GameObject.Find(tap));
+        EngineHost.Run(0.1f);
         ThirdPersonCharacter move = PlScrN.Info.MoveControl;
         EngineHost.Click(GameObject.Find("Crouch"));
         Assert.True(move.IsCrouch);
+        Assert.False(old.IsCrouch); // no handler of the old hero ran
         Assert.Equal(0.9f, PlScrN.Info.CLD.height, 3);
         EngineHost.Click(GameObject.Find("Jump"));
         Assert.True(move.IsJump);
@@ -123,21 +128,27 @@ public class PlayerTests
     }
 
     [Fact]
-    public void CameraFitsTheCarAndLooksBackWhenReversing()
+    public void CameraFitsTheCarLooksBackWhenReversingAndComesBackToTheHero()
     {
         City();
         FreeLookCam cam = FreeLookCam.I;
         EngineHost.Click(GameObject.Find("CarButton"));
         EngineHost.Step();
         VechInfN car = PlScrN.Info.GetCarControl.GetCurrentVehicle();
-        Assert.NotNull(car);
+        Assert.Equal(CameraState.AUTO_CAR, cam.CurrentState);
         Assert.Equal(-6f - car.DetailsVehicle.SizeVeh.z * 0.5f, cam.camTrans.localPosition.z, 3);
         Assert.Equal(car.TF.position, cam.thisTrans.position);
-        cam.SetMode(CameraState.AUTO_CAR);
-        EngineHost.PointerDown(GameObject.Find("Joystick"));
+        var stick = GameObject.Find("Joystick");
+        EngineHost.PointerDown(stick);
         EngineHost.SetTouches(Finger(0f, -100f)); // stick back: reverse
         EngineHost.Run(2f);
         Assert.Equal(car.TF.eulerAngles.y + 180f, cam.thisTrans.eulerAngles.y, 0);
+        EngineHost.PointerUp(stick);
+        EngineHost.Click(GameObject.Find("CarButton"));
+        EngineHost.Step();
+        Assert.Equal(CameraState.HANDLE, cam.CurrentState);
+        Assert.Equal(new Vector3(0f, 0f, -6f), cam.camTrans.localPosition);
+        Assert.Equal(cam.pivotPos, cam.camTrans.parent.localPosition);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -13,6 +13,7 @@ public class SideMissionsTests
         PlayerPrefs.SetString("COMPLETE_MISSION1", "1"); // a profile past mission 1
         StaticData.PD = new StaticData.PlayerData();
         Scenes.Register();
+        StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
         EngineHost.Run(17f, 0.25f); // the ad nodes load (the giver shows one)

@@ -11,6 +11,7 @@ public class StoryTests
         Scenes.Register();
         if (mission1Done)
             PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
+        StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
     }
