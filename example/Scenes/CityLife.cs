@@ -160,7 +160,7 @@ public static partial class Scenes
         return go;
     }
 
-    // A walking actor: body, physics, animator, AI navigation, health, fists.
+    // A walking actor: body, physics, animator, AI navigation, health, fists; he drops money when killed.
     static GameObject LActor(string name, Vector3 pos, string tag)
     {
         var go = new GameObject(name);
@@ -177,10 +177,14 @@ public static partial class Scenes
         go.AddComponent<HealScr>().Health = 100;
         go.AddComponent<DmgScr>();
         go.AddComponent<Character>();
+        go.AddComponent<DollarsOwn>();
         var ai = go.AddComponent<ImprovedAICharacterControl>();
         ai.Agent = go.AddComponent<NavMeshAgent>();
         ai.Character = about;
         LChild(go, "Blood", Vector3.zero).AddComponent<ParticleSystem>();
+        LChild(go, "Body", Vector3.zero).AddComponent<SkinnedMeshRenderer>();
+        WpFist("FistR", go, 0.15f, 0.8f);
+        WpFist("FistL", go, -0.15f, 0.4f);
         return go;
     }
 

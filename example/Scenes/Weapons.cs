@@ -1,6 +1,6 @@
 // Part C (weapons and combat): the hero's guns and fists, the weapon HUD (choose buttons, ammo label,
 // attack button icon, weapon panel), the target crosshair, the hit-effect pool, the enemy health bar,
-// the shots listener, a target to shoot or punch, and the pickups (money, ammo).
+// the shots listener and the pickups (money, ammo).
 // As a scene file would hold them: src/ classes, references, blank art.
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,25 +67,6 @@ public static partial class Scenes
         health.HealthSlider.gameObject.SetActive(false);
 
         new GameObject("ShootsController").AddComponent<ShootCtrlSctN>();
-
-        // A man standing ahead of the hero to shoot or punch; he drops money when killed.
-        var dummy = new GameObject("TargetDummy");
-        dummy.tag = "AI";
-        dummy.transform.position = new Vector3(-4f, 0f, 8f);
-        dummy.AddComponent<CharAbout>();
-        dummy.AddComponent<Rigidbody>();
-        var capsule = dummy.AddComponent<CapsuleCollider>();
-        capsule.center = new Vector3(0f, 0.9f, 0f);
-        capsule.height = 1.8f;
-        capsule.radius = 0.3f;
-        dummy.AddComponent<Animator>();
-        dummy.AddComponent<ThirdPersonCharacter>();
-        dummy.AddComponent<HealScr>().Health = 100;
-        dummy.AddComponent<Character>();
-        dummy.AddComponent<DollarsOwn>();
-        var body = new GameObject("Body");
-        body.transform.SetParent(dummy.transform, false);
-        body.AddComponent<SkinnedMeshRenderer>();
 
         // An ammo pickup lying in the street.
         var ammo = Object.Instantiate(Resources.Load<GameObject>("Prefab/PistolCash"), new Vector3(10f, 0.5f, 0f), Quaternion.identity);

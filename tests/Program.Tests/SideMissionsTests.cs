@@ -205,6 +205,9 @@ public class SideMissionsTests
         int reward = Accept(3), money = PlCtrl.I.ControlMoney.Money;
         int stars = Target, time = Seconds(Hud("Timer"));
         Assert.Equal(stars, CopContrlN.Instance.Stars);
+        Walk(Player.transform, new Vector3(5f, 0f, 0f)); // into the parked car and far from the police
+        EngineHost.Click(GameObject.Find("CarButton"));
+        Walk(GameObject.Find("Alfa Town").transform, new Vector3(0f, 0f, -400f));
         EngineHost.Run(time - 5f, 0.5f);
         Assert.Equal(stars, CopContrlN.Instance.Stars); // the stars do not wear off
         Assert.False(Completed);

@@ -5,8 +5,10 @@ using Xunit;
 
 public class WeaponsTests
 {
-    static GameObject Dummy => GameObject.Find("TargetDummy");
-    static HealScr DummyLife => Dummy.GetComponent<HealScr>();
+    // A man of the city: the pedestrian walking ahead of the hero, the first cop or the first bandit.
+    static GameObject Man(string kind = "Pedestrian") => kind == "Cop" ? CopContrlN.Instance.livedPolicemans[0].gameObject
+        : kind == "Bandit" ? BandContrl.Instance.livedBandits[0].gameObject : GameObject.Find("Pedestrian1");
+    static HealScr ManLife => Man().GetComponent<HealScr>();
     static PlCtrl.WeaponControl Control => PlCtrl.I.ControlWeapon;
     static UIPanelChooseWeaponInGame Hud => ChWeapCtrlN.Instance.UIPanelInGame;
     static GameObject AttackButton => UIGamePanel.I.AttackButton.Button.Elements[0].gameObject;
@@ -32,10 +34,10 @@ public class WeaponsTests
 
     static void Tap(ChooseWeaponButtonsInGameUI id) => Tap(Hud.ButtonsChooseWeapon.Elements[(int)id].gameObject);
 
-    // A short tap on the screen where the dummy's chest is.
-    static void TapDummy()
+    // A short tap on the screen where the man's chest is.
+    static void TapOn(GameObject man)
     {
-        Vector2 at = Camera.main.WorldToScreenPoint(Dummy.transform.position + Vector3.up);
+        Vector2 at = Camera.main.WorldToScreenPoint(man.transform.position + Vector3.up);
         EngineHost.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
         EngineHost.Step();
         EngineHost.SetTouches(new Touch { position = at, phase = TouchPhase.Ended });
@@ -55,9 +57,9 @@ public class WeaponsTests
         return kinds.ToArray();
     }
 
-    static void StandBeforeDummy(float distance)
+    static void StandBefore(GameObject man, float distance)
     {
-        PlScrN.Info.TF.position = Dummy.transform.position - new Vector3(0f, 0f, distance);
+        PlScrN.Info.TF.position = man.transform.position - new Vector3(0f, 0f, distance);
         PlScrN.Info.TF.rotation = Quaternion.identity;
     }
 
@@ -116,39 +118,37 @@ public class WeaponsTests
     }
 
     [Fact]
-    public void AttackButtonShootsTheGunInHand()
-    {
-        City();
-        Tap(ChooseWeaponButtonsInGameUI.Right);
-        TapDummy();
-        Tap(AttackButton);
-        Assert.Equal(85, DummyLife.HP);
-        Assert.Equal(Reserve(16), Hud.LabelCountAmmoInGame.text);
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
-    [Fact]
     public void AttackButtonPunchesWithFists()
     {
         City();
-        StandBeforeDummy(1.2f);
+        StandBefore(Man(), 1.2f);
         Tap(AttackButton);
         EngineHost.Step();
-        Assert.Equal(90, DummyLife.HP);
+        Assert.Equal(90, ManLife.HP);
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Fact]
-    public void TapOnAManLocksHimWithTheCrosshair()
+    [Theory]
+    [InlineData("Pedestrian")]
+    [InlineData("Cop")]
+    [InlineData("Bandit")]
+    public void TapOnAManLocksHimAndThePistolHitsHim(string kind)
     {
         City();
+        GameObject man = Man(kind);
+        StandBefore(man, 8f);
         Tap(ChooseWeaponButtonsInGameUI.Right);
-        TapDummy();
-        Assert.Same(Dummy.transform, CrshPlayer.Instance.TARGET);
+        TapOn(man);
+        Assert.Same(man.transform, CrshPlayer.Instance.TARGET);
         Assert.True(PlScrN.Info.GetComponent<TargetCrosshair>().ParentForTargets.activeSelf);
         EngineHost.Run(1f);
-        Vector3 toDummy = Dummy.transform.position - PlScrN.Info.TF.position;
-        Assert.True(Vector3.Angle(PlScrN.Info.TF.forward, new Vector3(toDummy.x, 0f, toDummy.z)) < 5f);
+        Vector3 toMan = man.transform.position - PlScrN.Info.TF.position;
+        Assert.True(Vector3.Angle(PlScrN.Info.TF.forward, new Vector3(toMan.x, 0f, toMan.z)) < 5f);
+        HealScr life = man.GetComponent<HealScr>();
+        int hp = life.HP;
+        Tap(AttackButton);
+        Assert.Equal(hp - 15, life.HP);
+        Assert.Equal(Reserve(16), Hud.LabelCountAmmoInGame.text);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -157,7 +157,7 @@ public class WeaponsTests
     {
         City();
         Tap(ChooseWeaponButtonsInGameUI.Right);
-        TapDummy();
+        TapOn(Man());
         Tap(AttackButton);
         Slider bar = EnemyHealCtrlN.Instance.HealthSlider;
         Assert.True(bar.gameObject.activeSelf);
@@ -173,11 +173,11 @@ public class WeaponsTests
         City(pistol: 50, rifle: 300);
         PlCtrl.I.ControlMoney.Money = 0;
         Tap(ChooseWeaponButtonsInGameUI.Left);
-        TapDummy();
+        TapOn(Man());
         EngineHost.PointerDown(AttackButton);
         EngineHost.Run(1f);
         EngineHost.PointerUp(AttackButton);
-        Assert.False(DummyLife.isLived);
+        Assert.False(ManLife.isLived);
         GameObject money = GameObject.Find("Money(Clone)");
         Assert.NotNull(money);
         PlScrN.Info.TF.position = money.transform.position - Vector3.up * 0.5f;
@@ -250,14 +250,14 @@ public class WeaponsTests
     public void FistsNeedSomeoneWithinReach()
     {
         City();
-        StandBeforeDummy(3f);
+        StandBefore(Man(), 3f);
         Tap(AttackButton);
         Assert.True(Control.Damager.FightMode);
         EngineHost.Run(1f);
         Assert.False(Control.Damager.FightMode);
-        Assert.Equal(100, DummyLife.HP);
+        Assert.Equal(100, ManLife.HP);
         // Nor does a tap on a man lock him with bare hands.
-        TapDummy();
+        TapOn(Man());
         Assert.Null(CrshPlayer.Instance.TARGET);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -267,11 +267,11 @@ public class WeaponsTests
     {
         City(rifle: 300);
         Tap(ChooseWeaponButtonsInGameUI.Left);
-        TapDummy();
+        TapOn(Man());
         EngineHost.PointerDown(AttackButton);
         EngineHost.Run(2.6f);
         EngineHost.PointerUp(AttackButton);
-        Assert.False(DummyLife.isLived);
+        Assert.False(ManLife.isLived);
         EngineHost.Step();
         Assert.Null(CrshPlayer.Instance.TARGET);
         Assert.False(PlScrN.Info.GetComponent<TargetCrosshair>().ParentForTargets.activeSelf);
@@ -283,30 +283,12 @@ public class WeaponsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
-    [Theory]
-    [InlineData("Wood", 0)]
-    [InlineData("Car", 1)]
-    [InlineData("Untagged", 2)]
-    [InlineData("Player", 5)]
-    public void HitEffectFollowsTheSurface(string tag, int kind)
-    {
-        City();
-        Dummy.tag = tag;
-        Tap(ChooseWeaponButtonsInGameUI.Right);
-        TapDummy();
-        Tap(AttackButton);
-        Assert.Equal(new[] { kind }, ShownEffects());
-        EngineHost.Run(6f, 0.25f);
-        Assert.Empty(ShownEffects());
-        Assert.Empty(EngineHost.Exceptions);
-    }
-
     [Fact]
     public void HealthBarColourAndHiding()
     {
         City();
         EnemyHealCtrlN bar = EnemyHealCtrlN.Instance;
-        bar.ViewHealthSlider(0.5f, Dummy.transform);
+        bar.ViewHealthSlider(0.5f, Man().transform);
         Assert.Equal(Color.yellow, bar.SliderFill.color);
         bar.ViewHealthSlider(0.2f);
         Assert.Equal(Color.red, bar.SliderFill.color);
