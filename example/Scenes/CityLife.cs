@@ -137,14 +137,17 @@ public static partial class Scenes
         box.center = new Vector3(0f, 0.75f, 0f);
         car.AddComponent<AboutCar>();
         var details = car.AddComponent<CarDetails>();
-        details.ModelRenderer = LChild(car, "Model", Vector3.zero).AddComponent<MeshRenderer>();
+        details.ID = police ? 18 : 2; // car_info: Police2, Green Sun (paint and wreck)
+        var body = DBody(car);
+        details.ModelRenderer = body.GetComponent<MeshRenderer>();
         details.Doors = new Transform[4];
         for (int i = 0; i < 4; i++)
             details.Doors[i] = LChild(car, "Door" + i, new Vector3(i % 2 == 0 ? -1.2f : 1.2f, 0f, i < 2 ? 0.5f : -0.5f)).transform;
         details.Police = police;
-        car.AddComponent<CrLScrN>();
+        DSet(car.AddComponent<CrLScrN>(), "VisualEngineEffect", LChild(car, "Engine", new Vector3(0f, 0.8f, 1.8f)).transform);
         var controller = car.AddComponent<CarCtrlStyleTGA>();
         controller.FrontLeft.WCTransform = LChild(car, "WheelFL", new Vector3(-0.9f, 0.4f, 1.4f)).transform;
+        controller.deformableMeshFilters = new[] { body.GetComponent<MeshFilter>() };
         car.AddComponent<TsNavN>();
         var ai = car.AddComponent<TScarsAITraff>();
         ai.playerSensor = LChild(car, "PlayerSensor", Vector3.zero).AddComponent<BoxCollider>();

@@ -78,6 +78,7 @@ public static partial class Scenes
     static GameObject DCar(int kind, string name, Vector3 pos)
     {
         var car = new GameObject(name);
+        car.tag = "Car";
         car.transform.position = pos;
         var about = car.AddComponent<AboutCar>();
         about.ID = new IdentifierClass { ID = kind, Name = name, Type = (int)CategoryVehicle.CAR };

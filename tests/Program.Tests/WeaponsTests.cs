@@ -284,6 +284,41 @@ public class WeaponsTests
     }
 
     [Fact]
+    public void ShotOnAParkedCarShowsTheMetalEffect()
+    {
+        City();
+        StandBefore(GameObject.Find("Alfa Town"), 10f);
+        Tap(ChooseWeaponButtonsInGameUI.Right);
+        TapOn(GameObject.Find("Alfa Town"));
+        Tap(AttackButton);
+        Assert.Equal(new[] { 1 }, ShownEffects());
+        EngineHost.Run(6f, 0.25f);
+        Assert.Empty(ShownEffects());
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
+    public void TrafficCarShotSmokesBurnsAndExplodesIntoAWreck()
+    {
+        City(rifle: 300);
+        GameObject car = GameObject.Find("TrafficCar1");
+        Transform engine = car.transform.Find("Engine");
+        StandBefore(car, 12f);
+        Tap(ChooseWeaponButtonsInGameUI.Left);
+        TapOn(car);
+        EngineHost.PointerDown(AttackButton);
+        EngineHost.Run(1f);
+        Assert.Equal("CarEngineSmoke(Clone)", engine.GetChild(0).name);
+        EngineHost.Run(1.5f);
+        Assert.Equal("CarEngineFire(Clone)", engine.GetChild(engine.childCount - 1).name);
+        EngineHost.Run(4f);
+        EngineHost.PointerUp(AttackButton);
+        Assert.False(car.activeSelf);
+        Assert.Equal(car.transform.position, GameObject.Find("W_Green Sun(Clone)").transform.position);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void HealthBarColourAndHiding()
     {
         City();
