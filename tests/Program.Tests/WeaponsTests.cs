@@ -202,8 +202,10 @@ public class WeaponsTests
     public void EmptyGunOffersAmmo()
     {
         City(rifle: 0);
-        Tap(ChooseWeaponButtonsInGameUI.Left);
         UIUserDialogMessage popup = Object.FindObjectOfType<UIUserDialogMessage>();
+        EngineHost.Run(1f);
+        Assert.False(popup.Panel.activeSelf); // the cops' and bandits' guns, out and unloaded, offer nothing
+        Tap(ChooseWeaponButtonsInGameUI.Left);
         EngineHost.PointerDown(AttackButton);
         EngineHost.Run(3f);
         EngineHost.PointerUp(AttackButton);

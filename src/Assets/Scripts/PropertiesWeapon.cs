@@ -277,7 +277,7 @@ public class PropertiesWeapon : MonoBehaviour {
             else
             {
                 Debug.Log("ammo empty");
-                UIArmorEmpty();
+                if (Data.CompareTag("Player")) UIArmorEmpty(); // only the player's own gun offers ammo
                 SG = StateGun.empty;
             }
         }
