@@ -91,6 +91,20 @@ public class VehiclesTests
     }
 
     [Fact]
+    public void RunningIntoAParkedCarKnocksNobodyDown()
+    {
+        City();
+        PlScrN.Info.TF.position = Parked.TF.position + new Vector3(-5.2f, 0f, 3f);
+        EngineHost.PointerDown(GameObject.Find("Joystick"));
+        EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(173.2f, -100f), phase = TouchPhase.Moved });
+        EngineHost.Run(1.5f);
+        Assert.True(PlScrN.Info.TF.position.x > Parked.TF.position.x); // ran through where the car stands
+        Assert.False(PlScrN.Info.MoveControl.IsFallBack);
+        Assert.Equal(100, PlScrN.Info.LifeControl.HP);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    [Fact]
     public void DamageSmokesThenBurnsThenExplodesIntoAWreck()
     {
         City();

@@ -3,7 +3,7 @@ using UnityEngine;
 // Что делать актеру, в которого что-то врезалось.
 public static class CollisionManager
 {
-    // Скорость удара, начиная с которой машина сбивает актера.
+    // Скорость машины, начиная с которой она сбивает актера.
     private const float MinHitSpeed = 5f;
     // Урон за единицу скорости удара.
     private const float DamagePerSpeed = 4f;
@@ -12,7 +12,7 @@ public static class CollisionManager
     {
         if (!character.LifeControl.isLived || coll.rigidbody == null || coll.rigidbody.GetComponent<VechInfN>() == null)
             return;
-        float speed = coll.relativeVelocity.magnitude;
+        float speed = coll.rigidbody.velocity.magnitude;
         if (speed < MinHitSpeed)
             return;
         // Сбит машиной: урон по здоровью, при жизни - падает и встает.
