@@ -147,18 +147,27 @@ public class ShopsTests
     }
 
     [Fact]
-    public void CarShopDeliversTheCarToZoneOneAndSeatsThePlayer()
+    public void CarShopDeliversTheCarToZoneOneSeatsThePlayerAndSellsASecondCar()
     {
-        City(money: 1500);
+        City(money: 2500);
         Enter("CarShopDoor");
         Assert.Equal("Alfa Town", W.Items.InfoItems.Name.text);
         Tap(W.ButtonsStore.BuyButtonsTrigger);
-        Assert.Equal(500, StaticData.PD.Money);
+        Assert.Equal(1500, StaticData.PD.Money);
         Assert.False(W.gameObject.activeSelf);
         AboutCar car = PlScrN.CurrentObjectPlayerControl.GetComponent<AboutCar>();
         Assert.Equal("Alfa Town", car.ID.Name);
         InteractiveCreateZone zone = System.Array.Find(ControllerShopCars.I.InteractiveCarsStore.InteractiveZones, z => z.ID == 1);
         Assert.Equal(zone.Position, car.transform.position);
+
+        // A while in the car, then out and back to the door: the shop asks again and sells a second car.
+        EngineHost.Run(1f);
+        EngineHost.Click(GameObject.Find("CarButton"));
+        Enter("CarShopDoor");
+        Assert.True(W.gameObject.activeSelf);
+        Tap(W.ButtonsStore.BuyButtonsTrigger);
+        Assert.Equal(500, StaticData.PD.Money);
+        Assert.NotSame(car, PlScrN.CurrentObjectPlayerControl.GetComponent<AboutCar>());
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -60,7 +60,7 @@ public abstract class TriggerElement : MonoBehaviour
             return;      // we must exit
         }
         if (state != TriggerZoneState.Enter) return;    // if we did not enter we we could not exit
-        if (Conditions(go))
+        if (go == triggerObject || Conditions(go))     // the object that entered can always leave
         {
             state = TriggerZoneState.Exit;
             triggerObject = null;
