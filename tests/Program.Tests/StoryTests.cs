@@ -119,6 +119,7 @@ public class StoryTests
         AboutCar car = ZedInCar(mission);
         car.LifeControl.SetDamage(1000f);
         EngineHost.Step();
+        Assert.Null(mission.Part1.Z.GetCarControl.GetCurrentVehicle()); // immortal, he is out of the wreck
         Assert.True(Label("Text").transform.parent.gameObject.activeSelf);
         Assert.Equal("设置", Object.FindObjectOfType<UIMissionFailedInfo>().FailedText.text);
         Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION1"));

@@ -93,6 +93,8 @@ public sealed class CarDetails : VechDetN
             {
                 charAbout.LifeControl.TakeDamage(1000, false);
             }
+            else if (charAbout.GetCarControl != null)
+                charAbout.GetCarControl.GetOutOfVehicle();
             else
                 ExitPassenger(o, i++);
         }
