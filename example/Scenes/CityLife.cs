@@ -1,6 +1,7 @@
 // Part E (city life): a small road loop with traffic lanes and cars (one of them a police car),
-// sidewalk lanes with pedestrians, the police controller with its patrol points and cop prefab,
-// the wanted stars on the HUD, gang start points with the bandit prefab, and a distance culler.
+// sidewalk lanes with pedestrians kept up around the player, the police controller with its patrol
+// points and cop prefab, the wanted stars on the HUD, gang start points with the bandit prefab, and a
+// distance culler.
 // As a scene file would hold them: src/ classes, inspector references, blank art.
 using System.Collections.Generic;
 using OptimizeOnDistance;
@@ -45,6 +46,7 @@ public static partial class Scenes
             point.position = p;
             walk.points.Add(point);
         }
+        new GameObject("WorldMeta").AddComponent<WMetaCtrlN>();
         for (int i = 0; i < 3; i++)
         {
             var walker = LActor("Pedestrian" + i, new Vector3(-15f + 15f * i, 0f, 8f), "AI");

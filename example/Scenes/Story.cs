@@ -19,8 +19,6 @@ public static partial class Scenes
         EngineHost.RegisterPrefab(GMissions + "Tutorial/MissionTutorialPart3", GMission1Part3);
 
         new GameObject("Timers").AddComponent<TimCtrlN>();
-        if (Object.FindObjectOfType<WMetaCtrlN>() == null) // the city's spawn settings (mission 1 turns spawning back on)
-            new GameObject("WorldMeta").AddComponent<WMetaCtrlN>();
         new GameObject("Conditions").AddComponent<CondContrlScr>();
         city.MainQuest = new GameObject("MainQuest").AddComponent<CtrlMainQuest>();
         GameObject canvas = city.Canvas;

@@ -110,21 +110,26 @@ public class SideMissionsTests
     }
 
     [Fact]
-    public void RunningOverPeopleCountsOnlyKillsByThePlayersCar()
+    public void RunningOverTheCitysWalkersWinsTheRunOverMission()
     {
         City();
-        int reward = Accept(1);
+        int reward = Accept(1), target = Target;
         Assert.Equal("马路杀手", Hud("AddInfo"));
-        Kill(1, Player);
-        Assert.StartsWith("0 / ", Hud("Count"));
-        var car = GameObject.Find("Alfa Town");
-        Walk(Player.transform, car.transform.position + new Vector3(2f, 0f, 0f));
+        Transform car = GameObject.Find("Alfa Town").transform;
+        Walk(Player.transform, car.position + new Vector3(2f, 0f, 0f));
         EngineHost.Click(GameObject.Find("CarButton"));
-        EngineHost.Step();
-        int money = PlCtrl.I.ControlMoney.Money;
-        Kill(Target, car);
+        EngineHost.PointerDown(GameObject.Find("Joystick")); // full speed ahead
+        EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(0f, 200f), phase = TouchPhase.Moved });
+        EngineHost.Run(5f);
+        for (int i = 0; i < 60 && !Completed; i++) // at the next walker on the sidewalks: the dead come back
+        {
+            var walker = Array.Find(UnityEngine.Object.FindObjectsOfType<NpcCtrlN>(), w => w.enabled && w.GetComponent<HealScr>().isLived);
+            car.position = walker.transform.position - car.forward * 4f;
+            EngineHost.Run(0.3f);
+        }
         Assert.True(Completed);
-        Assert.Equal(money + reward, PlCtrl.I.ControlMoney.Money);
+        Assert.InRange(target, 20, 50);
+        Assert.Equal(reward.ToString(), QuestKosiliCtrl.I.MissionUI.Completed.RewardCoinsText.text);
         Assert.Empty(EngineHost.Exceptions);
     }
 

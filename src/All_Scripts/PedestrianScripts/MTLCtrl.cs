@@ -44,6 +44,10 @@ public sealed class MTLCtrlN : MonoBehaviour {
         InitLanes();
     }
 
+    void Start() {
+        InitSpawnQuads();
+    }
+
     void InitSpawnQuads() {
         float bb = Single.MinValue, yy = Single.MinValue, ff = Single.MaxValue, ll = Single.MaxValue;
         Vector3 _p = TransEx.V3Zero;

@@ -11,4 +11,33 @@ public sealed class WMetaCtrlN : MonoBehaviour {
     void Awake() {
         I = this;
     }
+
+    // A walker that died (as a copy of a living one) or went far from the player comes back, reset, on the lane
+    // point nearest a random spot of the spawn quad nearest the player, within reach and out of his sight.
+    void Update() {
+        MTLCtrlN lanes = MTLCtrlN.I;
+        Camera cam = Camera.main;
+        if (!IsSpawningOnDistance || lanes == null || lanes.CountSpawnQuads == 0 || cam == null) return;
+        Vector3 player = PlScrN.CurrentObjectPlayerControl.position;
+        Vector3 corner = player - new Vector3(MaxRadiusSpawn, 0f, MaxRadiusSpawn) * 0.5f;
+        float reach = MaxRadiusSpawn * MaxRadiusSpawn;
+        NpcCtrlN[] walkers = FindObjectsOfType<NpcCtrlN>();
+        foreach (NpcCtrlN walker in walkers) {
+            bool dead = !walker.GetComponent<HealScr>().isLived;
+            if (!walker.enabled || !dead && (walker.transform.position - player).sqrMagnitude <= reach) continue;
+            int quad = 0;
+            for (int i = 1; i < lanes.CountSpawnQuads; i++)
+                if ((lanes.SpawnQuads[i] - corner).sqrMagnitude < (lanes.SpawnQuads[quad] - corner).sqrMagnitude) quad = i;
+            LaneController lane;
+            int point = lanes.GetClosestPoint(lanes.SpawnQuads[quad] + new Vector3(Random.value, 0f, Random.value) * MaxRadiusSpawn, out lane);
+            Vector3 at = lane.points[point], seen = cam.WorldToScreenPoint(at);
+            if ((at - player).sqrMagnitude > reach || seen.z > 0f && seen.x > 0f && seen.x < Screen.width && seen.y > 0f && seen.y < Screen.height) continue;
+            NpcCtrlN back = dead ? Instantiate(System.Array.Find(walkers, w => w.enabled && w.GetComponent<HealScr>().isLived) ?? walker) : walker;
+            walker.enabled = !dead;
+            back.gameObject.SetActive(false);
+            back.transform.position = at;
+            back.Info.lane = null;
+            back.gameObject.SetActive(true);
+        }
+    }
 }
