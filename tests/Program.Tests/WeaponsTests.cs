@@ -128,6 +128,28 @@ public class WeaponsTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // Punched, a gang member without a gun, or half the pedestrians (the others run), hit back with their fists.
+    [Theory]
+    [InlineData("Pedestrian")]
+    [InlineData("Bandit")]
+    public void PunchedMenHitBackWithTheirFists(string kind)
+    {
+        City();
+        EngineHost.Run(kind == "Bandit" ? 3f : 0f); // the gang takes its place
+        GameObject[] men = kind == "Bandit" ? new[] { BandContrl.Instance.livedBandits.Find(b => !b.isWalker && !b.HaveGun).gameObject }
+            : System.Array.ConvertAll(Object.FindObjectsOfType<NpcCtrlN>(), n => n.gameObject);
+        for (int i = 0; i < men.Length && PlScrN.Info.LifeControl.HP == 100; i++)
+        {
+            StandBefore(men[i], 1f);
+            EngineHost.Run(men[i].activeSelf ? 0f : 2.5f); // a hidden gang shows as the hero comes near
+            StandBefore(men[i], 1f);
+            Tap(AttackButton);
+            EngineHost.Run(1f);
+        }
+        Assert.True(PlScrN.Info.LifeControl.HP < 100);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Theory]
     [InlineData("Pedestrian")]
     [InlineData("Cop")]
