@@ -1,6 +1,7 @@
 // Part E (city life): a small road loop with traffic lanes and cars (one of them a police car),
-// sidewalk lanes with pedestrians, the police controller with its patrol points and cop prefab,
-// the wanted stars on the HUD, gang start points with the bandit prefab, and a distance culler.
+// sidewalk lanes with pedestrians kept up around the player, the police controller with its patrol
+// points and cop prefab, the wanted stars on the HUD, gang start points with the bandit prefab, and a
+// distance culler.
 // As a scene file would hold them: src/ classes, inspector references, blank art.
 using System.Collections.Generic;
 using OptimizeOnDistance;
@@ -45,6 +46,7 @@ public static partial class Scenes
             point.position = p;
             walk.points.Add(point);
         }
+        new GameObject("WorldMeta").AddComponent<WMetaCtrlN>();
         for (int i = 0; i < 3; i++)
         {
             var walker = LActor("Pedestrian" + i, new Vector3(-15f + 15f * i, 0f, 8f), "AI");
@@ -137,14 +139,17 @@ public static partial class Scenes
         box.center = new Vector3(0f, 0.75f, 0f);
         car.AddComponent<AboutCar>();
         var details = car.AddComponent<CarDetails>();
-        details.ModelRenderer = LChild(car, "Model", Vector3.zero).AddComponent<MeshRenderer>();
+        details.ID = police ? 18 : 2; // car_info: Police2, Green Sun (paint and wreck)
+        var body = DBody(car);
+        details.ModelRenderer = body.GetComponent<MeshRenderer>();
         details.Doors = new Transform[4];
         for (int i = 0; i < 4; i++)
             details.Doors[i] = LChild(car, "Door" + i, new Vector3(i % 2 == 0 ? -1.2f : 1.2f, 0f, i < 2 ? 0.5f : -0.5f)).transform;
         details.Police = police;
-        car.AddComponent<CrLScrN>();
+        DSet(car.AddComponent<CrLScrN>(), "VisualEngineEffect", LChild(car, "Engine", new Vector3(0f, 0.8f, 1.8f)).transform);
         var controller = car.AddComponent<CarCtrlStyleTGA>();
         controller.FrontLeft.WCTransform = LChild(car, "WheelFL", new Vector3(-0.9f, 0.4f, 1.4f)).transform;
+        controller.deformableMeshFilters = new[] { body.GetComponent<MeshFilter>() };
         car.AddComponent<TsNavN>();
         var ai = car.AddComponent<TScarsAITraff>();
         ai.playerSensor = LChild(car, "PlayerSensor", Vector3.zero).AddComponent<BoxCollider>();
@@ -160,7 +165,7 @@ public static partial class Scenes
         return go;
     }
 
-    // A walking actor: body, physics, animator, AI navigation, health, fists.
+    // A walking actor: body, physics, animator, AI navigation, health, fists; he drops money when killed.
     static GameObject LActor(string name, Vector3 pos, string tag)
     {
         var go = new GameObject(name);
@@ -177,10 +182,14 @@ public static partial class Scenes
         go.AddComponent<HealScr>().Health = 100;
         go.AddComponent<DmgScr>();
         go.AddComponent<Character>();
+        go.AddComponent<DollarsOwn>();
         var ai = go.AddComponent<ImprovedAICharacterControl>();
         ai.Agent = go.AddComponent<NavMeshAgent>();
         ai.Character = about;
         LChild(go, "Blood", Vector3.zero).AddComponent<ParticleSystem>();
+        LChild(go, "Body", Vector3.zero).AddComponent<SkinnedMeshRenderer>();
+        WpFist("FistR", go, 0.15f, 0.8f);
+        WpFist("FistL", go, -0.15f, 0.4f);
         return go;
     }
 

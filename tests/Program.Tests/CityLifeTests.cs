@@ -265,8 +265,11 @@ public class CityLifeTests
         var far = gang.ToDictionary(b => b, b => Vector3.Distance(b.transform.position, Player.position));
         gang[0].AttackBand(Player);
         EngineHost.Run(2f);
-        var hurt = gang.First(b => b.FightMode && b.behaviorType == BanditState.Attack); // one that a friend's call did not send off
+        var hurt = gang.First(b => b.FightMode); // one that a friend's call did not send off
         Assert.True(Vector3.Distance(hurt.transform.position, Player.position) < far[hurt]);
+        for (int i = 0; i < 50 && hurt.behaviorType != BanditState.Attack; i++)
+            EngineHost.Run(0.1f);
+        Assert.Equal(BanditState.Attack, hurt.behaviorType); // he reached the player
 
         hurt.GetComponent<HealScr>().HP = 1;
         EngineHost.Run(1.1f);
