@@ -59,8 +59,7 @@ public static partial class Scenes
     // or the hallway fight has it, off otherwise.
     static void GFlyingCam(CityScene city)
     {
-        city.FlyingCam = city.CameraRig.gameObject.AddComponent<FlyingCamImproved>();
-        city.FlyingCam.enabled = false;
+        city.CameraRig.gameObject.AddComponent<FlyingCamImproved>().enabled = false;
     }
 
     static CamMovement[] GCamMoves(GameObject parent, int count, Vector3 from)
@@ -112,7 +111,6 @@ public static partial class Scenes
             new NewCoverLine { LinePoints = new[] { c }, EnemiesInLine = new[] { GHwEnemy(root, city, GPoint(root, new Vector3(302f, 0f, 280f), CoverType.TALL_R)) } },
         };
         sys.CurrentMission = quest;
-        city.Hallway = sys;
     }
 
     static CoverPoint GPoint(GameObject parent, Vector3 position, CoverType type)
@@ -366,6 +364,4 @@ public partial class CityScene
 {
     public QuestKosiliCtrl Story;
     public CtrlMainQuest MainQuest;
-    public FlyingCamImproved FlyingCam;
-    public CoverSysReworkedN Hallway;
 }

@@ -15,7 +15,6 @@ public class MapsControl : MonoBehaviour
 	
 	void Start()
 	{
-
 		instance = this;
 		UIGamePanel.I.ClickButtonMiniMap +=OnClickMiniMap;
 		UIPausePanel.I.Activity += OnActivityPausePanel;
