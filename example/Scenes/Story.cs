@@ -29,7 +29,7 @@ public static partial class Scenes
 
         new GameObject("CellarPhone").AddComponent<CellarPhCtrlN>();
         var phoneGo = GUi("CellarPhoneUI", canvas);
-        phoneGo.AddComponent<AudioSource>();
+        phoneGo.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/PhoneRing");
         var phone = phoneGo.AddComponent<CellarPhoneUI>();
         phone.MobilePhonePanel = GUiImage("MobilePhonePanel", phoneGo);
         phone.CallerNameText = GUiText("CallerName", phone.MobilePhonePanel);

@@ -11,6 +11,8 @@ public class StoryTests
         Scenes.Register();
         if (mission1Done)
             PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
+        StaticData.PD = new StaticData.PlayerData();
+        StaticData.PD.Load();
         StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
@@ -92,12 +94,20 @@ public class StoryTests
     {
         City();
         EngineHost.Run(5.5f, 0.1f);
+        AudioSource ring = Phone.GetComponent<AudioSource>();
+        Assert.True(ring.isPlaying); // sound on: it rings
         EngineHost.Click(Phone.Buttons.Elements[1].gameObject);
         Assert.False(Phone.MobilePhonePanel.activeSelf);
+        Assert.False(ring.isPlaying);
+        Tap(GameObject.Find("Canvas/PauseButton"));
+        Tap(GameObject.Find("Canvas/PausePanel/Tabs/SettingsTab"));
+        Tap(GameObject.Find("Canvas/PausePanel/Tabs/SettingsPanel/SoundOn")); // sound off
+        Tap(GameObject.Find("Canvas/PausePanel/Tabs/Close"));
         EngineHost.Run(29f, 0.1f);
         Assert.False(Phone.MobilePhonePanel.activeSelf);
         EngineHost.Run(1.5f, 0.1f);
         Assert.True(Phone.MobilePhonePanel.activeSelf);
+        Assert.False(ring.isPlaying); // silent
         QuestKosiliCtrl.I.haveMission = true; // a side mission runs: answer is a reject
         EngineHost.Click(Phone.Buttons.Elements[0].gameObject);
         Assert.False(Phone.MobilePhonePanel.activeSelf);
@@ -289,12 +299,22 @@ public class StoryTests
         EngineHost.Run(0.5f, 0.1f);
         Assert.True(QuestKosiliCtrl.I.haveMission);
         int money = PlCtrl.I.ControlMoney.Money;
+        PlScrN.Info.LifeControl.TakeDamage(1000, true); // killed on the way: the part starts again
+        EngineHost.Run(7f, 0.1f);
+        Assert.True(PlScrN.Info.LifeControl.isLived);
+        Vector3 from = PlScrN.Info.TF.position;
+        EngineHost.PointerDown(GameObject.Find("Joystick"));
+        EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(0f, 200f), phase = TouchPhase.Moved });
+        EngineHost.Run(1f, 0.1f);
+        EngineHost.PointerUp(GameObject.Find("Joystick"));
+        Assert.True(Vector3.Distance(from, PlScrN.Info.TF.position) > 1f); // he walks
         AboutCar car = Object.FindObjectOfType<QuestTutorP1>().PlayerCar;
         Teleport(PlScrN.Info.TF, car.TF.position + new Vector3(2f, 0f, 0f));
         Tap(GameObject.Find("CarButton"));
         EngineHost.Run(2f, 0.1f);
         QuestTutorP2 part2 = Object.FindObjectOfType<QuestTutorP2>();
         Assert.Equal(QuestMsgN.GetDialog(0, 10)[0].text, Label("Subtitles").text);
+        Assert.Equal(CameraState.FixedDirection, FreeLookCam.I.CurrentState); // turned to Zed
         EngineHost.Run(6f, 0.1f);
         Assert.False(part2.Z.GO.activeSelf);
         Teleport(PlScrN.Info.TF, car.TF.position + new Vector3(2f, 0f, 0f));

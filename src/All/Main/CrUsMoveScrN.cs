@@ -102,7 +102,8 @@ public class CrUsMoveScrN
         currentVehicle = null;
         vehicle.GO.tag = vehicleTag;
         PlScrN.CurrentObjectPlayerControl = null;
-        FreeLookCam.I.SetMode(CameraState.HANDLE);
+        if (FreeLookCam.I.CurrentState == CameraState.AUTO_CAR)
+            FreeLookCam.I.SetMode(CameraState.HANDLE);
         AboutCar car = vehicle as AboutCar;
         if (car != null)
         {

@@ -36,6 +36,12 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
         PlayerCar.TF.SetParent(null, true);
         PlayerCar.LifeControl.OnDeath += OnDeathCar;
         PlCtrl.I.CarControl.InVeh += OnInVehicle;
+        // Сброс значений игрока, если прошлая попытка закончилась его смертью
+        if (!PlScrN.Info.LifeControl.isLived)
+        {
+            WlkLifeCtrlN.I.OnRespawnPlayer();
+            PlScrN.Info.Character.SetDefault(true);
+        }
 
         CheckPointArrow.Instance.Clear();
         CheckPointArrow.Instance.AddTarget(PlayerCar.TF);
