@@ -40,7 +40,7 @@ public static partial class Scenes
         gar.GaragePosition = garage.transform;
         gar.PlayerPosition = DChild("PlayerPosition", garage, new Vector3(4f, 0f, 0f)).transform;
         gar.GarageTZ = DZone("GarageTZ", garage, new Vector3(0f, 1f, -6f), new Vector3(6f, 3f, 3f));
-        gar.InnerGarageTZ = DZone("InnerGarageTZ", garage, new Vector3(0f, 1f, 0f), new Vector3(4f, 3f, 5f));
+        gar.InnerGarageTZ = DZone("InnerGarageTZ", garage, Vector3.zero, new Vector3(4f, 3f, 5f));
         city.Garage = gar;
 
         // Car shop: the zone (ID 1, beside the shop's door) where a bought car is delivered.

@@ -224,6 +224,17 @@ public class ShopsTests
         Tap(W.ButtonsHouse.ButtonTrigger);
         Assert.False(W.gameObject.activeSelf);
         Assert.Equal("Alfa Town", PlScrN.CurrentObjectPlayerControl.GetComponent<AboutCar>().ID.Name);
+        EngineHost.Run(1f);
+        EngineHost.Click(GameObject.Find("CarButton")); // out, then a walk back into the house door
+        Transform hero = PlScrN.Info.TF;
+        hero.position = GameObject.Find("SafeHouseDoor").transform.position + new Vector3(0f, hero.position.y, -5f);
+        EngineHost.PointerDown(GameObject.Find("Joystick"));
+        EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(0f, 200f), phase = TouchPhase.Moved });
+        for (int i = 0; i < 60 && !Dialog.Panel.activeSelf; i++)
+            EngineHost.Step(0.1f);
+        EngineHost.PointerUp(GameObject.Find("Joystick"));
+        Assert.True(Dialog.Panel.activeSelf);
+        Assert.Equal("你是否想进入藏身屋?", Dialog.MainText.text);
         Assert.Empty(EngineHost.Exceptions);
     }
 
