@@ -54,7 +54,7 @@ public class MeleeFightN : MonoBehaviour {
                     
                     victimHeal = coll.gameObject.GetComponentInParent<HealScr>();
 
-                    if ((itPolice && copCtrl == null) || !itPolice) {
+                    if (victimHeal != null && ((itPolice && copCtrl == null) || !itPolice)) {
                         victimHeal.TakeDamage(Damage <= victimHeal.HP ? Damage : victimHeal.HP, false, myHeal.gameObject);
                         
                     }

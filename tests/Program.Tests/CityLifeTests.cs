@@ -101,6 +101,18 @@ public class CityLifeTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // At one star with the hero driving, the cops punch at his car: a fist that finds no one hurts no one.
+    [Fact]
+    public void CopsPunchingAtTheHerosCarThrowNothing()
+    {
+        City();
+        EngineHost.Click(Find("CarButton"));
+        Assert.NotNull(PlScrN.CurrentObjectPlayerControl);
+        CopContrlN.Instance.AddCrimeStar(10);
+        EngineHost.Run(10f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Fact]
     public void StarRatingLevelsDecayAndDeath()
     {
