@@ -29,7 +29,9 @@ public static partial class Scenes
 
         new GameObject("CellarPhone").AddComponent<CellarPhCtrlN>();
         var phoneGo = GUi("CellarPhoneUI", canvas);
-        phoneGo.AddComponent<AudioSource>().clip = Resources.Load<AudioClip>("Sounds/PhoneRing");
+        var ring = phoneGo.AddComponent<AudioSource>();
+        ring.clip = Resources.Load<AudioClip>("Sounds/PhoneRing");
+        ring.playOnAwake = false;
         var phone = phoneGo.AddComponent<CellarPhoneUI>();
         phone.MobilePhonePanel = GUiImage("MobilePhonePanel", phoneGo);
         phone.CallerNameText = GUiText("CallerName", phone.MobilePhonePanel);

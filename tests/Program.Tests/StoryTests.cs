@@ -93,9 +93,11 @@ public class StoryTests
     public void RejectedCallRingsAgainAfter30sAndBusyPlayerCannotAnswer()
     {
         City();
-        EngineHost.Run(5.5f, 0.1f);
+        EngineHost.Run(1f, 0.1f);
         AudioSource ring = Phone.GetComponent<AudioSource>();
-        Assert.True(ring.isPlaying); // sound on: it rings
+        Assert.False(Phone.MobilePhonePanel.activeSelf || ring.isPlaying); // no call yet: silent
+        EngineHost.Run(4.5f, 0.1f);
+        Assert.True(Phone.MobilePhonePanel.activeSelf && ring.isPlaying); // sound on: the call rings
         EngineHost.Click(Phone.Buttons.Elements[1].gameObject);
         Assert.False(Phone.MobilePhonePanel.activeSelf);
         Assert.False(ring.isPlaying);
