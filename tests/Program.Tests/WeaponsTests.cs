@@ -163,12 +163,15 @@ public class WeaponsTests
         City();
         GameObject man = Man(kind);
         StandBefore(man, 8f);
+        PlScrN.Info.TF.rotation = Quaternion.Euler(0f, 40f, 0f); // he looks aside
         Tap(ChooseWeaponButtonsInGameUI.Right);
         TapOn(man);
         Assert.Same(man.transform, CrshPlayer.Instance.TARGET);
         Assert.True(PlScrN.Info.GetComponent<TargetCrosshair>().ParentForTargets.activeSelf);
-        EngineHost.Run(1f);
         Vector3 toMan = man.transform.position - PlScrN.Info.TF.position;
+        Assert.True(Vector3.Angle(PlScrN.Info.TF.forward, new Vector3(toMan.x, 0f, toMan.z)) > 5f); // he turns to the man smoothly
+        EngineHost.Run(1f);
+        toMan = man.transform.position - PlScrN.Info.TF.position;
         Assert.True(Vector3.Angle(PlScrN.Info.TF.forward, new Vector3(toMan.x, 0f, toMan.z)) < 5f);
         int hp = Men(kind).Sum(m => m.HP);
         Tap(AttackButton);
