@@ -243,7 +243,7 @@ public class WeapScrN : MonoBehaviour
     public void StartShooting()
     {
         CancelInvoke("DropHands");
-        character.MoveControl.Attake((idGun == -1) ? 0 : 2);
+        character.MoveControl.Attake((CurrentTypeWeapon == WeaponsSubTypes.FISTS) ? 0 : 2);
         if (idGun == 3 || idGun == 1)
 			ikPoints[idGun].Active(true);
         else
