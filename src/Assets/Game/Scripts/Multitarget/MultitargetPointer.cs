@@ -90,6 +90,7 @@ public class MultitargetPointer : MonoBehaviour
 
         for (int c = 0; c < targets.Count; c++)
         {
+            if (targets[c] == null) continue; //уничтоженная цель, LateUpdate её уберёт
             tempRens = targets[c].GetComponentsInChildren<Renderer>();
             tempY = new float[tempRens.Length];
 
