@@ -99,7 +99,8 @@ public class CoverSysScr : MonoBehaviour
         tpad.EndTouch += OnEndTouch;
         OnCombatStart += EnableButton;
         OnCombatEnd += DisableButton;
-        EnableButtonTrigger();
+        if (ShootButtonEventTrigger)
+            EnableButtonTrigger();
         DisableButton();
     }
     private void OnDisable()
@@ -107,7 +108,8 @@ public class CoverSysScr : MonoBehaviour
         tpad.EndTouch -= OnEndTouch;
         OnCombatStart -= EnableButton;
         OnCombatEnd -= DisableButton;
-        DisableButtonTrigger();
+        if (ShootButtonEventTrigger)
+            DisableButtonTrigger();
     }
 
     void OnEndTouch()
