@@ -64,7 +64,7 @@ public class MeleeFightN : MonoBehaviour {
                     
                     victimHeal = coll.gameObject.GetComponentInParent<HealScr>();
 
-                    if (victimHeal != myHeal) {
+                    if (victimHeal != null && victimHeal != myHeal) {
 
                         victimHeal.TakeDamage(Damage <= victimHeal.HP ? Damage : victimHeal.HP, false, myHeal.gameObject);
 
@@ -94,7 +94,7 @@ public class MeleeFightN : MonoBehaviour {
                         CopContrlN.Instance.AddCrimeStar(1);
                     }
 
-                    if (victimHeal.HP <= 0) {
+                    if (victimHeal != null && victimHeal.HP <= 0) {
                         CopContrlN.Instance.AddCrimeStar(coll.GetComponentInChildren<CopNPC>() != null ? 5 : 2);
                         if (CopContrlN.Instance.Stars > 1) {
                             ShootCtrlSctN.Instance.CheckPedestriansAfterDeath(coll.gameObject);
