@@ -49,6 +49,7 @@ public class HWMainCharCtrl : CheatKostilForAnimatorLoop
 	public void StartShooting()
 	{
 		ShootingAnimation(true);
+		if(OnStartShootingAnimation != null)OnStartShootingAnimation();
 	}
 
 	public void StopShooting()
