@@ -392,9 +392,10 @@ public class WeapScrN : MonoBehaviour
                 cop.behaviorType = PolicemanState.Attack;
             }
 
+            bool wasLived = HP.isLived;
             HP.TakeDamage(PW.Info.DamageInBody, false, this.gameObject);
 
-            if (HP.HP <= 0)
+            if (wasLived && HP.HP <= 0)
             {
                 CopContrlN.Instance.AddCrimeStar((CopContrlN.Instance.Stars >= 3) ? 10 : 15);
                 CrshPlayer.Instance.FindNextTarget();
@@ -407,7 +408,7 @@ public class WeapScrN : MonoBehaviour
             var car = tempCol.GetComponentInParent<CrLScrN>();
             if (car != null)
             {
-                if (UnityEngine.Random.Range(0, 101) >= Accuracy)
+                if (UnityEngine.Random.Range(0, 100) < Accuracy)
                     car.SetDamage(this.PW.Info.DamageInOther);
             }
         }
@@ -443,7 +444,7 @@ public class WeapScrN : MonoBehaviour
     {
         if (targetShot.isLived && this.PW.Shot)
         {
-            if (UnityEngine.Random.Range(0, 101) >= Accuracy)
+            if (UnityEngine.Random.Range(0, 100) < Accuracy)
                 targetShot.TakeDamage(this.PW.Info.DamageInOther, false, this.gameObject);
         }
     }
