@@ -54,6 +54,7 @@ public class TargReworkN : MonoBehaviour
         else if (offset_h != 0 || offset_w != 0)
         {
             offset_h = offset_w = 0;
+            col = null;
             SetImageAnimation(false);
         }
     }
