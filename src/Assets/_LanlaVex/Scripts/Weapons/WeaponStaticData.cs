@@ -8,7 +8,7 @@ public class WeaponStaticData : TemplateStaticData<WeaponInfo, WeaponData>
         categoryList = new System.Collections.Generic.List<WeaponData>(9);
 
         //Stats:
-        WeaponInfo maxstats = new WeaponInfo(30, 2000, 100, 100, 5.0f, 1.0f, 100.0f);
+        WeaponInfo maxstats = new WeaponInfo(30, 2000, 100, 100, 5.0f, 1.0f, 200.0f);
         WeaponData.StatsName = new string[] { !StaticData.RUL ? "伤害" : "Урон", !StaticData.RUL ? "射距" : "Дальность", !StaticData.RUL ? "弹药" : "Патроны" };
 
         //Pistols:
