@@ -24,7 +24,7 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable {
 	[SerializeField]
 	private float m_TiltMax = 60;
 	[SerializeField]
-	private float m_TiltMin = -15;
+	private float m_TiltMin = 15;
 	[SerializeField, Range(0, 180)]
 	private float m_TurnSpeed = 45;
 	[HideInInspector]
