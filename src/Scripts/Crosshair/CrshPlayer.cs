@@ -47,7 +47,7 @@ public class CrshPlayer : MonoBehaviour
     {
         Instance = this;
         plHeal = PlScrN.Info.LifeControl;
-        DPI = 1 / Screen.dpi;
+        DPI = 1 / (Screen.dpi > 0 ? Screen.dpi : 96f);
         
         Crosshair = GetComponent<TargetCrosshair>();
         playerTrans = transform;

@@ -66,7 +66,7 @@ public class TouchPad : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
         {
             Touch t = Input.GetTouch(i);
             if (t.fingerId == pointerId)
-                PublicMotionPoint = t.deltaPosition / Screen.dpi;
+                PublicMotionPoint = t.deltaPosition / (Screen.dpi > 0 ? Screen.dpi : 96f);
         }
     }
 
