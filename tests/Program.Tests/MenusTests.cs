@@ -283,6 +283,9 @@ public class MenusTests
     public void TheBootSdkManagerStaysAloneAcrossScenesWithItsAdsReady()
     {
         Load(Scenes.MainMenu);
+        int coins = 0;
+        Sdk.WatchFreeCoins(() => coins++); // asked before the video has loaded: no ad, no coins
+        Assert.Equal(0, coins);
         EngineHost.Run(17f);
         YcoolSDKManager sdk = Sdk;
         Assert.True(sdk.completeMissionVideo.IsLoaded);
@@ -294,7 +297,6 @@ public class MenusTests
         Tap("UIGamePanel/MiniMap"); // at once: the interstitial is there
         EngineHost.Run(0.4f);
         Assert.Equal(1, sdk.oneInterstitial.ShowCount);
-        int coins = 0;
         sdk.WatchFreeCoins(() => coins++);
         Assert.Equal(1, coins);
         sdk.Pay("coins"); // billing answers nothing

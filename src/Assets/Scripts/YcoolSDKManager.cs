@@ -119,7 +119,8 @@ public class YcoolSDKManager : MonoBehaviour
     public void WatchFreeCoins(Action onSuccess)
     {
         rewardVideoWatchSuccessCallback = onSuccess;
-        shopFreeCoinsRewardVideo.ShowChannelAds();
+        if (shopFreeCoinsRewardVideo != null)
+            shopFreeCoinsRewardVideo.ShowChannelAds();
     }
 
     public void RewardVideoCallback(bool isSuccess)
