@@ -119,9 +119,9 @@ public class ImgViewScr:MonoBehaviour
 	{
 
 		GameObject obj = Object.Instantiate (PrefabsData.Get (nameImage)) as GameObject;
-		image = obj.GetComponent<RectTransform> ();//uses name of prefab like prefab
-		if (image != null) {
-			CreateImage (image, ref pos, ref localScale, place);
+		RectTransform img = obj.GetComponent<RectTransform> ();//uses name of prefab like prefab
+		if (img != null) {
+			CreateImage (img, ref pos, ref localScale, place);
 		} else {
 			if (obj != null)
 				Destroy (obj);
@@ -135,6 +135,9 @@ public class ImgViewScr:MonoBehaviour
 		img.localScale = localScale;
 		img.localPosition = new Vector3 (pos.x, pos.y, 0);
 
+		if (isElem && image != img)
+			Destroy (image.gameObject);
+		image = img;
 		isElem = true;
 
 	}

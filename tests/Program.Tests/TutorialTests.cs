@@ -182,6 +182,24 @@ public class TutorialTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // A hint shown over another takes its place; an image handed over is the one its time removes.
+    [Fact]
+    public void HintShownOverAnotherReplacesItAndAHandedImageTimesOut()
+    {
+        ToWalkLesson();
+        GameObject walk = ImgViewScr.I.GetImage;
+        ImgViewScr.I.ShowImage("WalkTut2", new Vector2(0, -70), -1);
+        EngineHost.Step();
+        Assert.True(walk == null);
+        Assert.Equal("WalkTut2(Clone)", Hint);
+        var handed = Object.Instantiate(PrefabsData.Get("WalkTut")).GetComponent<RectTransform>();
+        ImgViewScr.I.ShowImage(handed, Vector2.zero, 0.5f, Vector3.one);
+        EngineHost.Run(1f);
+        Assert.True(handed == null);
+        Assert.Equal("", Hint);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Fact]
     public void CoverLessonClearsEveryLineThenGivesControlBack()
     {
