@@ -131,9 +131,9 @@ namespace UserDialogMessage
             {
                 UIParams = new UserDialogMessageUIParams()
                 {						
-                    main = StaticData.RUL ? "Мало брони":"免费获取200金钱", 
+                    main = StaticData.RUL ? "Бесплатно 200 денег":"免费获取200金钱", 
                     cancel = StaticData.RUL ? "Отмена":"取消", 
-                    accept = StaticData.RUL ? " +50 брони":"免费", 
+                    accept = StaticData.RUL ? "Бесплатно":"免费", 
                     mainSprite = null,
                     cancelSprite = null,
                     acceptSprite = SpriteData.I.AdVideoWatch,
@@ -153,6 +153,7 @@ namespace UserDialogMessage
                         healthParams.UIParams.isAccept = Advertising.AdCernel.IsLoadedRewardedVideoOrInterstitial();
                         if (healthParams.UIParams.isAccept) {
                             OnAccept = healthParams.OnAccept;
+                            OnCancel = healthParams.OnCancel;
                             UIUserDialogMessagePanel.SetParameters(healthParams.UIParams);
                         } else
                             timeToNextExtraHelpHP = Time.time;
@@ -172,6 +173,7 @@ namespace UserDialogMessage
                         armorParams.UIParams.isAccept = Advertising.AdCernel.IsLoadedRewardedVideoOrInterstitial();
                         if (armorParams.UIParams.isAccept) {
                             OnAccept = armorParams.OnAccept;
+                            OnCancel = armorParams.OnCancel;
                             UIUserDialogMessagePanel.SetParameters(armorParams.UIParams);
                         }else
                             timeToNextExtraHelpArmor = Time.time;
