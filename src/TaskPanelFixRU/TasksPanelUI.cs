@@ -114,7 +114,7 @@ public class TasksPanelUI : MonoBehaviour
 					Text1[i].text = "零件商店";
 				}
 
-				state = Text1[i].text.Contains("Z");
+				state = Text1[i].text == "Z";
 				if (state == true)
 				{
 					Text1[i].text = "设置";

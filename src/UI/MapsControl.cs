@@ -273,7 +273,7 @@ public class MapsControl : MonoBehaviour
 								_texts [i].text="零件商店";
 							
 						}
-						if (_texts [i].text.Contains ("Z")) {
+						if (_texts [i].text == "Z") {
 							
 							_texts [i].text="设置";
 							

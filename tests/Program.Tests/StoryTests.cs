@@ -67,8 +67,10 @@ public class StoryTests
         Assert.False(panel.activeSelf);
         EngineHost.Run(1f, 0.1f);
         Assert.True(panel.activeSelf);
-        // MapsControl turns any text holding "Z" into "设置" each frame (the game's own substitution).
-        Assert.Equal("设置", Label("CallerName").text);
+        Assert.Equal("Zed", Label("CallerName").text); // not taken for a "Z" label by the per-frame translation
+        Tap(GameObject.Find("Canvas/PauseButton"));
+        Tap(GameObject.Find("Canvas/PausePanel/Tabs/SettingsTab")); // nor by the pause menu's
+        Assert.Equal("Zed", Label("CallerName").text);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -192,7 +194,7 @@ public class StoryTests
         EngineHost.Step();
         Assert.Null(mission.Part1.Z.GetCarControl.GetCurrentVehicle()); // immortal, he is out of the wreck
         Assert.True(Label("Text").transform.parent.gameObject.activeSelf);
-        Assert.Equal("设置", Object.FindObjectOfType<UIMissionFailedInfo>().FailedText.text);
+        Assert.Equal("Z 死亡", Object.FindObjectOfType<UIMissionFailedInfo>().FailedText.text);
         Assert.False(PlayerPrefs.HasKey("COMPLETE_MISSION2"));
     }
 

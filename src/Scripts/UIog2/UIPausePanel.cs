@@ -135,7 +135,7 @@ public class UIPausePanel : MonoBehaviour
                 textlist[j].text = "零件商店";
             }
 
-            if (textlist[j].text.Contains("Z"))
+            if (textlist[j].text == "Z")
             {
                 textlist[j].text = "设置";
             }

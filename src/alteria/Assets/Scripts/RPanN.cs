@@ -78,7 +78,7 @@ public class RPanN : MonoBehaviour
                 temp[i].text = "武器商店";
             if (temp[i].text.Contains("PAY & SPRAY"))
                 temp[i].text = "零件商店";
-            if (temp[i].text.Contains("Z"))
+            if (temp[i].text == "Z")
                 temp[i].text = "未知";
         }
     }

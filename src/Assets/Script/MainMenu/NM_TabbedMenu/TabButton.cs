@@ -101,7 +101,7 @@ public class TabButton : MonoBehaviour, IPointerClickHandler
                 t[i].text = "零件商店";
             }
 
-            if (t[i].text.Contains("Z"))
+            if (t[i].text == "Z")
             {
 
                 t[i].text = "设置";
