@@ -89,8 +89,9 @@ public class PoolElement<T> where T : class
         {
             if (elements[i] == elem)
             {
-                elements[i] = null;
                 CountElements--;
+                elements[i] = elements[CountElements];
+                elements[CountElements] = null;
                 return;
             }
         }
