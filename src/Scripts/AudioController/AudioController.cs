@@ -100,8 +100,8 @@ public static class AudioController
         data.AS.volume = volume;
         data.LifeTime = lifeTime < 0f ? clip.length : lifeTime;
         data.CurLifeTime = 0f;
-        data.ID = RegisterSource(data.AS, false);
         data.AS.Play();
+        data.ID = RegisterSource(data.AS, false);
         playing.Add(data);
     }
 
