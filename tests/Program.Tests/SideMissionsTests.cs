@@ -321,4 +321,17 @@ public class SideMissionsTests
         Assert.Null(Ui("SOLTAZOQuestGiverUI/Panel/Available"));
         Assert.Empty(EngineHost.Exceptions);
     }
+
+    // A listener of the countdown's end hears it when the time is out, not when the countdown starts.
+    [Fact]
+    public void CountdownEndsWhenItsTimeIsOut()
+    {
+        City();
+        int ended = 0;
+        SOLTAZOTimeController.I.TimerEnd += () => ended++;
+        SOLTAZOTimeController.I.ActivateTimer(TimeSpan.FromSeconds(2), false);
+        Assert.Equal(0, ended);
+        EngineHost.Run(2.5f);
+        Assert.Equal(1, ended);
+    }
 }

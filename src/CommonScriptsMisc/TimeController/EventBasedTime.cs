@@ -65,7 +65,8 @@ public class SOLTAZOTimeController : MonoBehaviour
 
 	public void ActivateTimer(TimeSpan newTs, bool realtime)
 	{
-		DeactivateTimer();
+		if (activeTimer != null)
+			StopCoroutine(activeTimer);
 		ts = newTs;
 		activeTimer = !realtime ? StartCoroutine(TimePace()) : StartCoroutine(TimePaceRealTime());
 	}
