@@ -180,7 +180,7 @@ public class SprtAnimPlayN :MonoBehaviour
                 yield return YI_SpeedPlayAnim;
             }
             if (CircleAnim == false) {
-                for (int i = ListImage.Length - 1; i > 1; i--) {
+                for (int i = ListImage.Length - 1; i > 0; i--) {
                     ListImage[i].color = EndColor;
                     ListImage[i - 1].color = BeginColor;
                     yield return YI_SpeedPlayAnim;
@@ -232,8 +232,9 @@ public class SprtAnimPlayN :MonoBehaviour
             yield return YI_SpeedBetweenAnim;
             Target.color = EndColor;
             yield return YI_SpeedPlayAnim;
+            Target.color = BeginColor;
         }
-        while (true);
+        while (Loop == true);
     }
 
     IEnumerator AnimSequentialEnableImage() //анимация последовательного включения/выключения набора изображений
@@ -254,7 +255,7 @@ public class SprtAnimPlayN :MonoBehaviour
                 yield return YI_SpeedPlayAnim;
             }
         }
-        while (true);
+        while (Loop == true);
     }
 
 }
