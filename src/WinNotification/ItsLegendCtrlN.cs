@@ -42,7 +42,7 @@ public class ItsLegendCtrlN : MonoBehaviour
     {
         if (nowMoving)
         {
-            if (curPanSt == 1)
+            if (curPanSt == 0)
             {
                 currentRect.Translate(currSpeed, 0f, 0f);
 
@@ -75,7 +75,8 @@ public class ItsLegendCtrlN : MonoBehaviour
     {
         currentRect.anchoredPosition = vecPos[0];
         curPanSt = 0;
-        wrpBTN.image.sprite = LegendButtonSprites[curPanSt];
+        if (wrpBTN != null)
+            wrpBTN.image.sprite = LegendButtonSprites[curPanSt];
         nowMoving = false;
     }
 }

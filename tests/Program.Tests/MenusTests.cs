@@ -403,7 +403,7 @@ public class MenusTests
         var legend = Object.FindObjectOfType<ItsLegendCtrlN>();
         Assert.Equal(131f, legend.currentRect.anchoredPosition.x);
         Tap("MenuCanvas/LegendButton");
-        EngineHost.Step();
+        EngineHost.Run(0.5f); // slides in
         Assert.Equal(-131f, legend.currentRect.anchoredPosition.x);
         Assert.Same(legend.LegendButtonSprites[1], legend.GetComponent<Image>().sprite);
         EngineHost.Run(12f); // 20 s out
