@@ -114,6 +114,8 @@ public class CheckPointArrow : MonoBehaviour
             }
             else
             {
+                if (node.Obj != null)
+                    pullArrow.Return(node.Obj);
                 targets.RemoveAt(i); i--;
             }
         }

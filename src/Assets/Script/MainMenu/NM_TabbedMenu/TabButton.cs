@@ -154,7 +154,7 @@ public class TabButton : MonoBehaviour, IPointerClickHandler
                 t[i].text = "暂停游戏";
             }
 
-            if (t[i].text.Contains("Pause game"))
+            if (t[i].text.Contains("Continue"))
             {
 
                 t[i].text = "继续游戏";

@@ -215,9 +215,7 @@ public class TuturAnalizeN : MonoBehaviour
                         UserAnalytics.PushMessageSent(eventSend + "Nothing");
         }
         else
-        if (!AdCernel.ShowRewardVideoWithCallback(delegate () { RewardVideo++; UserAnalytics.PushMessageSent(eventSend + "RewardedVideo"); }))
-            if (isInter)
-                if (!AdCernel.ShowInterstitialWithCallback(delegate () { UserAnalytics.PushMessageSent(eventSend + "Interstitial"); }))
-                    UserAnalytics.PushMessageSent(eventSend + "Nothing");
+        if (!AdCernel.ShowInterstitialWithCallback(delegate () { UserAnalytics.PushMessageSent(eventSend + "Interstitial"); }))
+            UserAnalytics.PushMessageSent(eventSend + "Nothing");
     }
 }
