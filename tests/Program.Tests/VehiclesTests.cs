@@ -310,6 +310,25 @@ public class VehiclesTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // A traffic car that gives chase leaves the lanes: its reserved points freed for the traffic, its lane
+    // navigation off, tagged as an obstacle the traffic stops for.
+    [Fact]
+    public void PoliceCarGivingChaseFreesItsLanePoints()
+    {
+        City();
+        GameObject police = GameObject.Find("PoliceCar");
+        TsNavN nav = police.GetComponent<TsNavN>();
+        EngineHost.Run(2f);
+        Assert.NotEmpty(nav.reservedPoints);
+        CopContrlN.Instance.AddCrimeStar(10);
+        EngineHost.Run(1f);
+        Assert.False(nav.enabled);
+        Assert.Empty(nav.reservedPoints);
+        Assert.DoesNotContain(nav.lanes.SelectMany(l => l.points), p => p.reservationID == nav.myID);
+        Assert.Equal("Wreck", police.tag);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Fact]
     public void EscortKeepsUpWithThePlayerOrExplodesFarBehind()
     {

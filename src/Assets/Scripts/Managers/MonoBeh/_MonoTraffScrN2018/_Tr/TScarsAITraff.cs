@@ -1374,11 +1374,12 @@ public class TScarsAITraff : MonoBehaviour
 
 	private void Activenavigator()
 	{
-		if (navigator == null)
+		bool created = navigator == null;
+		if (created)
 		{
 			createNavigator();
 		}
-		else if (!navigatorObject.activeSelf)
+		if (created || !navigatorObject.activeSelf)
 		{
 			navigatorObject.SetActive(true);
 			if ((bool)NavigateToWaypoints)
