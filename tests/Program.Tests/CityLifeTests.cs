@@ -65,6 +65,15 @@ public class CityLifeTests
     {
         City();
         var car = Find("TrafficCar1");
+        Quaternion upright = car.transform.rotation;
+        for (int i = 0; i < 2; i++) // short tilts, righted each time, add up to nothing
+        {
+            car.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
+            EngineHost.Run(6f);
+            car.transform.rotation = upright;
+            EngineHost.Run(1f);
+        }
+        Assert.Equal(100f, car.GetComponent<CrLScrN>().Life);
         car.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
         EngineHost.Run(9f);
         Assert.True(car.activeSelf);

@@ -437,6 +437,7 @@ public class TScarsAITraff : MonoBehaviour
 		{
 			isUpSideDown = false;
 			forcedRespawn = false;
+			upSideDownTimer = 0f;
 		}
 	}
 
