@@ -7,6 +7,7 @@ public abstract class ControllerSelection<T, T2> : MonoBehaviour, ISelectionCate
     [SerializeField]
     protected System.Collections.Generic.List<T> categories;
     protected T2 cacheModel;
+    protected int cacheCategory;
 
     public Model GetItem(int category, int id)
     {
@@ -15,7 +16,7 @@ public abstract class ControllerSelection<T, T2> : MonoBehaviour, ISelectionCate
 
     public virtual T2 SelectItem(int category, int id)
     {
-        if (cacheModel != null && cacheModel.ID == id) return cacheModel;
+        if (cacheModel != null && cacheCategory == category && cacheModel.ID == id) return cacheModel;
         for (int i = categories.Count - 1; i >= 0; i--)
         {
             if (categories[i].ID == category)
@@ -26,6 +27,7 @@ public abstract class ControllerSelection<T, T2> : MonoBehaviour, ISelectionCate
                     if (tmp.Models[j].ID == id)
                     {
                         cacheModel = tmp.Models[j];
+                        cacheCategory = category;
                         return cacheModel;
                     }
                 }
