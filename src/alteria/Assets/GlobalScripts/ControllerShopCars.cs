@@ -13,11 +13,11 @@ public class ShopCar : CarModel, IShopModel
 
     public bool Buy(CurrencyType Currency)
     {
-        if (GetStatus(Currency) == StatusModelShop.CanBuy)
+        if (GetStatus(Currency) == StatusModelShop.CanBuy && ControllerShopCars.I.Buy(1, this.Type))
         {
             if (Currency == CurrencyType.MONEY)
                 PlCtrl.I.ControlMoney.Money -= PriceMoney;
-            return ControllerShopCars.I.Buy(1, this.Type);
+            return true;
         }
         return false;
     }
