@@ -291,6 +291,9 @@ public class ShopsTests
         Assert.True(bonuses.CheckBonusByID(GiftType.HEALTH));
         EngineHost.Run(2.5f);
         Assert.Equal("04:58", bonuses.UIPanel.QuickBonusesContainers[0].TimeText.text);
+        bonuses.gameObject.SetActive(false); // the controller off a while: the countdown goes on when it is back
+        EngineHost.Run(1f);
+        bonuses.gameObject.SetActive(true);
         EngineHost.Run(60f, 0.5f); // a tick a second
         Assert.False(bonuses.CheckBonusByID(GiftType.AMMO));
         Assert.True(bonuses.CheckBonusByID(GiftType.HEALTH));

@@ -49,10 +49,16 @@ public class BonCotrlScrN : MonoBehaviour
                 GameObject.Find("test1").SetActive(false);
         }
     }
+	void OnEnable()
+	{
+		StartTimer ();
+	}
+
 	void OnDisable()
 	{
 		if(timeCoroutine != null)
 			StopCoroutine (timeCoroutine);
+		timeCoroutine = null;
 	}
 
 	void Init()
