@@ -44,7 +44,7 @@ public class StaticCarData
 		{
 			var data = allLines[i].Split(',');
 
-			if (data.Length == 0)
+			if (string.IsNullOrWhiteSpace(allLines[i]))
 				continue;
 
 			var newData = new InformationCar();
@@ -76,6 +76,8 @@ public class StaticCarData
 
 		for (int i = colorsHeads.Length - 1; i >= 0; i--)
 		{
+			if (string.IsNullOrWhiteSpace(colorsHeads[i]))
+				continue;
 			var nameData = colorsHeads[i].Split('=');
 			var namesCaDataStr = nameData[0].Split(',');
 			var colors = nameData[1].Split(',');
