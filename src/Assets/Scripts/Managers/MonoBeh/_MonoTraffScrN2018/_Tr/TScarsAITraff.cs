@@ -151,7 +151,7 @@ public class TScarsAITraff : MonoBehaviour
 
 	private static float[] angles = new float[6] { 25f, -25f, 7f, -7f, 90f, -90f };
 
-	private static float[] angles2 = new float[6] { 205f, -205f, 187f, -187f, 270f, 270f };
+	private static float[] angles2 = new float[6] { 205f, -205f, 187f, -187f, 270f, -270f };
 
 	private static float[] lerp_Steer = new float[6] { -0.5f, 0.5f, -1f, 1f, -1f, 1f };
 
@@ -390,7 +390,7 @@ public class TScarsAITraff : MonoBehaviour
 				}
 				if (currenPoint.reservationID != NavigateToWaypoints.myID)
 				{
-					returningValue += Mathf.Max(1f - ((((num < 0f) ? 0f : num) - maxLockaheadDistance) / lengthMargin), returningValue);
+					returningValue = Mathf.Max(1f - ((((num < 0f) ? 0f : num) - maxLockaheadDistance) / lengthMargin), returningValue);
 				}
 			}
 		}
@@ -820,7 +820,7 @@ public class TScarsAITraff : MonoBehaviour
 			}
 			if (brakeSpeeds[num].point.reservationID != NavigateToWaypoints.myID)
 			{
-				brakeSpeeds.Remove(brakeSpeeds[num]);
+				brakeSpeeds.RemoveAt(num--);
 			}
 		}
 	}
