@@ -30,7 +30,7 @@ public class TakeBonusPanel : IPanelElementUI
     public void ShowPanel(string bonusText, Sprite bonusSprite, UnityAction callback = null)
     {
         PanelText.text = bonusText;
-        if (BonusImage && bonusSprite != null)
+        if (BonusImage)
         {
             if (bonusSprite != null)
             {

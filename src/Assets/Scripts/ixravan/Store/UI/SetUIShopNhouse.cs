@@ -44,7 +44,7 @@ public class SetUIShopNhouse : IPanelElementUI
 
             public void Set(Stats[] local_stats)
             {
-                if (local_stats == null) return;
+                if (local_stats == null) local_stats = new Stats[0];
                 for (int i = 0; i < stats.Length; i++)
                 {
                     if (i < local_stats.Length && !string.IsNullOrEmpty(local_stats[i].Name))
@@ -379,6 +379,7 @@ public class SetUIShopNhouse : IPanelElementUI
                 Destroy(lastGO, 0f);
             }
             lastGO = item.GetObject();
+            models[item.ID] = lastGO;
             CamViewScrN.I.Set(lastGO);
         }
 
