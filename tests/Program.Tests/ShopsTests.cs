@@ -154,6 +154,7 @@ public class ShopsTests
         City(money: 2500);
         Enter("CarShopDoor");
         Assert.Equal("Alfa Town", W.Items.InfoItems.Name.text);
+        Assert.Null(ControllerShopCars.I.SelectModelWeaponByType(CategoryCar.SPORTCARS, CarsKinds.AlfaTown)); // not a sports car
         Tap(W.ButtonsStore.BuyButtonsTrigger);
         Assert.Equal(1500, StaticData.PD.Money);
         Assert.False(W.gameObject.activeSelf);
@@ -290,6 +291,9 @@ public class ShopsTests
         Assert.True(bonuses.CheckBonusByID(GiftType.HEALTH));
         EngineHost.Run(2.5f);
         Assert.Equal("04:58", bonuses.UIPanel.QuickBonusesContainers[0].TimeText.text);
+        bonuses.gameObject.SetActive(false); // the controller off a while: the countdown goes on when it is back
+        EngineHost.Run(1f);
+        bonuses.gameObject.SetActive(true);
         EngineHost.Run(60f, 0.5f); // a tick a second
         Assert.False(bonuses.CheckBonusByID(GiftType.AMMO));
         Assert.True(bonuses.CheckBonusByID(GiftType.HEALTH));
