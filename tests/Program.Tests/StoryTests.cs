@@ -194,6 +194,21 @@ public class StoryTests
         Assert.True(Label("Text").transform.parent.gameObject.activeSelf);
         Assert.Equal("设置", Object.FindObjectOfType<UIMissionFailedInfo>().FailedText.text);
         Assert.False(PlayerPrefs.HasKey("COMPLETE_MISSION2"));
+
+        EngineHost.Click(Object.FindObjectOfType<UserDialogMessage.UIUserDialogMessage>().CancelButton.gameObject);
+        EngineHost.Run(2f, 0.1f); // part 1 again: Jake takes another car and picks Zed up
+        CharAbout zed = mission.Part1.Z;
+        AboutCar other = GameObject.Find("TrafficCar1").GetComponent<AboutCar>();
+        Teleport(PlScrN.Info.TF, other.TF.position + new Vector3(2f, 0f, 0f));
+        Tap(GameObject.Find("CarButton"));
+        EngineHost.Run(2f, 0.1f);
+        Teleport(other.TF, zed.TF.position + new Vector3(3f, 0f, 0f));
+        EngineHost.Run(6f, 0.1f);
+        Assert.Same(other, zed.GetCarControl.GetCurrentVehicle());
+        Teleport(other.TF, mission.Part1.TZCar.TF.position);
+        Assert.Null(zed.GetCarControl.GetCurrentVehicle());
+        Assert.True(mission.Part1.TZCutscene.gameObject.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]

@@ -51,7 +51,9 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 		CheckPointArrow.Instance.Clear();
 		if(!this.gameObject.activeSelf) this.gameObject.SetActive(true);
 		TZCar.Active(false);
+		TZCar.Enter -= OnEnterTZCar;
 		TZCutscene.Active(false);
+		TZCutscene.Enter -= OnEnterTZCutscene;
 		if(ZedSeatCor != null) StopCoroutine(ZedSeatCor);
 		if(Z != null)
 		{
