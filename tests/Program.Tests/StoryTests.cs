@@ -76,6 +76,7 @@ public class StoryTests
     public void AnsweringZedPlaysHisLinesThenStartsMission2()
     {
         City();
+        CondContrlScr.Instance.Action(new Caller("Mike")); // a second call waits behind Zed's
         EngineHost.Run(5.5f, 0.1f);
         EngineHost.Click(Phone.Buttons.Elements[0].gameObject);
         Assert.False(Phone.MobilePhonePanel.activeSelf);
@@ -86,6 +87,9 @@ public class StoryTests
         Assert.NotNull(mission);
         Assert.True(mission.TZBeginMission.gameObject.activeSelf);
         Assert.True(QuestKosiliCtrl.I.haveMission);
+        EngineHost.Run(30f, 0.1f); // the next caller rings after the pause between calls
+        Assert.True(Phone.MobilePhonePanel.activeSelf);
+        Assert.Equal("Mike", Label("CallerName").text);
         Assert.Empty(EngineHost.Exceptions);
     }
 

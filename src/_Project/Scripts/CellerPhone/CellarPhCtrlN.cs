@@ -44,6 +44,8 @@ public class CellarPhCtrlN : MonoBehaviour
         AnswerToCallEvent -= CallerAction;
 
         CondContrlScr.ConditionDoneEvent -= AddCallerToList;
+        GlobalEventInGame.PlayerIsDeath -= PlayerDeath;
+        GlobalEventInGame.PlayerRespawn -= RestartQueue;
     }
     void OnEnable()
     {
@@ -113,6 +115,9 @@ public class CellarPhCtrlN : MonoBehaviour
             int num = CallersList.IndexOf(currentCaller);
             if (num != -1)
                 CallersList.RemoveAt(num);
+
+            currentCaller = CallersList.Count > 0 ? CallersList[0] : null;
+            ResetTimer();
         }
     }
     void RejectAction()
