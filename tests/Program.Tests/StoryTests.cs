@@ -4,8 +4,8 @@ using Xunit;
 
 public class StoryTests
 {
-    // The city; mission1Done: a profile past mission 1, else a new one (its city starts mission 1).
-    static void City(bool mission1Done = true)
+    // The city; mission1Done: a profile past mission 1, else a new one (its city starts mission 1); money: the profile's.
+    static void City(bool mission1Done = true, int money = 0)
     {
         EngineHost.Reset();
         Scenes.Register();
@@ -13,6 +13,7 @@ public class StoryTests
             PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
         StaticData.PD = new StaticData.PlayerData();
         StaticData.PD.Load();
+        StaticData.PD.Money = money;
         StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
@@ -260,9 +261,9 @@ public class StoryTests
     class Mission : IControllerMission
     {
         public event System.Action MissionEnd, MissionStart;
-        public bool Active_ = true;
+        public bool Active_ = true, Broken;
         public void Active(bool state) { Active_ = state; }
-        public void BreakMission() { }
+        public void BreakMission() { Broken = true; }
         public bool StartMission() { MissionStart(); return true; }
         public void End() { MissionEnd(); }
     }
@@ -270,7 +271,7 @@ public class StoryTests
     [Fact]
     public void OneStoryMissionAtATime()
     {
-        City();
+        City(money: 500);
         PlScrN.Info.LifeControl.TakeDamage(100000, true); // no mission runs: the death breaks nothing
         EngineHost.Step();
         Assert.Empty(EngineHost.Exceptions);
@@ -284,6 +285,12 @@ public class StoryTests
         CtrlMainQuest.I.UnRegister(b);
         a.StartMission();
         Assert.True(b.Active_);
+        EngineHost.Run(3.2f, 0.1f); // restart, then a death while a runs breaks it
+        EngineHost.Click(Object.FindObjectOfType<UserDialogMessage.UIUserDialogMessage>().CancelButton.gameObject);
+        EngineHost.Run(1.2f, 0.1f);
+        Assert.True(PlScrN.Info.LifeControl.isLived);
+        PlScrN.Info.LifeControl.TakeDamage(100000, true);
+        Assert.True(a.Broken && !b.Broken);
     }
 
     [Fact]

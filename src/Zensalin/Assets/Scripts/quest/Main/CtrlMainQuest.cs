@@ -37,6 +37,7 @@ public class CtrlMainQuest : MonoBehaviour
 
     private void EndQuest()
     {
+        currentActive = null;
         CloseOpenMissions = closeQuest = false;
         ActiveMissions(true);
     }
@@ -47,6 +48,7 @@ public class CtrlMainQuest : MonoBehaviour
         for (int i = lenghtCtrl - 1; i >= 0; --i) { contMiss[i] = controllersMission[i]; }
         contMiss[lenghtCtrl] = control;
         control.MissionStart += StartQuest;
+        control.MissionStart += delegate { if (System.Array.IndexOf(controllersMission, control) >= 0) currentActive = control; };
         control.MissionEnd += EndQuest;
         ++lenghtCtrl;
         controllersMission = contMiss;
@@ -69,6 +71,7 @@ public class CtrlMainQuest : MonoBehaviour
         }
         control.MissionStart -= StartQuest;
         control.MissionEnd -= EndQuest;
+        if (currentActive == control) currentActive = null;
         --lenghtCtrl;
         controllersMission = contMiss;
     }
