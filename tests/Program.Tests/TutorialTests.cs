@@ -313,6 +313,8 @@ public class TutorialTests
 
         WalkTo(door.x + 5f, door.z);
         WalkTo(door.x, door.z);
+        WalkTo(door.x + 5f, door.z); // in again without cancelling: still one tutorial
+        WalkTo(door.x, door.z);
         EngineHost.Click(Object.FindObjectOfType<UserDialogMessage.UIUserDialogMessage>().AcceptButton.gameObject); // the house opens
         Assert.True(tutor.BuildingPanelUI.activeSelf);
         EngineHost.Click(panel.EnterButton.gameObject);

@@ -60,6 +60,7 @@ public class BildTutor : MonoBehaviour, ITutorialScheme {
 	void AddEvents () {
 		if (GoToHousePanN.Instance) {
 			GoToHousePanN.Instance.OpenPanel(HomeDoor.Type, HomeDoor.ID);
+			DeleteEvents ();
 			GoToHousePanN.Instance.ApplyHousePanelEvent += StartTutorial;
 			GoToHousePanN.Instance.CancelHousePanelEvent += DeleteEvents;
 		}
