@@ -369,6 +369,13 @@ public class StoryTests
         Assert.Equal("20000", QuestKosiliCtrl.I.MissionUI.Completed.RewardCoinsText.text);
         Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION1"));
         Assert.True(Until(() => Phone.MobilePhonePanel.activeSelf, 6f)); // Zed calls for mission 2
+        Assert.True(Until(() => Mathf.Abs(Mathf.DeltaAngle(0f, crane.GetArrowDeviation())) < 0.5f, 10f)); // turned back
+        Hold(KeyCode.DownArrow, 1f); // the arm at its start, the magnet down: a reset raises it and hands control back
+        crane.Reset();
+        EngineHost.Run(3f, 0.1f);
+        Assert.Equal(crane.upPos, crane.GetMagnetHeight(), 2);
+        Hold(KeyCode.RightArrow, 0.5f);
+        Assert.InRange(crane.GetArrowDeviation(), 50f, 70f);
         Assert.Empty(EngineHost.Exceptions);
     }
 }

@@ -97,6 +97,7 @@ public class PickingCrane : MonoBehaviour {
 					Move (Mathf.Max (2 * 1, currPos - upPos), Mathf.Max (-0.2f, -1*GetArrowDeviation ()));
 				} else {
 					shoulder.localRotation = Quaternion.Euler (0, startAngle, 0);
+					Move (Mathf.Max (2 * 1, currPos - upPos), 0);
 				}
 
 			} else {
