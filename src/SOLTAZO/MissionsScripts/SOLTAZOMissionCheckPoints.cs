@@ -124,7 +124,8 @@ namespace SOLTAZO
 			PlCtrl.I.CarControl.OutVeh -= ExitVeh;
 			PlCtrl.I.CarControl.GetOutOfVehicle();
 			PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
-			UnityEngine.Object.Destroy(curVeh.GO);
+			if (curVeh != null)
+				UnityEngine.Object.Destroy(curVeh.GO);
 
 			if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
 			{

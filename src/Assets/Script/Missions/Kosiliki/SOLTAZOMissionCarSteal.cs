@@ -121,7 +121,8 @@ namespace SOLTAZO
 
             PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
 
-            GameObject.Destroy(curVeh.GO);
+            if (curVeh != null)
+                GameObject.Destroy(curVeh.GO);
 
             if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
             {
