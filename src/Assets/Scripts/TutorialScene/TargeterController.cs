@@ -87,6 +87,7 @@ public class TargeterController : MonoBehaviour
 			{
 				offset_h = 0f;
 				offset_w = 0f;
+				capsule = null;
 				SetImageAnimation(false);
 			}
 		}

@@ -76,7 +76,10 @@ public class TutorialMissionController : MonoBehaviour
 	{
 		activeCheckPoint = CheckPoints[++current];
 		activeCheckPoint.SetActive();
-		arrow.SetTarget(activeCheckPoint.transform);
+		if (arrow != null)
+		{
+			arrow.SetTarget(activeCheckPoint.transform);
+		}
 	}
 
 	public void ActiveArrow(bool status)

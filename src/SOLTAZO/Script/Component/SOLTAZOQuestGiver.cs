@@ -149,11 +149,11 @@ namespace SOLTAZO
             {
                 View.Active(false);
             }
-            else if (info.State == SOLTAZOQuestGiverState.Wait)
+            else if (info.State == SOLTAZOQuestGiverState.Wait && !QuestKosiliCtrl.I.haveMission)
             {
                 View.Active(true);
             }
-            else if (info.State == SOLTAZOQuestGiverState.Ready)
+            else if (info.State == SOLTAZOQuestGiverState.Ready && !QuestKosiliCtrl.I.haveMission)
             {
                 View.Active(true);
             }
