@@ -4,8 +4,8 @@ using Xunit;
 
 public class StoryTests
 {
-    // The city; mission1Done: a profile past mission 1, else a new one (its city starts mission 1).
-    static void City(bool mission1Done = true)
+    // The city; mission1Done: a profile past mission 1, else a new one (its city starts mission 1); money: the profile's.
+    static void City(bool mission1Done = true, int money = 0)
     {
         EngineHost.Reset();
         Scenes.Register();
@@ -13,6 +13,7 @@ public class StoryTests
             PlayerPrefs.SetString("COMPLETE_MISSION1", "1");
         StaticData.PD = new StaticData.PlayerData();
         StaticData.PD.Load();
+        StaticData.PD.Money = money;
         StartTests.Boot();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
@@ -78,6 +79,7 @@ public class StoryTests
     public void AnsweringZedPlaysHisLinesThenStartsMission2()
     {
         City();
+        CondContrlScr.Instance.Action(new Caller("Mike")); // a second call waits behind Zed's
         EngineHost.Run(5.5f, 0.1f);
         EngineHost.Click(Phone.Buttons.Elements[0].gameObject);
         Assert.False(Phone.MobilePhonePanel.activeSelf);
@@ -88,6 +90,9 @@ public class StoryTests
         Assert.NotNull(mission);
         Assert.True(mission.TZBeginMission.gameObject.activeSelf);
         Assert.True(QuestKosiliCtrl.I.haveMission);
+        EngineHost.Run(30f, 0.1f); // the next caller rings after the pause between calls
+        Assert.True(Phone.MobilePhonePanel.activeSelf);
+        Assert.Equal("Mike", Label("CallerName").text);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -196,6 +201,21 @@ public class StoryTests
         Assert.True(Label("Text").transform.parent.gameObject.activeSelf);
         Assert.Equal("Z 死亡", Object.FindObjectOfType<UIMissionFailedInfo>().FailedText.text);
         Assert.False(PlayerPrefs.HasKey("COMPLETE_MISSION2"));
+
+        EngineHost.Click(Object.FindObjectOfType<UserDialogMessage.UIUserDialogMessage>().CancelButton.gameObject);
+        EngineHost.Run(2f, 0.1f); // part 1 again: Jake takes another car and picks Zed up
+        CharAbout zed = mission.Part1.Z;
+        AboutCar other = GameObject.Find("TrafficCar1").GetComponent<AboutCar>();
+        Teleport(PlScrN.Info.TF, other.TF.position + new Vector3(2f, 0f, 0f));
+        Tap(GameObject.Find("CarButton"));
+        EngineHost.Run(2f, 0.1f);
+        Teleport(other.TF, zed.TF.position + new Vector3(3f, 0f, 0f));
+        EngineHost.Run(6f, 0.1f);
+        Assert.Same(other, zed.GetCarControl.GetCurrentVehicle());
+        Teleport(other.TF, mission.Part1.TZCar.TF.position);
+        Assert.Null(zed.GetCarControl.GetCurrentVehicle());
+        Assert.True(mission.Part1.TZCutscene.gameObject.activeSelf);
+        Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
@@ -243,9 +263,9 @@ public class StoryTests
     class Mission : IControllerMission
     {
         public event System.Action MissionEnd, MissionStart;
-        public bool Active_ = true;
+        public bool Active_ = true, Broken;
         public void Active(bool state) { Active_ = state; }
-        public void BreakMission() { }
+        public void BreakMission() { Broken = true; }
         public bool StartMission() { MissionStart(); return true; }
         public void End() { MissionEnd(); }
     }
@@ -253,7 +273,7 @@ public class StoryTests
     [Fact]
     public void OneStoryMissionAtATime()
     {
-        City();
+        City(money: 500);
         PlScrN.Info.LifeControl.TakeDamage(100000, true); // no mission runs: the death breaks nothing
         EngineHost.Step();
         Assert.Empty(EngineHost.Exceptions);
@@ -267,6 +287,12 @@ public class StoryTests
         CtrlMainQuest.I.UnRegister(b);
         a.StartMission();
         Assert.True(b.Active_);
+        EngineHost.Run(3.2f, 0.1f); // restart, then a death while a runs breaks it
+        EngineHost.Click(Object.FindObjectOfType<UserDialogMessage.UIUserDialogMessage>().CancelButton.gameObject);
+        EngineHost.Run(1.2f, 0.1f);
+        Assert.True(PlScrN.Info.LifeControl.isLived);
+        PlScrN.Info.LifeControl.TakeDamage(100000, true);
+        Assert.True(a.Broken && !b.Broken);
     }
 
     [Fact]
@@ -345,6 +371,13 @@ public class StoryTests
         Assert.Equal("20000", QuestKosiliCtrl.I.MissionUI.Completed.RewardCoinsText.text);
         Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION1"));
         Assert.True(Until(() => Phone.MobilePhonePanel.activeSelf, 6f)); // Zed calls for mission 2
+        Assert.True(Until(() => Mathf.Abs(Mathf.DeltaAngle(0f, crane.GetArrowDeviation())) < 0.5f, 10f)); // turned back
+        Hold(KeyCode.DownArrow, 1f); // the arm at its start, the magnet down: a reset raises it and hands control back
+        crane.Reset();
+        EngineHost.Run(3f, 0.1f);
+        Assert.Equal(crane.upPos, crane.GetMagnetHeight(), 2);
+        Hold(KeyCode.RightArrow, 0.5f);
+        Assert.InRange(crane.GetArrowDeviation(), 50f, 70f);
         Assert.Empty(EngineHost.Exceptions);
     }
 }
