@@ -187,7 +187,7 @@ public class CopNPC : WlkrMainCtrl
 
     void DetectEnemy()
     {
-        if (behaviorType != PolicemanState.FallBack && targetPos == null)
+        if (behaviorType != PolicemanState.FallBack && targetPos == null && targetCoordinates == Vector3.zero)
         {
             if ((selfTrans.position - playerTransform.position).sqrMagnitude < 2 * sqrVisibilityRadius
                 && controller.Stars > 0)
@@ -483,6 +483,7 @@ public class CopNPC : WlkrMainCtrl
     {
         moveType = MovementType.Idle;
         behaviorType = PolicemanState.RunToTarget;
+        MoveSpeed = runSpeed;
         SetAnimatorState(true, MoveSpeed, -1);
         AI.Move();
     }

@@ -134,6 +134,8 @@ public class CityLifeTests
         Assert.Equal("**...", Stars());
         EngineHost.Run(3f);
         Assert.Equal("*....", Stars());
+        police.AddCrimeStar(1); // a minor crime after the decay stays at the star left
+        Assert.Equal("*....", Stars());
 
         PlScrN.Info.LifeControl.TakeDamage(1000, true);
         EngineHost.Run(3f);
@@ -157,6 +159,8 @@ public class CityLifeTests
         shooter.position = new Vector3(0f, 0f, 20f);
         ShootCtrlSctN.Instance.CheckPedestriansAfterShooting(shooter);
         Assert.All(cops, c => Assert.Equal(PolicemanState.RunToTarget, c.behaviorType));
+        EngineHost.Run(14f); // at the shot they look around, then patrol on
+        Assert.All(cops, c => Assert.Contains(c.behaviorType, new[] { PolicemanState.Search, PolicemanState.Moving }));
 
         var dead = cops[0];
         dead.myHealther.TakeDamage(1000, true);
@@ -172,6 +176,28 @@ public class CityLifeTests
         EngineHost.Run(14f);
         Assert.True(dead.gameObject.activeSelf);
         Assert.Contains(dead, CopContrlN.Instance.livedPolicemans);
+        Player.position = new Vector3(-60f, 0f, 0f); // he runs after the player who ran off
+        EngineHost.Run(15f);
+        Assert.InRange(Dist(dead, Player), 0f, 12f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // Made on call, a policeman is the pooled cop, back at the patrol point near the player; with no point near, none.
+    [Fact]
+    public void MadePolicemanIsThePooledCopAtThePointNearThePlayer()
+    {
+        City();
+        EngineHost.Run(1f);
+        var police = CopContrlN.Instance;
+        var dead = police.livedPolicemans[0];
+        dead.myHealther.TakeDamage(1000, true);
+        EngineHost.Run(4.5f);
+        Player.position = new Vector3(-30f, 0f, 8f);
+        Assert.Same(dead.gameObject, police.MakePoliceman());
+        Assert.Equal(MTLCtrlN.I.points[0].position, dead.transform.position);
+
+        Player.position = new Vector3(0f, 0f, 5000f);
+        Assert.Null(police.MakePoliceman());
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -258,8 +258,12 @@ public class CopContrlN : MonoBehaviour
         {
             crimeTime -= checkTime;
         }
-        if (CrimeLVL != (CrimeLVL = Mathf.CeilToInt(crimeTime / crimeIntN)) && CrimeLVL > 0 && ChangeStars != null)
-            ChangeStars(CrimeLVL);
+        if (CrimeLVL != (CrimeLVL = Mathf.CeilToInt(crimeTime / crimeIntN)) && CrimeLVL > 0)
+        {
+            rating = ratingLevels[CrimeLVL];
+            if (ChangeStars != null)
+                ChangeStars(CrimeLVL);
+        }
 
         if (crimeTime <= 0)
         {
@@ -323,11 +327,15 @@ public class CopContrlN : MonoBehaviour
     public GameObject MakePoliceman()
     {
         var point = MTLCtrlN.I.GetNearPoint(playerTransform, 2000f);
+        if (point == null)
+            return null;
 
         if (pull.Count > 0)
         {
             policeComponent = pull[0];
             pull.RemoveAt(0);
+            policeComponent.selfTrans.position = point.position;
+            policemanObject = policeComponent.selfGO;
         }
         else
         {
