@@ -331,6 +331,25 @@ public class CityLifeTests
         Assert.Equal(1, reached);
         Assert.InRange(Vector3.Distance(target, ped.transform.position), 0f, 0.6f);
 
+        // A look across north (0/360 degrees) ends; a target that moves a little each frame is kept after.
+        ai.SetTarget(ped.transform.position + new Vector3(-1f, 0f, 8f)); // he ends up facing a little west of north
+        EngineHost.Run(5f);
+        int looked = 0;
+        ai.IsLookTargetAsSignal += () => looked++;
+        Player.position = ped.transform.position + new Vector3(0f, 0f, 10f);
+        ai.LookAtTarget(Player); // due north
+        EngineHost.Run(1f);
+        Assert.Equal(1, looked);
+        ai.HackToOptimize = 1f; // the path is worked out again once the target is 1 m from the last destination
+        ai.AITypeTarget = ImprovedAICharacterControl.TypeAITarget.Dynamic;
+        ai.SetTarget(Player);
+        for (int i = 0; i < 240; i++)
+        {
+            Player.position += new Vector3(0.02f, 0f, 0f);
+            EngineHost.Step();
+        }
+        Assert.InRange(Dist(ped, Player), 0f, 3f);
+
         ai.SetTarget(ped.transform.position + new Vector3(0f, 0f, 10f));
         EngineHost.Run(1f);
         ai.Active(false);

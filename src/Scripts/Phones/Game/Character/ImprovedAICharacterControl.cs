@@ -354,8 +354,8 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour
 
                     moveControl.Info.TypeMove = MovementType.Idle;
                     moveControl.PrepareToMove();
-                    Vector3 diff = moveControl.Info.FutureRotate.eulerAngles - moveControl.Info.CurRotate.eulerAngles;
-                    if (diff.x * diff.x + diff.y * diff.y + diff.z * diff.z < curRotateEps)
+                    float diff = Quaternion.Angle(moveControl.Info.FutureRotate, moveControl.Info.CurRotate);
+                    if (diff * diff < curRotateEps)
                     {
                         LookAtTarget(null);
 
@@ -381,7 +381,6 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour
                 {
                     if (AITypeTarget == TypeAITarget.Dynamic)
                     {
-                        lastTargPos = targPos;
                         targPos = target.position;
                         // HackToOptimize - это координаты, при превышении которых нужно сделать перерасчет.
                         if (HackToOptimize > 0f)
@@ -390,6 +389,7 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour
                             {
                                 // Методы которые просчитывают путь отнимают много памяти и времени, когда позицию можно попроптувать и обойтись velocity, то выгодно.
                                 Agent.SetDestination(targPos);
+                                lastTargPos = targPos;
                             }
                         } else
                         {
