@@ -251,6 +251,18 @@ public class CityLifeTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // With no one alive to copy, the killed walkers do not come back as living copies on the dead layer.
+    [Fact]
+    public void WalkersAllKilledDoNotComeBackOnTheDeadLayer()
+    {
+        City();
+        foreach (var ped in Object.FindObjectsOfType<NpcCtrlN>())
+            ped.GetComponent<HealScr>().TakeDamage(1000, true);
+        EngineHost.Run(4f);
+        Assert.DoesNotContain(Object.FindObjectsOfType<NpcCtrlN>(), w => w.gameObject.layer == 13);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Fact]
     public void NoiseReachesNearbyPedestriansAndCopsHearDeaths()
     {

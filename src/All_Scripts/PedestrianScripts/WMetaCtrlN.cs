@@ -13,7 +13,8 @@ public sealed class WMetaCtrlN : MonoBehaviour {
     }
 
     // A walker that died (as a copy of a living one) or went far from the player comes back, reset, on the lane
-    // point nearest a random spot of the spawn quad nearest the player, within reach and out of his sight.
+    // point nearest a random spot of the spawn quad nearest the player, within reach and out of his sight;
+    // a dead one only while a living walker is there to copy.
     void Update() {
         MTLCtrlN lanes = MTLCtrlN.I;
         Camera cam = Camera.main;
@@ -32,7 +33,9 @@ public sealed class WMetaCtrlN : MonoBehaviour {
             int point = lanes.GetClosestPoint(lanes.SpawnQuads[quad] + new Vector3(Random.value, 0f, Random.value) * MaxRadiusSpawn, out lane);
             Vector3 at = lane.points[point], seen = cam.WorldToScreenPoint(at);
             if ((at - player).sqrMagnitude > reach || seen.z > 0f && seen.x > 0f && seen.x < Screen.width && seen.y > 0f && seen.y < Screen.height) continue;
-            NpcCtrlN back = dead ? Instantiate(System.Array.Find(walkers, w => w.enabled && w.GetComponent<HealScr>().isLived) ?? walker) : walker;
+            NpcCtrlN alive = System.Array.Find(walkers, w => w.enabled && w.GetComponent<HealScr>().isLived);
+            if (dead && alive == null) continue;
+            NpcCtrlN back = dead ? Instantiate(alive) : walker;
             walker.enabled = !dead;
             back.gameObject.SetActive(false);
             back.transform.position = at;
