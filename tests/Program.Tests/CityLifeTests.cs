@@ -327,6 +327,37 @@ public class CityLifeTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // A gunman who backs off from the player and comes back keeps one round of shots going, not two.
+    [Fact]
+    public void BanditGunmanBackingOffStopsHisShooting()
+    {
+        City();
+        EngineHost.Run(1f);
+        var gunman = BandContrl.Instance.livedBandits.First(b => b.isWalker && b.HaveGun);
+        int shots = 0;
+        ShootCtrlSctN.Instance.Shoots += g => { if (g == gunman.gameObject) shots++; };
+        PlScrN.Info.LifeControl.Immortal = true;
+        Player.position = gunman.transform.position + new Vector3(10f, 0f, 0f);
+        gunman.AttackBand(Player, false);
+        for (int i = 0; i < 100 && shots == 0; i++)
+            EngineHost.Run(0.1f);
+        Player.position = gunman.transform.position + new Vector3(2f, 0f, 0f); // too close: he backs off
+        for (int i = 0; i < 30 && gunman.behaviorType != BanditState.MovingAway; i++)
+            EngineHost.Run(0.1f);
+        Player.position = gunman.transform.position + new Vector3(10f, 0f, 0f);
+        for (int i = 0; i < 30 && gunman.behaviorType != BanditState.Attack; i++)
+            EngineHost.Run(0.1f);
+        shots = 0;
+        for (int i = 0; i < 20; i++)
+        {
+            EngineHost.Run(0.5f);
+            Player.position = gunman.transform.position + new Vector3(10f, 0f, 0f);
+        }
+        Assert.Equal(BanditState.Attack, gunman.behaviorType);
+        Assert.InRange(shots, 1, 4);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Fact]
     public void AiWalksToATargetRaisesReachedAndStopsWhenDeactivated()
     {

@@ -390,7 +390,7 @@ public class BandCtrlScrN : WlkrMainCtrl
                             SetAttackType(2); //стреляем назад только при достаточной дистанции от игрока
 
                             if (!gunAttack)
-                                StartCoroutine(Shooting());
+                                StartCoroutine("Shooting");
                         }
                     }
                     else if (temp.sqrMagnitude >= sqrDistance * 1.1f || CopContrlN.Instance.userInCar)
@@ -510,7 +510,7 @@ public class BandCtrlScrN : WlkrMainCtrl
     void StopShooting()
     {
         gunAttack = false;
-        StopCoroutine(Shooting());
+        StopCoroutine("Shooting");
         Gun.gameObject.SetActive(false);
     }
 
