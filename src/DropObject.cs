@@ -11,8 +11,11 @@ public abstract class DropObject : TriggerElement {
     public void Burn(bool status) {
         if (status) {
             if (!gameObject.activeSelf) gameObject.SetActive(true);
-            if (LifeTime >= 0.0f) 
+            if (LifeTime >= 0.0f) {
+                if (burn != null)
+                    StopCoroutine(burn);
                 this.burn = StartCoroutine(Wise());
+            }
         }
         else {
             if (burn != null)

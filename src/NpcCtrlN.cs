@@ -117,6 +117,7 @@ public class NpcCtrlN : WlkrMainCtrl {
         Blood.Play();
 
         Destroy(gameObject, 3f);
+        Destroy(Blood.gameObject, 3f);
     }
 
     private void Further() {

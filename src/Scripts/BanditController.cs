@@ -240,7 +240,7 @@ public class BandContrl : MonoBehaviour
                                 activeFriend = true;
                                 break;
                             }
-                            else { person.Friends.RemoveAt(f); f--; }
+                            else if (bs == null) { person.Friends.RemoveAt(f); f--; }
                         }
                         person.gameObject.SetActive(activeFriend);
                     }

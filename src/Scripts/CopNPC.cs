@@ -38,6 +38,7 @@ public class CopNPC : WlkrMainCtrl
     MovementType moveType;
     bool isDisabled;
     Coroutine shootingRoutine;
+    Coroutine searchRoutine;
 
     public bool FightMode
     {
@@ -230,7 +231,8 @@ public class CopNPC : WlkrMainCtrl
         {
             m_Animator.SetBool("Find", false);
             rotated = false;
-            StopCoroutine("SearchTarget");
+            if (searchRoutine != null)
+                StopCoroutine(searchRoutine);
         }
     }
 
@@ -238,7 +240,7 @@ public class CopNPC : WlkrMainCtrl
     {
         if (!rotated)
         {
-            StartCoroutine(SearchTarget(min, max));
+            searchRoutine = StartCoroutine(SearchTarget(min, max));
         }
     }
 
@@ -656,7 +658,7 @@ public class CopNPC : WlkrMainCtrl
         bool isFight = type == 1;
         if (isFight)
             damager.FightOn(true);
-        else if (attackType == 1 && type == 2)
+        else if (attackType == 1)
             damager.FightOn(false);
         attackType = type;
         if (Gun)

@@ -86,7 +86,7 @@ public class EnStrangerScr : CheatKostilForAnimatorLoop
         {
             PopBack();
 
-            reloadTimer = 3 + Random.Range(-1,1);
+            reloadTimer = 3 + Random.Range(-1,2);
         }
         else if (outOfCover == false && reloadTimer <= 0)
         {

@@ -820,7 +820,7 @@ public class BandCtrlScrN : WlkrMainCtrl
     {
         float t = UnityEngine.Random.Range(0.35f, maxTime);
 
-        StartCoroutine(StartAttack(t));
+        StartCoroutine("StartAttack", t);
     }
 
     public void StopMessageForBand()
