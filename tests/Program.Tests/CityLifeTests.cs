@@ -143,6 +143,8 @@ public class CityLifeTests
         Assert.Equal("**...", Stars());
         EngineHost.Run(3f);
         Assert.Equal("*....", Stars());
+        police.AddCrimeStar(1); // a minor crime after the decay stays at the star left
+        Assert.Equal("*....", Stars());
 
         PlScrN.Info.LifeControl.TakeDamage(1000, true);
         EngineHost.Run(3f);
@@ -166,6 +168,8 @@ public class CityLifeTests
         shooter.position = new Vector3(0f, 0f, 20f);
         ShootCtrlSctN.Instance.CheckPedestriansAfterShooting(shooter);
         Assert.All(cops, c => Assert.Equal(PolicemanState.RunToTarget, c.behaviorType));
+        EngineHost.Run(14f); // at the shot they look around, then patrol on
+        Assert.All(cops, c => Assert.Contains(c.behaviorType, new[] { PolicemanState.Search, PolicemanState.Moving }));
 
         var dead = cops[0];
         dead.myHealther.TakeDamage(1000, true);
@@ -181,6 +185,28 @@ public class CityLifeTests
         EngineHost.Run(14f);
         Assert.True(dead.gameObject.activeSelf);
         Assert.Contains(dead, CopContrlN.Instance.livedPolicemans);
+        Player.position = new Vector3(-60f, 0f, 0f); // he runs after the player who ran off
+        EngineHost.Run(15f);
+        Assert.InRange(Dist(dead, Player), 0f, 12f);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // Made on call, a policeman is the pooled cop, back at the patrol point near the player; with no point near, none.
+    [Fact]
+    public void MadePolicemanIsThePooledCopAtThePointNearThePlayer()
+    {
+        City();
+        EngineHost.Run(1f);
+        var police = CopContrlN.Instance;
+        var dead = police.livedPolicemans[0];
+        dead.myHealther.TakeDamage(1000, true);
+        EngineHost.Run(4.5f);
+        Player.position = new Vector3(-30f, 0f, 8f);
+        Assert.Same(dead.gameObject, police.MakePoliceman());
+        Assert.Equal(MTLCtrlN.I.points[0].position, dead.transform.position);
+
+        Player.position = new Vector3(0f, 0f, 5000f);
+        Assert.Null(police.MakePoliceman());
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -231,6 +257,18 @@ public class CityLifeTests
         fighter.GetComponent<HealScr>().HP = 10;
         EngineHost.Run(0.6f);
         Assert.Equal("Runaway", Action(fighter));
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
+    // With no one alive to copy, the killed walkers do not come back as living copies on the dead layer.
+    [Fact]
+    public void WalkersAllKilledDoNotComeBackOnTheDeadLayer()
+    {
+        City();
+        foreach (var ped in Object.FindObjectsOfType<NpcCtrlN>())
+            ped.GetComponent<HealScr>().TakeDamage(1000, true);
+        EngineHost.Run(4f);
+        Assert.DoesNotContain(Object.FindObjectsOfType<NpcCtrlN>(), w => w.gameObject.layer == 13);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -298,6 +336,37 @@ public class CityLifeTests
         Assert.Empty(EngineHost.Exceptions);
     }
 
+    // A gunman who backs off from the player and comes back keeps one round of shots going, not two.
+    [Fact]
+    public void BanditGunmanBackingOffStopsHisShooting()
+    {
+        City();
+        EngineHost.Run(1f);
+        var gunman = BandContrl.Instance.livedBandits.First(b => b.isWalker && b.HaveGun);
+        int shots = 0;
+        ShootCtrlSctN.Instance.Shoots += g => { if (g == gunman.gameObject) shots++; };
+        PlScrN.Info.LifeControl.Immortal = true;
+        Player.position = gunman.transform.position + new Vector3(10f, 0f, 0f);
+        gunman.AttackBand(Player, false);
+        for (int i = 0; i < 100 && shots == 0; i++)
+            EngineHost.Run(0.1f);
+        Player.position = gunman.transform.position + new Vector3(2f, 0f, 0f); // too close: he backs off
+        for (int i = 0; i < 30 && gunman.behaviorType != BanditState.MovingAway; i++)
+            EngineHost.Run(0.1f);
+        Player.position = gunman.transform.position + new Vector3(10f, 0f, 0f);
+        for (int i = 0; i < 30 && gunman.behaviorType != BanditState.Attack; i++)
+            EngineHost.Run(0.1f);
+        shots = 0;
+        for (int i = 0; i < 20; i++)
+        {
+            EngineHost.Run(0.5f);
+            Player.position = gunman.transform.position + new Vector3(10f, 0f, 0f);
+        }
+        Assert.Equal(BanditState.Attack, gunman.behaviorType);
+        Assert.InRange(shots, 1, 4);
+        Assert.Empty(EngineHost.Exceptions);
+    }
+
     [Fact]
     public void AiWalksToATargetRaisesReachedAndStopsWhenDeactivated()
     {
@@ -313,6 +382,25 @@ public class CityLifeTests
         EngineHost.Run(4f);
         Assert.Equal(1, reached);
         Assert.InRange(Vector3.Distance(target, ped.transform.position), 0f, 0.6f);
+
+        // A look across north (0/360 degrees) ends; a target that moves a little each frame is kept after.
+        ai.SetTarget(ped.transform.position + new Vector3(-1f, 0f, 8f)); // he ends up facing a little west of north
+        EngineHost.Run(5f);
+        int looked = 0;
+        ai.IsLookTargetAsSignal += () => looked++;
+        Player.position = ped.transform.position + new Vector3(0f, 0f, 10f);
+        ai.LookAtTarget(Player); // due north
+        EngineHost.Run(1f);
+        Assert.Equal(1, looked);
+        ai.HackToOptimize = 1f; // the path is worked out again once the target is 1 m from the last destination
+        ai.AITypeTarget = ImprovedAICharacterControl.TypeAITarget.Dynamic;
+        ai.SetTarget(Player);
+        for (int i = 0; i < 240; i++)
+        {
+            Player.position += new Vector3(0.02f, 0f, 0f);
+            EngineHost.Step();
+        }
+        Assert.InRange(Dist(ped, Player), 0f, 3f);
 
         ai.SetTarget(ped.transform.position + new Vector3(0f, 0f, 10f));
         EngineHost.Run(1f);
