@@ -21,12 +21,12 @@ namespace GameMaps
 
         public static Transform MapIconsRoot
         {
-            get { return I == null ? (Transform)null : I.mapIconsRoot; }
+            get { return I == null ? null : I.mapIconsRoot; }
         }
 
         public static RectTransform MinimapIconsRoot
         {
-            get { return I == null ? (RectTransform)null : I.minimapIconsRoot; }
+            get { return I == null ? null : I.minimapIconsRoot; }
         }
 
         /// <summary>

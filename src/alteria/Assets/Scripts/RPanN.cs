@@ -18,7 +18,7 @@ public class RPanN : MonoBehaviour
 
     void OnEnable()
     {
-        SetPanel((int)-1);
+        SetPanel(-1);
     }
 
     void OnDisable()
@@ -33,10 +33,10 @@ public class RPanN : MonoBehaviour
             Panels[i].SetActive(i == type);
 
             if(PanelButtons[i] != null)
-                PanelButtons[i].color = (i != (int)type) ? clrInactive : clrActive;
+                PanelButtons[i].color = (i != type) ? clrInactive : clrActive;
         }
 
-        MapButton.color = (type != (int)-1) ? clrInactive : clrActive;
+        MapButton.color = (type != -1) ? clrInactive : clrActive;
     }
 
 	public void OpenOrCloseSettings(bool active)
