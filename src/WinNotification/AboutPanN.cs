@@ -171,9 +171,7 @@ public class AboutPanN : MonoBehaviour
             state = PanelState.MOVE_APPEREANCE;
             if (ParentPanelRect != null)
             {
-                float waytoP;
-                Vector3 oP = ParentPanelRect.localPosition;
-                waytoP = oP.y - CenterRect.localPosition.y;
+                float waytoP = ParentPanelRect.localPosition.y - CenterRect.localPosition.y;
                 if (waytoP < 0) waytoP = -waytoP;
                 initWn = (wayY + waytoP * 0.8f) * (Screen.width / MAX_SCREEN_WIDTH);
             }

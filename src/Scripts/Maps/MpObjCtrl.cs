@@ -39,8 +39,7 @@ namespace GameMaps
 
         public void Registry(MpObjN obj)
         {
-            var mo = new MapObject(obj);
-            ListMapObjects.Add(mo);
+            ListMapObjects.Add(new MapObject(obj));
         }
 
         public void RemoveObject(MpObjN obj)
@@ -66,7 +65,7 @@ namespace GameMaps
             
             for (int i = ListMapObjects.Count - 1; i >= 0; i--)
             {
-                mo = ListMapObjects[i]; ;
+                mo = ListMapObjects[i];
                 if (!mo.MetricaInfo.isAlwaysVisible)
                 {
                     var offset = mo.MetricaInfo.Pos;

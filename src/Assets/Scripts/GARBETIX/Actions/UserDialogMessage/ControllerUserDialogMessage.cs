@@ -194,12 +194,11 @@ namespace UserDialogMessage
         public void SetBtnPosLeave2() {
             Transform acceptBtn = GameObject.Find ("Accept").transform; 
             Debug.Log ("pos:" + acceptBtn.position);
-            var death = MapsControl.instance.isDeath;
-            if (death) {
-                acceptBtn.transform.position = new Vector3 (3000, 3000, 3000);
+            if (MapsControl.instance.isDeath) {
+                acceptBtn.position = new Vector3 (3000, 3000, 3000);
                 MapsControl.instance.isDeath = false;
             } else {
-                acceptBtn.transform.position = new Vector3 (1268.8f, 375, 0f);
+                acceptBtn.position = new Vector3 (1268.8f, 375, 0f);
             }
         }
 
