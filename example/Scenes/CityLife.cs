@@ -1,4 +1,4 @@
-// Part E (city life): a small road loop with traffic lanes and cars (one of them a police car),
+// City life: a small road loop with traffic lanes and cars (one of them a police car),
 // sidewalk lanes with pedestrians kept up around the player, the police controller with its patrol
 // points and cop prefab, the wanted stars on the HUD, gang start points with the bandit prefab, and a
 // distance culler.

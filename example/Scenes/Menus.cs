@@ -1,4 +1,4 @@
-// Part J (menus, HUD, map, sound, ads): the main menu (Play, the tasks screen, sound settings, the
+// Menus, HUD, map, sound and ads: the main menu (Play, the tasks screen, sound settings, the
 // notification widgets) and the city's pause menu (tabs, reload, menu), the big map and minimap with
 // their icons, the city sound, the listener and the loading panel. As a scene file would hold them:
 // src/ classes, inspector references, blank art.

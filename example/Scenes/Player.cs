@@ -1,4 +1,4 @@
-// Part B (player): the hero as the game holds it, the camera rig, the HUD canvas (joystick, touch
+// Player: the hero as the game holds it, the camera rig, the HUD canvas (joystick, touch
 // pad, attack/jump/crouch/minimap buttons, game menu), the death popup, the black fade, the
 // respawn place and the autosave. As a scene file would hold them: src/ classes, references, blank art.
 using UnityEngine;

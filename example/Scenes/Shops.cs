@@ -1,4 +1,4 @@
-// Part I (shops, house and bonuses): the weapon, clothes and car shops and the safe house, each
+// Shops, house and bonuses: the weapon, clothes and car shops and the safe house, each
 // entered by walking into its door zone; the shop/house window with its 3D preview camera; the
 // car delivery zone; the mask slot on the hero's head; the bonus panel; the catalogues' prefabs.
 // As a scene file would hold them: src/ classes, inspector references, blank art.

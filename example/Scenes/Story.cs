@@ -1,4 +1,4 @@
-// Part G (story): the story controller with its mission-result panels, the phone, the dialogue viewer,
+// Story: the story controller with its mission-result panels, the phone, the dialogue viewer,
 // the timers, the one-mission-at-a-time controller, and the story missions' prefabs as Resources holds
 // them (Missions/MissionPrefabs/...). As a scene file would hold them: src/ classes, references, blank art.
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Part H (tutorial): the tutorial level as a scene of its own (intro cutscene, look and walk lessons,
+// Tutorial: the tutorial level as a scene of its own (intro cutscene, look and walk lessons,
 // checkpoints, cover lesson, companion Zed, end cutscene, skip/restart), and the building-panel
 // tutorial at the home door of the city. As a scene file would hold them: src/ classes, their
 // inspector references, blank art.
@@ -210,8 +210,8 @@ public static partial class Scenes
         TUi("Restart", canvas).AddComponent<Button>().onClick.AddListener(mission.RESTART);
     }
 
-    // The building-panel tutorial at the home door (part I's house door; its building panel sits in
-    // part I's house window): the enter panel, joined to its buttons, and the steps that blink one
+    // The building-panel tutorial at the home door (the shops' house door; its building panel sits in
+    // the shops' house window): the enter panel, joined to its buttons, and the steps that blink one
     // panel button at a time.
     static void CityTutorialPanel(CityScene city)
     {

@@ -1,4 +1,4 @@
-// Part D (vehicles): the car prefabs the catalogue loads (game car, wreck, menu model, effects), a
+// Vehicles: the car prefabs the catalogue loads (game car, wreck, menu model, effects), a
 // parked car near the player, the car button on the HUD, the home garage with its trigger zones and
 // door, the car-shop delivery zone, a Pay'n'Spray, the wreck pool and the skid-mark mesh.
 // As a scene file would hold them: src/ classes, inspector references, blank art.

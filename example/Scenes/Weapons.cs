@@ -1,4 +1,4 @@
-// Part C (weapons and combat): the hero's guns and fists, the weapon HUD (choose buttons, ammo label,
+// Weapons and combat: the hero's guns and fists, the weapon HUD (choose buttons, ammo label,
 // attack button icon, weapon panel), the target crosshair, the hit-effect pool, the enemy health bar,
 // the shots listener and the pickups (money, ammo).
 // As a scene file would hold them: src/ classes, references, blank art.

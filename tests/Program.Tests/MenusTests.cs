@@ -1,4 +1,4 @@
-// Part J: menus, pause, HUD, maps, sound, ads, analytics, texts, notification widgets, scene loading.
+// Menus, pause, HUD, maps, sound, ads, analytics, texts, notification widgets, scene loading.
 using System.Linq;
 using Advertising;
 using GameMaps;
