@@ -1,4 +1,4 @@
-//Animation state of an AboutPanN notification panel.
+//Animation state of the sliding notification panel (AboutPanN).
 public enum PanelState
 {
     WAIT,
