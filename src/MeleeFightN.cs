@@ -87,7 +87,7 @@ public class MeleeFightN : MonoBehaviour {
                     }
                     if (victimHeal != null && victimHeal != myHeal)
                     {
-                        EnemyHealCtrlN.Instance.ViewHealthSlider((float)victimHeal.HP / (float)victimHeal.Health, coll.gameObject.transform);
+                        EnemyHealCtrlN.Instance.ViewHealthSlider(victimHeal.HP / (float)victimHeal.Health, coll.gameObject.transform);
                     }
                     
                     if (CopContrlN.Instance.Stars < 2) {

@@ -187,7 +187,7 @@ public class CrshPlayer : MonoBehaviour
             targHeal = targTF.GetComponent<HealScr>();
             if ((isCar && carHeal != null && carHeal.Life > 0) || (targHeal != null && targHeal.HP > 0))
             {
-                if (!isMeshFinded) { rendChange = isCar ? (Renderer)targTF.GetComponentInChildren<MeshRenderer>() : targTF.GetComponentInChildren<SkinnedMeshRenderer>(); }
+                if (!isMeshFinded) { rendChange = isCar ? targTF.GetComponentInChildren<MeshRenderer>() : targTF.GetComponentInChildren<SkinnedMeshRenderer>(); }
 
                 Cam.PrevState = Cam.CurrentState;
                 Cam.CurrentState = CameraState.AUTO;
