@@ -1,4 +1,4 @@
-// Part B, the player: walk, AI hand-over, camera, money, health and armour, death and respawn, save.
+// The player: walk, AI hand-over, camera, money, health and armour, death and respawn, save.
 using UnityEngine;
 using Xunit;
 
