@@ -64,7 +64,7 @@ public class ThirdPersonCharacter : MonoBehaviour
 	{
 		switch (id)
 		{
-			case 1:
+			case (int)EventAnimatorType.GetUp:
 				OnStandUpAfterFallBack();
 				break;
  
