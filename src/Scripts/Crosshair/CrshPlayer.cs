@@ -18,7 +18,7 @@ public class CrshPlayer : MonoBehaviour
 
     private Transform targTF;
     public Transform TARGET { get { return targTF; } }
-	public bool HAS_TARGET { get { return targTF != null ? true : false; } }
+	public bool HAS_TARGET { get { return targTF != null; } }
     private Quaternion tartRot;
     private Quaternion plTargRot;
     private Vector2 iniPos;
