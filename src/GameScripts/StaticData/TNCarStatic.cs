@@ -38,17 +38,17 @@ public class CarStatsData : TemplateData<CarStatsInfo>
 		result[0] = new Stats()
 			{
 				Name = StatsName[0],
-				Value = (MaxStats.MaxHealth <= 0f) ? 0f : (typeWI.MaxHealth / (float)MaxStats.MaxHealth)
+				Value = (MaxStats.MaxHealth <= 0f) ? 0f : (typeWI.MaxHealth / MaxStats.MaxHealth)
 			};
 		result[1] = new Stats()
 			{
 				Name = StatsName[1],
-				Value = (MaxStats.MaxSpeed <= 0f) ? 0f : (typeWI.MaxSpeed / (float)MaxStats.MaxSpeed)
+				Value = (MaxStats.MaxSpeed <= 0f) ? 0f : (typeWI.MaxSpeed / MaxStats.MaxSpeed)
 			};
 		result[2] = new Stats()
 			{
 				Name = StatsName[2],
-				Value = (MaxStats.MaxControl <= 0f) ? 0f : (typeWI.MaxControl / (float)MaxStats.MaxControl)
+				Value = (MaxStats.MaxControl <= 0f) ? 0f : (typeWI.MaxControl / MaxStats.MaxControl)
 			};
 		return result;
 	}

@@ -5,7 +5,7 @@ public class HouseCloth : ClothModel, IHouseModel
 	{
 		Type = type;
 		Init();
-		Visible = Available = (byte)1;
+		Visible = Available = 1;
 	}
 
 	public bool CanSelect(bool state)

@@ -5,7 +5,7 @@ public class HouseWeapon : WeaponModel, IHouseModel
 	{
 		Type = type;
 		Init();
-		Visible = Available = (byte)1;
+		Visible = Available = 1;
 	}
 
 	public bool CanSelect(bool state)

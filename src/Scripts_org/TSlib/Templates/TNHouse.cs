@@ -271,7 +271,7 @@ public abstract class ControllerHouseElement<T, T2> : ControllerSelection<T, T2>
 	public string Name {get;set;}
 	public IHouseModel GetHouseModel(int category, int id)
 	{
-		return (IHouseModel)SelectItem(category, id);
+		return SelectItem(category, id);
 	}
 	public string StatusMessage(StatusModelHouse status)
 	{

@@ -86,7 +86,7 @@ public class BonPan : MonoBehaviour
 
     public void SetTimeSlider(int curTime, int intervalTime)
     {
-        float time = (intervalTime != 0F) ? (float)curTime / (float)intervalTime : 0F;
+        float time = (intervalTime != 0F) ? curTime / (float)intervalTime : 0F;
         TimeSlider.value = (time >= 0.12F) ? time : 0.12F;
 
         SetTimeText(intervalTime - curTime);

@@ -76,7 +76,7 @@ public abstract class ControllerShop<T, T2> : ControllerSelection<T, T2>, IStore
 
     public IShopModel GetShopModel(int category, int id)
     {
-        return (IShopModel)SelectItem(category, id);
+        return SelectItem(category, id);
     }
 
     public string StatusMessage(StatusModelShop status)
