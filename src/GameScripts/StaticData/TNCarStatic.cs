@@ -121,20 +121,18 @@ public class CarStaticData : TemplateStaticData<CarStatsInfo, CarStatsData>
 	public Stats[] ViewStats(CarsKinds elem)
 	{
 		CarStatsInfo item = GetInfo((int)elem);
-		CarStatsData data = GetData(item.Type);
 		
-		return data.ViewStats(item);
+		return GetData(item.Type).ViewStats(item);
 	}
 	
 	public AboutCar CreateGameCarByIDAtPosition(int ID, Vector3 pos, Quaternion qua, Color color)
 	{
-		GameObject car = UnityEngine.Object.Instantiate(GetPrefab(ID, 2), pos, qua) as GameObject;
+		GameObject car = UnityEngine.Object.Instantiate(GetPrefab(ID, 2), pos, qua);
 		AboutCar ac = car.GetComponent<AboutCar>( );
 		ac.Details.SetColor(color);
 		TsNavN nav = car.GetComponent<TsNavN>( );
-		bool status = false;
-		car.GetComponent<TScarsAITraff>( ).enabled = status;
-		nav.enabled = status;
+		car.GetComponent<TScarsAITraff>( ).enabled = false;
+		nav.enabled = false;
 		
 		return ac;
 	}

@@ -53,9 +53,9 @@ public class StaticCarData
 			//1 - TypePrefab
 			newData.TypePrefab = (TypePrefabCar)System.Convert.ToInt32(data[1]);
 			//2 - Cache
-			newData.Cache = System.Convert.ToInt32(data[2]) == 1 ? true : false;
+			newData.Cache = System.Convert.ToInt32(data[2]) == 1;
 			//3 - UseInTraffic
-			newData.UsedInDefaultTraffic = System.Convert.ToInt32(data[3]) == 1 ? true : false;
+			newData.UsedInDefaultTraffic = System.Convert.ToInt32(data[3]) == 1;
 
 			listData.Add(newData);
 		}
@@ -133,9 +133,7 @@ public class StaticCarData
 
 	public static GameObject CreateCarByIDAtPosition(int ID, Vector3 pos, Quaternion qua)
 	{
-		var go = Object.Instantiate(GetPrefabCarID(ID), pos, qua) as GameObject;
-
-		return go;
+		return Object.Instantiate(GetPrefabCarID(ID), pos, qua);
 	}
 
 	public static GameObject GetPrefabCarID(int id)
@@ -151,9 +149,7 @@ public class StaticCarData
 
 	public static GameObject Get(string indexer)
 	{
-		var go = Resources.Load(GetPath(indexer)) as GameObject;
-
-		return go;
+		return Resources.Load(GetPath(indexer)) as GameObject;
 	}
 
 	private static string GetPath(string name)

@@ -11,7 +11,7 @@ public class ClothModel : Model
 
 	public override GameObject GetObject()
 	{
-		return Object.Instantiate(StaticDataObjects.Clothes.GetPrefab((int)Type,1)) as GameObject;
+		return Object.Instantiate(StaticDataObjects.Clothes.GetPrefab((int)Type,1));
 	}
 
 	public override string GetCount()

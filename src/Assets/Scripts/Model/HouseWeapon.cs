@@ -15,7 +15,7 @@ public class HouseWeapon : WeaponModel, IHouseModel
 
 	public bool Select(bool state)
 	{
-		return CanSelect(state) ? true : false;
+		return CanSelect(state);
 	}
 
 	public StatusModelHouse GetStatus()

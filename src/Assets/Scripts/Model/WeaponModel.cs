@@ -12,7 +12,7 @@ public class WeaponModel : Model
 	
 	public override GameObject GetObject()
 	{
-		return Object.Instantiate(StaticDataObjects.Weapons.GetPrefab((int)Type,1)) as GameObject;
+		return Object.Instantiate(StaticDataObjects.Weapons.GetPrefab((int)Type,1));
 	}
 	
 	public override string GetCount()

@@ -74,7 +74,7 @@ public class ClCtrlN : MonoBehaviour {
 		}
 
 		if (putOn) {
-			currObj = Instantiate(GetPrefab(kind),HeadPoint.position,HeadPoint.rotation) as GameObject;
+			currObj = Instantiate(GetPrefab(kind),HeadPoint.position,HeadPoint.rotation);
 			currObj.transform.SetParent(HeadPoint);
 			currentObjs[type] = currObj;
 		}

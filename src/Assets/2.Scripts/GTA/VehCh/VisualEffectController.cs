@@ -8,8 +8,7 @@ namespace CARS.VisualEffects
 
         internal static GameObject Add(string name, DefaultParameters param)
         {
-            GameObject go = Object.Instantiate(StaticCarData.Get(name), param.Position, param.Rotation, param.Parent) as GameObject;
-            return go;
+            return Object.Instantiate(StaticCarData.Get(name), param.Position, param.Rotation, param.Parent);
         }
 
         public static void DestroyGO(GameObject go)

@@ -88,8 +88,7 @@ public abstract class ControllerShop<T, T2> : ControllerSelection<T, T2>, IStore
     {
         for (int i = categories.Count-1; i >=0; i--)
         {
-            T item = categories[i];
-            item.Init();
+            categories[i].Init();
         }
         Init();
     }

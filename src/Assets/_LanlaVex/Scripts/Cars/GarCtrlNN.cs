@@ -316,10 +316,7 @@ public class GarCtrlNN : MonoBehaviour
         {
             for (int i = SaveInfo.Count - 1; i >= 0; i--)
                 if (SaveInfo[i].SlotID == slot)
-                {
-                    SaveVehicleInfo info = SaveInfo[i];
-                    return info.GetColor();
-                }
+                    return SaveInfo[i].GetColor();
             return default(Color);
         }
 

@@ -386,13 +386,11 @@ public class SetUIShopNhouse : IPanelElementUI
         public void Clear()
         {
             if (models.Count == 0) return;
-            GameObject tmpGO;
             foreach (var modelsValue in models.Values)
             {
-                tmpGO = modelsValue;
-                if (tmpGO != null)
+                if (modelsValue != null)
                 {
-                    Object.Destroy(tmpGO);
+                    Object.Destroy(modelsValue);
                 }
             }
 
@@ -599,8 +597,7 @@ public class SetUIShopNhouse : IPanelElementUI
         _button.transition = Selectable.Transition.ColorTint;
         freeMoneyPanelBtn.AddComponent<Image>();
         Image _fmPB_Img = freeMoneyPanelBtn.GetComponent<Image>();
-        Sprite _sprite = Resources.Load<Sprite>("UISprite");
-        _fmPB_Img.sprite = _sprite;
+        _fmPB_Img.sprite = Resources.Load<Sprite>("UISprite");
         _fmPB_Img.type = Image.Type.Sliced;
         _fmPB_Img.color = Color.red;
         freeMoneyPanelBtn.GetComponent<RectTransform>().sizeDelta = new Vector2(350, 120);
