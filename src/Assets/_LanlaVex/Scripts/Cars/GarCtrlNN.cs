@@ -85,7 +85,7 @@ public class GarCtrlNN : MonoBehaviour
         if (vehicle.GetComponent<VechInfN>().DetailsVehicle.BlockEnterToGarage)
             return;
 
-        CtrlGoToBild.I.EnterToInteractive(ObjectType.HOUSE, 2, () => OpenGarage(vehicle));
+        CtrlGoToBild.I.EnterToInteractive(ObjectType.HOUSE, (int)HouseElementType.Cars, () => OpenGarage(vehicle));
     }
 
     private void OpenGarage(GameObject vehicle)
@@ -322,7 +322,7 @@ public class GarCtrlNN : MonoBehaviour
 
         private void Init()
         {
-            LoadCount(StaticData.GetElement(NameCount, 3.ToString()));
+            LoadCount(StaticData.GetElement(NameCount, DefaultCountSlots.ToString()));
             Load(StaticData.GetElement(NameElem, string.Empty));
             StaticData.RemoveRecord(NameElem);
             StaticData.RemoveRecord(NameCount);
