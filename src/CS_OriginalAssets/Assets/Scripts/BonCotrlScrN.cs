@@ -37,14 +37,12 @@ public class BonCotrlScrN : MonoBehaviour
     private void SetFindGOfalse()
     {
         Debug.Log("把找到的对象设为false");
-       bool isFind = GameObject.Find("PlusButton")!=null;
-       if (isFind)
+       if (GameObject.Find("PlusButton")!=null)
        {
                 GameObject.Find("PlusButton").SetActive(false);
         }
 
-          bool isFind1 = GameObject.Find("test1")!=null;
-       if (isFind1) 
+       if (GameObject.Find("test1")!=null)
        {
                 GameObject.Find("test1").SetActive(false);
         }

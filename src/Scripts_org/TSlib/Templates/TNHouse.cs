@@ -149,9 +149,8 @@ public class CtrlHouseN : MonoBehaviour, IBuildingInteractive
 
 		Transform trans = GameObject.Find("Accept").transform;
 		Debug.Log ("pos:" + trans.position);
-		bool isDeath = MapsControl.instance.isDeath;
 
-		if (isDeath) {
+		if (MapsControl.instance.isDeath) {
 			trans.transform.position = new Vector3 (3000f, 3000f, 3000f);
 			MapsControl.instance.isDeath = false;
 				} else {
@@ -213,15 +212,13 @@ public class CtrlHouseN : MonoBehaviour, IBuildingInteractive
 
 	private void SetFindGOtransform()
 	{
-		bool active = GameObject.Find ("ButtonCars") != null;
-		if (active) {
+		if (GameObject.Find ("ButtonCars") != null) {
 				
 			GameObject.Find ("ButtonCars").transform.position = new Vector3(3000f,3000f,3000f);
 
 				}
 
-		active = GameObject.Find ("ButtonClothes") != null;
-		if (active) {
+		if (GameObject.Find ("ButtonClothes") != null) {
 			
 			GameObject.Find ("ButtonClothes").transform.position = new Vector3(3000f,3000f,3000f);
 			
