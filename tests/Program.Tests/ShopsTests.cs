@@ -1,4 +1,4 @@
-// Part I, shops, house and bonuses: walk into a door, the shop window, weapons and ammo, masks,
+// Shops, house and bonuses: walk into a door, the shop window, weapons and ammo, masks,
 // cars, free money, the safe house, the catalogues and the bonus panel.
 using UnityEngine;
 using UnityEngine.UI;

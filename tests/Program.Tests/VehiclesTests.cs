@@ -1,4 +1,4 @@
-// Part D, vehicles: get in and out, drive, damage and explosion, wrecks, the catalogue, the home
+// Vehicles: get in and out, drive, damage and explosion, wrecks, the catalogue, the home
 // garage, delivery of a bought car, Pay'n'Spray, skid marks, the escort and keep-distance cars.
 using System.Linq;
 using UnityEngine;
