@@ -19,11 +19,11 @@ public static partial class Scenes
         var tasksGo = JUi("TasksScreen", canvas);
         var template = JImage("TaskView", canvas);
         template.SetActive(false);
-        var view = template.AddComponent<TaskiInfoViewN>();
+        var view = template.AddComponent<TaskInfoView>();
         view.DescriptionText = JText("Description", template, "");
         view.CompleteImage = JImage("Complete", template).GetComponent<Image>();
         view.TaskIcon = JImage("Icon", template).GetComponent<Image>();
-        var tasks = tasksGo.AddComponent<TaskiCtrlN>();
+        var tasks = tasksGo.AddComponent<TasksListControl>();
         tasks.ViewPrefab = template;
         tasks.QuestIcons = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
         tasks.DefaultQuestIcon = new Sprite();
@@ -34,12 +34,12 @@ public static partial class Scenes
         var order = JButton("OrderButton", tasksGo, null, tasks.ChangeOrderMode);
         tasks.ButtonOrderText = JText("Text", order.gameObject, "");
         tasks.ButtonOrderTransform = order.GetComponent<RectTransform>();
-        var current = JUi("CurrentTask", tasksGo).AddComponent<curTaskInitN>();
+        var current = JUi("CurrentTask", tasksGo).AddComponent<CurrentTaskPanel>();
         current.NameNPCText = JText("Name", current.gameObject, "");
         current.MissionText = JText("Mission", current.gameObject, "");
         current.DescriptionText = JText("Description", current.gameObject, "");
         current.MissionIcon = JImage("Icon", current.gameObject).GetComponent<Image>();
-        var gifts = JUi("Gifts", tasksGo).AddComponent<TempTabN>();
+        var gifts = JUi("Gifts", tasksGo).AddComponent<TempTab>();
         gifts.Container = gifts.GetComponent<RectTransform>();
         gifts.Container.sizeDelta = new Vector2(400f, 60f);
         gifts.TabElements = new RectTransform[3];
@@ -48,7 +48,7 @@ public static partial class Scenes
 
         // The right panel: main (map) button, tasks button, settings button and panel.
         var settings = JSettings(canvas);
-        var right = JUi("RightPanel", canvas).AddComponent<RPanN>();
+        var right = JUi("RightPanel", canvas).AddComponent<RightPanel>();
         right.Panels = new[] { tasksGo };
         right.SettingsPanel = settings.gameObject;
         right.MapButton = JButton("MapButton", right.gameObject, "MAP", () => right.SetPanel(-1)).image;
@@ -58,17 +58,17 @@ public static partial class Scenes
         settings.gameObject.SetActive(false);
 
         // Notification widgets: the sliding banner, the legend panel and its button, the mission countdown.
-        var about = JUi("AboutPanel", canvas).AddComponent<AboutPanN>();
+        var about = JUi("AboutPanel", canvas).AddComponent<NotificationPanel>();
         about.CenterRect = JImage("Center", about.gameObject).GetComponent<RectTransform>();
         about.CenterRect.sizeDelta = new Vector2(0f, 80f);
         about.LeftEdgeRect = JImage("Left", about.gameObject).GetComponent<RectTransform>();
         about.RightEdgeRect = JImage("Right", about.gameObject).GetComponent<RectTransform>();
         about.RightEdgeRect.sizeDelta = new Vector2(20f, 80f);
         about.AchievmentMessageRect = JText("Message", about.gameObject, "").GetComponent<RectTransform>();
-        var legend = JButton("LegendButton", canvas, null, null).gameObject.AddComponent<ItsLegendCtrlN>();
+        var legend = JButton("LegendButton", canvas, null, null).gameObject.AddComponent<LegendPanelControl>();
         legend.LegendButtonSprites = new[] { new Sprite(), new Sprite() };
         legend.currentRect = JImage("Legend", canvas).GetComponent<RectTransform>();
-        var quest = JUi("QuestPanel", canvas).AddComponent<QuestPanN>();
+        var quest = JUi("QuestPanel", canvas).AddComponent<QuestCountdownPanel>();
         quest.QuestPanel = JImage("Panel", quest.gameObject);
         quest.MissionTimeSlider = JUi("TimeSlider", quest.QuestPanel, typeof(Slider)).GetComponent<Slider>();
         quest.MissionProgressSlider = JUi("ProgressSlider", quest.QuestPanel, typeof(Slider)).GetComponent<Slider>();
@@ -88,11 +88,11 @@ public static partial class Scenes
         });
         EngineHost.RegisterPrefab("Map/IconMap", () =>
         {
-            var icon = new GameObject("IconMap").AddComponent<MpIcN>();
+            var icon = new GameObject("IconMap").AddComponent<MapIcon>();
             icon.GO = icon.gameObject;
             icon.Trans = icon.transform;
             icon.Icon = icon.gameObject.AddComponent<SpriteRenderer>();
-            icon.AnimControl = icon.gameObject.AddComponent<SprtAnimPlayN>();
+            icon.AnimControl = icon.gameObject.AddComponent<SpriteAnimationPlayer>();
             return icon.gameObject;
         });
         EngineHost.RegisterPrefab("Map/IconMiniMap", () =>
@@ -119,11 +119,11 @@ public static partial class Scenes
         // Maps: the big map (icons in the world above the city, seen from above), the minimap (HUD icons around the player's arrow).
         var maps = new GameObject("Maps");
         var control = maps.AddComponent<MapsControl>();
-        control.BigMap = maps.AddComponent<NMCtrlN>();
+        control.BigMap = maps.AddComponent<BigMapControl>();
         control.BigMap.UIElement = JImage("BigMap", canvas);
-        control.MiniMap = maps.AddComponent<NMMCtrlN>();
+        control.MiniMap = maps.AddComponent<MiniMapControl>();
         control.MiniMap.UIElement = JImage("MiniMap", canvas);
-        var objects = control.MapObjects = maps.AddComponent<MpObjCtrl>();
+        var objects = control.MapObjects = maps.AddComponent<MapObjectsControl>();
         objects.mapIconsRoot = new GameObject("MapIcons").transform;
         objects.playerMapArrow = new GameObject("PlayerMapArrow", typeof(SpriteRenderer)).transform;
         objects.minimapIconsRoot = JUi("Icons", control.MiniMap.UIElement).GetComponent<RectTransform>();
@@ -131,18 +131,18 @@ public static partial class Scenes
         maps.AddComponent<CameraSwitcher>().MainCamera = city.CameraRig;
         var close = JButton("Close", control.BigMap.UIElement, "CLOSE", () => control.ShowMap(false));
         close.onClick.AddListener(() => control.ShowMiniMap(true));
-        JMapMark("Gunshop", new Vector3(8f, 0f, 0f), 25f, MpObjN.ObjectType.Gunshop);
-        JMapMark("Hospital", new Vector3(0f, 0f, 100f), 25f, MpObjN.ObjectType.Hospital);
-        JMapMark("House", new Vector3(-100f, 0f, 0f), -1f, MpObjN.ObjectType.ProfitBuilding);
+        JMapMark("Gunshop", new Vector3(8f, 0f, 0f), 25f, MapObjectInfo.ObjectType.Gunshop);
+        JMapMark("Hospital", new Vector3(0f, 0f, 100f), 25f, MapObjectInfo.ObjectType.Hospital);
+        JMapMark("House", new Vector3(-100f, 0f, 0f), -1f, MapObjectInfo.ObjectType.ProfitBuilding);
 
         // City sound and the listener that follows the player.
         new GameObject("EnvironmentSound").AddComponent<EnvironmentSoundComponent>().citySoundsClip = Resources.Load<AudioClip>("Sounds/City");
         new GameObject("AudioListener", typeof(AudioListener)).AddComponent<AudioListenerController>();
     }
 
-    static void JMapMark(string name, Vector3 at, float maxDist, MpObjN.ObjectType type)
+    static void JMapMark(string name, Vector3 at, float maxDist, MapObjectInfo.ObjectType type)
     {
-        var mark = new GameObject("MapMark_" + name).AddComponent<MpObjN>();
+        var mark = new GameObject("MapMark_" + name).AddComponent<MapObjectInfo>();
         mark.transform.position = at;
         mark.MaxDist = maxDist;
         mark.type = type;
@@ -150,9 +150,9 @@ public static partial class Scenes
     }
 
     // Sound and music on/off buttons (each pair swaps).
-    static SetPanN JSettings(GameObject parent)
+    static SoundSettingsPanel JSettings(GameObject parent)
     {
-        var set = JUi("SettingsPanel", parent).AddComponent<SetPanN>();
+        var set = JUi("SettingsPanel", parent).AddComponent<SoundSettingsPanel>();
         set.SoundOnButton = JButton("SoundOn", set.gameObject, "SOUND", set.SwitchSound).gameObject;
         set.SoundOffButton = JButton("SoundOff", set.gameObject, "SOUND", set.SwitchSound).gameObject;
         set.MusicOnButton = JButton("MusicOn", set.gameObject, "MUSIC", set.SwitchMusic).gameObject;

@@ -100,7 +100,7 @@ public class ImgViewScr:MonoBehaviour
 	{
 		if (isElem) {
 			if (tmpTimer > 0) {
-				tmpTimer -= TmngrScr.TimeDeltaTime;
+				tmpTimer -= TimeManager.TimeDeltaTime;
 			} else {
 				DestroyImage ();
 			}

@@ -3,11 +3,11 @@ using UnityEngine.UI;
 public class MapsControl : MonoBehaviour
 {
 	[HideInInspector]
-	public GameMaps.NMCtrlN BigMap;
+	public GameMaps.BigMapControl BigMap;
 	[HideInInspector]
-	public NMMCtrlN MiniMap;
+	public MiniMapControl MiniMap;
 	[HideInInspector]
-	public GameMaps.MpObjCtrl MapObjects;
+	public GameMaps.MapObjectsControl MapObjects;
 	private float timer=0f;
 	
 	public bool isDeath;

@@ -1,4 +1,4 @@
-//Animation state of the sliding notification panel (AboutPanN).
+//Animation state of the sliding notification panel (NotificationPanel).
 public enum PanelState
 {
     WAIT,

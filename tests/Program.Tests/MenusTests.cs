@@ -27,8 +27,8 @@ public class MenusTests
     static AudioSource CitySound { get { return Object.FindObjectsOfType<AudioSource>().First(a => a.clip == Object.FindObjectOfType<EnvironmentSoundComponent>().citySoundsClip); } }
     static MiniMapIcon Icon(string mark)
     {
-        Sprite sprite = GameObject.Find("MapMark_" + mark).GetComponent<MpObjN>().Sprite;
-        return MpObjCtrl.MinimapIconsRoot.GetComponentsInChildren<MiniMapIcon>(true).First(i => i.Icon.sprite == sprite);
+        Sprite sprite = GameObject.Find("MapMark_" + mark).GetComponent<MapObjectInfo>().Sprite;
+        return MapObjectsControl.MinimapIconsRoot.GetComponentsInChildren<MiniMapIcon>(true).First(i => i.Icon.sprite == sprite);
     }
 
     [Fact]
@@ -146,7 +146,7 @@ public class MenusTests
         Load(Scenes.MainMenu);
         Assert.Null(Ui("MenuCanvas/TasksScreen"));
         Tap("MenuCanvas/RightPanel/TasksButton");
-        var tasks = Object.FindObjectOfType<TaskiCtrlN>();
+        var tasks = Object.FindObjectOfType<TasksListControl>();
         int all = tasks.taskViews.Count, done = tasks.taskModels.Count(m => m.isComplete);
         Assert.InRange(all, 5, 9);
         Assert.Equal("ACTIVE", Label("MenuCanvas/TasksScreen/Mode"));
@@ -240,7 +240,7 @@ public class MenusTests
         Tap("UIGamePanel/MiniMap");
         Assert.NotNull(Ui("BigMap"));
         Assert.Null(Ui("MiniMap"));
-        Assert.True(MpObjCtrl.I.enabled);
+        Assert.True(MapObjectsControl.I.enabled);
         EngineHost.Run(0.4f);
         Assert.Equal(1, Sdk.oneInterstitial.ShowCount);
         Tap("BigMap/Close");
@@ -347,11 +347,11 @@ public class MenusTests
         Load(Scenes.City);
         Assert.False(StaticData.ChangeTutorialOnGame);
         Assert.Equal(1f, StaticData.TutorialCarColor.a);
-        MpObjCtrl first = MpObjCtrl.I;
-        var second = new GameObject("SecondMaps").AddComponent<MpObjCtrl>(); // a duplicate is reported and removed
+        MapObjectsControl first = MapObjectsControl.I;
+        var second = new GameObject("SecondMaps").AddComponent<MapObjectsControl>(); // a duplicate is reported and removed
         EngineHost.Step();
         Assert.True(second == null);
-        Assert.Same(first, MpObjCtrl.I);
+        Assert.Same(first, MapObjectsControl.I);
         Assert.Null(PrefabsData.Get("NoSuchPrefab")); // reported to analytics
         UserAnalytics.PushMessageSent("event");
         AnalyticMessages.OpenInteractiveBulding("House");
@@ -391,7 +391,7 @@ public class MenusTests
         Load(Scenes.MainMenu);
         EngineHost.Run(1.05f);
         Assert.StartsWith("00:1", Label("MenuCanvas/QuestPanel/Panel/Time"));
-        var about = Object.FindObjectOfType<AboutPanN>();
+        var about = Object.FindObjectOfType<NotificationPanel>();
         Text message = about.AchievmentMessageRect.GetComponent<Text>();
         about.SetPanelText("Well done");
         about.StartPanel();
@@ -400,7 +400,7 @@ public class MenusTests
         Assert.Equal("Well done", message.text);
         EngineHost.Run(5.5f);
         Assert.False(message.enabled);
-        var legend = Object.FindObjectOfType<ItsLegendCtrlN>();
+        var legend = Object.FindObjectOfType<LegendPanelControl>();
         Assert.Equal(131f, legend.currentRect.anchoredPosition.x);
         Tap("MenuCanvas/LegendButton");
         EngineHost.Run(0.5f); // slides in

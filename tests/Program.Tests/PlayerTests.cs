@@ -10,7 +10,7 @@ public class PlayerTests
     {
         EngineHost.Reset(path);
         PlayerPrefs.SetString("COMPLETE_MISSION1", "1"); // a profile past mission 1
-        TmngrScr.Pause(false);
+        TimeManager.Pause(false);
         StaticData.PD = new StaticData.PlayerData();
         StaticData.PD.Load();
         if (path == null)

@@ -27,7 +27,7 @@ public class CoverCombatMainCharController : MonoBehaviour {
 	void Update () {
 		if (isReloading)
 		{
-			reloadTimer -= TmngrScr.TimeDeltaTime;
+			reloadTimer -= TimeManager.TimeDeltaTime;
 			if (reloadTimer <= 0)
 			{
 				gun.currentAmmo = gun.clipSize;
@@ -36,7 +36,7 @@ public class CoverCombatMainCharController : MonoBehaviour {
 		}
 		else if (isShooting && gun.currentAmmo > 0)
 		{
-			shotTimer -= TmngrScr.TimeDeltaTime;
+			shotTimer -= TimeManager.TimeDeltaTime;
 			if (shotTimer <= 0)
 			{
 				shotTimer = shotCD;

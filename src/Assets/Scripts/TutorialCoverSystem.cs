@@ -109,7 +109,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 		{
 			if (gunTimer > 0)
 			{
-				gunTimer -= TmngrScr.TimeFixedDeltaTime;
+				gunTimer -= TimeManager.TimeFixedDeltaTime;
 			}
 			PlayerPosition();
 		}

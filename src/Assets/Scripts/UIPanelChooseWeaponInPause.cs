@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class UIPanelChooseWeaponInPause : IPanelElementUI
+public class UIPanelChooseWeaponInPause : PanelElementUI
 {
     public Button[] ButtonsWeapon; // index = (int)WeaponsSubTypes
     WeapScrN weaponControl;

@@ -46,7 +46,7 @@ public class BlackColScr : MonoBehaviour
         float t = 1 / _timerN;
         while (a.a < 1)
         {
-            a.a += t * TmngrScr.TimeDeltaTime;
+            a.a += t * TimeManager.TimeDeltaTime;
             Image.color = a;
             yield return yi2;
         }
@@ -61,7 +61,7 @@ public class BlackColScr : MonoBehaviour
         float t = 1 / _timerN;
         while (a.a > 0)
         {
-            a.a -= t * TmngrScr.TimeDeltaTime;
+            a.a -= t * TimeManager.TimeDeltaTime;
             Image.color = a;
             yield return yi2;
         }
@@ -78,7 +78,7 @@ public class BlackColScr : MonoBehaviour
         float t = 1 / t1;
         while (a.a < 1)
         {
-            a.a += t * TmngrScr.TimeDeltaTime;
+            a.a += t * TimeManager.TimeDeltaTime;
 
             Image.color = a;
             yield return yi2;
@@ -88,7 +88,7 @@ public class BlackColScr : MonoBehaviour
         stN = 2;
         while (a.a > 0)
         {
-            a.a -= t * TmngrScr.TimeDeltaTime;
+            a.a -= t * TimeManager.TimeDeltaTime;
 
             Image.color = a;
             yield return yi2;

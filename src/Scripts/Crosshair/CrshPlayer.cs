@@ -108,7 +108,7 @@ public class CrshPlayer : MonoBehaviour
                     playerRot.y = tartRot.eulerAngles.y;
                     plTargRot = Quaternion.Euler(playerRot);
                     float plTargRotY = playerTrans.rotation.eulerAngles.y - plTargRot.eulerAngles.y;
-                    playerTrans.rotation = (plTargRotY > 2.5f || plTargRotY < -2.5f) ? Quaternion.Lerp(playerTrans.rotation, plTargRot, mn_smoothN * TmngrScr.TimeDeltaTime) : plTargRot;
+                    playerTrans.rotation = (plTargRotY > 2.5f || plTargRotY < -2.5f) ? Quaternion.Lerp(playerTrans.rotation, plTargRot, mn_smoothN * TimeManager.TimeDeltaTime) : plTargRot;
                 }
                 if (rendChange == null || !rendChange.isVisible || System.Math.Abs(Vector3.Angle(dir, Cam.thisTrans.forward)) > 60 || dir.x * dir.x + dir.y * dir.y + dir.z * dir.z >= weapRng * weapRng)
                 {

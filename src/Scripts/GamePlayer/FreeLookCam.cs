@@ -130,7 +130,7 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable {
 
 	void LateUpdate() {
 
-		var time = TmngrScr.TimeDeltaTime;
+		var time = TimeManager.TimeDeltaTime;
 
 		var myChar = PlScrN.CurrentObjectPlayerControl;
 		thisTrans.position = myChar.position;
@@ -199,7 +199,7 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable {
 		}
 
 		if (shakeDuration > 0f) {
-			if (TmngrScr.TimeScaleTime > 0f) {
+			if (TimeManager.TimeScaleTime > 0f) {
 				shakeDuration -= time;
 				camTrans.localPosition = currentCamPos + (shakeAmount * UnityEngine.Random.onUnitSphere);
 			}

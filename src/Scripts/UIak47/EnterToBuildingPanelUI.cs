@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class EnterToBuildingPanelUI : IPanelElementUI
+public class EnterToBuildingPanelUI : PanelElementUI
 {
 
 }

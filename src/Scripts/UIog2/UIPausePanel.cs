@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class UIPausePanel : MonoBehaviour
 {
     public static UIPausePanel I;
-    IPanelElementUI[] Elements;
+    PanelElementUI[] Elements;
     bool isActive;
     bool isInit;
     bool IsEnable;
@@ -267,7 +267,7 @@ public class UIPausePanel : MonoBehaviour
         I = this;
         gameObject.SetActive(true);
         gameObject.SetActive(false);
-        Elements = GetComponentsInChildren<IPanelElementUI>(true);
+        Elements = GetComponentsInChildren<PanelElementUI>(true);
         for(int i = 0;i<Elements.Length;i++)
         {
             Elements[i].ID = i;

@@ -3,12 +3,12 @@ using UnityEngine;
 
 namespace GameMaps {
     public class MapObject {
-        public MpObjN MetricaInfo;
+        public MapObjectInfo MetricaInfo;
         public const float realToMinimapCoeff = 2.5f;
         public AnimationIcon animationIcon;
         public int Priority;
 
-        public MapObject(MpObjN obj) {
+        public MapObject(MapObjectInfo obj) {
             SetObject(obj);
         }
 
@@ -29,7 +29,7 @@ namespace GameMaps {
             }
         }
 
-        public void SetObject(MpObjN obj) {
+        public void SetObject(MapObjectInfo obj) {
             MetricaInfo = obj;
 
             animationIcon = new AnimationIcon(obj);
@@ -48,7 +48,7 @@ namespace GameMaps {
 
         public void Reposition() {
             if (animationIcon.MapIcon.isScaleable && !animationIcon.activeAnimation) {
-                animationIcon.MapIcon.Trans.localScale = GameMaps.NMCtrlN.I.mapScaleFactor * animationIcon.MapIcon.baseScale;
+                animationIcon.MapIcon.Trans.localScale = GameMaps.BigMapControl.I.mapScaleFactor * animationIcon.MapIcon.baseScale;
             }
 
             //изменим положение глоб.иконки, координату высоты задаём фиксированной.

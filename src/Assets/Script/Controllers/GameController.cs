@@ -16,7 +16,7 @@ public class GameController : MonoBehaviour
 
         Paused = state;
 
-        TmngrScr.Pause(state);
+        TimeManager.Pause(state);
         AudioController.Pause(state);
 
         if (SetPause != null)
@@ -31,7 +31,7 @@ public class GameController : MonoBehaviour
 
     void Awake()
     {
-        TmngrScr.SetScaleTime(1);
+        TimeManager.SetScaleTime(1);
 
         Instance = this;
         Pause(false);

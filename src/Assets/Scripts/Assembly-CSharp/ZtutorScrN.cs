@@ -76,7 +76,7 @@ public class ZtutorScrN : CheatKostilForAnimatorLoop
 				shootModule.currentAmmo = shootModule.clipSize;
 			}else
 			{
-				timer -= TmngrScr.TimeDeltaTime;
+				timer -= TimeManager.TimeDeltaTime;
 				
 				if (anim.GetCurrentAnimatorStateInfo(0).IsName("Pers_right_fire_m4") || anim.GetCurrentAnimatorStateInfo(0).IsName("Default Take"))
 				{
@@ -93,7 +93,7 @@ public class ZtutorScrN : CheatKostilForAnimatorLoop
 
 			}
 
-			gunTimer -= TmngrScr.TimeDeltaTime;
+			gunTimer -= TimeManager.TimeDeltaTime;
 
 			
 		}

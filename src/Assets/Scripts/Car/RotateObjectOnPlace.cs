@@ -22,7 +22,7 @@ public class RotateObjectOnPlace : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-        y += SpeedRotate * (Unscale ? TmngrScr.UnscaledDeltaTime : TmngrScr.TimeDeltaTime);
+        y += SpeedRotate * (Unscale ? TimeManager.UnscaledDeltaTime : TimeManager.TimeDeltaTime);
 		Vector3 v = new Vector3();
         v.y = y;
         

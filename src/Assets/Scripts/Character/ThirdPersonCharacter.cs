@@ -101,9 +101,9 @@ public class ThirdPersonCharacter : MonoBehaviour
 		Info.CurPos.z += Info.DeltaMove.z;
 
 		Vector3 v;
-		v.x = Info.DeltaMove.x * TmngrScr.InverseTimeDeltaTime;
+		v.x = Info.DeltaMove.x * TimeManager.InverseTimeDeltaTime;
 		v.y = character.RB.velocity.y;
-		v.z = Info.DeltaMove.z * TmngrScr.InverseTimeDeltaTime;
+		v.z = Info.DeltaMove.z * TimeManager.InverseTimeDeltaTime;
 		character.RB.velocity = v;
 
         if (fallBackState == 0)
@@ -135,7 +135,7 @@ public class ThirdPersonCharacter : MonoBehaviour
         }
 
         if (Info.DampAnim > 0)
-            character.Anim.SetFloat(AnimatorHashes.f_Forward, curMoveType, Info.DampAnim, TmngrScr.TimeDeltaTime);
+            character.Anim.SetFloat(AnimatorHashes.f_Forward, curMoveType, Info.DampAnim, TimeManager.TimeDeltaTime);
         else
             character.Anim.SetFloat(AnimatorHashes.f_Forward, curMoveType);
 
@@ -144,7 +144,7 @@ public class ThirdPersonCharacter : MonoBehaviour
         {
             Info.Direction.y = 0;
             Info.FutureRotate = Quaternion.LookRotation(Info.Direction, TransEx.V3Up);
-            Info.CurRotate = Quaternion.Lerp(Info.PrevRotate, Info.FutureRotate, TmngrScr.TimeDeltaTime * m_TurnSpeed);
+            Info.CurRotate = Quaternion.Lerp(Info.PrevRotate, Info.FutureRotate, TimeManager.TimeDeltaTime * m_TurnSpeed);
         }
         else
             Info.CurRotate = Info.PrevRotate;

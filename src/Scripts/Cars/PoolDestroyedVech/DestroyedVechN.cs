@@ -31,7 +31,7 @@ public class DestroyedVechN : MonoBehaviour {
 		foreach (var wreckCars in CarPools.Values) {
 			for (int i = wreckCars.Count - 1; i >= 0; i--) {
 				WreckedCar item = wreckCars[i];
-				item.lifeTimer += TmngrScr.TimeDeltaTime;
+				item.lifeTimer += TimeManager.TimeDeltaTime;
 
 				if (item.isActive) {
 					var trPoss = item.thisTrans.position;

@@ -59,7 +59,7 @@ public class WlkLifeCtrlN : MonoBehaviour
     public void OnRespawnPlayer()
     {
         VisualDamagePanel.SetActive(false);
-        TmngrScr.SetScaleTime(1);
+        TimeManager.SetScaleTime(1);
         CopContrlN.Instance.SetStarsToZero();
         if (AfterDeathPlayer != null) StopCoroutine(AfterDeathPlayer);
     }
@@ -71,10 +71,10 @@ public class WlkLifeCtrlN : MonoBehaviour
             StopCoroutine(damageTake);
             damageTake = null;
         }
-        TmngrScr.SetScaleTime(TimeScaleToDeath);
+        TimeManager.SetScaleTime(TimeScaleToDeath);
         VisualDamagePanel.SetActive(false);
         yield return new WaitForSeconds(1.5f);
-        TmngrScr.SetScaleTime(1);
+        TimeManager.SetScaleTime(1);
         if (PreRespawnPlayer == null)
             UIDeathPlayer();
         else

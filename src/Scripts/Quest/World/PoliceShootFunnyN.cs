@@ -41,7 +41,7 @@ public class PoliceShootFunnyN : MonoBehaviour
             }
             else
             {
-                timerBetween -= TmngrScr.TimeDeltaTime;
+                timerBetween -= TimeManager.TimeDeltaTime;
             }
         }
         else
@@ -53,7 +53,7 @@ public class PoliceShootFunnyN : MonoBehaviour
             }
             else
             {
-                timer -= TmngrScr.TimeDeltaTime;
+                timer -= TimeManager.TimeDeltaTime;
             }
         }
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-public sealed class UIMissionCompletedInfo:IPanelElementUI
+public sealed class UIMissionCompletedInfo:PanelElementUI
 {
     public Text RewardCoinsText;
     public Text RewardAmmoText;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-public sealed class UIMissionFailedInfo : IPanelElementUI
+public sealed class UIMissionFailedInfo : PanelElementUI
 {
     public Text FailedText;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-public class TakeBonusPanel : IPanelElementUI
+public class TakeBonusPanel : PanelElementUI
 {
     [Header("UI")]
     public Text PanelText;

@@ -82,7 +82,7 @@ public class CrDoorLrp : MonoBehaviour
 
         while (count < maxCount)
         {
-            count += TmngrScr.TimeDeltaTime;
+            count += TimeManager.TimeDeltaTime;
 
             if (shiftTo)
                 doorObj.position = Vector3.Lerp(starPosition, doorPosition, doorCurve.Evaluate(count / maxCount));

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 
 
-public class UIBonusesPanel : IPanelElementUI
+public class UIBonusesPanel : PanelElementUI
 {
     [Header("Containers")]
 

@@ -6,18 +6,18 @@ namespace GameMaps
 		private bool _activeAnimation = false;
 		public bool  activeAnimation{ get { return _activeAnimation;} }
 		public const float DefaultTimeFlashAnim = 3f;
-		public MpIcN MapIcon;
+		public MapIcon MapIcon;
 		public MiniMapIcon MiniMapIcon;
 		public AnimationIcon(){}
-		public AnimationIcon(MpObjN inf)
+		public AnimationIcon(MapObjectInfo inf)
 		{
-			MapIcon = MonoBehaviour.Instantiate<GameObject>(PrefabsData.Get("IconMap")).GetComponent<MpIcN>();
-			MapIcon.Trans.parent = MpObjCtrl.MapIconsRoot;
+			MapIcon = MonoBehaviour.Instantiate<GameObject>(PrefabsData.Get("IconMap")).GetComponent<MapIcon>();
+			MapIcon.Trans.parent = MapObjectsControl.MapIconsRoot;
 			MapIcon.Trans.localRotation = TransEx.RotZero;
 			MapIcon.isScaleable = inf.isMapScaleable;
 
 			MiniMapIcon = MonoBehaviour.Instantiate<GameObject>(PrefabsData.Get("IconMiniMap")).GetComponent<MiniMapIcon>();
-			MiniMapIcon.transform.SetParent(MpObjCtrl.MinimapIconsRoot);
+			MiniMapIcon.transform.SetParent(MapObjectsControl.MinimapIconsRoot);
 			MiniMapIcon.transform.localScale = TransEx.V3One;
 
 			SetSprite(inf.Sprite);
@@ -51,7 +51,7 @@ namespace GameMaps
 			if(isPulse)
 			{
 				_activeAnimation = true;
-				MapIcon.AnimControl.TA = SprtAnimPlayN.TypeAnimation.ShrinkEnlarge ;
+				MapIcon.AnimControl.TA = SpriteAnimationPlayer.TypeAnimation.ShrinkEnlarge ;
 				MapIcon.AnimControl.Loop = true;
 				MapIcon.AnimControl.PlayOnEnable = true;
 			

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TabButtonsControl : IPanelElementUI
+public class TabButtonsControl : PanelElementUI
 {
     [Header("Buttons")]
     public TabButton[] TabButtons;

@@ -88,7 +88,7 @@ public class CopContrlN : MonoBehaviour
 		playerHealther =PlScrN.Info.LifeControl;
 		playerDamager = PlScrN.Info.DamagerControl;
 
-		MaxPolicemansNumber = (int)(20f * (TmngrScr.FPS <= 60 ? (TmngrScr.FPS > 30 ? 0.7f : 0.5f) : 1f));
+		MaxPolicemansNumber = (int)(20f * (TimeManager.FPS <= 60 ? (TimeManager.FPS > 30 ? 0.7f : 0.5f) : 1f));
 		StartCoroutine (GenerateWalkers ());
 		StartCoroutine (CheckStarsInTime());
 		StartCoroutine (CheckPolicemansInTime());
@@ -274,7 +274,7 @@ public class CopContrlN : MonoBehaviour
             timerCheck++;
 
             int addTime = 16 - 3 * CrimeLVL;
-            MaxPolicemansNumber = (int)(20f * (TmngrScr.FPS <= 60 ? (TmngrScr.FPS > 30 ? 0.7f : 0.5f) : 1f));
+            MaxPolicemansNumber = (int)(20f * (TimeManager.FPS <= 60 ? (TimeManager.FPS > 30 ? 0.7f : 0.5f) : 1f));
 
             if (timerCheck >= addTime && livedPolicemans.Count < MaxPolicemansNumber)
             {

@@ -6,7 +6,7 @@ public class CtrlQuestUIn : MonoBehaviour
     public UIMissionFailedInfo Failed;
     public UIMissionCanceledInfo Canceled;
 
-    private IPanelElementUI[] elements;
+    private PanelElementUI[] elements;
     private int itID = -1;
     public void Deactive()
     {
@@ -18,7 +18,7 @@ public class CtrlQuestUIn : MonoBehaviour
     }
     void Awake()
     {
-        elements = new IPanelElementUI[] { Completed, Failed, Canceled };
+        elements = new PanelElementUI[] { Completed, Failed, Canceled };
         // default settings
         for (int i = 0; i < elements.Length; i++)
             elements[i].ID = i;
@@ -45,7 +45,7 @@ public class CtrlQuestUIn : MonoBehaviour
         // deactivate other element
         for (int i = 0; i < elements.Length; i++)
         {
-            IPanelElementUI el = elements[i];
+            PanelElementUI el = elements[i];
             if (el.ID != id)
                 el.Active(false);
         }

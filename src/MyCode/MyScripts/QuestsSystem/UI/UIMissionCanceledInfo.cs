@@ -1,3 +1,3 @@
-public sealed class UIMissionCanceledInfo : IPanelElementUI
+public sealed class UIMissionCanceledInfo : PanelElementUI
 {
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
-public class ContainerUI : IPanelElementUI {
+public class ContainerUI : PanelElementUI {
 	[Header ("Top line")]
 	public GameObject TopButtonsPanel;
 	public Button WeaponsButton;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
-public class SetUIShopNhouse : IPanelElementUI
+public class SetUIShopNhouse : PanelElementUI
 {
     [Serializable]
     public class WindowItems

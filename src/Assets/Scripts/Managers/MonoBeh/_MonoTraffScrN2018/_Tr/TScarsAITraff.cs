@@ -337,7 +337,7 @@ public class TScarsAITraff : MonoBehaviour
 				nextCarSpeedSqr = 0f;
 				if (stopTimer > 0f && !fullStop)
 				{
-					stopTimer -= TmngrScr.TimeDeltaTime;
+					stopTimer -= TimeManager.TimeDeltaTime;
 					if (stopTimer < 0f)
 					{
 						stopTimer = 0f;
@@ -427,7 +427,7 @@ public class TScarsAITraff : MonoBehaviour
 		if (num > 60f && num < 300f)
 		{
 			isUpSideDown = true;
-			upSideDownTimer += TmngrScr.TimeDeltaTime;
+			upSideDownTimer += TimeManager.TimeDeltaTime;
 			if (upSideDownTimer > TStraffSpawnItN.I.respawnUpSideDownTime)
 			{
 				GetComponent<CrLScrN>().SetDamage(200f);
@@ -1369,7 +1369,7 @@ public class TScarsAITraff : MonoBehaviour
 	private void ApplyTorques()
 	{
 		carController.gasInput = ((limitSpeed == true) ? (motorInput * Mathf.Clamp01(Mathf.Lerp(10f, 0f, carController.speed / maximumSpeed))) : motorInput);
-		carController.steerInput = ((smoothedSteer == true) ? Mathf.Lerp(carController.steerInput, steerInput, TmngrScr.TimeDeltaTime * 15f) : steerInput);
+		carController.steerInput = ((smoothedSteer == true) ? Mathf.Lerp(carController.steerInput, steerInput, TimeManager.TimeDeltaTime * 15f) : steerInput);
 		carController.brakeInput = brakeInput;
 	}
 

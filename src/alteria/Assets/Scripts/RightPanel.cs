@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-public class RPanN : MonoBehaviour
+public class RightPanel : MonoBehaviour
 {
     public GameObject[] Panels;
     public Image[] PanelButtons;

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 
-public class QuestPanN : MonoBehaviour
+public class QuestCountdownPanel : MonoBehaviour
 {
     public GameObject QuestPanel;
 

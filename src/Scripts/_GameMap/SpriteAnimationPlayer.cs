@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class SprtAnimPlayN :MonoBehaviour 
+public class SpriteAnimationPlayer :MonoBehaviour 
 {
     #region Vars
     //Сама картинка, которая будет мигать, к примеру
@@ -56,7 +56,7 @@ public class SprtAnimPlayN :MonoBehaviour
 
     #region Initialize
     //можно сразу выбрать тип анимации в аргументе.
-    public SprtAnimPlayN(TypeAnimation type = TypeAnimation.No) {
+    public SpriteAnimationPlayer(TypeAnimation type = TypeAnimation.No) {
         TA = type;
     }
 
@@ -143,7 +143,7 @@ public class SprtAnimPlayN :MonoBehaviour
     IEnumerator ShrinkEnlarge() {
         startScale = transform.localScale;
         while (Loop == true) {
-            transform.localScale = GameMaps.NMCtrlN.I.mapScaleFactor * (0.8f + Mathf.PingPong(Time.realtimeSinceStartup, 0.4f)) * startScale;
+            transform.localScale = GameMaps.BigMapControl.I.mapScaleFactor * (0.8f + Mathf.PingPong(Time.realtimeSinceStartup, 0.4f)) * startScale;
             yield return null;
         }
         transform.localScale = startScale;

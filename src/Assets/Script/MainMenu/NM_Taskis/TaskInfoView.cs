@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TaskiInfoViewN : MonoBehaviour
+public class TaskInfoView : MonoBehaviour
 {
     public Text DescriptionText;
     public Image CompleteImage;

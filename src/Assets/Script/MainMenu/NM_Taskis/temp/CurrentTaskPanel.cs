@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class curTaskInitN : MonoBehaviour
+public class CurrentTaskPanel : MonoBehaviour
 {
     [Header("UI:")]
     public Text NameNPCText;

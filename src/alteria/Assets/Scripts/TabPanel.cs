@@ -1,7 +1,7 @@
 using UnityEngine;
 
-public class TbPanN : MonoBehaviour
+public class TabPanel : MonoBehaviour
 {
     public CategoryType PanelType; //тип панелей должен соответствовать индексу в PanelsN.cs (что бы в 
-    //PanelsN Panels[0] == TbPanN PanelType = CategoryType.WEAPONS)
+    //PanelsN Panels[0] == TabPanel PanelType = CategoryType.WEAPONS)
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 namespace GameMaps {
-    public class MpObjN : MonoBehaviour {
+    public class MapObjectInfo : MonoBehaviour {
         public enum ObjectType {
             Other,
             Gunshop,
@@ -53,14 +53,14 @@ namespace GameMaps {
                     isVisible = true;
                 }
                 isRegistered = true;
-                MpObjCtrl.I.Registry(this);
+                MapObjectsControl.I.Registry(this);
             }
             Pos = transform.position;
             Dir = transform.rotation.eulerAngles;
         }
 
         void OnDisable() {
-            MpObjCtrl.I.RemoveObject(this);
+            MapObjectsControl.I.RemoveObject(this);
             isRegistered = false;
         }
     }

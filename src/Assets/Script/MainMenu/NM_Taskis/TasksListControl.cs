@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
 
-public class TaskiCtrlN : MonoBehaviour
+public class TasksListControl : MonoBehaviour
 {
     //UI
     [Header("UI:")]
@@ -29,7 +29,7 @@ public class TaskiCtrlN : MonoBehaviour
     //Constants
     private float flSomeN = 320;
 
-    public List<TaskiInfoViewN> taskViews;
+    public List<TaskInfoView> taskViews;
     public List<TasksModel> taskModels;
 
     //Test
@@ -114,7 +114,7 @@ public class TaskiCtrlN : MonoBehaviour
     private void ViewActiveQuests()
     {
         int questCount = 0;
-        foreach (TaskiInfoViewN kv in taskViews)
+        foreach (TaskInfoView kv in taskViews)
         {
             if (!kv.model.isComplete)
             {
@@ -130,7 +130,7 @@ public class TaskiCtrlN : MonoBehaviour
     private void ViewCompletedQuests()
     {
         int questCount = 0;
-        foreach (TaskiInfoViewN kv in taskViews)
+        foreach (TaskInfoView kv in taskViews)
         {
             if (kv.model.isComplete)
             {
@@ -144,7 +144,7 @@ public class TaskiCtrlN : MonoBehaviour
 
     private void ViewAllQuests()
     {
-        foreach (TaskiInfoViewN kv in taskViews)
+        foreach (TaskInfoView kv in taskViews)
         {
             kv.SetActive(true);
         }
@@ -181,7 +181,7 @@ public class TaskiCtrlN : MonoBehaviour
     private void ViewCurrentOrder()
     {
         int hoverPosition = 0;
-        foreach (TaskiInfoViewN tView in taskViews)
+        foreach (TaskInfoView tView in taskViews)
         {
             if (tView.gameObject.activeSelf)
             {
@@ -203,11 +203,11 @@ public class TaskiCtrlN : MonoBehaviour
 
     private void GenerateData()
     {
-        taskViews = new List<TaskiInfoViewN>();
+        taskViews = new List<TaskInfoView>();
         taskModels = new List<TasksModel>();
 
         GameObject tmpView;
-        TaskiInfoViewN view;
+        TaskInfoView view;
         TasksModel model;
 
         int counts = Random.Range(5, 10);
@@ -216,7 +216,7 @@ public class TaskiCtrlN : MonoBehaviour
         for (int i = 0; i < counts; i++)
         {
             tmpView = GameObject.Instantiate(ViewPrefab);
-            view = tmpView.GetComponent<TaskiInfoViewN>();
+            view = tmpView.GetComponent<TaskInfoView>();
 
             model = new TasksModel();
             model.ID = i + 1;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using SOLTAZO;
 
-public class SetPanN : MonoBehaviour
+public class SoundSettingsPanel : MonoBehaviour
 {
     
     public GameObject SoundOnButton;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class TempTabN : MonoBehaviour
+public class TempTab : MonoBehaviour
 {
     public RectTransform Container;
     public RectTransform[] TabElements;

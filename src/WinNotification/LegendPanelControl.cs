@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class ItsLegendCtrlN : MonoBehaviour
+public class LegendPanelControl : MonoBehaviour
 {
     Vector3[] vecPos = new Vector3[] { new Vector3(131f, -80f, 0f), new Vector3(-131f, -80f, 0f) };
     private Button wrpBTN;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace GameMaps
 {
-    public class MpObjCtrl : MonoBehaviour
+    public class MapObjectsControl : MonoBehaviour
     {
         public Transform mapIconsRoot;
         public RectTransform minimapIconsRoot;
@@ -12,7 +12,7 @@ namespace GameMaps
 
         public MapObject PlayerObject;
 
-        public static MpObjCtrl I;
+        public static MapObjectsControl I;
 
         static Vector3 tempV3;
 
@@ -37,12 +37,12 @@ namespace GameMaps
             enabled = state;
         }
 
-        public void Registry(MpObjN obj)
+        public void Registry(MapObjectInfo obj)
         {
             ListMapObjects.Add(new MapObject(obj));
         }
 
-        public void RemoveObject(MpObjN obj)
+        public void RemoveObject(MapObjectInfo obj)
         {
             MapObject mo = ListMapObjects.Find(x => x.MetricaInfo.gameObject == obj.gameObject);
             if (mo != null)
@@ -101,7 +101,7 @@ namespace GameMaps
                         0,
                         -PlScrN.CurrentObjectPlayerControl.rotation.eulerAngles.y);
 
-            I.playerMapArrow.localScale = NMCtrlN.I.mapScaleFactor * playerMapArrowStartScale;
+            I.playerMapArrow.localScale = BigMapControl.I.mapScaleFactor * playerMapArrowStartScale;
         }
         
         void Awake()

@@ -1,11 +1,11 @@
 using UnityEngine;
 
 namespace GameMaps {
-    public class MpIcN : MonoBehaviour{
+    public class MapIcon : MonoBehaviour{
         public GameObject GO;
         public Transform Trans;
         public SpriteRenderer Icon;
-        public SprtAnimPlayN AnimControl;
+        public SpriteAnimationPlayer AnimControl;
         public bool isScaleable = true;
         public Vector3 baseScale = TransEx.V3One;
     }

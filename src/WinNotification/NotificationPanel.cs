@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class AboutPanN : MonoBehaviour
+public class NotificationPanel : MonoBehaviour
 {
     #region oldver
     private const float MAX_SCREEN_WIDTH = 1280.0f;

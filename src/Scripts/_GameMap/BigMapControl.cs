@@ -2,8 +2,8 @@ using UnityEngine;
 
 namespace GameMaps {
     //The big map: its UI shown or hidden; icons are scaled by mapScaleFactor.
-    public class NMCtrlN : MonoBehaviour {
-        public static NMCtrlN I;
+    public class BigMapControl : MonoBehaviour {
+        public static BigMapControl I;
         public GameObject UIElement;
         public float mapScaleFactor = 1f;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class WrapuiScrN : MonoBehaviour
+public class WrapUI : MonoBehaviour
 {
     private const int CATEGORIES_VISIBLE = 5;
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Игровое время: масштаб времени и пауза.
-public static class TmngrScr
+public static class TimeManager
 {
     static float scaleTime = 1f;
     static bool paused;

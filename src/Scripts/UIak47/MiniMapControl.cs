@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-public class NMMCtrlN : MonoBehaviour
+public class MiniMapControl : MonoBehaviour
 {
     public GameObject UIElement;
 

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public abstract class IPanelElementUI : MonoBehaviour
+public abstract class PanelElementUI : MonoBehaviour
 {
 	[HideInInspector]
 	public int ID;
