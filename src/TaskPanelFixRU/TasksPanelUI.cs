@@ -13,7 +13,7 @@ public class TasksPanelUI : MonoBehaviour
 	void Awake()
 	{
 		MissionTaskPanel.Init( this );
-		SetBtnText5();
+		TranslateLabels();
 	}
 
 	void Update()
@@ -25,7 +25,7 @@ public class TasksPanelUI : MonoBehaviour
 
 	#region Private Method
 
-	void SetBtnText5()
+	void TranslateLabels()
 	{
 		Text[] Text1 = Object.FindObjectsOfType<Text>();
 		bool state;
@@ -184,11 +184,11 @@ public class TasksPanelUI : MonoBehaviour
 			if (NotAvailableMission.activeSelf == false)
 			{
 				NotAvailableMission.SetActive(true);
-				SetBtnText5();
+				TranslateLabels();
 			}
 			MissionTaskPanel.Hide();
 		}
-		SetBtnText5();
+		TranslateLabels();
 	}
 
 	public void ClickRestartButton()

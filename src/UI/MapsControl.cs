@@ -82,8 +82,8 @@ public class MapsControl : MonoBehaviour
 	void Update()
 	{
 		UpdateShowInterstitalAd ();
-		SetBtnText5 ();
-		SetBtnText6 ();
+		TranslateLabels ();
+		TranslateItemNames ();
 		OnExitGame (); 
         
        
@@ -108,7 +108,7 @@ public class MapsControl : MonoBehaviour
 
 
 
-	private void SetBtnText6()
+	private void TranslateItemNames()
 	{
 		Text[] _texts = FindObjectsOfType (typeof(Text)) as Text[];
 		
@@ -187,7 +187,7 @@ public class MapsControl : MonoBehaviour
 			}
 		}
 	}
-	private void SetBtnText5()
+	private void TranslateLabels()
 	{
 		Text[] _texts = FindObjectsOfType (typeof(Text)) as Text[];
 

@@ -3,10 +3,10 @@ using UnityEngine.UI;
 
 public class LegendPanelControl : MonoBehaviour
 {
-    Vector3[] vecPos = new Vector3[] { new Vector3(131f, -80f, 0f), new Vector3(-131f, -80f, 0f) };
-    private Button wrpBTN;
+    Vector3[] positions = new Vector3[] { new Vector3(131f, -80f, 0f), new Vector3(-131f, -80f, 0f) };
+    private Button button;
 
-    int curPanSt;
+    int panelState;
 
     public Sprite[] LegendButtonSprites;
     public RectTransform currentRect;
@@ -17,11 +17,11 @@ public class LegendPanelControl : MonoBehaviour
 
     void Awake()
     {
-        wrpBTN = GetComponent<Button>();
+        button = GetComponent<Button>();
 
-        if (wrpBTN != null)
+        if (button != null)
         {
-            wrpBTN.onClick.AddListener(SetPanel);
+            button.onClick.AddListener(SetPanel);
         }
         else
         {
@@ -42,22 +42,22 @@ public class LegendPanelControl : MonoBehaviour
     {
         if (nowMoving)
         {
-            if (curPanSt == 0)
+            if (panelState == 0)
             {
                 currentRect.Translate(currSpeed, 0f, 0f);
 
-                if (currentRect.anchoredPosition.x >= vecPos[curPanSt].x)
+                if (currentRect.anchoredPosition.x >= positions[panelState].x)
                 {
-                    currentRect.anchoredPosition = vecPos[curPanSt];
+                    currentRect.anchoredPosition = positions[panelState];
                     nowMoving = false;
                 }
             }
             else {
                 currentRect.Translate(-currSpeed, 0f, 0f);
 
-                if (currentRect.anchoredPosition.x <= vecPos[curPanSt].x)
+                if (currentRect.anchoredPosition.x <= positions[panelState].x)
                 {
-                    currentRect.anchoredPosition = vecPos[curPanSt];
+                    currentRect.anchoredPosition = positions[panelState];
                     nowMoving = false;
                 }
             }
@@ -66,17 +66,17 @@ public class LegendPanelControl : MonoBehaviour
 
     public void SetPanel()
     {
-        curPanSt = (curPanSt != 0) ? 0 : 1;
-        wrpBTN.image.sprite = LegendButtonSprites[curPanSt];
+        panelState = (panelState != 0) ? 0 : 1;
+        button.image.sprite = LegendButtonSprites[panelState];
         nowMoving = true;
     }
 
     public void DisablePanel()
     {
-        currentRect.anchoredPosition = vecPos[0];
-        curPanSt = 0;
-        if (wrpBTN != null)
-            wrpBTN.image.sprite = LegendButtonSprites[curPanSt];
+        currentRect.anchoredPosition = positions[0];
+        panelState = 0;
+        if (button != null)
+            button.image.sprite = LegendButtonSprites[panelState];
         nowMoving = false;
     }
 }

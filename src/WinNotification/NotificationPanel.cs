@@ -13,15 +13,15 @@ public class NotificationPanel : MonoBehaviour
     public RectTransform AchievmentMessageRect;
     public RectTransform ParentPanelRect;
 
-    Text achTXT_MSG = null;
+    Text messageText = null;
 
     /*For Calculations*/
-    private float flX;
+    private float opening;
     private float flDelt;
-    private float flLenx;
-    private float fdY;
-    private float fdeltY;
-    private float initWn;
+    private float edgeWidth;
+    private float wayLeft;
+    private float panelHeight;
+    private float scaledWay;
 
     [Header("Handle:")]
     public bool isMissionPanel;
@@ -36,26 +36,26 @@ public class NotificationPanel : MonoBehaviour
 
     public float wayY = 160f;
 
-    float itSpeedMaxN = 200.0f;
-    float itTimerN = 10.0f;
-    float countN = 150f;
+    float speed = 200.0f;
+    float viewTimer = 10.0f;
+    float maxOpening = 150f;
     #endregion
 
     #region Unity Methods
     void Awake()
     {
-        achTXT_MSG = AchievmentMessageRect.GetComponent<Text>();
-        achTXT_MSG.enabled = false;
+        messageText = AchievmentMessageRect.GetComponent<Text>();
+        messageText.enabled = false;
 
-        fdeltY = CenterRect.sizeDelta.y;
-        flLenx = RightEdgeRect.sizeDelta.x;
+        panelHeight = CenterRect.sizeDelta.y;
+        edgeWidth = RightEdgeRect.sizeDelta.x;
 
         leftIniPos = LeftEdgeRect.localPosition;
         rightIniPos = RightEdgeRect.localPosition;
 
-        countN = Screen.width / 6;
+        maxOpening = Screen.width / 6;
 
-        initWn = wayY * (Screen.width / MAX_SCREEN_WIDTH);
+        scaledWay = wayY * (Screen.width / MAX_SCREEN_WIDTH);
     }
 
     void Start()
@@ -77,35 +77,35 @@ public class NotificationPanel : MonoBehaviour
             switch (state)
             {
                 case PanelState.MOVE_APPEREANCE:
-                    flDelt = (-1.0f * itSpeedMaxN) * Time.deltaTime;
-                    if (Mathf.Abs(flDelt) > fdY) flDelt = -fdY;
-                    fdY += flDelt;
+                    flDelt = (-1.0f * speed) * Time.deltaTime;
+                    if (Mathf.Abs(flDelt) > wayLeft) flDelt = -wayLeft;
+                    wayLeft += flDelt;
                     CenterRect.Translate(0.0f, flDelt, 0.0f);
-                    if (fdY <= 0.0f) state = PanelState.WIDENING;
+                    if (wayLeft <= 0.0f) state = PanelState.WIDENING;
                     break;
 
                 case PanelState.SQUEEZE:
-                    flDelt = (itSpeedMaxN) * Time.deltaTime;
+                    flDelt = (speed) * Time.deltaTime;
                     ChangeSize(flDelt, false);
-                    if (flX <= 0.0f)
+                    if (opening <= 0.0f)
                     {
                         CenterRect.sizeDelta = Vector2.zero;
-                        fdY = initWn;
-                        achTXT_MSG.enabled = false;
+                        wayLeft = scaledWay;
+                        messageText.enabled = false;
 
                         state = PanelState.MOVE_HIDING;
                     }
                     break;
 
                 case PanelState.WIDENING:
-                    flDelt = (itSpeedMaxN) * Time.deltaTime;
+                    flDelt = (speed) * Time.deltaTime;
                     ChangeSize(flDelt, true);
-                    if (flX >= countN)
+                    if (opening >= maxOpening)
                     {
-                        achTXT_MSG.enabled = true;
+                        messageText.enabled = true;
                         if (!isMissionPanel)
                         {
-                            itTimerN = 5.0f; state = PanelState.VIEWED;
+                            viewTimer = 5.0f; state = PanelState.VIEWED;
                         }
                         else
                         {
@@ -115,20 +115,20 @@ public class NotificationPanel : MonoBehaviour
                     break;
 
                 case PanelState.VIEWED:
-                    itTimerN -= Time.deltaTime;
-                    if (itTimerN <= 0.0f)
+                    viewTimer -= Time.deltaTime;
+                    if (viewTimer <= 0.0f)
                     {
-                        achTXT_MSG.enabled = false;
+                        messageText.enabled = false;
                         state = PanelState.SQUEEZE;
                     }
                     break;
 
                 case PanelState.MOVE_HIDING:
-                    flDelt = (1.0f * itSpeedMaxN) * Time.deltaTime;
-                    if (flDelt > fdY) flDelt = fdY;
-                    fdY -= flDelt;
+                    flDelt = (1.0f * speed) * Time.deltaTime;
+                    if (flDelt > wayLeft) flDelt = wayLeft;
+                    wayLeft -= flDelt;
                     CenterRect.Translate(0.0f, flDelt, 0.0f);
-                    if (fdY <= 0.0f) state = PanelState.WAIT;
+                    if (wayLeft <= 0.0f) state = PanelState.WAIT;
                     break;
 
                 default:
@@ -140,16 +140,16 @@ public class NotificationPanel : MonoBehaviour
 
     void ChangeSize(float dt, bool isWidening)
     {
-        if (!isWidening && dt > flX) dt = flX;
+        if (!isWidening && dt > opening) dt = opening;
 
-        flX += (!isWidening) ? -dt : dt;
+        opening += (!isWidening) ? -dt : dt;
 
         RightEdgeRect.Translate(((!isWidening) ? -dt : dt), 0.0f, 0.0f);
         LeftEdgeRect.Translate(((!isWidening) ? dt : -dt), 0.0f, 0.0f);
 
-        CenterRect.sizeDelta = new Vector2((RightEdgeRect.localPosition.x - LeftEdgeRect.localPosition.x) - flLenx, fdeltY);
+        CenterRect.sizeDelta = new Vector2((RightEdgeRect.localPosition.x - LeftEdgeRect.localPosition.x) - edgeWidth, panelHeight);
 
-        AchievmentMessageRect.sizeDelta = new Vector2(CenterRect.sizeDelta.x * 0.8f, fdeltY * 0.8f);
+        AchievmentMessageRect.sizeDelta = new Vector2(CenterRect.sizeDelta.x * 0.8f, panelHeight * 0.8f);
         AchievmentMessageRect.Translate(((!isWidening) ? -dt : dt) / 2.0f, 0.0f, 0.0f);
     }
     #endregion
@@ -161,7 +161,7 @@ public class NotificationPanel : MonoBehaviour
 
     public void SetPanelText(string text)
     {
-        achTXT_MSG.text = text;
+        messageText.text = text;
     }
 
     public void StartPanel()
@@ -173,9 +173,9 @@ public class NotificationPanel : MonoBehaviour
             {
                 float waytoP = ParentPanelRect.localPosition.y - CenterRect.localPosition.y;
                 if (waytoP < 0) waytoP = -waytoP;
-                initWn = (wayY + waytoP * 0.8f) * (Screen.width / MAX_SCREEN_WIDTH);
+                scaledWay = (wayY + waytoP * 0.8f) * (Screen.width / MAX_SCREEN_WIDTH);
             }
-            fdY = initWn;
+            wayLeft = scaledWay;
         }
 
 
@@ -186,6 +186,6 @@ public class NotificationPanel : MonoBehaviour
         RightEdgeRect.localPosition = rightIniPos;
         LeftEdgeRect.localPosition = leftIniPos;
         state = PanelState.WIDENING;
-        flX = 0;
+        opening = 0;
     }
 }

@@ -18,11 +18,11 @@ public class QuestCountdownPanel : MonoBehaviour
     [Header("Sprites:")]
     public Sprite[] MissionSprites;
 
-    float iniSlidTim;
-    float crntTime;
-    float crntPrgss;
+    float totalTime;
+    float timeLeft;
+    float progress;
 
-    float needUpdN;
+    float targetProgress;
 
     bool isQuestBegin;
 
@@ -49,14 +49,14 @@ public class QuestCountdownPanel : MonoBehaviour
     {
         MissionTimeSlider.value = 1f;
 
-        iniSlidTim = time;
-        crntTime = time;
+        totalTime = time;
+        timeLeft = time;
 
-        needUpdN = val;
-        crntPrgss = 0;
+        targetProgress = val;
+        progress = 0;
 
-        MissionProgressSlider.value = crntPrgss / needUpdN;
-        MissionProgressText.text = crntPrgss.ToString("0") + "/" + needUpdN.ToString("#0");
+        MissionProgressSlider.value = progress / targetProgress;
+        MissionProgressText.text = progress.ToString("0") + "/" + targetProgress.ToString("#0");
 
         QuestPanel.SetActive(true);
 
@@ -69,16 +69,16 @@ public class QuestCountdownPanel : MonoBehaviour
         int minutes;
         int seconds;
 
-        while (crntTime > 0f)
+        while (timeLeft > 0f)
         {
             yield return new WaitForSeconds(0.1f);
 
-            crntTime -= 0.1f;
+            timeLeft -= 0.1f;
 
-            minutes = (int)crntTime / 60;
-            seconds = (int)crntTime % 60;
+            minutes = (int)timeLeft / 60;
+            seconds = (int)timeLeft % 60;
 
-            MissionTimeSlider.value = crntTime / iniSlidTim;
+            MissionTimeSlider.value = timeLeft / totalTime;
             MissionTimeText.text =
                 ((minutes < 10) ? "0" + minutes.ToString("0") : minutes.ToString("00"))
                 +
@@ -86,17 +86,17 @@ public class QuestCountdownPanel : MonoBehaviour
                 +
                 ((seconds < 10) ? "0" + seconds.ToString("0") : seconds.ToString("00"));
 
-            MissionProgressSlider.value = crntPrgss / needUpdN;
-            MissionProgressText.text = crntPrgss.ToString("0") + "/" + needUpdN.ToString("#0");
+            MissionProgressSlider.value = progress / targetProgress;
+            MissionProgressText.text = progress.ToString("0") + "/" + targetProgress.ToString("#0");
 
-            if (crntPrgss >= needUpdN)
+            if (progress >= targetProgress)
             {
                 Debug.LogError("Congratulations!");
                 isQuestBegin = false;
                 break;
             }
 
-            if (crntTime <= 0.0f)
+            if (timeLeft <= 0.0f)
             {
                 Debug.LogError("Fail, fuckin bastard!");
                 isQuestBegin = false;

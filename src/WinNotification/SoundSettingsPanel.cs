@@ -13,16 +13,16 @@ public class SoundSettingsPanel : MonoBehaviour
     void OnEnable()
     {
         CheckUI();
-		SetBtnText5();
+		TranslateLabels();
     }
 
     void Update()
     {
         CheckUI();
-		SetBtnText5();
+		TranslateLabels();
     }
 
-    void SetBtnText5()
+    void TranslateLabels()
 	{
 		Text[] Text1 = Object.FindObjectsOfType<Text>();
 		bool state;
@@ -171,7 +171,7 @@ public class SoundSettingsPanel : MonoBehaviour
         float musicVal = AudioController.MusicVolume;
         MusicOnButton.SetActive(musicVal > 0);
         MusicOffButton.SetActive(musicVal == 0);
-        SetBtnText5();
+        TranslateLabels();
     }
 
     public void SwitchSound()

@@ -27,7 +27,7 @@ public class UIPausePanel : MonoBehaviour
 
     void Update()
     {
-        SetBtnText5();
+        TranslateLabels();
     }
 
     void ShowPausePanel(int id, bool state)
@@ -56,10 +56,10 @@ public class UIPausePanel : MonoBehaviour
             Activity(id,IsEnable);
         }
 
-        SetBtnText5();
+        TranslateLabels();
     }
 
-    void SetBtnText5()
+    void TranslateLabels()
     {
         Text[] textlist = FindObjectsOfType<Text>();
          
@@ -233,7 +233,7 @@ public class UIPausePanel : MonoBehaviour
             Elements[id].Active(status);
         }
 
-        SetBtnText5();
+        TranslateLabels();
     }
 
     void Active(bool state)
@@ -274,6 +274,6 @@ public class UIPausePanel : MonoBehaviour
             Elements[i].Active(false);
         }
         Active(true);
-        SetBtnText5();
+        TranslateLabels();
     }
 }

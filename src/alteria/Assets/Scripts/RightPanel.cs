@@ -42,10 +42,10 @@ public class RightPanel : MonoBehaviour
 	public void OpenOrCloseSettings(bool active)
 	{
 		SettingsPanel.SetActive (active);
-		SetBtnText5 ();
+		TranslateLabels ();
 	}
 
-	private void SetBtnText5()
+	private void TranslateLabels()
     {
         Text[] temp = FindObjectsOfType<Text>();
         for (int i = 0; i < temp.Length; i++)

@@ -7,23 +7,23 @@ public class TabButton : MonoBehaviour, IPointerClickHandler
 {
     public System.Action<TabButton> ButtonPressed;
 
-    private Image btnIMG;
+    private Image buttonImage;
     public GameObject Panel;
     public Sprite SpriteON;
     public Sprite SpriteOff;
 
-    private bool st;
-    private bool initIT = false;
+    private bool isOn;
+    private bool initialized = false;
 
     void Awake()
     {
         Init();
-        SetBtnText5();
+        TranslateLabels();
     }
 
 
 
-    void SetBtnText5()
+    void TranslateLabels()
     {
         Text[] t = FindObjectsOfType<Text>();
 
@@ -168,11 +168,11 @@ public class TabButton : MonoBehaviour, IPointerClickHandler
 
     public void Init()
     {
-        if (!initIT)
+        if (!initialized)
         {
-            initIT = true;
-            btnIMG = GetComponent<Image>();
-            btnIMG.sprite = st ? SpriteON : SpriteOff;
+            initialized = true;
+            buttonImage = GetComponent<Image>();
+            buttonImage.sprite = isOn ? SpriteON : SpriteOff;
             if (Panel != null)
             {
                 Panel.SetActive(false);
@@ -182,15 +182,15 @@ public class TabButton : MonoBehaviour, IPointerClickHandler
 
     public void OnClick()
     {
-        if (st)
+        if (isOn)
         {
             return;
         }
-        if (!initIT)
+        if (!initialized)
         {
             Init();
         }
-        st = true;
+        isOn = true;
         if (Panel != null)
         {
             Panel.SetActive(true);
@@ -199,30 +199,30 @@ public class TabButton : MonoBehaviour, IPointerClickHandler
         {
             ButtonPressed(this);
         }
-        btnIMG.sprite = st ? SpriteON : SpriteOff;
+        buttonImage.sprite = isOn ? SpriteON : SpriteOff;
 
-        SetBtnText5();
+        TranslateLabels();
     }
 
     public void ClosePanel()
     {
 
-        if (!st)
+        if (!isOn)
         {
             return;
         }
-        if (!initIT)
+        if (!initialized)
         {
             Init();
         }
 
-        st = false;
+        isOn = false;
 
         if (Panel != null)
         {
             Panel.SetActive(false);
         }
-        btnIMG.sprite = st ? SpriteON : SpriteOff;
+        buttonImage.sprite = isOn ? SpriteON : SpriteOff;
     }
 
     public void OnPointerClick(PointerEventData eventData)

@@ -14,7 +14,7 @@ public class TabButtonsControl : PanelElementUI
 
     void Awake()
     {
-        Signing();
+        Subscribe();
     }
 
     void OnEnable()
@@ -29,7 +29,7 @@ public class TabButtonsControl : PanelElementUI
 
     }
 
-    private void Signing()
+    private void Subscribe()
     {
         count = TabButtons.Length;
 

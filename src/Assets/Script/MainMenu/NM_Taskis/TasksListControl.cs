@@ -13,21 +13,21 @@ public class TasksListControl : MonoBehaviour
     public Text ButtonOrderText;
     public RectTransform ButtonOrderTransform;
 
-    private string[] engTypesN = new string[] { "ACTIVE", "COMPLETE", "ALL"};
-    private string[] rusTypeN = new string[] { "АКТИВНЫЕ", "ЗАВЕРШЕННЫЕ", "ВСЕ" };
+    private string[] englishModeNames = new string[] { "ACTIVE", "COMPLETE", "ALL"};
+    private string[] russianModeNames = new string[] { "АКТИВНЫЕ", "ЗАВЕРШЕННЫЕ", "ВСЕ" };
 
-    private string[] engOrdersN = new string[] { "ASCENDING", "DESCENDING"};
-    private string[] rusOrdersN = new string[] { "ПО ВОЗРАСТАНИЮ", "ПО УБЫВАНИЮ" };
+    private string[] englishOrderNames = new string[] { "ASCENDING", "DESCENDING"};
+    private string[] russianOrderNames = new string[] { "ПО ВОЗРАСТАНИЮ", "ПО УБЫВАНИЮ" };
 
     //Sort:
     private enum SortMode { ACTIVE, COMPLETE, ALL }
     private SortMode Mode;
     private enum OrderMode { ASC, DESC }
     private OrderMode Order;
-    private int crntMod;
-    private int modCount;
+    private int modeIndex;
+    private int modeCount;
     //Constants
-    private float flSomeN = 320;
+    private float viewWidth = 320;
 
     public List<TaskInfoView> taskViews;
     public List<TasksModel> taskModels;
@@ -44,7 +44,7 @@ public class TasksListControl : MonoBehaviour
     public Dropdown CategoriesDropdown;
     void Awake()
     {
-        modCount = System.Enum.GetValues(typeof(SortMode)).Length;
+        modeCount = System.Enum.GetValues(typeof(SortMode)).Length;
         
         GenerateData();
 		
@@ -65,12 +65,12 @@ public class TasksListControl : MonoBehaviour
 
     public void ChangeSortMode()
     {
-        crntMod++;
-        if (crntMod >= modCount)
+        modeIndex++;
+        if (modeIndex >= modeCount)
         {
-            crntMod = 0;
+            modeIndex = 0;
         }
-        Mode = (SortMode)crntMod;
+        Mode = (SortMode)modeIndex;
         ViewCurrentMode();
 
         SetCurrentModeText();
@@ -79,7 +79,7 @@ public class TasksListControl : MonoBehaviour
 
     private void SetCurrentModeText()
     {
-        TasksModeText.text = !StaticData.RUL ? engTypesN[crntMod] : rusTypeN[crntMod];
+        TasksModeText.text = !StaticData.RUL ? englishModeNames[modeIndex] : russianModeNames[modeIndex];
     }
 
     private void ViewCurrentMode()
@@ -101,12 +101,12 @@ public class TasksListControl : MonoBehaviour
 
     private void CheckNextMode()
     {
-        int crnt = crntMod + 1;
-        if (crnt >= modCount)
+        int nextMode = modeIndex + 1;
+        if (nextMode >= modeCount)
         {
-            crnt = 0;
+            nextMode = 0;
         }
-        ChangeModeButtonText.text = !StaticData.RUL ? engTypesN[crnt] : rusTypeN[crnt];
+        ChangeModeButtonText.text = !StaticData.RUL ? englishModeNames[nextMode] : russianModeNames[nextMode];
     }
 
     
@@ -185,7 +185,7 @@ public class TasksListControl : MonoBehaviour
         {
             if (tView.gameObject.activeSelf)
             {
-                tView.SetPosition((hoverPosition + 0.5f) * flSomeN + 10f);
+                tView.SetPosition((hoverPosition + 0.5f) * viewWidth + 10f);
                 hoverPosition++;
             }
         }
@@ -193,12 +193,12 @@ public class TasksListControl : MonoBehaviour
 
     private void SetOrderText()
     {
-        ButtonOrderText.text = !StaticData.RUL ? engOrdersN[(int)Order] : rusOrdersN[(int)Order];
+        ButtonOrderText.text = !StaticData.RUL ? englishOrderNames[(int)Order] : russianOrderNames[(int)Order];
     }
 
     private void SetContentHeight(int nums)
     {
-        ContentTransform.sizeDelta = new Vector2(flSomeN * nums, ContentTransform.sizeDelta.y);
+        ContentTransform.sizeDelta = new Vector2(viewWidth * nums, ContentTransform.sizeDelta.y);
     }
 
     private void GenerateData()
@@ -249,7 +249,7 @@ public class TasksListControl : MonoBehaviour
             }
 
             view.transform.SetParent(ContentTransform);
-            view.SetPosition(new Vector2((i + 0.5f) * flSomeN + 10f, ContentTransform.sizeDelta.y * 0.5f + 10f));
+            view.SetPosition(new Vector2((i + 0.5f) * viewWidth + 10f, ContentTransform.sizeDelta.y * 0.5f + 10f));
             
             view.transform.localScale = Vector3.one;
             view.gameObject.SetActive(true);

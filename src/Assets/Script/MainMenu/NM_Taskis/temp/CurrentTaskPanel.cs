@@ -23,7 +23,7 @@ public class CurrentTaskPanel : MonoBehaviour
     public Sprite[] MissionSprites;
 
 
-    private bool itQuestStartN;
+    private bool questStarted;
 
     void Awake()
     {
@@ -34,9 +34,9 @@ public class CurrentTaskPanel : MonoBehaviour
     void OnEnable()
     {
         
-        if (!itQuestStartN)
+        if (!questStarted)
         {
-            itQuestStartN = true;
+            questStarted = true;
 
         }
 

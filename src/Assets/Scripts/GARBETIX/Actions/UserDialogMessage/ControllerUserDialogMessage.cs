@@ -37,7 +37,7 @@ namespace UserDialogMessage
         private void Start ()
         {
             UIUserDialogMessagePanel.ButtonStatus += OnButtonsStatus;           
-            InitKostili(); 
+            InitMessages(); 
             
         }		
 
@@ -72,7 +72,7 @@ namespace UserDialogMessage
             }
         }
 
-        void InitKostili()
+        void InitMessages()
         {
             PlCtrl.I.PlayerTarget.LifeControl.OnChangeHealth += OnChangeHealth;
             PlCtrl.I.PlayerTarget.LifeControl.OnChangeArmor += OnChangeArmor;
