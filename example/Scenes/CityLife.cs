@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public static partial class Scenes
 {
     // The road loop: corners of the rectangle the traffic lanes run around (counter-clockwise).
-    static readonly Vector3[] LRoad = { new Vector3(-40f, 0f, 40f), new Vector3(40f, 0f, 40f), new Vector3(40f, 0f, 100f), new Vector3(-40f, 0f, 100f) };
+    static readonly Vector3[] RoadLoop = { new Vector3(-40f, 0f, 40f), new Vector3(40f, 0f, 40f), new Vector3(40f, 0f, 100f), new Vector3(-40f, 0f, 100f) };
 
     static partial void CityLife(CityScene city)
     {
@@ -20,20 +20,20 @@ public static partial class Scenes
         var lanes = new TSLaneInfo[4];
         for (int i = 0; i < 4; i++)
         {
-            Vector3 a = LRoad[i], b = LRoad[(i + 1) % 4], dir = (b - a).normalized;
-            lanes[i] = new TSLaneInfo { maxSpeed = 30f, points = LPoints(a + dir * 4f, b - dir * 4f) };
-            Vector3 next = b + (LRoad[(i + 2) % 4] - b).normalized * 4f;
-            lanes[i].connectors = new[] { new TSLaneConnector { points = LPoints(b - dir * 2f, b, next) } };
+            Vector3 a = RoadLoop[i], b = RoadLoop[(i + 1) % 4], dir = (b - a).normalized;
+            lanes[i] = new TSLaneInfo { maxSpeed = 30f, points = LanePoints(a + dir * 4f, b - dir * 4f) };
+            Vector3 next = b + (RoadLoop[(i + 2) % 4] - b).normalized * 4f;
+            lanes[i].connectors = new[] { new TSLaneConnector { points = LanePoints(b - dir * 2f, b, next) } };
         }
         traffic.lanes = lanes;
         city.Traffic = traffic;
-        LCar("TrafficCar1", traffic.transform, new Vector3(-30f, 0f, 40f), 90f, false);
-        LCar("TrafficCar2", traffic.transform, new Vector3(-10f, 0f, 40f), 90f, false);
-        LCar("PoliceCar", traffic.transform, new Vector3(40f, 0f, 70f), 0f, true);
+        TrafficCar("TrafficCar1", traffic.transform, new Vector3(-30f, 0f, 40f), 90f, false);
+        TrafficCar("TrafficCar2", traffic.transform, new Vector3(-10f, 0f, 40f), 90f, false);
+        TrafficCar("PoliceCar", traffic.transform, new Vector3(40f, 0f, 70f), 0f, true);
 
         // Sidewalks: two lanes along the street, each end leading to the other lane.
         var walk = new GameObject("Sidewalks").AddComponent<MTLCtrlN>();
-        walk.lanes = new[] { LWalkLane(0, new Vector3(-20f, 0f, 8f), new Vector3(20f, 0f, 8f)), LWalkLane(1, new Vector3(20f, 0f, -8f), new Vector3(-20f, 0f, -8f)) };
+        walk.lanes = new[] { WalkLane(0, new Vector3(-20f, 0f, 8f), new Vector3(20f, 0f, 8f)), WalkLane(1, new Vector3(20f, 0f, -8f), new Vector3(-20f, 0f, -8f)) };
         walk.lanes[0].lanesFromEnd = new[] { new LaneController.LaneToLane { NumTargetLane = 1, NumTargetPoint = 0 } };
         walk.lanes[0].lanesFromStart = new[] { new LaneController.LaneToLane { NumTargetLane = 1, NumTargetPoint = 8 } };
         walk.lanes[1].lanesFromEnd = new[] { new LaneController.LaneToLane { NumTargetLane = 0, NumTargetPoint = 0 } };
@@ -49,12 +49,12 @@ public static partial class Scenes
         new GameObject("WorldMeta").AddComponent<WMetaCtrlN>();
         for (int i = 0; i < 3; i++)
         {
-            var walker = LActor("Pedestrian" + i, new Vector3(-15f + 15f * i, 0f, 8f), "AI");
+            var walker = LifeActor("Pedestrian" + i, new Vector3(-15f + 15f * i, 0f, 8f), "AI");
             walker.AddComponent<NpcCtrlN>().Blood = walker.GetComponentInChildren<ParticleSystem>();
         }
 
         // Police: the controller with its cop prefab, the stars on the HUD.
-        EngineHost.RegisterPrefab("Life/Cop", () => LNpcPrefab("Cop", "AI", typeof(CopNPC)));
+        EngineHost.RegisterPrefab("Life/Cop", () => NpcPrefab("Cop", "AI", typeof(CopNPC)));
         var police = new GameObject("PoliceController").AddComponent<CopContrlN>();
         police.PolicePrefabs = new[] { Resources.Load<GameObject>("Life/Cop") };
         var starsGo = new GameObject("CopStars", typeof(RectTransform));
@@ -75,7 +75,7 @@ public static partial class Scenes
         // Gangs: the bandit prefab (walkers start at its place) and the band start points.
         EngineHost.RegisterPrefab("Life/Bandit", () =>
         {
-            var bandit = LNpcPrefab("Bandit", "AI", typeof(BandCtrlScrN));
+            var bandit = NpcPrefab("Bandit", "AI", typeof(BandCtrlScrN));
             bandit.transform.position = new Vector3(-20f, 0f, -8f);
             var icon = new GameObject("AgressiveIcon");
             icon.transform.SetParent(bandit.transform, false);
@@ -103,7 +103,7 @@ public static partial class Scenes
     }
 
     // Lane points every 2 m through the given corners (the asset's baked lane data).
-    static TSPoints[] LPoints(params Vector3[] corners)
+    static TSPoints[] LanePoints(params Vector3[] corners)
     {
         var points = new List<TSPoints>();
         for (int c = 0; c + 1 < corners.Length; c++)
@@ -117,7 +117,7 @@ public static partial class Scenes
         return points.ToArray();
     }
 
-    static LaneController LWalkLane(int id, Vector3 from, Vector3 to)
+    static LaneController WalkLane(int id, Vector3 from, Vector3 to)
     {
         var lane = new LaneController { ID = id, CountPoints = 9, points = new Vector3[9] };
         for (int k = 0; k < 9; k++)
@@ -126,7 +126,7 @@ public static partial class Scenes
     }
 
     // A traffic car as the car prefabs hold it (blank model).
-    static GameObject LCar(string name, Transform parent, Vector3 pos, float yaw, bool police)
+    static GameObject TrafficCar(string name, Transform parent, Vector3 pos, float yaw, bool police)
     {
         var car = new GameObject(name);
         car.tag = "TrafficCar";
@@ -140,24 +140,24 @@ public static partial class Scenes
         car.AddComponent<AboutCar>();
         var details = car.AddComponent<CarDetails>();
         details.ID = police ? 18 : 2; // car_info: Police2, Green Sun (paint and wreck)
-        var body = DBody(car);
+        var body = VehicleBody(car);
         details.ModelRenderer = body.GetComponent<MeshRenderer>();
         details.Doors = new Transform[4];
         for (int i = 0; i < 4; i++)
-            details.Doors[i] = LChild(car, "Door" + i, new Vector3(i % 2 == 0 ? -1.2f : 1.2f, 0f, i < 2 ? 0.5f : -0.5f)).transform;
+            details.Doors[i] = LifeChild(car, "Door" + i, new Vector3(i % 2 == 0 ? -1.2f : 1.2f, 0f, i < 2 ? 0.5f : -0.5f)).transform;
         details.Police = police;
-        DSet(car.AddComponent<CrLScrN>(), "VisualEngineEffect", LChild(car, "Engine", new Vector3(0f, 0.8f, 1.8f)).transform);
+        SetVehicleField(car.AddComponent<CrLScrN>(), "VisualEngineEffect", LifeChild(car, "Engine", new Vector3(0f, 0.8f, 1.8f)).transform);
         var controller = car.AddComponent<CarCtrlStyleTGA>();
-        controller.FrontLeft.WCTransform = LChild(car, "WheelFL", new Vector3(-0.9f, 0.4f, 1.4f)).transform;
+        controller.FrontLeft.WCTransform = LifeChild(car, "WheelFL", new Vector3(-0.9f, 0.4f, 1.4f)).transform;
         controller.deformableMeshFilters = new[] { body.GetComponent<MeshFilter>() };
         car.AddComponent<TsNavN>();
         var ai = car.AddComponent<TScarsAITraff>();
-        ai.playerSensor = LChild(car, "PlayerSensor", Vector3.zero).AddComponent<BoxCollider>();
+        ai.playerSensor = LifeChild(car, "PlayerSensor", Vector3.zero).AddComponent<BoxCollider>();
         ai.playerSensor.size = Vector3.one * 0.5f;
         return car;
     }
 
-    static GameObject LChild(GameObject parent, string name, Vector3 localPos)
+    static GameObject LifeChild(GameObject parent, string name, Vector3 localPos)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
@@ -166,7 +166,7 @@ public static partial class Scenes
     }
 
     // A walking actor: body, physics, animator, AI navigation, health, fists; he drops money when killed.
-    static GameObject LActor(string name, Vector3 pos, string tag)
+    static GameObject LifeActor(string name, Vector3 pos, string tag)
     {
         var go = new GameObject(name);
         go.tag = tag;
@@ -186,20 +186,20 @@ public static partial class Scenes
         var ai = go.AddComponent<ImprovedAICharacterControl>();
         ai.Agent = go.AddComponent<NavMeshAgent>();
         ai.Character = about;
-        LChild(go, "Blood", Vector3.zero).AddComponent<ParticleSystem>();
-        LChild(go, "Body", Vector3.zero).AddComponent<SkinnedMeshRenderer>();
-        WpFist("FistR", go, 0.15f, 0.8f);
-        WpFist("FistL", go, -0.15f, 0.4f);
+        LifeChild(go, "Blood", Vector3.zero).AddComponent<ParticleSystem>();
+        LifeChild(go, "Body", Vector3.zero).AddComponent<SkinnedMeshRenderer>();
+        WeaponFist("FistR", go, 0.15f, 0.8f);
+        WeaponFist("FistL", go, -0.15f, 0.4f);
         return go;
     }
 
     // Cop and bandit prefabs: an actor with a pistol in hand.
-    static GameObject LNpcPrefab(string name, string tag, System.Type npc)
+    static GameObject NpcPrefab(string name, string tag, System.Type npc)
     {
-        var go = LActor(name, Vector3.zero, tag);
-        var gun = LChild(go, "Pistol", new Vector3(0.3f, 1.2f, 0.3f)).AddComponent<PropertiesWeapon>();
+        var go = LifeActor(name, Vector3.zero, tag);
+        var gun = LifeChild(go, "Pistol", new Vector3(0.3f, 1.2f, 0.3f)).AddComponent<PropertiesWeapon>();
         gun.Type = WeaponsKinds.DefaultPistol;
-        gun.ViewEffect = LChild(gun.gameObject, "Flash", Vector3.zero);
+        gun.ViewEffect = LifeChild(gun.gameObject, "Flash", Vector3.zero);
         gun.Data = go.AddComponent<WeapDatN>();
         gun.Data.AS = go.AddComponent<AudioSource>();
         var walker = (WlkrMainCtrl)go.AddComponent(npc);

@@ -53,26 +53,26 @@ public static partial class Scenes
         canvas.worldCamera = cam.GetComponent<Camera>();
         city.Canvas = canvasGo;
 
-        var pad = BUiObject("TouchPad", canvasGo).AddComponent<TouchPad>();
-        pad.TouchAreas = new[] { BUiImage("TouchAreaFull", pad.gameObject), BUiImage("TouchAreaSmall", pad.gameObject) };
+        var pad = HudObject("TouchPad", canvasGo).AddComponent<TouchPad>();
+        pad.TouchAreas = new[] { HudImage("TouchAreaFull", pad.gameObject), HudImage("TouchAreaSmall", pad.gameObject) };
         var freeLook = rig.AddComponent<FreeLookCam>();
-        BSetField(freeLook, "TPad", pad);
-        BSetField(freeLook, "m_TurnSmoothing", 10f);
+        SetField(freeLook, "TPad", pad);
+        SetField(freeLook, "m_TurnSmoothing", 10f);
         city.Camera = cam;
         city.CameraRig = freeLook;
 
-        BUiImage("Joystick", canvasGo).AddComponent<MobileJoystick>();
+        HudImage("Joystick", canvasGo).AddComponent<MobileJoystick>();
 
-        var panelGo = BUiObject("UIGamePanel", canvasGo);
+        var panelGo = HudObject("UIGamePanel", canvasGo);
         var panel = panelGo.AddComponent<UIGamePanel>();
-        var attack = BUiObject("AttackButtons", panelGo).AddComponent<UIPointerDownUpElements>();
-        attack.Elements = new[] { BUiImage("Attack", attack.gameObject).GetComponent<Image>() };
+        var attack = HudObject("AttackButtons", panelGo).AddComponent<UIPointerDownUpElements>();
+        attack.Elements = new[] { HudImage("Attack", attack.gameObject).GetComponent<Image>() };
         panel.AttackButton = new UIGamePanel.PointerButton { Button = attack };
-        panel.MiniMapButton = BUiButton("MiniMap", panelGo);
-        panel.JumpButton = BUiButton("Jump", panelGo);
-        panel.CrouchButton = BUiButton("Crouch", panelGo);
+        panel.MiniMapButton = HudButton("MiniMap", panelGo);
+        panel.JumpButton = HudButton("Jump", panelGo);
+        panel.CrouchButton = HudButton("Crouch", panelGo);
 
-        var pause = BUiObject("PausePanel", canvasGo);
+        var pause = HudObject("PausePanel", canvasGo);
         pause.SetActive(false);
         city.PausePanel = pause.AddComponent<UIPausePanel>();
 
@@ -81,7 +81,7 @@ public static partial class Scenes
         menu.CanvasRoot = canvasGo.GetComponent<RectTransform>();
         menu.GamePanel = panel;
         menu.PausePanel = city.PausePanel;
-        menu.ParentTakenMoneyView = BUiObject("TakenMoney", canvasGo).GetComponent<RectTransform>();
+        menu.ParentTakenMoneyView = HudObject("TakenMoney", canvasGo).GetComponent<RectTransform>();
 
         // Sprites of the popups (blank art).
         var sprites = canvasGo.AddComponent<SpriteData>();
@@ -92,17 +92,17 @@ public static partial class Scenes
         sprites.Money = new Sprite();
 
         // Dialog popup (death: Continue / Restart).
-        var dlgGo = BUiObject("UserDialogMessage", canvasGo);
+        var dlgGo = HudObject("UserDialogMessage", canvasGo);
         var ui = dlgGo.AddComponent<UIUserDialogMessage>();
-        ui.Panel = BUiImage("Panel", dlgGo);
-        ui.MainText = BUiText("MainText", ui.Panel);
-        ui.MainImage = BUiImage("MainImage", ui.Panel).GetComponent<Image>();
-        ui.AcceptButton = BUiButton("Accept", ui.Panel);
-        ui.AcceptText = BUiText("Text", ui.AcceptButton.gameObject);
-        ui.AcceptImage = BUiImage("Icon", ui.AcceptButton.gameObject).GetComponent<Image>();
-        ui.CancelButton = BUiButton("Cancel", ui.Panel);
-        ui.CancelText = BUiText("Text", ui.CancelButton.gameObject);
-        ui.CancelImage = BUiImage("Icon", ui.CancelButton.gameObject).GetComponent<Image>();
+        ui.Panel = HudImage("Panel", dlgGo);
+        ui.MainText = HudText("MainText", ui.Panel);
+        ui.MainImage = HudImage("MainImage", ui.Panel).GetComponent<Image>();
+        ui.AcceptButton = HudButton("Accept", ui.Panel);
+        ui.AcceptText = HudText("Text", ui.AcceptButton.gameObject);
+        ui.AcceptImage = HudImage("Icon", ui.AcceptButton.gameObject).GetComponent<Image>();
+        ui.CancelButton = HudButton("Cancel", ui.Panel);
+        ui.CancelText = HudText("Text", ui.CancelButton.gameObject);
+        ui.CancelImage = HudImage("Icon", ui.CancelButton.gameObject).GetComponent<Image>();
         ui.Panel.SetActive(false);
         var dialog = dlgGo.AddComponent<ControllerUserDialogMessage>();
         dialog.UIUserDialogMessagePanel = ui;
@@ -110,13 +110,13 @@ public static partial class Scenes
 
         // Death, respawn, hit flash and fade.
         var life = new GameObject("WalkLifeControl").AddComponent<WlkLifeCtrlN>();
-        life.VisualDamagePanel = BUiImage("VisualDamagePanel", canvasGo);
+        life.VisualDamagePanel = HudImage("VisualDamagePanel", canvasGo);
         life.VisualDamagePanel.SetActive(false);
         var respawn = new GameObject("PlayerRespawnPlace");
         respawn.transform.position = new Vector3(0f, 0f, 10f);
         life.PlayerRespawnPlace = respawn.transform;
         city.Life = life;
-        var black = BUiImage("BlackScreen", canvasGo).AddComponent<BlackColScr>();
+        var black = HudImage("BlackScreen", canvasGo).AddComponent<BlackColScr>();
         black.Image = black.GetComponent<Image>();
         black.Image.color = Color.black;
         city.BlackScreen = black;
@@ -125,31 +125,31 @@ public static partial class Scenes
         city.GameController = new GameObject("GameController").AddComponent<GameController>(); // saves on quit
     }
 
-    static GameObject BUiObject(string name, GameObject parent)
+    static GameObject HudObject(string name, GameObject parent)
     {
         var go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent.transform, false);
         return go;
     }
 
-    static GameObject BUiImage(string name, GameObject parent)
+    static GameObject HudImage(string name, GameObject parent)
     {
-        var go = BUiObject(name, parent);
+        var go = HudObject(name, parent);
         go.AddComponent<Image>().sprite = new Sprite();
         return go;
     }
 
-    static Button BUiButton(string name, GameObject parent)
+    static Button HudButton(string name, GameObject parent)
     {
-        return BUiImage(name, parent).AddComponent<Button>();
+        return HudImage(name, parent).AddComponent<Button>();
     }
 
-    static Text BUiText(string name, GameObject parent)
+    static Text HudText(string name, GameObject parent)
     {
-        return BUiObject(name, parent).AddComponent<Text>();
+        return HudObject(name, parent).AddComponent<Text>();
     }
 
-    static void BSetField(object target, string field, object value)
+    static void SetField(object target, string field, object value)
     {
         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
     }

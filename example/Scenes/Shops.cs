@@ -12,7 +12,7 @@ public static partial class Scenes
     static partial void CityShops(CityScene city)
     {
         RegisterShopPrefabs();
-        GameObject canvas = city.Canvas != null ? city.Canvas : ShUi("Canvas", null, typeof(Canvas));
+        GameObject canvas = city.Canvas != null ? city.Canvas : ShopUi("Canvas", null, typeof(Canvas));
         SpriteData sprites = canvas.GetComponent<SpriteData>();
         if (sprites == null)
             sprites = canvas.AddComponent<SpriteData>();
@@ -41,12 +41,12 @@ public static partial class Scenes
         view.RotateScript.SpeedRotate = 30f;
         view.RotateScript.Unscale = true;
 
-        SetUIShopNhouse window = ShWindow(canvas);
+        SetUIShopNhouse window = ShopWindow(canvas);
         city.ShopWindow = window;
 
         var weapons = new GameObject("WeaponShop").AddComponent<ControllerShopWeapons>();
         weapons.UI = window;
-        ShSetField(weapons, "categories", new List<ShopWeaponCategory>
+        SetShopField(weapons, "categories", new List<ShopWeaponCategory>
         {
             new ShopWeaponCategory { Category = WeaponsSubTypes.PISTOLS, Available = 1, Visible = 1, Models = new List<ShopWeapon>
                 { new ShopWeapon { Type = WeaponsKinds.DefaultPistol, PriceMoney = 200, AddCountAmmo = 30, Available = 1, Visible = 1 } } },
@@ -59,13 +59,13 @@ public static partial class Scenes
             masks.Add(new ShopCloth { Type = kind, PriceMoney = 100 + 50 * masks.Count, Available = 1, Visible = 1 });
         var clothes = new GameObject("ClothesShop").AddComponent<ControllerShopClothes>();
         clothes.UI = window;
-        ShSetField(clothes, "categories", new List<ShopClothCategory>
+        SetShopField(clothes, "categories", new List<ShopClothCategory>
             { new ShopClothCategory { Category = ClothesSubTypes.MASKS, Available = 1, Visible = 1, Models = masks } });
 
         // The car shop and the zone (ID 1) where a bought car is delivered.
         var cars = new GameObject("CarShop").AddComponent<ControllerShopCars>();
         cars.UI = window;
-        ShSetField(cars, "categories", new List<ShopCarCategory>
+        SetShopField(cars, "categories", new List<ShopCarCategory>
         {
             new ShopCarCategory { Category = CategoryCar.CUSTOM, Available = 1, Visible = 1, Models = new List<ShopCar> {
                 new ShopCar { Type = CarsKinds.AlfaTown, PriceMoney = 1000, Available = 1, Visible = 1 },
@@ -87,10 +87,10 @@ public static partial class Scenes
         city.House.UI = window;
 
         // Door zones, walked into by the player.
-        city.WeaponShopDoor = ShDoor("WeaponShopDoor", ObjectType.WEAPON_SHOP, 0, new Vector3(60f, 0f, -40f));
-        city.ClothesShopDoor = ShDoor("ClothesShopDoor", ObjectType.CLOTHES_SHOP, 0, new Vector3(70f, 0f, -40f));
-        city.CarShopDoor = ShDoor("CarShopDoor", ObjectType.CARS_SHOP, 0, new Vector3(80f, 0f, -40f));
-        city.HouseDoor = ShDoor("SafeHouseDoor", ObjectType.HOUSE, 0, new Vector3(90f, 0f, -40f));
+        city.WeaponShopDoor = ShopDoor("WeaponShopDoor", ObjectType.WEAPON_SHOP, 0, new Vector3(60f, 0f, -40f));
+        city.ClothesShopDoor = ShopDoor("ClothesShopDoor", ObjectType.CLOTHES_SHOP, 0, new Vector3(70f, 0f, -40f));
+        city.CarShopDoor = ShopDoor("CarShopDoor", ObjectType.CARS_SHOP, 0, new Vector3(80f, 0f, -40f));
+        city.HouseDoor = ShopDoor("SafeHouseDoor", ObjectType.HOUSE, 0, new Vector3(90f, 0f, -40f));
 
         // Masks are worn on the hero's head.
         if (city.Player != null)
@@ -101,7 +101,7 @@ public static partial class Scenes
             city.Player.AddComponent<ClCtrlN>().HeadPoint = head.transform;
         }
 
-        city.Bonuses = ShBonuses(canvas);
+        city.Bonuses = ShopBonuses(canvas);
     }
 
     // The catalogues' prefabs (StaticDataObjects), blank art with a renderer for the preview.
@@ -111,23 +111,23 @@ public static partial class Scenes
         {
             ClothInfo info = StaticDataObjects.Clothes.GetInfo((int)kind);
             if (info == null) continue;
-            ShPrefab("Clothes/Game/Head/" + info.Name);
-            ShPrefab("Clothes/Models/Head/" + info.Name);
+            ShopPrefab("Clothes/Game/Head/" + info.Name);
+            ShopPrefab("Clothes/Models/Head/" + info.Name);
         }
         for (int id = 0; id < 8; id++)
         {
             WeaponInfo info = StaticDataObjects.Weapons.GetInfo(id);
-            if (info != null) ShPrefab("Weapons/Models/" + info.Name);
+            if (info != null) ShopPrefab("Weapons/Models/" + info.Name);
         }
     }
 
-    static void ShPrefab(string path)
+    static void ShopPrefab(string path)
     {
         string name = path.Substring(path.LastIndexOf('/') + 1);
         EngineHost.RegisterPrefab(path, () => new GameObject(name, typeof(MeshFilter), typeof(MeshRenderer)));
     }
 
-    static MapInteractiveObject ShDoor(string name, ObjectType type, int id, Vector3 position)
+    static MapInteractiveObject ShopDoor(string name, ObjectType type, int id, Vector3 position)
     {
         var door = new GameObject(name);
         door.transform.position = position;
@@ -141,26 +141,26 @@ public static partial class Scenes
     }
 
     // The shop and house window: categories, item with stats and count, prev/next, buy, house sections.
-    static SetUIShopNhouse ShWindow(GameObject canvas)
+    static SetUIShopNhouse ShopWindow(GameObject canvas)
     {
-        var go = ShUi("ShopWindow", canvas);
+        var go = ShopUi("ShopWindow", canvas);
         var w = go.AddComponent<SetUIShopNhouse>();
 
         w.Items = new SetUIShopNhouse.WindowItems
         {
-            PrevNextButtons = ShButtons("PrevNext", go, "Prev", "Next"),
+            PrevNextButtons = ShopButtons("PrevNext", go, "Prev", "Next"),
             InfoItems = new SetUIShopNhouse.WindowItems.ItemsInfo
             {
-                Name = ShText("ItemName", go), LockImg = ShImage("ItemLock", go), IconItem = ShImage("AmmoIcon", go), Count = ShText("AmmoCount", go)
+                Name = ShopText("ItemName", go), LockImg = ShopImage("ItemLock", go), IconItem = ShopImage("AmmoIcon", go), Count = ShopText("AmmoCount", go)
             },
             Property = new SetUIShopNhouse.WindowItems.PropertyItems { stats = new SetUIShopNhouse.WindowItems.PropertyItems.PropertyStats[3] },
-            Count = ShText("ItemNumber", go),
+            Count = ShopText("ItemNumber", go),
         };
         for (int i = 0; i < 3; i++)
             w.Items.Property.stats[i] = new SetUIShopNhouse.WindowItems.PropertyItems.PropertyStats
-                { Name = ShText("StatName" + i, go), Slider = ShUi("Stat" + i, go, typeof(Slider)).GetComponent<Slider>() };
+                { Name = ShopText("StatName" + i, go), Slider = ShopUi("Stat" + i, go, typeof(Slider)).GetComponent<Slider>() };
 
-        var tabs = ShButtons("Categories", go, "Category0", "Category1", "Category2", "Category3");
+        var tabs = ShopButtons("Categories", go, "Category0", "Category1", "Category2", "Category3");
         w.Categories = new SetUIShopNhouse.WindowCategories
         {
             CategoryButtons = tabs, ActiveCategory = new Sprite(), DeactiveCategory = new Sprite(), Categories = new SetUIShopContN[tabs.Elements.Length]
@@ -169,45 +169,45 @@ public static partial class Scenes
         {
             var tab = tabs.Elements[i].gameObject.AddComponent<SetUIShopContN>();
             tab.Button = tabs.Elements[i];
-            tab.Name = ShText("Name", tab.gameObject);
-            tab.Lock = ShImage("Lock", tab.gameObject);
+            tab.Name = ShopText("Name", tab.gameObject);
+            tab.Lock = ShopImage("Lock", tab.gameObject);
             w.Categories.Categories[i] = tab;
         }
 
-        var shopHead = ShUi("ShopHeadLine", go);
-        w.ShopHead = new SetUIShopNhouse.ShopHeadLine { HeadLinePanel = shopHead, Money = ShText("Money", shopHead) };
-        var buy = ShButtons("BuyButtons", go, "Buy");
+        var shopHead = ShopUi("ShopHeadLine", go);
+        w.ShopHead = new SetUIShopNhouse.ShopHeadLine { HeadLinePanel = shopHead, Money = ShopText("Money", shopHead) };
+        var buy = ShopButtons("BuyButtons", go, "Buy");
         w.ButtonsStore = new SetUIShopNhouse.BuyButtons
         {
             BuyButtonsTrigger = buy, ActiveSprite = new Sprite(), DeactiveSprite = new Sprite(),
             Buttons = new[] { new SetUIShopNhouse.BuyButtons.BuyButton {
-                PriceText = ShText("Price", buy.Elements[0].gameObject), IconCurrency = ShImage("Currency", buy.Elements[0].gameObject),
-                Message = ShText("Message", buy.Elements[0].gameObject) } }
+                PriceText = ShopText("Price", buy.Elements[0].gameObject), IconCurrency = ShopImage("Currency", buy.Elements[0].gameObject),
+                Message = ShopText("Message", buy.Elements[0].gameObject) } }
         };
 
-        var houseHead = ShUi("HouseHeadLine", go);
-        var sections = ShButtons("Sections", houseHead, "ButtonWeapons", "ButtonClothes", "ButtonCars");
+        var houseHead = ShopUi("HouseHeadLine", go);
+        var sections = ShopButtons("Sections", houseHead, "ButtonWeapons", "ButtonClothes", "ButtonCars");
         w.HouseHead = new SetUIShopNhouse.HouseHeadLine
         {
             HeadLinePanel = houseHead, Buttons = sections, ActiveSprite = new Sprite(), DeactiveSprite = new Sprite(),
-            Names = Array.ConvertAll(sections.Elements, e => ShText("Name", e.gameObject))
+            Names = Array.ConvertAll(sections.Elements, e => ShopText("Name", e.gameObject))
         };
-        var use = ShButtons("HouseButtons", go, "Use");
+        var use = ShopButtons("HouseButtons", go, "Use");
         w.ButtonsHouse = new SetUIShopNhouse.HouseButtons
-            { ButtonTrigger = use, Message = ShText("Message", use.Elements[0].gameObject), ActiveSprite = new Sprite(), DeactiveSprite = new Sprite() };
+            { ButtonTrigger = use, Message = ShopText("Message", use.Elements[0].gameObject), ActiveSprite = new Sprite(), DeactiveSprite = new Sprite() };
 
-        w.ModelView = new SetUIShopNhouse.ViewModel { Img = ShUi("ModelView", go, typeof(RawImage)).GetComponent<RawImage>() };
-        ShUi("Close", go, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => w.Active(false));
+        w.ModelView = new SetUIShopNhouse.ViewModel { Img = ShopUi("ModelView", go, typeof(RawImage)).GetComponent<RawImage>() };
+        ShopUi("Close", go, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => w.Active(false));
         go.SetActive(false);
         return w;
     }
 
     // The bonus panel: "+" opens it; one card per quick bonus (health, armour, ammo, stars).
-    static BonCotrlScrN ShBonuses(GameObject canvas)
+    static BonCotrlScrN ShopBonuses(GameObject canvas)
     {
         var bonuses = new GameObject("Bonuses").AddComponent<BonCotrlScrN>();
-        bonuses.PlusButton = ShButtons("PlusButtons", canvas, "PlusButton");
-        var panelGo = ShUi("BonusesPanel", canvas);
+        bonuses.PlusButton = ShopButtons("PlusButtons", canvas, "PlusButton");
+        var panelGo = ShopUi("BonusesPanel", canvas);
         var panel = panelGo.AddComponent<UIBonusesPanel>();
         panel.BonusesMainPanel = panelGo;
         panel.TimeBonusesContainers = new BonPan[0];
@@ -215,23 +215,23 @@ public static partial class Scenes
         panel.BonusImagesDictionary = new BonusImages[0];
         for (int i = 0; i < 4; i++)
         {
-            var card = ShUi("Bonus" + i, panelGo).AddComponent<BonPan>();
-            card.TakeBonusButton = ShUi("Take", card.gameObject, typeof(Image), typeof(Button)).GetComponent<Button>();
+            var card = ShopUi("Bonus" + i, panelGo).AddComponent<BonPan>();
+            card.TakeBonusButton = ShopUi("Take", card.gameObject, typeof(Image), typeof(Button)).GetComponent<Button>();
             card.TakeBonusButton.image = card.TakeBonusButton.GetComponent<Image>();
-            card.NameText = ShText("Name", card.gameObject);
-            card.NumberText = ShText("Number", card.gameObject);
-            card.TimeText = ShText("Time", card.gameObject);
-            card.BonusImage = ShImage("Icon", card.gameObject);
-            card.TimeSlider = ShUi("TimeSlider", card.gameObject, typeof(Slider)).GetComponent<Slider>();
+            card.NameText = ShopText("Name", card.gameObject);
+            card.NumberText = ShopText("Number", card.gameObject);
+            card.TimeText = ShopText("Time", card.gameObject);
+            card.BonusImage = ShopImage("Icon", card.gameObject);
+            card.TimeSlider = ShopUi("TimeSlider", card.gameObject, typeof(Slider)).GetComponent<Slider>();
             panel.QuickBonusesContainers[i] = card;
         }
-        ShUi("Cancel", panelGo, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OnClickCancelButton);
+        ShopUi("Cancel", panelGo, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(panel.OnClickCancelButton);
         panelGo.SetActive(false);
         bonuses.UIPanel = panel;
         return bonuses;
     }
 
-    static GameObject ShUi(string name, GameObject parent, params Type[] components)
+    static GameObject ShopUi(string name, GameObject parent, params Type[] components)
     {
         var go = new GameObject(name, typeof(RectTransform));
         if (parent != null)
@@ -241,27 +241,27 @@ public static partial class Scenes
         return go;
     }
 
-    static Image ShImage(string name, GameObject parent)
+    static Image ShopImage(string name, GameObject parent)
     {
-        var image = ShUi(name, parent, typeof(Image)).GetComponent<Image>();
+        var image = ShopUi(name, parent, typeof(Image)).GetComponent<Image>();
         image.sprite = new Sprite();
         return image;
     }
 
-    static Text ShText(string name, GameObject parent)
+    static Text ShopText(string name, GameObject parent)
     {
-        return ShUi(name, parent, typeof(Text)).GetComponent<Text>();
+        return ShopUi(name, parent, typeof(Text)).GetComponent<Text>();
     }
 
-    static void ShSetField(object target, string field, object value)
+    static void SetShopField(object target, string field, object value)
     {
         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
     }
 
-    static UIPointerDownUpElements ShButtons(string name, GameObject parent, params string[] buttons)
+    static UIPointerDownUpElements ShopButtons(string name, GameObject parent, params string[] buttons)
     {
-        var group = ShUi(name, parent).AddComponent<UIPointerDownUpElements>();
-        group.Elements = Array.ConvertAll(buttons, b => ShImage(b, group.gameObject));
+        var group = ShopUi(name, parent).AddComponent<UIPointerDownUpElements>();
+        group.Elements = Array.ConvertAll(buttons, b => ShopImage(b, group.gameObject));
         return group;
     }
 }

@@ -18,7 +18,7 @@ public static partial class Scenes
 
     static partial void CitySideMissions(CityScene city)
     {
-        EngineHost.RegisterPrefab("Prefab/CheckPointArrow", () => FImage("CheckPointArrow", null));
+        EngineHost.RegisterPrefab("Prefab/CheckPointArrow", () => MissionImage("CheckPointArrow", null));
         EngineHost.RegisterPrefab("Map/Icon", () => new GameObject("Icon", typeof(SpriteRenderer), typeof(IconFollower)));
 
         var control = new GameObject("SideMissions", typeof(SOLTAZOMissionControl), typeof(SOLTAZOQuestGiverControl), typeof(SOLTAZOTimeController));
@@ -31,7 +31,7 @@ public static partial class Scenes
             giver.transform.position = new Vector3(20f, 0f, 10f * i);
             var giverInfo = new SOLTAZOQuestGiverInfo { ID = i, SecondsDelay = 60f, SOLTAZOMiniMissionList = new[] { GiverKinds[i] }, FaceImage = new Sprite() };
             city.QuestGivers[i] = giver.AddComponent<SOLTAZOQuestGiver>();
-            BSetField(city.QuestGivers[i], "info", giverInfo);
+            SetField(city.QuestGivers[i], "info", giverInfo);
             var view = new GameObject("View", typeof(SOLTAZOQuestGiverTrigger));
             view.transform.SetParent(giver.transform, false);
             var zone = view.AddComponent<BoxCollider>();
@@ -41,83 +41,83 @@ public static partial class Scenes
 
         // Courier course (child 0 is the moving checkpoint) and the car-steal spawn points (child 0 is the drop-off).
         var course = new GameObject("CheckpointsCars");
-        FZone("MainCheckPoint", course);
+        MissionZone("MainCheckPoint", course);
         for (int i = 0; i < 5; i++)
-            FPoint("Point", course, new Vector3(-60f * i, 0f, 60f));
+            MissionPoint("Point", course, new Vector3(-60f * i, 0f, 60f));
         course.AddComponent<CheckpointsCars>();
         var steal = new GameObject("WaypointsCars");
-        FZone("DropOff", steal).transform.position = new Vector3(-100f, 0f, -100f);
+        MissionZone("DropOff", steal).transform.position = new Vector3(-100f, 0f, -100f);
         for (int i = 0; i < 3; i++)
-            FPoint("Waypoint", steal, new Vector3(40f, 0f, -40f * i));
+            MissionPoint("Waypoint", steal, new Vector3(40f, 0f, -40f * i));
         steal.AddComponent<WaypointsCars>();
 
         // Target arrows on the HUD.
-        var arrows = FUi("CheckPointArrows", city.Canvas);
-        BSetField(arrows.AddComponent<MiniPullCheckArrow>(), "ParentArrows", arrows.GetComponent<RectTransform>());
+        var arrows = MissionUi("CheckPointArrows", city.Canvas);
+        SetField(arrows.AddComponent<MiniPullCheckArrow>(), "ParentArrows", arrows.GetComponent<RectTransform>());
         arrows.AddComponent<CheckPointArrow>().ViewCam = city.Camera.GetComponent<Camera>();
 
         // Mission HUD.
-        var hud = FUi("SOLTAZOMissionUI", city.Canvas).AddComponent<SOLTAZOMissionUI>();
-        var hudPanel = FUi("Panel", hud.gameObject);
-        BSetField(hud, "PanelSOLTAZOMissionUI", hudPanel);
-        BSetField(hud, "Timer", FText("Timer", hudPanel, ""));
-        BSetField(hud, "Count", FText("Count", hudPanel, ""));
-        BSetField(hud, "AddInfo", FText("AddInfo", hudPanel, ""));
-        BSetField(hud, "ProgressTimer", FUi("ProgressTimer", hudPanel).AddComponent<Slider>());
-        BSetField(hud, "ProgressCount", FUi("ProgressCount", hudPanel).AddComponent<Slider>());
-        BSetField(hud, "IconMission", FImage("Icon", hudPanel).GetComponent<Image>());
-        BSetField(hud, "Targets", new[] { FImage("TargetCount", hudPanel).GetComponent<Image>(), FImage("TargetTimer", hudPanel).GetComponent<Image>() });
+        var hud = MissionUi("SOLTAZOMissionUI", city.Canvas).AddComponent<SOLTAZOMissionUI>();
+        var hudPanel = MissionUi("Panel", hud.gameObject);
+        SetField(hud, "PanelSOLTAZOMissionUI", hudPanel);
+        SetField(hud, "Timer", MissionText("Timer", hudPanel, ""));
+        SetField(hud, "Count", MissionText("Count", hudPanel, ""));
+        SetField(hud, "AddInfo", MissionText("AddInfo", hudPanel, ""));
+        SetField(hud, "ProgressTimer", MissionUi("ProgressTimer", hudPanel).AddComponent<Slider>());
+        SetField(hud, "ProgressCount", MissionUi("ProgressCount", hudPanel).AddComponent<Slider>());
+        SetField(hud, "IconMission", MissionImage("Icon", hudPanel).GetComponent<Image>());
+        SetField(hud, "Targets", new[] { MissionImage("TargetCount", hudPanel).GetComponent<Image>(), MissionImage("TargetTimer", hudPanel).GetComponent<Image>() });
         hudPanel.SetActive(false);
 
         // The giver's offer (shown while the game is paused).
-        var offer = FUi("SOLTAZOQuestGiverUI", city.Canvas).AddComponent<SOLTAZOQuestGiverUI>();
-        var offerPanel = FUi("Panel", offer.gameObject);
-        var available = FUi("Available", offerPanel);
-        var waiting = FUi("NotAvailable", offerPanel);
-        BSetField(offer, "PanelSOLTAZOQuestGiverUI", offerPanel);
-        BSetField(offer, "PanelAvailable", available);
-        BSetField(offer, "PanelNotAvailable", waiting);
-        offer.Name = FText("Name", available, "");
-        offer.Description = FText("Description", available, "");
-        offer.CurrentFaceQuestGiver = FImage("Face", available).GetComponent<Image>();
-        offer.MissionIcon = FImage("MissionIcon", available).GetComponent<Image>();
-        offer.RewardText = new[] { FText("Reward0", available, ""), FText("Reward1", available, "") };
-        offer.TimerWait = FText("TimerWait", waiting, "");
-        FButton("Accept", available, "ACCEPT", offer.AcceptMission);
-        FButton("Cancel", offerPanel, "CANCEL", offer.CancelMission);
+        var offer = MissionUi("SOLTAZOQuestGiverUI", city.Canvas).AddComponent<SOLTAZOQuestGiverUI>();
+        var offerPanel = MissionUi("Panel", offer.gameObject);
+        var available = MissionUi("Available", offerPanel);
+        var waiting = MissionUi("NotAvailable", offerPanel);
+        SetField(offer, "PanelSOLTAZOQuestGiverUI", offerPanel);
+        SetField(offer, "PanelAvailable", available);
+        SetField(offer, "PanelNotAvailable", waiting);
+        offer.Name = MissionText("Name", available, "");
+        offer.Description = MissionText("Description", available, "");
+        offer.CurrentFaceQuestGiver = MissionImage("Face", available).GetComponent<Image>();
+        offer.MissionIcon = MissionImage("MissionIcon", available).GetComponent<Image>();
+        offer.RewardText = new[] { MissionText("Reward0", available, ""), MissionText("Reward1", available, "") };
+        offer.TimerWait = MissionText("TimerWait", waiting, "");
+        MissionButton("Accept", available, "ACCEPT", offer.AcceptMission);
+        MissionButton("Cancel", offerPanel, "CANCEL", offer.CancelMission);
         offerPanel.SetActive(false);
 
         // The tasks panel (the TASKS tab of the pause menu).
-        var tasks = FUi("TasksPanel", city.PausePanel.gameObject);
-        var none = FText("NotAvailableMission", tasks, "Mission not available");
-        var card = FUi("MissionTaskPanel", tasks).AddComponent<MissionTaskPanel>();
-        card.Name = FText("Name", card.gameObject, "");
-        card.Description = FText("Description", card.gameObject, "");
-        card.Timer = FText("Timer", card.gameObject, "");
-        card.PercentProgress = FText("PercentProgress", card.gameObject, "");
-        card.Giver = FText("Giver", card.gameObject, "");
-        card.MissionIcon = FImage("MissionIcon", card.gameObject).GetComponent<Image>();
-        card.RewardText = new[] { FText("Reward0", card.gameObject, ""), FText("Reward1", card.gameObject, "") };
-        card.ProgressCount = FUi("Progress", card.gameObject).AddComponent<Slider>();
+        var tasks = MissionUi("TasksPanel", city.PausePanel.gameObject);
+        var none = MissionText("NotAvailableMission", tasks, "Mission not available");
+        var card = MissionUi("MissionTaskPanel", tasks).AddComponent<MissionTaskPanel>();
+        card.Name = MissionText("Name", card.gameObject, "");
+        card.Description = MissionText("Description", card.gameObject, "");
+        card.Timer = MissionText("Timer", card.gameObject, "");
+        card.PercentProgress = MissionText("PercentProgress", card.gameObject, "");
+        card.Giver = MissionText("Giver", card.gameObject, "");
+        card.MissionIcon = MissionImage("MissionIcon", card.gameObject).GetComponent<Image>();
+        card.RewardText = new[] { MissionText("Reward0", card.gameObject, ""), MissionText("Reward1", card.gameObject, "") };
+        card.ProgressCount = MissionUi("Progress", card.gameObject).AddComponent<Slider>();
         var panel = tasks.AddComponent<TasksPanelUI>();
         panel.MissionTaskPanel = card;
-        BSetField(panel, "NotAvailableMission", none.gameObject);
-        FButton("Restart", card.gameObject, "RELOAD", panel.ClickRestartButton);
-        FButton("Skip", card.gameObject, "SKIP", card.Skip);
+        SetField(panel, "NotAvailableMission", none.gameObject);
+        MissionButton("Restart", card.gameObject, "RELOAD", panel.ClickRestartButton);
+        MissionButton("Skip", card.gameObject, "SKIP", card.Skip);
         tasks.SetActive(false);
         city.TasksPanel = panel;
         var tabs = city.PausePanel.GetComponentInChildren<TabButtonsControl>(true); // the pause menu's tabs (menus part)
         if (tabs != null)
         {
-            var tab = FImage("TasksTab", tabs.gameObject).AddComponent<TabButton>();
+            var tab = MissionImage("TasksTab", tabs.gameObject).AddComponent<TabButton>();
             tab.SpriteON = tab.SpriteOff = new Sprite();
             tab.Panel = tasks;
-            FText("Text", tab.gameObject, "TASKS");
+            MissionText("Text", tab.gameObject, "TASKS");
             tabs.TabButtons = new List<TabButton>(tabs.TabButtons) { tab }.ToArray();
         }
     }
 
-    static GameObject FUi(string name, GameObject parent)
+    static GameObject MissionUi(string name, GameObject parent)
     {
         var go = new GameObject(name, typeof(RectTransform));
         if (parent != null)
@@ -125,29 +125,29 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject FImage(string name, GameObject parent)
+    static GameObject MissionImage(string name, GameObject parent)
     {
-        var go = FUi(name, parent);
+        var go = MissionUi(name, parent);
         go.AddComponent<Image>().sprite = new Sprite();
         return go;
     }
 
-    static Text FText(string name, GameObject parent, string text)
+    static Text MissionText(string name, GameObject parent, string text)
     {
-        var t = FUi(name, parent).AddComponent<Text>();
+        var t = MissionUi(name, parent).AddComponent<Text>();
         t.text = text;
         return t;
     }
 
-    static Button FButton(string name, GameObject parent, string label, UnityEngine.Events.UnityAction click)
+    static Button MissionButton(string name, GameObject parent, string label, UnityEngine.Events.UnityAction click)
     {
-        var button = FImage(name, parent).AddComponent<Button>();
-        FText("Text", button.gameObject, label);
+        var button = MissionImage(name, parent).AddComponent<Button>();
+        MissionText("Text", button.gameObject, label);
         button.onClick.AddListener(click);
         return button;
     }
 
-    static GameObject FPoint(string name, GameObject parent, Vector3 position)
+    static GameObject MissionPoint(string name, GameObject parent, Vector3 position)
     {
         var go = new GameObject(name);
         go.transform.SetParent(parent.transform, false);
@@ -155,9 +155,9 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject FZone(string name, GameObject parent)
+    static GameObject MissionZone(string name, GameObject parent)
     {
-        var go = FPoint(name, parent, Vector3.zero);
+        var go = MissionPoint(name, parent, Vector3.zero);
         var box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = new Vector3(8f, 4f, 8f);

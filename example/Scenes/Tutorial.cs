@@ -14,17 +14,17 @@ public static partial class Scenes
     {
         EngineHost.RegisterScene("Tutorial", Tutorial, BuildTutorial);
         EngineHost.RegisterArt("Missions/MissionSounds", typeof(AudioClip));
-        EngineHost.RegisterPrefab("Prefab/WalkTut", () => TUi("WalkTut", null));
-        EngineHost.RegisterPrefab("Prefab/WalkTut2", () => TUi("WalkTut2", null));
-        EngineHost.RegisterPrefab("Prefab/Targeter", () => TTargeter(null).gameObject);
+        EngineHost.RegisterPrefab("Prefab/WalkTut", () => TutorialUi("WalkTut", null));
+        EngineHost.RegisterPrefab("Prefab/WalkTut2", () => TutorialUi("WalkTut2", null));
+        EngineHost.RegisterPrefab("Prefab/Targeter", () => TutorialTargeter(null).gameObject);
         EngineHost.RegisterPrefab("Prefab/TutorialEffect", () => new GameObject("Effect", typeof(ParticleSystem)));
         if (Resources.Load("UI/LoadingPanel") == null)
             EngineHost.RegisterPrefab("UI/LoadingPanel", () =>
             {
-                var panel = TUi("LoadingPanel", null).AddComponent<UIPanelLoading>();
-                panel.LoadPercent = TUi("Percent", panel.gameObject).AddComponent<Text>();
-                panel.LoadText = TUi("Text", panel.gameObject).AddComponent<Text>();
-                panel.LoadSlider = TUi("Slider", panel.gameObject).AddComponent<Slider>();
+                var panel = TutorialUi("LoadingPanel", null).AddComponent<UIPanelLoading>();
+                panel.LoadPercent = TutorialUi("Percent", panel.gameObject).AddComponent<Text>();
+                panel.LoadText = TutorialUi("Text", panel.gameObject).AddComponent<Text>();
+                panel.LoadSlider = TutorialUi("Slider", panel.gameObject).AddComponent<Slider>();
                 return panel.gameObject;
             });
     }
@@ -40,19 +40,19 @@ public static partial class Scenes
         player.GetComponent<ImprovedAICharacterControl>().TypeMove = MovementType.Run;
         var hud = canvas.GetComponentInChildren<UIGamePanel>(true);
         if (hud.CarButton == null)
-            hud.CarButton = TUi("CarButton", hud.gameObject).AddComponent<Button>();
+            hud.CarButton = TutorialUi("CarButton", hud.gameObject).AddComponent<Button>();
         var cover = player.AddComponent<CoverCombatMainCharController>();
-        cover.gun = TAt("Gun", player, new Vector3(0.4f, 1.5f, 1.5f)).AddComponent<GunfireScrN>();
+        cover.gun = TutorialAt("Gun", player, new Vector3(0.4f, 1.5f, 1.5f)).AddComponent<GunfireScrN>();
         cover.gun.transform.localRotation = Quaternion.Euler(0f, -90f, 0f); // the barrel along the hero's forward
-        cover.targetPos = TAt("TargetPos", player, new Vector3(0f, 1.5f, 0f)).transform;
+        cover.targetPos = TutorialAt("TargetPos", player, new Vector3(0f, 1.5f, 0f)).transform;
 
         city.GameController.IsTutorial = true;
         new GameObject("TimeControl").AddComponent<TimCtrlN>();
-        var dialog = TUi("DialogViewer", canvas).AddComponent<DialogViewer>();
-        dialog.Panel = TUi("Panel", dialog.gameObject);
-        dialog.DialogText = TUi("Text", dialog.Panel).AddComponent<Text>();
-        var images = TUi("ImageViewer", canvas).AddComponent<ImgViewScr>();
-        images.Places = new[] { TUi("BeforeGamePanel", canvas).GetComponent<RectTransform>() };
+        var dialog = TutorialUi("DialogViewer", canvas).AddComponent<DialogViewer>();
+        dialog.Panel = TutorialUi("Panel", dialog.gameObject);
+        dialog.DialogText = TutorialUi("Text", dialog.Panel).AddComponent<Text>();
+        var images = TutorialUi("ImageViewer", canvas).AddComponent<ImgViewScr>();
+        images.Places = new[] { TutorialUi("BeforeGamePanel", canvas).GetComponent<RectTransform>() };
         var pool = new GameObject("BulletHitPool").AddComponent<BullHitCtrlPool>();
         var effect = (GameObject)Resources.Load("Prefab/TutorialEffect");
         pool.BloodPoolPrefab = effect;
@@ -62,14 +62,14 @@ public static partial class Scenes
         var part1 = new GameObject("Part1");
         var part2 = new GameObject("Part2");
         part2.SetActive(false);
-        var door = TAt("Door", part1, new Vector3(-10f, 1f, 0f));
-        var warp = TAt("Warp", null, new Vector3(100f, 0f, 0f));
-        var zed = TNpc("Zed", new Vector3(2f, 0f, -2f), "zed");
-        var cop = TNpc("Cop", new Vector3(-3f, 0f, 2f), "AI");
-        var mate = TNpc("Mate", new Vector3(3f, 0f, 2f), "AI");
+        var door = TutorialAt("Door", part1, new Vector3(-10f, 1f, 0f));
+        var warp = TutorialAt("Warp", null, new Vector3(100f, 0f, 0f));
+        var zed = TutorialNpc("Zed", new Vector3(2f, 0f, -2f), "zed");
+        var cop = TutorialNpc("Cop", new Vector3(-3f, 0f, 2f), "AI");
+        var mate = TutorialNpc("Mate", new Vector3(3f, 0f, 2f), "AI");
 
         // Cover lesson: two lines of cover points and cops behind them.
-        var lesson = TAt("CoverLesson", part1, new Vector3(-20f, 0f, 0f));
+        var lesson = TutorialAt("CoverLesson", part1, new Vector3(-20f, 0f, 0f));
         var lessonBox = lesson.AddComponent<BoxCollider>();
         lessonBox.isTrigger = true;
         lessonBox.size = new Vector3(2f, 3f, 2f);
@@ -79,41 +79,41 @@ public static partial class Scenes
         {
             new TutorialCoverSystem.CoverLine
             {
-                linePoints = new[] { TCover(part1, new Vector3(-22f, 0f, -3f), CoverType.TALL_R), TCover(part1, new Vector3(-18f, 0f, -3f), CoverType.TALL_L) },
-                lineEnemies = new[] { enemies[0] = TEnemy(part1, tcs, canvas, new Vector3(-22f, 0f, -12f)), enemies[1] = TEnemy(part1, tcs, canvas, new Vector3(-18f, 0f, -12f)) },
+                linePoints = new[] { TutorialCover(part1, new Vector3(-22f, 0f, -3f), CoverType.TALL_R), TutorialCover(part1, new Vector3(-18f, 0f, -3f), CoverType.TALL_L) },
+                lineEnemies = new[] { enemies[0] = TutorialEnemy(part1, tcs, canvas, new Vector3(-22f, 0f, -12f)), enemies[1] = TutorialEnemy(part1, tcs, canvas, new Vector3(-18f, 0f, -12f)) },
             },
             new TutorialCoverSystem.CoverLine
             {
-                linePoints = new[] { TCover(part1, new Vector3(-20f, 0f, -8f), CoverType.LOW) },
-                lineEnemies = new[] { enemies[2] = TEnemy(part1, tcs, canvas, new Vector3(-20f, 0f, -16f)) },
+                linePoints = new[] { TutorialCover(part1, new Vector3(-20f, 0f, -8f), CoverType.LOW) },
+                lineEnemies = new[] { enemies[2] = TutorialEnemy(part1, tcs, canvas, new Vector3(-20f, 0f, -16f)) },
             },
         };
         tcs.joystick = joystick.gameObject;
         tcs.lookTpad = touchPad.gameObject;
         tcs.TPCam = cam;
-        tcs.tpad = TUi("CoverTouchPad", canvas).AddComponent<CoverControlTouchPad>();
+        tcs.tpad = TutorialUi("CoverTouchPad", canvas).AddComponent<CoverControlTouchPad>();
         tcs.cameraRig = city.CameraRig;
-        tcs.targeter = TTargeter(canvas);
+        tcs.targeter = TutorialTargeter(canvas);
         tcs.player = player;
-        tcs.MoveToLeftShelvingTutor = TUi("MoveLeftHint", canvas);
+        tcs.MoveToLeftShelvingTutor = TutorialUi("MoveLeftHint", canvas);
         tcs.MoveToLeftShelvingTutor.SetActive(false);
-        tcs.ShootButton = TUi("ShootButton", canvas);
+        tcs.ShootButton = TutorialUi("ShootButton", canvas);
         tcs.ShootButton.AddComponent<EventTrigger>();
         tcs.ShootButton.AddComponent<AnimationsInCanvas>();
-        tcs.ButtonFireText = TUi("Text", tcs.ShootButton).AddComponent<Text>();
+        tcs.ButtonFireText = TutorialUi("Text", tcs.ShootButton).AddComponent<Text>();
 
         // Level 2's cover fight (story part's CoverSysScr) and its hints.
-        var cs2 = TAt("CoverFight2", part2, new Vector3(100f, 0f, 20f)).AddComponent<CoverSysScr>();
+        var cs2 = TutorialAt("CoverFight2", part2, new Vector3(100f, 0f, 20f)).AddComponent<CoverSysScr>();
         cs2.player = player;
         cs2.TPCam = cam;
         cs2.tpad = tcs.tpad;
         cs2.targeter = tcs.targeter;
-        cs2.ShootButton = TUi("ShootButton2", canvas);
+        cs2.ShootButton = TutorialUi("ShootButton2", canvas);
         cs2.ShootButton.AddComponent<EventTrigger>();
-        TAmbush(part2, cs2, tcs, canvas, player, city.Camera);
+        TutorialAmbush(part2, cs2, tcs, canvas, player, city.Camera);
 
         // The lessons' handler (disabled until the cutscene hands over), its hints and Zed's route.
-        var handlerGo = TAt("TutorialHandler", null, new Vector3(0f, -50f, 0f));
+        var handlerGo = TutorialAt("TutorialHandler", null, new Vector3(0f, -50f, 0f));
         handlerGo.AddComponent<BoxCollider>().isTrigger = true;
         var handler = handlerGo.AddComponent<TutHandlerScr>();
         handler.enabled = false;
@@ -122,35 +122,35 @@ public static partial class Scenes
         handler.lookTutorialTarget = door;
         handler.freeCam = city.CameraRig;
         handler.PlayerAnimator = player.GetComponent<Animator>();
-        handler.checkPointWalk1 = TAt("Walk1", part1, new Vector3(-4f, 0f, 0f)).transform;
-        handler.checkPointWalk2 = TAt("Walk2", part1, new Vector3(-8f, 0f, 0f)).transform;
-        handler.checkPointJump = TAt("Jump", part1, new Vector3(-30f, 0f, 0f)).transform;
+        handler.checkPointWalk1 = TutorialAt("Walk1", part1, new Vector3(-4f, 0f, 0f)).transform;
+        handler.checkPointWalk2 = TutorialAt("Walk2", part1, new Vector3(-8f, 0f, 0f)).transform;
+        handler.checkPointJump = TutorialAt("Jump", part1, new Vector3(-30f, 0f, 0f)).transform;
         handler.MoveTouchpad = joystick;
         handler.playerControl = cover;
         handler.TCS = tcs;
         handler.CS2 = cs2;
-        handler.Pt2Tutor = TUi("Part2Hints", canvas).AddComponent<Tutor2ndPartGraphicsController>();
+        handler.Pt2Tutor = TutorialUi("Part2Hints", canvas).AddComponent<Tutor2ndPartGraphicsController>();
         handler.Pt2Tutor.enabled = false;
-        handler.Pt2Tutor.Hints = new[] { TUi("SwipeHint", handler.Pt2Tutor.gameObject), TUi("TapAndFireHint", handler.Pt2Tutor.gameObject) };
+        handler.Pt2Tutor.Hints = new[] { TutorialUi("SwipeHint", handler.Pt2Tutor.gameObject), TutorialUi("TapAndFireHint", handler.Pt2Tutor.gameObject) };
         foreach (GameObject hint in handler.Pt2Tutor.Hints)
             hint.SetActive(false);
         handler.TED = enemies;
-        handler.LookTut = TUi("LookTut", canvas);
+        handler.LookTut = TutorialUi("LookTut", canvas);
         handler.LookTut.SetActive(false);
-        handler.jumpButton = TUi("JumpHint", canvas).GetComponent<Image>();
+        handler.jumpButton = TutorialUi("JumpHint", canvas).GetComponent<Image>();
         tcs.handler = handler;
 
         var zedScr = zed.gameObject.AddComponent<ZtutorScrN>();
         zedScr.enabled = false;
-        zedScr.waypoints = new[] { TCover(part1, new Vector3(-16f, 0f, -3f), CoverType.TALL_R).gameObject, TAt("ZedExit", part1, new Vector3(-28f, 0f, 0f)) };
+        zedScr.waypoints = new[] { TutorialCover(part1, new Vector3(-16f, 0f, -3f), CoverType.TALL_R).gameObject, TutorialAt("ZedExit", part1, new Vector3(-28f, 0f, 0f)) };
         zedScr.tutor = handler;
         zedScr.target = enemies[0].targetPos;
         zedScr.tutorCoverCombat = tcs;
-        zedScr.shootModule = TAt("Gun", zed.gameObject, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
+        zedScr.shootModule = TutorialAt("Gun", zed.gameObject, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
         zedScr.shotSound = zed.gameObject.AddComponent<AudioSource>();
 
         // Intro cutscene: the camera that flies off in the blast, sirens, VHS noise, the shoot-out.
-        var csCam = TAt("CutSceneCamera", null, new Vector3(0f, 2f, -5f));
+        var csCam = TutorialAt("CutSceneCamera", null, new Vector3(0f, 2f, -5f));
         csCam.AddComponent<Camera>();
         var rigCam = csCam.AddComponent<Rigidbody>();
         rigCam.isKinematic = true;
@@ -161,53 +161,53 @@ public static partial class Scenes
         cs1.RigCamera = rigCam;
         cs1.TvNoise = noise;
         cs1.TV80 = csCam.AddComponent<CameraFilterPack_TV_80>();
-        cs1.SpriteForNotSupport = TAt("NotSupport", csCam, Vector3.forward).AddComponent<SpriteRenderer>();
+        cs1.SpriteForNotSupport = TutorialAt("NotSupport", csCam, Vector3.forward).AddComponent<SpriteRenderer>();
         cs1.SpriteForNotSupport.enabled = false;
-        cs1.Boom = TAt("Boom", part1, new Vector3(0f, 0f, 8f));
+        cs1.Boom = TutorialAt("Boom", part1, new Vector3(0f, 0f, 8f));
         cs1.Boom.SetActive(false);
         cs1.Positions = new Transform[8];
         var spots = new[] { new Vector3(-3f, 0f, 4f), new Vector3(3f, 0f, 4f), new Vector3(0f, 2f, -4f), new Vector3(0f, 1f, 5f), new Vector3(-1f, 0f, 4f), Vector3.zero, new Vector3(0f, 2f, -6f), new Vector3(0f, 0f, 3f) };
         for (int i = 0; i < spots.Length; i++)
-            cs1.Positions[i] = TAt("Position" + i, part1, spots[i]).transform;
-        cs1.Signals = new[] { TSignal(part1, new Vector3(-2f, 3f, 8f)), TSignal(part1, new Vector3(2f, 3f, 8f)) };
+            cs1.Positions[i] = TutorialAt("Position" + i, part1, spots[i]).transform;
+        cs1.Signals = new[] { TutorialSignal(part1, new Vector3(-2f, 3f, 8f)), TutorialSignal(part1, new Vector3(2f, 3f, 8f)) };
         cs1.IACC = new[] { cop, mate, player.GetComponent<ImprovedAICharacterControl>(), zed };
-        cs1.PS = TAt("CopFire", cop.gameObject, Vector3.up).AddComponent<ParticleSystem>();
-        cs1.PS2 = TAt("ZedFire", zed.gameObject, Vector3.up).AddComponent<ParticleSystem>();
-        cs1.MiscPS = new[] { TAt("Smoke", part1, new Vector3(0f, 0f, 8f)).AddComponent<ParticleSystem>() };
+        cs1.PS = TutorialAt("CopFire", cop.gameObject, Vector3.up).AddComponent<ParticleSystem>();
+        cs1.PS2 = TutorialAt("ZedFire", zed.gameObject, Vector3.up).AddComponent<ParticleSystem>();
+        cs1.MiscPS = new[] { TutorialAt("Smoke", part1, new Vector3(0f, 0f, 8f)).AddComponent<ParticleSystem>() };
         cs1.ShootM4 = Resources.Load<AudioClip>("Sounds/ShootM4");
-        cs1.Sirena = TAt("Siren", part1, new Vector3(0f, 3f, 8f)).AddComponent<AudioSource>();
+        cs1.Sirena = TutorialAt("Siren", part1, new Vector3(0f, 3f, 8f)).AddComponent<AudioSource>();
         cs1.Sirena.enabled = false;
         cs1.BoomAS = cs1.Boom.AddComponent<AudioSource>();
-        cs1.Cracks = TUi("Cracks", canvas);
+        cs1.Cracks = TutorialUi("Cracks", canvas);
         cs1.Cracks.SetActive(false);
         cs1.TH = handler;
         cs1.GameObjectForActiveBetweenParts = new[] { hud.gameObject };
-        cs1.Rec = TUi("Rec", canvas);
-        cs1.Blocker = TAt("Blocker", part1, new Vector3(4f, 1f, 0f));
+        cs1.Rec = TutorialUi("Rec", canvas);
+        cs1.Blocker = TutorialAt("Blocker", part1, new Vector3(4f, 1f, 0f));
         cs1.Blocker.AddComponent<BoxCollider>().enabled = false;
 
         // The mission: checkpoints (door, the corner, the warp to the parking, the end), the arrow.
         var mission = new GameObject("Mission").AddComponent<TutorialMissionController>();
         mission.MissionInfoObject = new GameObject("CheckPoints");
-        TCheckPoint(mission.MissionInfoObject, 0, new Vector3(-10f, 0f, 0f), CheckPointType.BEGIN);
-        TCheckPoint(mission.MissionInfoObject, 3, new Vector3(-14f, 0f, 0f), CheckPointType.CHECK);
-        TCheckPoint(mission.MissionInfoObject, 6, new Vector3(-28f, 0f, 0f), CheckPointType.CHECK);
-        TCheckPoint(mission.MissionInfoObject, 7, new Vector3(100f, 0f, -8f), CheckPointType.END);
+        TutorialCheckPoint(mission.MissionInfoObject, 0, new Vector3(-10f, 0f, 0f), CheckPointType.BEGIN);
+        TutorialCheckPoint(mission.MissionInfoObject, 3, new Vector3(-14f, 0f, 0f), CheckPointType.CHECK);
+        TutorialCheckPoint(mission.MissionInfoObject, 6, new Vector3(-28f, 0f, 0f), CheckPointType.CHECK);
+        TutorialCheckPoint(mission.MissionInfoObject, 7, new Vector3(100f, 0f, -8f), CheckPointType.END);
         mission.PlayerGO = player;
         mission.WarpGO = warp;
         mission.ZedGO = zed.gameObject;
         mission.part1 = part1;
         mission.part2 = part2;
-        mission.arrow = TUi("CheckPointArrow", canvas).AddComponent<GUICheckPointFinder>();
+        mission.arrow = TutorialUi("CheckPointArrow", canvas).AddComponent<GUICheckPointFinder>();
         mission.arrow.arrowImage = mission.arrow.GetComponent<Image>();
         mission.arrow.viewCam = cam;
         mission.DA_DETKA_ETO_KOSTIL_SHELL_PERVIY_CHAS_NOCHI = cs1;
         mission.Cutscene3 = new GameObject("CutScene3").AddComponent<CtSc_3>();
         new GameObject("TutorialAnalytics").AddComponent<TuturAnalizeN>();
 
-        cs1.SkipButton = TUi("Skip", canvas);
+        cs1.SkipButton = TutorialUi("Skip", canvas);
         cs1.SkipButton.AddComponent<Button>().onClick.AddListener(mission.SkipTutorial);
-        TUi("Restart", canvas).AddComponent<Button>().onClick.AddListener(mission.RESTART);
+        TutorialUi("Restart", canvas).AddComponent<Button>().onClick.AddListener(mission.RESTART);
     }
 
     // The building-panel tutorial at the home door (the shops' house door; its building panel sits in
@@ -215,22 +215,22 @@ public static partial class Scenes
     // panel button at a time.
     static void CityTutorialPanel(CityScene city)
     {
-        var pan = TUi("GoToHousePanel", city.Canvas).AddComponent<GoToHousePanN>();
+        var pan = TutorialUi("GoToHousePanel", city.Canvas).AddComponent<GoToHousePanN>();
         pan.DCManager = pan.gameObject.AddComponent<DatCtrlMngr>();
-        pan.EnterPanelUI = TUi("EnterPanel", pan.gameObject).AddComponent<EnterToBuildingPanelUI>();
-        pan.EnterPanelText = TUi("Text", pan.EnterPanelUI.gameObject).AddComponent<Text>();
-        pan.EnterButton = TUi("Enter", pan.EnterPanelUI.gameObject).AddComponent<Button>();
-        pan.ExitButton = TUi("Exit", pan.EnterPanelUI.gameObject).AddComponent<Button>();
+        pan.EnterPanelUI = TutorialUi("EnterPanel", pan.gameObject).AddComponent<EnterToBuildingPanelUI>();
+        pan.EnterPanelText = TutorialUi("Text", pan.EnterPanelUI.gameObject).AddComponent<Text>();
+        pan.EnterButton = TutorialUi("Enter", pan.EnterPanelUI.gameObject).AddComponent<Button>();
+        pan.ExitButton = TutorialUi("Exit", pan.EnterPanelUI.gameObject).AddComponent<Button>();
         pan.EnterButton.onClick.AddListener(pan.EnterToHouse);
         pan.ExitButton.onClick.AddListener(pan.ClosePanel);
         var tutor = new GameObject("BuildingTutorial").AddComponent<BildTutor>();
         tutor.HomeDoor = city.HouseDoor;
-        tutor.BuildingPanelUI = TUi("BuildingPanel", city.ShopWindow.gameObject);
-        TUi("Other", tutor.BuildingPanelUI).AddComponent<Button>();
+        tutor.BuildingPanelUI = TutorialUi("BuildingPanel", city.ShopWindow.gameObject);
+        TutorialUi("Other", tutor.BuildingPanelUI).AddComponent<Button>();
         tutor.StepsForTutorial = new TutorialStep[2];
         for (int i = 0; i < 2; i++)
         {
-            var element = TUi("Step" + i, tutor.BuildingPanelUI).AddComponent<TutEleN>();
+            var element = TutorialUi("Step" + i, tutor.BuildingPanelUI).AddComponent<TutEleN>();
             element.SelfButton = element.gameObject.AddComponent<Button>();
             element.AnimatedComponent = element.gameObject.AddComponent<TutorialAnimations>();
             element.AnimatedComponent.PlayOnEnable = false;
@@ -239,7 +239,7 @@ public static partial class Scenes
         }
     }
 
-    static GameObject TUi(string name, GameObject parent)
+    static GameObject TutorialUi(string name, GameObject parent)
     {
         var go = new GameObject(name, typeof(RectTransform));
         if (parent != null)
@@ -248,7 +248,7 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject TAt(string name, GameObject parent, Vector3 position)
+    static GameObject TutorialAt(string name, GameObject parent, Vector3 position)
     {
         var go = new GameObject(name);
         if (parent != null)
@@ -257,18 +257,18 @@ public static partial class Scenes
         return go;
     }
 
-    static TargeterController TTargeter(GameObject canvas)
+    static TargeterController TutorialTargeter(GameObject canvas)
     {
-        var targeter = TUi("Targeter", canvas).AddComponent<TargeterController>();
+        var targeter = TutorialUi("Targeter", canvas).AddComponent<TargeterController>();
         targeter.ImageMarkers = new RectTransform[4];
         for (int i = 0; i < 4; i++)
-            targeter.ImageMarkers[i] = TUi("Corner" + i, targeter.gameObject).GetComponent<RectTransform>();
+            targeter.ImageMarkers[i] = TutorialUi("Corner" + i, targeter.gameObject).GetComponent<RectTransform>();
         return targeter;
     }
 
-    static ImprovedAICharacterControl TNpc(string name, Vector3 position, string tag)
+    static ImprovedAICharacterControl TutorialNpc(string name, Vector3 position, string tag)
     {
-        var go = TAt(name, null, position);
+        var go = TutorialAt(name, null, position);
         go.tag = tag;
         var about = go.AddComponent<CharAbout>();
         go.AddComponent<Rigidbody>();
@@ -285,17 +285,17 @@ public static partial class Scenes
         return ai;
     }
 
-    static CoverPoint TCover(GameObject parent, Vector3 position, CoverType type)
+    static CoverPoint TutorialCover(GameObject parent, Vector3 position, CoverType type)
     {
-        var point = TAt("CoverPoint", parent, position).AddComponent<CoverPoint>();
+        var point = TutorialAt("CoverPoint", parent, position).AddComponent<CoverPoint>();
         point.type = type;
         return point;
     }
 
     // An enemy of the cover fights: body, health, animator and gun.
-    static GameObject TFoe(string name, GameObject parent, Vector3 position)
+    static GameObject TutorialFoe(string name, GameObject parent, Vector3 position)
     {
-        var go = TAt(name, parent, position);
+        var go = TutorialAt(name, parent, position);
         go.tag = "Team1";
         var capsule = go.AddComponent<CapsuleCollider>();
         capsule.center = new Vector3(0f, 0.9f, 0f);
@@ -303,16 +303,16 @@ public static partial class Scenes
         capsule.radius = 0.3f;
         go.AddComponent<HealScr>().Health = 30;
         go.AddComponent<Animator>();
-        TAt("Gun", go, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
+        TutorialAt("Gun", go, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
         return go;
     }
 
-    static TutorialEnemyDude TEnemy(GameObject parent, TutorialCoverSystem tcs, GameObject canvas, Vector3 position)
+    static TutorialEnemyDude TutorialEnemy(GameObject parent, TutorialCoverSystem tcs, GameObject canvas, Vector3 position)
     {
-        var go = TFoe("Cop", parent, position);
+        var go = TutorialFoe("Cop", parent, position);
         var dude = go.AddComponent<TutorialEnemyDude>();
-        dude.coverPos = TCover(parent, position + new Vector3(0f, 0f, 1f), CoverType.TALL_R).transform;
-        dude.targetPos = TAt("TargetPos", go, new Vector3(0f, 1.2f, 0f)).transform;
+        dude.coverPos = TutorialCover(parent, position + new Vector3(0f, 0f, 1f), CoverType.TALL_R).transform;
+        dude.targetPos = TutorialAt("TargetPos", go, new Vector3(0f, 1.2f, 0f)).transform;
         dude.targeterPanel = canvas;
         dude.coverSystem = tcs;
         return dude;
@@ -320,7 +320,7 @@ public static partial class Scenes
 
     // Level 2 (story part): the ambush cutscene on the way (Zed shot in the leg by two thugs), then the
     // cover fight it turns on: the hero's cover points in two lines, the thugs (-x, where the camera looks).
-    static void TAmbush(GameObject part2, CoverSysScr cs2, TutorialCoverSystem tcs, GameObject canvas, GameObject player, GameObject cam)
+    static void TutorialAmbush(GameObject part2, CoverSysScr cs2, TutorialCoverSystem tcs, GameObject canvas, GameObject player, GameObject cam)
     {
         cs2.gameObject.SetActive(false);
         cs2.ShootButton.SetActive(false);
@@ -336,22 +336,22 @@ public static partial class Scenes
         {
             new CoverSysScr.CoverLine
             {
-                linePoints = new[] { TCover(part2, new Vector3(96f, 0f, 16f), CoverType.TALL_L), TCover(part2, new Vector3(96f, 0f, 12f), CoverType.TALL_R) },
-                lineEnemies = new[] { thugs[0] = TThug(part2, cs2, canvas, new Vector3(86f, 0f, 16f)), thugs[1] = TThug(part2, cs2, canvas, new Vector3(86f, 0f, 12f)) },
+                linePoints = new[] { TutorialCover(part2, new Vector3(96f, 0f, 16f), CoverType.TALL_L), TutorialCover(part2, new Vector3(96f, 0f, 12f), CoverType.TALL_R) },
+                lineEnemies = new[] { thugs[0] = TutorialThug(part2, cs2, canvas, new Vector3(86f, 0f, 16f)), thugs[1] = TutorialThug(part2, cs2, canvas, new Vector3(86f, 0f, 12f)) },
             },
             new CoverSysScr.CoverLine
             {
-                linePoints = new[] { TCover(part2, new Vector3(92f, 0f, 14f), CoverType.LOW) },
-                lineEnemies = new[] { thugs[2] = TThug(part2, cs2, canvas, new Vector3(82f, 0f, 14f)) },
+                linePoints = new[] { TutorialCover(part2, new Vector3(92f, 0f, 14f), CoverType.LOW) },
+                lineEnemies = new[] { thugs[2] = TutorialThug(part2, cs2, canvas, new Vector3(82f, 0f, 14f)) },
             },
         };
 
-        var go = TAt("CutScene2", part2, new Vector3(100f, 0f, 6f));
+        var go = TutorialAt("CutScene2", part2, new Vector3(100f, 0f, 6f));
         var trigger = go.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
         trigger.size = new Vector3(2f, 3f, 2f);
         var cs = go.AddComponent<CtSc_2>();
-        var csCam = TAt("CutScene2Camera", part2, new Vector3(100f, 3f, 0f));
+        var csCam = TutorialAt("CutScene2Camera", part2, new Vector3(100f, 3f, 0f));
         csCam.AddComponent<Camera>();
         csCam.SetActive(false);
         cs.CutSceneCam = csCam;
@@ -360,50 +360,50 @@ public static partial class Scenes
         var spots = new[] { new Vector3(100f, 0f, 6f), new Vector3(102f, 0f, 8f), new Vector3(90f, 0f, 20f), new Vector3(98f, 0f, 10f), new Vector3(97f, 0f, 12f), new Vector3(100f, 0f, 12f), new Vector3(98f, 0f, 9f), new Vector3(90f, 0f, 4f) };
         cs.Positions = new Transform[spots.Length];
         for (int i = 0; i < spots.Length; i++)
-            cs.Positions[i] = TAt("Position" + i, part2, spots[i]).transform;
+            cs.Positions[i] = TutorialAt("Position" + i, part2, spots[i]).transform;
         cs.CamPositions = new Transform[4];
         for (int i = 0; i < 4; i++)
-            cs.CamPositions[i] = TAt("CamPosition" + i, part2, new Vector3(104f, 3f, 4f + 3f * i)).transform;
-        var zed = TNpc("WoundedZed", spots[1], "zed");
+            cs.CamPositions[i] = TutorialAt("CamPosition" + i, part2, new Vector3(104f, 3f, 4f + 3f * i)).transform;
+        var zed = TutorialNpc("WoundedZed", spots[1], "zed");
         zed.transform.SetParent(part2.transform, true);
         zed.gameObject.AddComponent<HealScr>();
         zed.enabled = false;
-        cs.zedLeg = TAt("Leg", zed.gameObject, new Vector3(0f, 0.5f, 0f)).transform;
-        cs.IACC = new[] { player.GetComponent<ImprovedAICharacterControl>(), zed, TShooter(part2, spots[2]), TShooter(part2, spots[7]) };
+        cs.zedLeg = TutorialAt("Leg", zed.gameObject, new Vector3(0f, 0.5f, 0f)).transform;
+        cs.IACC = new[] { player.GetComponent<ImprovedAICharacterControl>(), zed, TutorialShooter(part2, spots[2]), TutorialShooter(part2, spots[7]) };
     }
 
-    static ImprovedAICharacterControl TShooter(GameObject parent, Vector3 position)
+    static ImprovedAICharacterControl TutorialShooter(GameObject parent, Vector3 position)
     {
-        var ai = TNpc("Thug", position, "Untagged");
+        var ai = TutorialNpc("Thug", position, "Untagged");
         ai.transform.SetParent(parent.transform, true);
-        ai.gameObject.AddComponent<CutScene_EnemySimpleFire>().weapon = TAt("Gun", ai.gameObject, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
+        ai.gameObject.AddComponent<CutScene_EnemySimpleFire>().weapon = TutorialAt("Gun", ai.gameObject, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
         return ai;
     }
 
-    static EnStrangerScr TThug(GameObject parent, CoverSysScr cs, GameObject canvas, Vector3 position)
+    static EnStrangerScr TutorialThug(GameObject parent, CoverSysScr cs, GameObject canvas, Vector3 position)
     {
-        var go = TFoe("Thug", parent, position);
+        var go = TutorialFoe("Thug", parent, position);
         var thug = go.AddComponent<EnStrangerScr>();
-        thug.coverPos = TCover(parent, position + new Vector3(1f, 0f, 0f), CoverType.TALL_R).transform;
-        thug.targetPos = TAt("TargetPos", go, new Vector3(0f, 1.2f, 0f)).transform;
+        thug.coverPos = TutorialCover(parent, position + new Vector3(1f, 0f, 0f), CoverType.TALL_R).transform;
+        thug.targetPos = TutorialAt("TargetPos", go, new Vector3(0f, 1.2f, 0f)).transform;
         thug.targeterPanel = canvas;
         thug.coverSystem = cs;
         return thug;
     }
 
-    static Signaling TSignal(GameObject parent, Vector3 position)
+    static Signaling TutorialSignal(GameObject parent, Vector3 position)
     {
-        var go = TAt("Signal", parent, position);
-        TAt("Light", go, Vector3.left).AddComponent<Light>();
-        TAt("Light", go, Vector3.right).AddComponent<Light>();
+        var go = TutorialAt("Signal", parent, position);
+        TutorialAt("Light", go, Vector3.left).AddComponent<Light>();
+        TutorialAt("Light", go, Vector3.right).AddComponent<Light>();
         var signal = go.AddComponent<Signaling>();
         signal.enabled = false;
         return signal;
     }
 
-    static void TCheckPoint(GameObject parent, int index, Vector3 position, CheckPointType type)
+    static void TutorialCheckPoint(GameObject parent, int index, Vector3 position, CheckPointType type)
     {
-        var go = TAt("CheckPoint" + index, parent, position);
+        var go = TutorialAt("CheckPoint" + index, parent, position);
         var box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = new Vector3(2f, 3f, 2f);

@@ -11,7 +11,7 @@ public static partial class Scenes
     {
         RegisterCarPrefabs();
 
-        city.ParkedCar = DCar(0, "Alfa Town", new Vector3(3f, 0f, 0f));
+        city.ParkedCar = VehicleCar(0, "Alfa Town", new Vector3(3f, 0f, 0f));
         city.ParkedCar.GetComponent<TScarsAITraff>().enabled = false;
         city.ParkedCar.GetComponent<TsNavN>().enabled = false;
 
@@ -31,16 +31,16 @@ public static partial class Scenes
         // Home garage, ahead of the parked car: outer zone opens the door, inner zone stores the car.
         var garage = new GameObject("Garage");
         garage.transform.position = new Vector3(3f, 0f, 25f);
-        var door = DChild("GarageDoor", garage, new Vector3(0f, 1.5f, -4f)).AddComponent<CrDoorLrp>();
-        DSet(door, "doorObj", door.transform);
-        DSet(door, "doorClosed", DChild("DoorClosed", garage, new Vector3(0f, 1.5f, -4f)).transform);
-        DSet(door, "doorOpened", DChild("DoorOpened", garage, new Vector3(0f, 4.5f, -4f)).transform);
+        var door = VehicleChild("GarageDoor", garage, new Vector3(0f, 1.5f, -4f)).AddComponent<CrDoorLrp>();
+        SetVehicleField(door, "doorObj", door.transform);
+        SetVehicleField(door, "doorClosed", VehicleChild("DoorClosed", garage, new Vector3(0f, 1.5f, -4f)).transform);
+        SetVehicleField(door, "doorOpened", VehicleChild("DoorOpened", garage, new Vector3(0f, 4.5f, -4f)).transform);
         var gar = garage.AddComponent<GarCtrlNN>();
-        DSet(gar, "carDoor", door);
+        SetVehicleField(gar, "carDoor", door);
         gar.GaragePosition = garage.transform;
-        gar.PlayerPosition = DChild("PlayerPosition", garage, new Vector3(4f, 0f, 0f)).transform;
-        gar.GarageTZ = DZone("GarageTZ", garage, new Vector3(0f, 1f, -6f), new Vector3(6f, 3f, 3f));
-        gar.InnerGarageTZ = DZone("InnerGarageTZ", garage, Vector3.zero, new Vector3(4f, 3f, 5f));
+        gar.PlayerPosition = VehicleChild("PlayerPosition", garage, new Vector3(4f, 0f, 0f)).transform;
+        gar.GarageTZ = VehicleZone("GarageTZ", garage, new Vector3(0f, 1f, -6f), new Vector3(6f, 3f, 3f));
+        gar.InnerGarageTZ = VehicleZone("InnerGarageTZ", garage, Vector3.zero, new Vector3(4f, 3f, 5f));
         city.Garage = gar;
 
         // Car shop: the zone (ID 1, beside the shop's door) where a bought car is delivered.
@@ -51,7 +51,7 @@ public static partial class Scenes
         city.CarsStore = store;
 
         // Pay'n'Spray: a trigger zone the player's car stops in.
-        var spray = DZone("PayAndSpray", null, new Vector3(-40f, 1f, 0f), new Vector3(5f, 3f, 7f));
+        var spray = VehicleZone("PayAndSpray", null, new Vector3(-40f, 1f, 0f), new Vector3(5f, 3f, 7f));
         city.PaySpray = spray.gameObject.AddComponent<PayAndSpray>();
     }
 
@@ -65,9 +65,9 @@ public static partial class Scenes
                 continue;
             int k = kind;
             string name = info.Name;
-            EngineHost.RegisterPrefab("Cars/Game/" + name, () => DCar(k, name, Vector3.zero));
-            EngineHost.RegisterPrefab("Cars/Wrecked/W_" + name, () => DBody(new GameObject("W_" + name, typeof(Rigidbody))).transform.parent.gameObject);
-            EngineHost.RegisterPrefab("Cars/Models/M_" + name, () => DBody(new GameObject("M_" + name)).AddComponent<RandVechCol>().transform.parent.gameObject);
+            EngineHost.RegisterPrefab("Cars/Game/" + name, () => VehicleCar(k, name, Vector3.zero));
+            EngineHost.RegisterPrefab("Cars/Wrecked/W_" + name, () => VehicleBody(new GameObject("W_" + name, typeof(Rigidbody))).transform.parent.gameObject);
+            EngineHost.RegisterPrefab("Cars/Models/M_" + name, () => VehicleBody(new GameObject("M_" + name)).AddComponent<RandVechCol>().transform.parent.gameObject);
         }
         foreach (string path in new[] { "Cars/VisualEffects/WheelSlipAsphalt", "Cars/VisualEffects/CarEngineFire",
             "Cars/VisualEffects/CarEngineSmoke", "Game/VisualEffects/Explosion", "Game/VisualEffects/Sparks" })
@@ -75,7 +75,7 @@ public static partial class Scenes
     }
 
     // One car: catalogue kind (CarsKinds) for the garage and shop, car_info ID (kind + 1) for paint and wreck.
-    static GameObject DCar(int kind, string name, Vector3 pos)
+    static GameObject VehicleCar(int kind, string name, Vector3 pos)
     {
         var car = new GameObject(name);
         car.tag = "Car";
@@ -86,32 +86,32 @@ public static partial class Scenes
         var box = car.AddComponent<BoxCollider>();
         box.center = new Vector3(0f, 0.75f, 0f);
         box.size = new Vector3(2f, 1.5f, 4.5f);
-        var body = DBody(car);
+        var body = VehicleBody(car);
         var control = car.AddComponent<CarCtrlStyleTGA>();
-        control.FrontLeft.WCTransform = DChild("WheelFL", car, new Vector3(-0.8f, 0.3f, 1.4f)).transform;
+        control.FrontLeft.WCTransform = VehicleChild("WheelFL", car, new Vector3(-0.8f, 0.3f, 1.4f)).transform;
         control.deformableMeshFilters = new[] { body.GetComponent<MeshFilter>() };
-        DSet(car.AddComponent<CrLScrN>(), "VisualEngineEffect", DChild("Engine", car, new Vector3(0f, 0.8f, 1.8f)).transform);
+        SetVehicleField(car.AddComponent<CrLScrN>(), "VisualEngineEffect", VehicleChild("Engine", car, new Vector3(0f, 0.8f, 1.8f)).transform);
         var details = car.AddComponent<CarDetails>();
         details.ID = kind + 1;
         details.ModelRenderer = body.GetComponent<MeshRenderer>();
-        details.RootDoors = DChild("Doors", car, Vector3.zero).transform;
+        details.RootDoors = VehicleChild("Doors", car, Vector3.zero).transform;
         details.Doors = new Transform[4];
         for (int i = 0; i < 4; i++)
-            details.Doors[i] = DChild("Door" + i, details.RootDoors.gameObject, new Vector3(i % 2 == 0 ? -1f : 1f, 0.5f, i < 2 ? 0.5f : -0.8f)).transform;
+            details.Doors[i] = VehicleChild("Door" + i, details.RootDoors.gameObject, new Vector3(i % 2 == 0 ? -1f : 1f, 0.5f, i < 2 ? 0.5f : -0.8f)).transform;
         car.AddComponent<TsNavN>();
         car.AddComponent<TScarsAITraff>();
         return car;
     }
 
-    static GameObject DBody(GameObject parent)
+    static GameObject VehicleBody(GameObject parent)
     {
-        var body = DChild("Body", parent, Vector3.zero);
+        var body = VehicleChild("Body", parent, Vector3.zero);
         body.AddComponent<MeshFilter>();
         body.AddComponent<MeshRenderer>();
         return body;
     }
 
-    static GameObject DChild(string name, GameObject parent, Vector3 localPos)
+    static GameObject VehicleChild(string name, GameObject parent, Vector3 localPos)
     {
         var go = new GameObject(name);
         if (parent != null)
@@ -120,16 +120,16 @@ public static partial class Scenes
         return go;
     }
 
-    static TriggerZone DZone(string name, GameObject parent, Vector3 localPos, Vector3 size)
+    static TriggerZone VehicleZone(string name, GameObject parent, Vector3 localPos, Vector3 size)
     {
-        var go = DChild(name, parent, localPos);
+        var go = VehicleChild(name, parent, localPos);
         var box = go.AddComponent<BoxCollider>();
         box.isTrigger = true;
         box.size = size;
         return go.AddComponent<TriggerZone>();
     }
 
-    static void DSet(object target, string field, object value)
+    static void SetVehicleField(object target, string field, object value)
     {
         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
     }

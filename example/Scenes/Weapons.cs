@@ -14,32 +14,32 @@ public static partial class Scenes
 
         // Guns in the hero's hand (holstered: inactive until chosen); ammo comes from PD.CountAmmoWeapons.
         var data = player.GetComponent<WeapDatN>();
-        data.CurrentWeapons.Add(WpGun("Glock", WeaponsKinds.DefaultPistol, data));
-        data.CurrentWeapons.Add(WpGun("M16", WeaponsKinds.RifleM16, data));
+        data.CurrentWeapons.Add(WeaponGun("Glock", WeaponsKinds.DefaultPistol, data));
+        data.CurrentWeapons.Add(WeaponGun("M16", WeaponsKinds.RifleM16, data));
         // Fists: triggers on the hands, on while punching (reach as at the end of the punch).
-        WpFist("FistR", player, 0.15f, 0.8f);
-        WpFist("FistL", player, -0.15f, 0.4f);
+        WeaponFist("FistR", player, 0.15f, 0.8f);
+        WeaponFist("FistL", player, -0.15f, 0.4f);
 
         // Target lock: the crosshair corners drawn over the target.
         var crosshair = new GameObject("TargetCrosshairCorners", typeof(RectTransform));
         crosshair.AddComponent<Canvas>();
         for (int i = 0; i < 4; i++)
-            WpImage("Corner" + i, crosshair).GetComponent<RectTransform>().anchoredPosition = new Vector2(i % 2 == 0 ? -40f : 40f, i < 2 ? -40f : 40f);
+            WeaponImage("Corner" + i, crosshair).GetComponent<RectTransform>().anchoredPosition = new Vector2(i % 2 == 0 ? -40f : 40f, i < 2 ? -40f : 40f);
         player.AddComponent<TargetCrosshair>().ParentForTargets = crosshair;
         player.AddComponent<CrshPlayer>();
 
         // Weapon HUD on the player's canvas: Left / Right / Weap buttons, ammo label, attack button icons.
-        var hud = WpUi("ChooseWeapon", city.Canvas);
+        var hud = WeaponUi("ChooseWeapon", city.Canvas);
         var inGame = hud.AddComponent<UIPanelChooseWeaponInGame>();
-        inGame.ButtonsChooseWeapon = WpUi("Buttons", hud).AddComponent<UIPointerDownUpElements>();
-        inGame.ButtonsChooseWeapon.Elements = new[] { WpImage("Left", inGame.ButtonsChooseWeapon.gameObject), WpImage("Right", inGame.ButtonsChooseWeapon.gameObject), WpImage("Weap", inGame.ButtonsChooseWeapon.gameObject) };
-        inGame.LabelCountAmmoInGame = WpUi("AmmoLabel", hud).AddComponent<Text>();
-        inGame.WeaponSprites = WpSprites(7);
-        var panel = WpUi("ChooseWeaponPanel", city.Canvas);
+        inGame.ButtonsChooseWeapon = WeaponUi("Buttons", hud).AddComponent<UIPointerDownUpElements>();
+        inGame.ButtonsChooseWeapon.Elements = new[] { WeaponImage("Left", inGame.ButtonsChooseWeapon.gameObject), WeaponImage("Right", inGame.ButtonsChooseWeapon.gameObject), WeaponImage("Weap", inGame.ButtonsChooseWeapon.gameObject) };
+        inGame.LabelCountAmmoInGame = WeaponUi("AmmoLabel", hud).AddComponent<Text>();
+        inGame.WeaponSprites = BlankSprites(7);
+        var panel = WeaponUi("ChooseWeaponPanel", city.Canvas);
         var inPause = panel.AddComponent<UIPanelChooseWeaponInPause>();
         inPause.ButtonsWeapon = new Button[7];
         for (int i = 0; i < 7; i++)
-            inPause.ButtonsWeapon[i] = WpImage(((WeaponsSubTypes)i).ToString(), panel).gameObject.AddComponent<Button>();
+            inPause.ButtonsWeapon[i] = WeaponImage(((WeaponsSubTypes)i).ToString(), panel).gameObject.AddComponent<Button>();
         panel.SetActive(false);
         var control = hud.AddComponent<ChWeapCtrlN>();
         control.UIPanelInGame = inGame;
@@ -62,8 +62,8 @@ public static partial class Scenes
         bar.AddComponent<Canvas>();
         var health = bar.AddComponent<EnemyHealCtrlN>();
         health.MotionCamera = city.Camera;
-        health.HealthSlider = WpUi("HealthSlider", bar).AddComponent<Slider>();
-        health.SliderFill = WpImage("Fill", health.HealthSlider.gameObject);
+        health.HealthSlider = WeaponUi("HealthSlider", bar).AddComponent<Slider>();
+        health.SliderFill = WeaponImage("Fill", health.HealthSlider.gameObject);
         health.HealthSlider.gameObject.SetActive(false);
 
         new GameObject("ShootsController").AddComponent<ShootCtrlSctN>();
@@ -76,22 +76,22 @@ public static partial class Scenes
     static void RegisterWeaponPrefabs()
     {
         for (int i = 0; i < 6; i++)
-            EngineHost.RegisterPrefab("Effects/BulletHit" + i, () => WpEffect("BulletHit"));
+            EngineHost.RegisterPrefab("Effects/BulletHit" + i, () => WeaponEffect("BulletHit"));
         EngineHost.RegisterPrefab("Effects/BloodPool", () =>
         {
-            var go = WpEffect("BloodPool");
-            WpEffect("Drops").transform.SetParent(go.transform, false);
+            var go = WeaponEffect("BloodPool");
+            WeaponEffect("Drops").transform.SetParent(go.transform, false);
             return go;
         });
         EngineHost.RegisterPrefab("Prefab/Money", () =>
         {
-            var go = WpPickup("Money");
+            var go = WeaponPickup("Money");
             go.AddComponent<MoneyCash>().CountMoney = 100;
             return go;
         });
         EngineHost.RegisterPrefab("Prefab/PistolCash", () =>
         {
-            var cash = WpPickup("PistolCash").AddComponent<WeaponCash>();
+            var cash = WeaponPickup("PistolCash").AddComponent<WeaponCash>();
             cash.TypeWeapon = WeaponsKinds.DefaultPistol;
             cash.ammo = 17;
             return cash.gameObject;
@@ -104,7 +104,7 @@ public static partial class Scenes
         });
     }
 
-    static PropertiesWeapon WpGun(string name, WeaponsKinds kind, WeapDatN data)
+    static PropertiesWeapon WeaponGun(string name, WeaponsKinds kind, WeapDatN data)
     {
         var go = new GameObject(name);
         go.transform.SetParent(data.transform, false);
@@ -123,7 +123,7 @@ public static partial class Scenes
         return gun;
     }
 
-    static void WpFist(string name, GameObject player, float x, float reach)
+    static void WeaponFist(string name, GameObject player, float x, float reach)
     {
         var go = new GameObject(name);
         go.transform.SetParent(player.transform, false);
@@ -134,7 +134,7 @@ public static partial class Scenes
         go.AddComponent<MeleeFightN>().Damage = 10;
     }
 
-    static GameObject WpEffect(string name)
+    static GameObject WeaponEffect(string name)
     {
         var go = new GameObject(name);
         go.AddComponent<ParticleSystem>().loop = false;
@@ -142,28 +142,28 @@ public static partial class Scenes
         return go;
     }
 
-    static GameObject WpPickup(string name)
+    static GameObject WeaponPickup(string name)
     {
         var go = new GameObject(name);
         go.AddComponent<SphereCollider>().isTrigger = true;
         return go;
     }
 
-    static GameObject WpUi(string name, GameObject parent)
+    static GameObject WeaponUi(string name, GameObject parent)
     {
         var go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent.transform, false);
         return go;
     }
 
-    static Image WpImage(string name, GameObject parent)
+    static Image WeaponImage(string name, GameObject parent)
     {
-        var image = WpUi(name, parent).AddComponent<Image>();
+        var image = WeaponUi(name, parent).AddComponent<Image>();
         image.sprite = new Sprite();
         return image;
     }
 
-    static Sprite[] WpSprites(int count)
+    static Sprite[] BlankSprites(int count)
     {
         var sprites = new Sprite[count];
         for (int i = 0; i < count; i++)
