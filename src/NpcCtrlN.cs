@@ -41,23 +41,23 @@ public class NpcCtrlN : WlkrMainCtrl {
     private RaycastHit casthitN;
     private float sqrDistance;
 
-    private DmgScr dmg;
+    private Damager dmg;
 
     public ParticleSystem Blood;
     private CharAbout ci;
     private int koef;
-    private HealScr hpControl;
+    private HealthController hpControl;
     private MovementType moveType;
 
 
     protected override void Awake() {
         ci = GetComponent<CharAbout>();
-        hpControl = GetComponent<HealScr>();
+        hpControl = GetComponent<HealthController>();
         
         animator = GetComponent<Animator>();
         base.Awake();
         itTF = transform;
-        dmg = GetComponent<DmgScr>();
+        dmg = GetComponent<Damager>();
     }
 
     protected override void OnDisable() {
@@ -73,8 +73,8 @@ public class NpcCtrlN : WlkrMainCtrl {
         Blood.Stop();
         Blood.gameObject.SetActive(false);
 
-        if (CrshPlayer.Instance != null) {
-            CrshPlayer.Instance.AddMeshToList(GetComponentInChildren<SkinnedMeshRenderer>());
+        if (PlayerCrosshair.Instance != null) {
+            PlayerCrosshair.Instance.AddMeshToList(GetComponentInChildren<SkinnedMeshRenderer>());
         }
         if (!dmg.enabled) {
             dmg.enabled = true;
@@ -189,8 +189,8 @@ public class NpcCtrlN : WlkrMainCtrl {
             Running();
             //STOP FIGHT!!!
         }
-        else if (targGO != null && targGO.GetComponent<HealScr>() != null) {
-            if (targGO.GetComponent<HealScr>().HP <= 0) {
+        else if (targGO != null && targGO.GetComponent<HealthController>() != null) {
+            if (targGO.GetComponent<HealthController>().HP <= 0) {
                 StopFighting();
             }
             else {

@@ -179,8 +179,8 @@ public static partial class Scenes
         go.AddComponent<Animator>();
         var about = go.AddComponent<CharAbout>();
         go.AddComponent<ThirdPersonCharacter>();
-        go.AddComponent<HealScr>().Health = 100;
-        go.AddComponent<DmgScr>();
+        go.AddComponent<HealthController>().Health = 100;
+        go.AddComponent<Damager>();
         go.AddComponent<Character>();
         go.AddComponent<DollarsOwn>();
         var ai = go.AddComponent<ImprovedAICharacterControl>();
@@ -200,7 +200,7 @@ public static partial class Scenes
         var gun = LifeChild(go, "Pistol", new Vector3(0.3f, 1.2f, 0.3f)).AddComponent<PropertiesWeapon>();
         gun.Type = WeaponsKinds.DefaultPistol;
         gun.ViewEffect = LifeChild(gun.gameObject, "Flash", Vector3.zero);
-        gun.Data = go.AddComponent<WeapDatN>();
+        gun.Data = go.AddComponent<WeaponsData>();
         gun.Data.AS = go.AddComponent<AudioSource>();
         var walker = (WlkrMainCtrl)go.AddComponent(npc);
         go.GetComponent<ImprovedAICharacterControl>().TypeMove = MovementType.Walk;

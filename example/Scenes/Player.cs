@@ -9,7 +9,7 @@ public static partial class Scenes
 {
     static partial void CityPlayer(CityScene city)
     {
-        // The controller object first: the player's components look up PlScrN.Info when enabled.
+        // The controller object first: the player's components look up CurrentPlayer.Info when enabled.
         var plCtrl = new GameObject("PlayerController").AddComponent<PlCtrl>();
 
         var player = new GameObject("Player");
@@ -22,11 +22,11 @@ public static partial class Scenes
         capsule.radius = 0.3f;
         player.AddComponent<Animator>();
         player.AddComponent<ThirdPersonCharacter>();
-        player.AddComponent<HealScr>();
-        var data = player.AddComponent<WeapDatN>();
+        player.AddComponent<HealthController>();
+        var data = player.AddComponent<WeaponsData>();
         data.AS = player.AddComponent<AudioSource>();
-        player.AddComponent<WeapScrN>().data = data;
-        player.AddComponent<DmgScr>();
+        player.AddComponent<WeaponController>().data = data;
+        player.AddComponent<Damager>();
         player.AddComponent<Character>();
         player.AddComponent<CharCarControl>();
         player.AddComponent<CharIKControl>();
@@ -109,7 +109,7 @@ public static partial class Scenes
         city.Dialog = dialog;
 
         // Death, respawn, hit flash and fade.
-        var life = new GameObject("WalkLifeControl").AddComponent<WlkLifeCtrlN>();
+        var life = new GameObject("WalkLifeControl").AddComponent<PlayerLifeController>();
         life.VisualDamagePanel = HudImage("VisualDamagePanel", canvasGo);
         life.VisualDamagePanel.SetActive(false);
         var respawn = new GameObject("PlayerRespawnPlace");
@@ -121,7 +121,7 @@ public static partial class Scenes
         black.Image.color = Color.black;
         city.BlackScreen = black;
 
-        new GameObject("SaveDataControl").AddComponent<SavDatCtrlN>();
+        new GameObject("SaveDataControl").AddComponent<SaveDataController>();
         city.GameController = new GameObject("GameController").AddComponent<GameController>(); // saves on quit
     }
 
@@ -163,7 +163,7 @@ public partial class CityScene
     public GameObject Canvas;
     public UIPausePanel PausePanel;
     public ControllerUserDialogMessage Dialog;
-    public WlkLifeCtrlN Life;
+    public PlayerLifeController Life;
     public BlackColScr BlackScreen;
     public GameController GameController;
 }

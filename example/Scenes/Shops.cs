@@ -163,11 +163,11 @@ public static partial class Scenes
         var tabs = ShopButtons("Categories", go, "Category0", "Category1", "Category2", "Category3");
         w.Categories = new SetUIShopNhouse.WindowCategories
         {
-            CategoryButtons = tabs, ActiveCategory = new Sprite(), DeactiveCategory = new Sprite(), Categories = new SetUIShopContN[tabs.Elements.Length]
+            CategoryButtons = tabs, ActiveCategory = new Sprite(), DeactiveCategory = new Sprite(), Categories = new SetUIShopContainer[tabs.Elements.Length]
         };
         for (int i = 0; i < tabs.Elements.Length; i++)
         {
-            var tab = tabs.Elements[i].gameObject.AddComponent<SetUIShopContN>();
+            var tab = tabs.Elements[i].gameObject.AddComponent<SetUIShopContainer>();
             tab.Button = tabs.Elements[i];
             tab.Name = ShopText("Name", tab.gameObject);
             tab.Lock = ShopImage("Lock", tab.gameObject);

@@ -19,7 +19,7 @@ public static partial class Scenes
         EngineHost.RegisterPrefab(MissionPrefabs + "Tutorial/MissionTutorialPart3", StoryMission1Part3);
 
         new GameObject("Timers").AddComponent<TimCtrlN>();
-        new GameObject("Conditions").AddComponent<CondContrlScr>();
+        new GameObject("Conditions").AddComponent<ConditionsController>();
         city.MainQuest = new GameObject("MainQuest").AddComponent<CtrlMainQuest>();
         GameObject canvas = city.Canvas;
 
@@ -134,7 +134,7 @@ public static partial class Scenes
         capsule.center = new Vector3(0f, 0.9f, 0f);
         capsule.height = 1.8f;
         capsule.radius = 0.3f;
-        go.AddComponent<HealScr>().Health = 100;
+        go.AddComponent<HealthController>().Health = 100;
         go.AddComponent<Animator>();
         go.AddComponent<EnemyHallwayAnimator>();
         var gun = StoryAt("Gun", go, cover.transform.position + new Vector3(0.4f, 1.5f, 0f)).gameObject.AddComponent<GunFireReworkN>();
@@ -157,9 +157,9 @@ public static partial class Scenes
         part1.TZCar = StoryZone("TZCar", part1.gameObject, new Vector3(80f, 0f, 0f));
         part1.TZCutscene = StoryZone("TZCutscene", part1.gameObject, new Vector3(90f, 0f, 0f));
         part1.Z = StoryActor("Z", part1.gameObject, new Vector3(35f, 0f, 5f));
-        var data = part1.Z.gameObject.AddComponent<WeapDatN>(); // the pistol he aims at Tommy at the end
+        var data = part1.Z.gameObject.AddComponent<WeaponsData>(); // the pistol he aims at Tommy at the end
         data.AS = part1.Z.gameObject.AddComponent<AudioSource>();
-        part1.Z.gameObject.AddComponent<WeapScrN>().data = data;
+        part1.Z.gameObject.AddComponent<WeaponController>().data = data;
         data.CurrentWeapons.Add(WeaponGun("Glock", WeaponsKinds.DefaultPistol, data));
         main.Part1 = part1;
         main.Part2 = StoryMission2Part2(root);
@@ -301,7 +301,7 @@ public static partial class Scenes
         capsule.radius = 0.3f;
         go.AddComponent<Animator>();
         go.AddComponent<ThirdPersonCharacter>();
-        go.AddComponent<HealScr>().Health = 100;
+        go.AddComponent<HealthController>().Health = 100;
         go.AddComponent<Character>();
         go.AddComponent<CharCarControl>();
         go.AddComponent<CharIKControl>();

@@ -42,7 +42,7 @@ public static partial class Scenes
         if (hud.CarButton == null)
             hud.CarButton = TutorialUi("CarButton", hud.gameObject).AddComponent<Button>();
         var cover = player.AddComponent<CoverCombatMainCharController>();
-        cover.gun = TutorialAt("Gun", player, new Vector3(0.4f, 1.5f, 1.5f)).AddComponent<GunfireScrN>();
+        cover.gun = TutorialAt("Gun", player, new Vector3(0.4f, 1.5f, 1.5f)).AddComponent<Gunfire>();
         cover.gun.transform.localRotation = Quaternion.Euler(0f, -90f, 0f); // the barrel along the hero's forward
         cover.targetPos = TutorialAt("TargetPos", player, new Vector3(0f, 1.5f, 0f)).transform;
 
@@ -53,7 +53,7 @@ public static partial class Scenes
         dialog.DialogText = TutorialUi("Text", dialog.Panel).AddComponent<Text>();
         var images = TutorialUi("ImageViewer", canvas).AddComponent<ImgViewScr>();
         images.Places = new[] { TutorialUi("BeforeGamePanel", canvas).GetComponent<RectTransform>() };
-        var pool = new GameObject("BulletHitPool").AddComponent<BullHitCtrlPool>();
+        var pool = new GameObject("BulletHitPool").AddComponent<BulletHitPoolController>();
         var effect = (GameObject)Resources.Load("Prefab/TutorialEffect");
         pool.BloodPoolPrefab = effect;
         pool.HitPrefabs = new[] { effect, effect, effect, effect, effect, effect };
@@ -146,7 +146,7 @@ public static partial class Scenes
         zedScr.tutor = handler;
         zedScr.target = enemies[0].targetPos;
         zedScr.tutorCoverCombat = tcs;
-        zedScr.shootModule = TutorialAt("Gun", zed.gameObject, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
+        zedScr.shootModule = TutorialAt("Gun", zed.gameObject, new Vector3(0.4f, 1.5f, 1f)).AddComponent<Gunfire>();
         zedScr.shotSound = zed.gameObject.AddComponent<AudioSource>();
 
         // Intro cutscene: the camera that flies off in the blast, sirens, VHS noise, the shoot-out.
@@ -216,7 +216,7 @@ public static partial class Scenes
     static void CityTutorialPanel(CityScene city)
     {
         var pan = TutorialUi("GoToHousePanel", city.Canvas).AddComponent<GoToHousePanN>();
-        pan.DCManager = pan.gameObject.AddComponent<DatCtrlMngr>();
+        pan.DCManager = pan.gameObject.AddComponent<DataControlManager>();
         pan.EnterPanelUI = TutorialUi("EnterPanel", pan.gameObject).AddComponent<EnterToBuildingPanelUI>();
         pan.EnterPanelText = TutorialUi("Text", pan.EnterPanelUI.gameObject).AddComponent<Text>();
         pan.EnterButton = TutorialUi("Enter", pan.EnterPanelUI.gameObject).AddComponent<Button>();
@@ -301,9 +301,9 @@ public static partial class Scenes
         capsule.center = new Vector3(0f, 0.9f, 0f);
         capsule.height = 1.8f;
         capsule.radius = 0.3f;
-        go.AddComponent<HealScr>().Health = 30;
+        go.AddComponent<HealthController>().Health = 30;
         go.AddComponent<Animator>();
-        TutorialAt("Gun", go, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
+        TutorialAt("Gun", go, new Vector3(0.4f, 1.5f, 1f)).AddComponent<Gunfire>();
         return go;
     }
 
@@ -366,7 +366,7 @@ public static partial class Scenes
             cs.CamPositions[i] = TutorialAt("CamPosition" + i, part2, new Vector3(104f, 3f, 4f + 3f * i)).transform;
         var zed = TutorialNpc("WoundedZed", spots[1], "zed");
         zed.transform.SetParent(part2.transform, true);
-        zed.gameObject.AddComponent<HealScr>();
+        zed.gameObject.AddComponent<HealthController>();
         zed.enabled = false;
         cs.zedLeg = TutorialAt("Leg", zed.gameObject, new Vector3(0f, 0.5f, 0f)).transform;
         cs.IACC = new[] { player.GetComponent<ImprovedAICharacterControl>(), zed, TutorialShooter(part2, spots[2]), TutorialShooter(part2, spots[7]) };
@@ -376,7 +376,7 @@ public static partial class Scenes
     {
         var ai = TutorialNpc("Thug", position, "Untagged");
         ai.transform.SetParent(parent.transform, true);
-        ai.gameObject.AddComponent<CutScene_EnemySimpleFire>().weapon = TutorialAt("Gun", ai.gameObject, new Vector3(0.4f, 1.5f, 1f)).AddComponent<GunfireScrN>();
+        ai.gameObject.AddComponent<CutScene_EnemySimpleFire>().weapon = TutorialAt("Gun", ai.gameObject, new Vector3(0.4f, 1.5f, 1f)).AddComponent<Gunfire>();
         return ai;
     }
 

@@ -13,7 +13,7 @@ public static partial class Scenes
         GameObject player = city.Player;
 
         // Guns in the hero's hand (holstered: inactive until chosen); ammo comes from PD.CountAmmoWeapons.
-        var data = player.GetComponent<WeapDatN>();
+        var data = player.GetComponent<WeaponsData>();
         data.CurrentWeapons.Add(WeaponGun("Glock", WeaponsKinds.DefaultPistol, data));
         data.CurrentWeapons.Add(WeaponGun("M16", WeaponsKinds.RifleM16, data));
         // Fists: triggers on the hands, on while punching (reach as at the end of the punch).
@@ -26,7 +26,7 @@ public static partial class Scenes
         for (int i = 0; i < 4; i++)
             WeaponImage("Corner" + i, crosshair).GetComponent<RectTransform>().anchoredPosition = new Vector2(i % 2 == 0 ? -40f : 40f, i < 2 ? -40f : 40f);
         player.AddComponent<TargetCrosshair>().ParentForTargets = crosshair;
-        player.AddComponent<CrshPlayer>();
+        player.AddComponent<PlayerCrosshair>();
 
         // Weapon HUD on the player's canvas: Left / Right / Weap buttons, ammo label, attack button icons.
         var hud = WeaponUi("ChooseWeapon", city.Canvas);
@@ -41,7 +41,7 @@ public static partial class Scenes
         for (int i = 0; i < 7; i++)
             inPause.ButtonsWeapon[i] = WeaponImage(((WeaponsSubTypes)i).ToString(), panel).gameObject.AddComponent<Button>();
         panel.SetActive(false);
-        var control = hud.AddComponent<ChWeapCtrlN>();
+        var control = hud.AddComponent<ChooseWeaponController>();
         control.UIPanelInGame = inGame;
         control.UIPanelInPause = inPause;
         var attack = city.Canvas.GetComponentInChildren<UIGamePanel>(true).AttackButton.Button;
@@ -51,7 +51,7 @@ public static partial class Scenes
         control.AttackButton.ShootSprite = new Sprite();
 
         // Hit effects by surface (0 wood, 1 metal, 2 concrete, 3 dirt, 4 sand, 5 flesh) and blood pools.
-        var pool = new GameObject("BulletHitPool").AddComponent<BullHitCtrlPool>();
+        var pool = new GameObject("BulletHitPool").AddComponent<BulletHitPoolController>();
         pool.HitPrefabs = new GameObject[6];
         for (int i = 0; i < 6; i++)
             pool.HitPrefabs[i] = Resources.Load<GameObject>("Effects/BulletHit" + i);
@@ -60,7 +60,7 @@ public static partial class Scenes
         // Health bar over the enemy the hero hits.
         var bar = new GameObject("EnemyHealthBar", typeof(RectTransform));
         bar.AddComponent<Canvas>();
-        var health = bar.AddComponent<EnemyHealCtrlN>();
+        var health = bar.AddComponent<EnemyHealthController>();
         health.MotionCamera = city.Camera;
         health.HealthSlider = WeaponUi("HealthSlider", bar).AddComponent<Slider>();
         health.SliderFill = WeaponImage("Fill", health.HealthSlider.gameObject);
@@ -104,7 +104,7 @@ public static partial class Scenes
         });
     }
 
-    static PropertiesWeapon WeaponGun(string name, WeaponsKinds kind, WeapDatN data)
+    static PropertiesWeapon WeaponGun(string name, WeaponsKinds kind, WeaponsData data)
     {
         var go = new GameObject(name);
         go.transform.SetParent(data.transform, false);
@@ -131,7 +131,7 @@ public static partial class Scenes
         box.isTrigger = true;
         box.center = new Vector3(x, 1.2f, 0.2f + reach / 2f);
         box.size = new Vector3(0.2f, 0.3f, reach);
-        go.AddComponent<MeleeFightN>().Damage = 10;
+        go.AddComponent<MeleeFight>().Damage = 10;
     }
 
     static GameObject WeaponEffect(string name)

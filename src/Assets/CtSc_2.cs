@@ -118,7 +118,7 @@ public class CtSc_2:MonoBehaviour
 		IACC [1].WasReachedTarget -= Act2;	
 		IACC [1].LookAtTarget (IACC [2].transform);
 		yield return new WaitForSeconds (0.2f);
-		IACC [1].GetComponent<HealScr> ().TakeDamage (1, false, zedLeg.position);
+		IACC [1].GetComponent<HealthController> ().TakeDamage (1, false, zedLeg.position);
 		IACC [1].GetComponent<Animator> ().SetTrigger (AnimatorHashes.t_FallGround);		
 		yield return new WaitForSeconds (0.5f);	
 		IACC [0].SetTarget (Positions [5]);
@@ -145,7 +145,7 @@ public class CtSc_2:MonoBehaviour
 		
 		IACC [1].Character.RB.isKinematic = true;
 		IACC [1].Character.CLD.enabled = false;
-		GameObject particle = BullHitCtrlPool.I.GetBloodObjectFromPool ();
+		GameObject particle = BulletHitPoolController.I.GetBloodObjectFromPool ();
 		particle.transform.position = Positions [6].position + Positions [6].up * 0.01f;
 		particle.SetActive (true);
 		particle.GetComponent<ParticleSystem> ().Stop ();

@@ -3,7 +3,7 @@ using UnityEngine;
 public class CutScene_EnemySimpleFire:MonoBehaviour
 {
 	Animator anim;
-	public GunfireScrN weapon;
+	public Gunfire weapon;
 	bool fire = false;
 
 	void Start ()

@@ -42,7 +42,7 @@ public class BandContrl : MonoBehaviour
 
     void Start()
     {
-        playerTransform = PlScrN.Info.TF;
+        playerTransform = CurrentPlayer.Info.TF;
 		MaxBandits = BanditsNumberByFPS();
         sqrMinDistance = minDistForViewing * minDistForViewing;
         livedBandits = new List<BandCtrlScrN>();

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CopNPC : WlkrMainCtrl 
 {
-    HealScr hpControl;
+    HealthController hpControl;
     float distance = 0.95f;
     float sqrDistance = 0.9f;
     int distanceGunAttackDamage = 10;
@@ -12,13 +12,13 @@ public class CopNPC : WlkrMainCtrl
     public PolicemanState behaviorType;
     CharAbout character;
     bool fightMode;
-    DmgScr damager;
+    Damager damager;
     Transform targetPos;
     Vector3 targetCoordinates;
     [HideInInspector] public Transform selfTrans;
     [HideInInspector] public GameObject selfGO;
-    HealScr targetHealther;
-    [HideInInspector] public HealScr myHealther;
+    HealthController targetHealther;
+    [HideInInspector] public HealthController myHealther;
     [HideInInspector] public float runSpeed = 0.6f;
     [HideInInspector] public float walkSpeed = 0.4f;
     [HideInInspector] public float visibilityRadius = 100f;
@@ -68,7 +68,7 @@ public class CopNPC : WlkrMainCtrl
     }
     protected override void Awake()
     {
-        hpControl = GetComponent<HealScr>();
+        hpControl = GetComponent<HealthController>();
         IgnoreWalking = true;
         base.Awake();
         moveType = MovementType.Idle;
@@ -76,22 +76,22 @@ public class CopNPC : WlkrMainCtrl
         m_Animator = GetComponent<Animator>();
         character = GetComponent<CharAbout>();
         body = GetComponent<Rigidbody>();
-        damager = GetComponent<DmgScr>();
+        damager = GetComponent<Damager>();
         selfTrans = transform;
         selfGO = gameObject;
-        myHealther = GetComponent<HealScr>();
+        myHealther = GetComponent<HealthController>();
         myHealther.OnDeath += new System.Action<GameObject>(ViewBlood);
         myHealther.OnDeath += new System.Action<GameObject>(ShootCtrlSctN.Instance.CheckPedestriansAfterDeath);
         SetAnimatorState(true, 0, 0);
         
         ClearTarget();
-        if (CrshPlayer.Instance != null)
-            CrshPlayer.Instance.AddMeshToList(GetComponentInChildren<SkinnedMeshRenderer>());
+        if (PlayerCrosshair.Instance != null)
+            PlayerCrosshair.Instance.AddMeshToList(GetComponentInChildren<SkinnedMeshRenderer>());
     }
 
     protected void Start()
     {
-        playerTransform = PlScrN.Info.TF;
+        playerTransform = CurrentPlayer.Info.TF;
     }
 
     protected override void OnEnable()
@@ -180,7 +180,7 @@ public class CopNPC : WlkrMainCtrl
         IgnoreWalking = true;
         targetPos = t;
         targetCoordinates = targetPos.position;
-        targetHealther = targetPos.GetComponent<HealScr>();
+        targetHealther = targetPos.GetComponent<HealthController>();
         AI.SetTarget(targetPos);
         AI.AITypeTarget = ImprovedAICharacterControl.TypeAITarget.Dynamic;
         AI.LookAtTarget();
@@ -610,7 +610,7 @@ public class CopNPC : WlkrMainCtrl
                 {
                     if (Random.Range(0, 100) % 2 == 0)
                     {
-                        HealScr targetEnemyHealth = hit.collider.GetComponent<HealScr>();
+                        HealthController targetEnemyHealth = hit.collider.GetComponent<HealthController>();
                         if (targetEnemyHealth != null)
                             targetEnemyHealth.TakeDamage(distanceGunAttackDamage, false, gameObject);
                         else
@@ -627,7 +627,7 @@ public class CopNPC : WlkrMainCtrl
                     StopShooting();
                     StartRunToTarget();
                 }
-                BullHitCtrlPool.I.Hit(hit);
+                BulletHitPoolController.I.Hit(hit);
             }
             ShootCtrlSctN.Instance.CheckPedestriansAfterShooting(selfTrans, 1);
             yield return new WaitForSeconds(0.5f);

@@ -49,12 +49,12 @@ namespace OptimizeOnDistance
             {
                 return;
             }
-            if (PlScrN.CurrentObjectPlayerControl == null)
+            if (CurrentPlayer.CurrentObjectPlayerControl == null)
             {
                 return;
             }
             
-            targetPos = PlScrN.CurrentObjectPlayerControl.position;
+            targetPos = CurrentPlayer.CurrentObjectPlayerControl.position;
             x = targetPos.x;
             y = targetPos.y;
             z = targetPos.z;

@@ -6,7 +6,7 @@ using Xunit;
 // Part E, city life: traffic, police and stars, pedestrians, gangs, AI movement, death, culling.
 public class CityLifeTests
 {
-    static Transform Player { get { return PlScrN.Info.TF; } }
+    static Transform Player { get { return CurrentPlayer.Info.TF; } }
 
     static void City()
     {
@@ -97,15 +97,15 @@ public class CityLifeTests
         Assert.All(cops, c => Assert.Contains(c.behaviorType, new[] { PolicemanState.RunToTarget, PolicemanState.Attack }));
         Assert.True(Dist(police, Player) < carFrom / 2f);
         Assert.Equal("Chaser", Mode(police));
-        Assert.True(PlScrN.Info.LifeControl.HP < 100);
+        Assert.True(CurrentPlayer.Info.LifeControl.HP < 100);
 
         CopContrlN.Instance.SetStarsToZero();
         EngineHost.Run(1f);
         Assert.Equal(".....", Stars());
-        int hp = PlScrN.Info.LifeControl.HP;
+        int hp = CurrentPlayer.Info.LifeControl.HP;
         EngineHost.Run(3f);
         Assert.All(cops, c => Assert.NotEqual(PolicemanState.Attack, c.behaviorType));
-        Assert.Equal(hp, PlScrN.Info.LifeControl.HP);
+        Assert.Equal(hp, CurrentPlayer.Info.LifeControl.HP);
         Assert.Equal("None", Mode(police));
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -116,7 +116,7 @@ public class CityLifeTests
     {
         City();
         EngineHost.Click(Find("CarButton"));
-        Assert.NotNull(PlScrN.CurrentObjectPlayerControl);
+        Assert.NotNull(CurrentPlayer.CurrentObjectPlayerControl);
         CopContrlN.Instance.AddCrimeStar(10);
         EngineHost.Run(10f);
         Assert.Empty(EngineHost.Exceptions);
@@ -146,7 +146,7 @@ public class CityLifeTests
         police.AddCrimeStar(1); // a minor crime after the decay stays at the star left
         Assert.Equal("*....", Stars());
 
-        PlScrN.Info.LifeControl.TakeDamage(1000, true);
+        CurrentPlayer.Info.LifeControl.TakeDamage(1000, true);
         EngineHost.Run(3f);
         Assert.Equal(".....", Stars());
         Assert.Equal(0, police.Stars);
@@ -179,7 +179,7 @@ public class CityLifeTests
         Assert.False(dead.gameObject.activeSelf);
 
         // With a star and a free slot the pooled cop comes back for the pursuit at a patrol point.
-        PlScrN.Info.LifeControl.Immortal = true;
+        CurrentPlayer.Info.LifeControl.Immortal = true;
         Find("PoliceCar").SetActive(false);
         CopContrlN.Instance.AddCrimeStar(10);
         EngineHost.Run(14f);
@@ -254,7 +254,7 @@ public class CityLifeTests
         Assert.Equal(new[] { "Fighting", "Runaway" }, seen);
         var fighter = ped;
         Assert.True(fighter.GetComponent<Animator>().GetBool("KickHand"));
-        fighter.GetComponent<HealScr>().HP = 10;
+        fighter.GetComponent<HealthController>().HP = 10;
         EngineHost.Run(0.6f);
         Assert.Equal("Runaway", Action(fighter));
         Assert.Empty(EngineHost.Exceptions);
@@ -266,7 +266,7 @@ public class CityLifeTests
     {
         City();
         foreach (var ped in Object.FindObjectsOfType<NpcCtrlN>())
-            ped.GetComponent<HealScr>().TakeDamage(1000, true);
+            ped.GetComponent<HealthController>().TakeDamage(1000, true);
         EngineHost.Run(4f);
         Assert.DoesNotContain(Object.FindObjectsOfType<NpcCtrlN>(), w => w.gameObject.layer == 13);
         Assert.Empty(EngineHost.Exceptions);
@@ -284,7 +284,7 @@ public class CityLifeTests
         Assert.All(peds, p => Assert.Equal("Moving", Action(p)));
 
         var victim = peds[0];
-        victim.GetComponent<HealScr>().TakeDamage(1000, true);
+        victim.GetComponent<HealthController>().TakeDamage(1000, true);
         Assert.All(peds.Skip(1), p => Assert.Contains(Action(p), new[] { "Runaway", "Fear" }));
         Assert.All(CopContrlN.Instance.livedPolicemans, c => Assert.Equal(PolicemanState.RunToTarget, c.behaviorType));
         Assert.Empty(EngineHost.Exceptions);
@@ -330,7 +330,7 @@ public class CityLifeTests
             EngineHost.Run(0.1f);
         Assert.Equal(BanditState.Attack, hurt.behaviorType); // he reached the player
 
-        hurt.GetComponent<HealScr>().HP = 1;
+        hurt.GetComponent<HealthController>().HP = 1;
         EngineHost.Run(1.1f);
         Assert.Equal(BanditState.Runaway, hurt.behaviorType);
         Assert.Empty(EngineHost.Exceptions);
@@ -345,7 +345,7 @@ public class CityLifeTests
         var gunman = BandContrl.Instance.livedBandits.First(b => b.isWalker && b.HaveGun);
         int shots = 0;
         ShootCtrlSctN.Instance.Shoots += g => { if (g == gunman.gameObject) shots++; };
-        PlScrN.Info.LifeControl.Immortal = true;
+        CurrentPlayer.Info.LifeControl.Immortal = true;
         Player.position = gunman.transform.position + new Vector3(10f, 0f, 0f);
         gunman.AttackBand(Player, false);
         for (int i = 0; i < 100 && shots == 0; i++)

@@ -208,14 +208,14 @@ public class MenusTests
         Transform listener = Object.FindObjectsOfType<AudioListener>().Single().transform;
         Assert.True(CitySound.isPlaying);
         EngineHost.Click(GameObject.Find("CarButton"));
-        PlScrN.CurrentObjectPlayerControl.position = new Vector3(3f, 0f, 4f);
+        CurrentPlayer.CurrentObjectPlayerControl.position = new Vector3(3f, 0f, 4f);
         EngineHost.Step();
-        Assert.NotSame(PlScrN.Info.TF, PlScrN.CurrentObjectPlayerControl);
+        Assert.NotSame(CurrentPlayer.Info.TF, CurrentPlayer.CurrentObjectPlayerControl);
         Assert.False(CitySound.isPlaying);
         Assert.Equal(new Vector3(3f, 0f, 4f), listener.position);
         EngineHost.Click(GameObject.Find("CarButton"));
         Assert.True(CitySound.isPlaying);
-        PlScrN.Info.TF.position = new Vector3(-5f, 0f, 6f);
+        CurrentPlayer.Info.TF.position = new Vector3(-5f, 0f, 6f);
         EngineHost.Step();
         Assert.Equal(new Vector3(-5f, 0f, 6f), listener.position);
         Assert.Empty(EngineHost.Exceptions);
@@ -225,13 +225,13 @@ public class MenusTests
     public void MapsShowNearIconsAndTheMinimapButtonOpensTheBigMapWithAnAd()
     {
         Load(Scenes.City);
-        PlScrN.Info.TF.position = Vector3.zero;
+        CurrentPlayer.Info.TF.position = Vector3.zero;
         EngineHost.Run(5f);
         Assert.True(Icon("Gunshop").GO.activeSelf);
         Assert.False(Icon("Hospital").GO.activeSelf);
         Assert.True(Icon("House").GO.activeSelf); // always visible
         Assert.True((Icon("Gunshop").Trans.localPosition - new Vector3(20f, 0f, 0f)).magnitude < 0.01f); // 8 m east, 2.5 px a metre
-        PlScrN.Info.TF.position = new Vector3(0f, 0f, 90f);
+        CurrentPlayer.Info.TF.position = new Vector3(0f, 0f, 90f);
         EngineHost.Step();
         EngineHost.Step();
         Assert.True(Icon("Hospital").GO.activeSelf);
@@ -273,7 +273,7 @@ public class MenusTests
         Assert.False(ui.AcceptButton.gameObject.activeSelf); // no ad to offer
         EngineHost.Click(ui.CancelButton.gameObject);
         Assert.Equal("yes-", said);
-        PlScrN.Info.LifeControl.TakeDamage(85, true); // low health: the +50 HP offer needs an ad, none loaded
+        CurrentPlayer.Info.LifeControl.TakeDamage(85, true); // low health: the +50 HP offer needs an ad, none loaded
         EngineHost.Step();
         Assert.False(ui.Panel.activeSelf);
         Assert.Empty(EngineHost.Exceptions);

@@ -29,7 +29,7 @@ public class PlayerTests
         return new Touch { fingerId = 0, position = new Vector2(x, y), deltaPosition = new Vector2(dx, 0f), phase = TouchPhase.Moved };
     }
 
-    static Transform Hero { get { return PlScrN.Info.TF; } }
+    static Transform Hero { get { return CurrentPlayer.Info.TF; } }
 
     [Fact]
     public void JoystickWalksAndRunsCameraRelative()
@@ -39,11 +39,11 @@ public class PlayerTests
         EngineHost.PointerDown(stick);
         EngineHost.SetTouches(Finger(30f, 0f)); // small push right: walk
         EngineHost.Run(2f);
-        Assert.Equal(ThirdPersonCharacter.Walk, PlScrN.Info.Anim.GetFloat("Forward"));
+        Assert.Equal(ThirdPersonCharacter.Walk, CurrentPlayer.Info.Anim.GetFloat("Forward"));
         Assert.True(Hero.position.x > 1f);
         EngineHost.SetTouches(Finger(30f, 200f)); // full push forward: run
         EngineHost.Run(2f);
-        Assert.Equal(ThirdPersonCharacter.Run, PlScrN.Info.Anim.GetFloat("Forward"));
+        Assert.Equal(ThirdPersonCharacter.Run, CurrentPlayer.Info.Anim.GetFloat("Forward"));
         Assert.True(Hero.position.z > 4f);
         EngineHost.PointerUp(stick);
         EngineHost.Run(0.2f);
@@ -57,19 +57,19 @@ public class PlayerTests
     public void JumpAndCrouchButtonsAlsoAfterAReload()
     {
         City();
-        ThirdPersonCharacter old = PlScrN.Info.MoveControl;
+        ThirdPersonCharacter old = CurrentPlayer.Info.MoveControl;
         foreach (string tap in new[] { "PauseButton", "SettingsTab", "Reload" })
             EngineHost.Click(GameObject.Find(tap));
         EngineHost.Run(0.1f);
-        ThirdPersonCharacter move = PlScrN.Info.MoveControl;
+        ThirdPersonCharacter move = CurrentPlayer.Info.MoveControl;
         EngineHost.Click(GameObject.Find("Crouch"));
         Assert.True(move.IsCrouch);
         Assert.False(old.IsCrouch); // no handler of the old hero ran
-        Assert.Equal(0.9f, PlScrN.Info.CLD.height, 3);
+        Assert.Equal(0.9f, CurrentPlayer.Info.CLD.height, 3);
         EngineHost.Click(GameObject.Find("Jump"));
         Assert.True(move.IsJump);
         Assert.False(move.IsCrouch);
-        Assert.Equal(1.8f, PlScrN.Info.CLD.height, 3);
+        Assert.Equal(1.8f, CurrentPlayer.Info.CLD.height, 3);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -80,17 +80,17 @@ public class PlayerTests
         var goal = new GameObject("Goal").transform;
         goal.position = new Vector3(0f, 0f, 8f);
         PlCtrl.I.SetAIControl();
-        PlScrN.Info.AI.SetTarget(goal);
+        CurrentPlayer.Info.AI.SetTarget(goal);
         EngineHost.PointerDown(GameObject.Find("Joystick"));
         EngineHost.SetTouches(Finger(-100f, 0f)); // the stick is ignored
         EngineHost.Run(4f);
         Assert.True(Hero.position.z > 6f);
         Assert.True(Mathf.Abs(Hero.position.x) < 1f);
-        PlScrN.Active(true);
+        CurrentPlayer.Active(true);
         Vector3 before = Hero.position;
         EngineHost.Run(1f);
         Assert.True(Hero.position.x < before.x - 1f);
-        PlScrN.Active(false); // scenes and cars take the stick away
+        CurrentPlayer.Active(false); // scenes and cars take the stick away
         Quaternion facing = Hero.rotation;
         EngineHost.SetTouches(Finger(0f, 100f));
         EngineHost.Run(1f);
@@ -134,7 +134,7 @@ public class PlayerTests
         FreeLookCam cam = FreeLookCam.I;
         EngineHost.Click(GameObject.Find("CarButton"));
         EngineHost.Step();
-        VechInfN car = PlScrN.Info.GetCarControl.GetCurrentVehicle();
+        VechInfN car = CurrentPlayer.Info.GetCarControl.GetCurrentVehicle();
         Assert.Equal(CameraState.AUTO_CAR, cam.CurrentState);
         Assert.Equal(-6f - car.DetailsVehicle.SizeVeh.z * 0.5f, cam.camTrans.localPosition.z, 3);
         Assert.Equal(car.TF.position, cam.thisTrans.position);
@@ -167,7 +167,7 @@ public class PlayerTests
     public void ArmourAbsorbsDamageFirstAndTheHitFlashShows()
     {
         City(hp: 100, armor: 20);
-        HealScr life = PlScrN.Info.LifeControl;
+        HealthController life = CurrentPlayer.Info.LifeControl;
         int hp = -1, armor = -1, taken = -1;
         PlCtrl.I.ControlHealth.ChangeHealth += (v, m) => hp = v;
         PlCtrl.I.ControlHealth.ChangeArmor += (v, m) => armor = v;
@@ -176,7 +176,7 @@ public class PlayerTests
         Assert.Equal(new[] { 90, 0, 30 }, new[] { hp, armor, taken });
         Assert.Equal(90, StaticData.PD.CurrentHealth);
         Assert.Equal(0, StaticData.PD.CurrentArmor);
-        var flash = WlkLifeCtrlN.I.VisualDamagePanel;
+        var flash = PlayerLifeController.I.VisualDamagePanel;
         EngineHost.Step();
         Assert.True(flash.activeSelf);
         EngineHost.Run(0.3f);
@@ -193,7 +193,7 @@ public class PlayerTests
 
     static void Die()
     {
-        PlScrN.Info.LifeControl.TakeDamage(1000, true);
+        CurrentPlayer.Info.LifeControl.TakeDamage(1000, true);
     }
 
     [Fact]
@@ -201,7 +201,7 @@ public class PlayerTests
     {
         City(money: 500);
         bool dead = false;
-        HealScr.GlobalOnDeath += info => dead = info.Victim == PlScrN.Info.GO;
+        HealthController.GlobalOnDeath += info => dead = info.Victim == CurrentPlayer.Info.GO;
         Hero.position = new Vector3(20f, 0f, 20f);
         CopContrlN.Instance.AddCrimeStar(60);
         Assert.True(CopContrlN.Instance.Stars > 0);
@@ -220,8 +220,8 @@ public class PlayerTests
         EngineHost.Run(1.1f);
         Assert.Equal(300, PlCtrl.I.ControlMoney.Money);
         Assert.True((GameObject.Find("PlayerRespawnPlace").transform.position - Hero.position).magnitude < 0.1f);
-        Assert.Equal(100, PlScrN.Info.LifeControl.HP);
-        Assert.True(PlScrN.Info.LifeControl.isLived);
+        Assert.Equal(100, CurrentPlayer.Info.LifeControl.HP);
+        Assert.True(CurrentPlayer.Info.LifeControl.isLived);
         Assert.Equal(0, CopContrlN.Instance.Stars);
         EngineHost.Run(1.1f);
         Assert.False(Object.FindObjectOfType<BlackColScr>().Image.enabled);
@@ -239,7 +239,7 @@ public class PlayerTests
         EngineHost.Run(1.2f);
         Assert.True(dlg.Panel.activeSelf);
         Assert.Equal(150, PlCtrl.I.ControlMoney.Money);
-        Assert.Equal(0, PlScrN.Info.LifeControl.HP);
+        Assert.Equal(0, CurrentPlayer.Info.LifeControl.HP);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -247,9 +247,9 @@ public class PlayerTests
     public void MissionRespawnOverridesThePopupAndADeadProfileStartsAlive()
     {
         City(hp: 0);
-        Assert.Equal(100, PlScrN.Info.LifeControl.HP);
+        Assert.Equal(100, CurrentPlayer.Info.LifeControl.HP);
         bool custom = false;
-        WlkLifeCtrlN.I.SetManualRespawnActions(() => custom = true);
+        PlayerLifeController.I.SetManualRespawnActions(() => custom = true);
         Die();
         EngineHost.Run(3.2f);
         Assert.True(custom);
@@ -263,14 +263,14 @@ public class PlayerTests
         string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "partb-" + System.Guid.NewGuid().ToString("N"));
         City(path: path);
         PlCtrl.I.ControlMoney.Money = 1234;
-        PlScrN.Info.LifeControl.TakeDamage(40, true);
+        CurrentPlayer.Info.LifeControl.TakeDamage(40, true);
         EngineHost.Run(9.5f);
         Assert.NotEqual("1234", PlayerPrefs.GetString("PD.Money", ""));
         EngineHost.Run(0.6f); // every 10 s
         Assert.Equal("1234", PlayerPrefs.GetString("PD.Money", ""));
         City(path: path);
         Assert.Equal(1234, PlCtrl.I.ControlMoney.Money);
-        Assert.Equal(60, PlScrN.Info.LifeControl.HP);
+        Assert.Equal(60, CurrentPlayer.Info.LifeControl.HP);
         PlCtrl.I.ControlMoney.Money = 55;
         EngineHost.Quit();
         City(path: path);

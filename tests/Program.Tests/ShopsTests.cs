@@ -31,9 +31,9 @@ public class ShopsTests
     // Walks the hero into a door zone and answers the prompt.
     static void Enter(string door, bool accept = true)
     {
-        PlScrN.Info.TF.position = Vector3.zero;
+        CurrentPlayer.Info.TF.position = Vector3.zero;
         EngineHost.Step();
-        PlScrN.Info.TF.position = GameObject.Find(door).transform.position;
+        CurrentPlayer.Info.TF.position = GameObject.Find(door).transform.position;
         EngineHost.Step();
         EngineHost.Click((accept ? Dialog.AcceptButton : Dialog.CancelButton).gameObject);
     }
@@ -158,7 +158,7 @@ public class ShopsTests
         Tap(W.ButtonsStore.BuyButtonsTrigger);
         Assert.Equal(1500, StaticData.PD.Money);
         Assert.False(W.gameObject.activeSelf);
-        AboutCar car = PlScrN.CurrentObjectPlayerControl.GetComponent<AboutCar>();
+        AboutCar car = CurrentPlayer.CurrentObjectPlayerControl.GetComponent<AboutCar>();
         Assert.Equal("Alfa Town", car.ID.Name);
         InteractiveCreateZone zone = System.Array.Find(ControllerShopCars.I.InteractiveCarsStore.InteractiveZones, z => z.ID == 1);
         Assert.Equal(zone.Position, car.transform.position);
@@ -170,7 +170,7 @@ public class ShopsTests
         Assert.True(W.gameObject.activeSelf);
         Tap(W.ButtonsStore.BuyButtonsTrigger);
         Assert.Equal(500, StaticData.PD.Money);
-        Assert.NotSame(car, PlScrN.CurrentObjectPlayerControl.GetComponent<AboutCar>());
+        Assert.NotSame(car, CurrentPlayer.CurrentObjectPlayerControl.GetComponent<AboutCar>());
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -224,10 +224,10 @@ public class ShopsTests
         Assert.Equal("Alfa Town 获取", W.Items.InfoItems.Name.text + " " + W.ButtonsHouse.Message.text);
         Tap(W.ButtonsHouse.ButtonTrigger);
         Assert.False(W.gameObject.activeSelf);
-        Assert.Equal("Alfa Town", PlScrN.CurrentObjectPlayerControl.GetComponent<AboutCar>().ID.Name);
+        Assert.Equal("Alfa Town", CurrentPlayer.CurrentObjectPlayerControl.GetComponent<AboutCar>().ID.Name);
         EngineHost.Run(1f);
         EngineHost.Click(GameObject.Find("CarButton")); // out, then a walk back into the house door
-        Transform hero = PlScrN.Info.TF;
+        Transform hero = CurrentPlayer.Info.TF;
         hero.position = GameObject.Find("SafeHouseDoor").transform.position + new Vector3(0f, hero.position.y, -5f);
         EngineHost.PointerDown(GameObject.Find("Joystick"));
         EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(0f, 200f), phase = TouchPhase.Moved });
@@ -279,7 +279,7 @@ public class ShopsTests
         City();
         EngineHost.Run(0.1f);
         BonCotrlScrN bonuses = BonCotrlScrN.Instance;
-        HealScr life = PlScrN.Info.LifeControl;
+        HealthController life = CurrentPlayer.Info.LifeControl;
         life.HP = 40;
         int ammo = StaticData.PD.CountAmmoWeapons[3];
         CopContrlN.Instance.Stars = 2;

@@ -57,9 +57,9 @@ public class SideMissionsTests
 
     static int Target { get { return int.Parse(Hud("Count").Split('/')[1]); } }
 
-    static HealScr Victim(int hp)
+    static HealthController Victim(int hp)
     {
-        var victim = new GameObject("Victim", typeof(HealScr)).GetComponent<HealScr>();
+        var victim = new GameObject("Victim", typeof(HealthController)).GetComponent<HealthController>();
         victim.Health = hp;
         victim.HP = hp;
         return victim;
@@ -125,7 +125,7 @@ public class SideMissionsTests
         EngineHost.Run(5f);
         for (int i = 0; i < 60 && !Completed; i++) // at the next walker on the sidewalks: the dead come back
         {
-            var walker = Array.Find(UnityEngine.Object.FindObjectsOfType<NpcCtrlN>(), w => w.enabled && w.GetComponent<HealScr>().isLived);
+            var walker = Array.Find(UnityEngine.Object.FindObjectsOfType<NpcCtrlN>(), w => w.enabled && w.GetComponent<HealthController>().isLived);
             car.position = walker.transform.position - car.forward * 4f;
             EngineHost.Run(0.3f);
         }
@@ -234,7 +234,7 @@ public class SideMissionsTests
         Accept(giver);
         int money = PlCtrl.I.ControlMoney.Money;
         if (how == "death")
-            PlScrN.Info.LifeControl.TakeDamage(1000, true);
+            CurrentPlayer.Info.LifeControl.TakeDamage(1000, true);
         else
             UnityEngine.Object.FindObjectOfType<IconFollower>().followTarget.GetComponent<CrLScrN>().SetDamage(100000f);
         Assert.True(Failed);

@@ -15,7 +15,7 @@ public class StoryCoverTests
         return done();
     }
 
-    static Vector3 Hero => PlScrN.Info.TF.position;
+    static Vector3 Hero => CurrentPlayer.Info.TF.position;
 
     // The tutorial's level 2, as checkpoint 6 leaves it: the hero at the warp; then he walks into the ambush.
     static CtSc_2 ToAmbush()
@@ -29,10 +29,10 @@ public class StoryCoverTests
         var mission = TutorialMissionController.Instance;
         mission.part1.SetActive(false);
         mission.part2.SetActive(true);
-        PlScrN.Info.TF.position = mission.WarpGO.transform.position;
+        CurrentPlayer.Info.TF.position = mission.WarpGO.transform.position;
         EngineHost.Step();
         var cs = Object.FindObjectOfType<CtSc_2>();
-        PlScrN.Info.TF.position = cs.transform.position;
+        CurrentPlayer.Info.TF.position = cs.transform.position;
         EngineHost.Run(0.2f);
         return cs;
     }
@@ -112,11 +112,11 @@ public class StoryCoverTests
     public void HallwayHeroStopsShootingToReload()
     {
         City();
-        var hero = PlScrN.Info.GetComponent<HWMainCharCtrl>();
+        var hero = CurrentPlayer.Info.GetComponent<HWMainCharCtrl>();
         EngineHost.Step();
         hero.StartShooting();
-        Assert.True(PlScrN.Info.Anim.GetBool(AnimatorHashes.b_Fire));
+        Assert.True(CurrentPlayer.Info.Anim.GetBool(AnimatorHashes.b_Fire));
         hero.StartReload(); // was: never shooting, so the fire went on
-        Assert.False(PlScrN.Info.Anim.GetBool(AnimatorHashes.b_Fire));
+        Assert.False(CurrentPlayer.Info.Anim.GetBool(AnimatorHashes.b_Fire));
     }
 }

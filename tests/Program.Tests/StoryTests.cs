@@ -44,7 +44,7 @@ public class StoryTests
     // On foot the start zone asks for a car; in the parked car it starts part 1: Zed walks up and gets in.
     static AboutCar ZedInCar(Quest2MainLineN mission)
     {
-        Transform player = PlScrN.Info.TF;
+        Transform player = CurrentPlayer.Info.TF;
         Teleport(player, mission.TZBeginMission.TF.position);
         Assert.Equal("需要一辆车", Label("Subtitles").text);
         Teleport(player, Vector3.zero);
@@ -79,7 +79,7 @@ public class StoryTests
     public void AnsweringZedPlaysHisLinesThenStartsMission2()
     {
         City();
-        CondContrlScr.Instance.Action(new Caller("Mike")); // a second call waits behind Zed's
+        ConditionsController.Instance.Action(new Caller("Mike")); // a second call waits behind Zed's
         EngineHost.Run(5.5f, 0.1f);
         EngineHost.Click(Phone.Buttons.Elements[0].gameObject);
         Assert.False(Phone.MobilePhonePanel.activeSelf);
@@ -153,7 +153,7 @@ public class StoryTests
         Teleport(car.TF, mission.Part1.TZCutscene.TF.position);
 
         // Part 2: Jake gets out; Tommy's car drives in, he walks up and talks; he walks off.
-        Assert.Null(PlScrN.Info.GetCarControl.GetCurrentVehicle());
+        Assert.Null(CurrentPlayer.Info.GetCarControl.GetCurrentVehicle());
         Assert.False(UIGamePanel.I.gameObject.activeSelf || FreeLookCam.I.enabled);
         Assert.True(Until(() => DialogViewer.I.DialogText.text == QuestMsgN.GetDialog(1, 5)[0].text, 30f));
         Assert.True(tommy.GO.activeSelf);
@@ -163,8 +163,8 @@ public class StoryTests
         CoverSysReworkedN hallway = CoverSysReworkedN.Instance;
         HWquest quest = hallway.CurrentMission;
         Assert.True(Until(() => hallway.InCombat, 30f));
-        Assert.True(Until(() => Vector3.Distance(PlScrN.Info.TF.position, quest.StartPoint.transform.position) < 0.1f, 10f));
-        Tap(ChWeapCtrlN.Instance.UIPanelInGame.ButtonsChooseWeapon.Elements[(int)ChooseWeaponButtonsInGameUI.Right].gameObject);
+        Assert.True(Until(() => Vector3.Distance(CurrentPlayer.Info.TF.position, quest.StartPoint.transform.position) < 0.1f, 10f));
+        Tap(ChooseWeaponController.Instance.UIPanelInGame.ButtonsChooseWeapon.Elements[(int)ChooseWeaponButtonsInGameUI.Right].gameObject);
         GameObject pad = TouchPad.I.gameObject;
         EngineHost.PointerDown(pad);
         EngineHost.SetTouches(new Touch { fingerId = 0, deltaPosition = new Vector2(30f, 0f) });
@@ -172,7 +172,7 @@ public class StoryTests
         EngineHost.SetTouches();
         EngineHost.PointerUp(pad);
         Assert.Same(quest.StartPoint.RightNode, quest.CurrentCoverPoint);
-        Assert.True(Until(() => Vector3.Distance(PlScrN.Info.TF.position, quest.CurrentCoverPoint.transform.position) < 0.1f, 10f));
+        Assert.True(Until(() => Vector3.Distance(CurrentPlayer.Info.TF.position, quest.CurrentCoverPoint.transform.position) < 0.1f, 10f));
         Assert.True(Until(() => Vector3.Distance(Camera.main.transform.position, quest.CurrentCoverPoint.CameraPointTransform.position) < 0.1f, 5f));
         foreach (NewCoverLine line in quest.Lines)
             foreach (HWenemy enemy in line.EnemiesInLine)
@@ -206,7 +206,7 @@ public class StoryTests
         EngineHost.Run(2f, 0.1f); // part 1 again: Jake takes another car and picks Zed up
         CharAbout zed = mission.Part1.Z;
         AboutCar other = GameObject.Find("TrafficCar1").GetComponent<AboutCar>();
-        Teleport(PlScrN.Info.TF, other.TF.position + new Vector3(2f, 0f, 0f));
+        Teleport(CurrentPlayer.Info.TF, other.TF.position + new Vector3(2f, 0f, 0f));
         Tap(GameObject.Find("CarButton"));
         EngineHost.Run(2f, 0.1f);
         Teleport(other.TF, zed.TF.position + new Vector3(3f, 0f, 0f));
@@ -274,7 +274,7 @@ public class StoryTests
     public void OneStoryMissionAtATime()
     {
         City(money: 500);
-        PlScrN.Info.LifeControl.TakeDamage(100000, true); // no mission runs: the death breaks nothing
+        CurrentPlayer.Info.LifeControl.TakeDamage(100000, true); // no mission runs: the death breaks nothing
         EngineHost.Step();
         Assert.Empty(EngineHost.Exceptions);
         Mission a = new Mission(), b = new Mission();
@@ -290,8 +290,8 @@ public class StoryTests
         EngineHost.Run(3.2f, 0.1f); // restart, then a death while a runs breaks it
         EngineHost.Click(Object.FindObjectOfType<UserDialogMessage.UIUserDialogMessage>().CancelButton.gameObject);
         EngineHost.Run(1.2f, 0.1f);
-        Assert.True(PlScrN.Info.LifeControl.isLived);
-        PlScrN.Info.LifeControl.TakeDamage(100000, true);
+        Assert.True(CurrentPlayer.Info.LifeControl.isLived);
+        CurrentPlayer.Info.LifeControl.TakeDamage(100000, true);
         Assert.True(a.Broken && !b.Broken);
     }
 
@@ -329,17 +329,17 @@ public class StoryTests
         EngineHost.Run(0.5f, 0.1f);
         Assert.True(QuestKosiliCtrl.I.haveMission);
         int money = PlCtrl.I.ControlMoney.Money;
-        PlScrN.Info.LifeControl.TakeDamage(1000, true); // killed on the way: the part starts again
+        CurrentPlayer.Info.LifeControl.TakeDamage(1000, true); // killed on the way: the part starts again
         EngineHost.Run(7f, 0.1f);
-        Assert.True(PlScrN.Info.LifeControl.isLived);
-        Vector3 from = PlScrN.Info.TF.position;
+        Assert.True(CurrentPlayer.Info.LifeControl.isLived);
+        Vector3 from = CurrentPlayer.Info.TF.position;
         EngineHost.PointerDown(GameObject.Find("Joystick"));
         EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(0f, 200f), phase = TouchPhase.Moved });
         EngineHost.Run(1f, 0.1f);
         EngineHost.PointerUp(GameObject.Find("Joystick"));
-        Assert.True(Vector3.Distance(from, PlScrN.Info.TF.position) > 1f); // he walks
+        Assert.True(Vector3.Distance(from, CurrentPlayer.Info.TF.position) > 1f); // he walks
         AboutCar car = Object.FindObjectOfType<QuestTutorP1>().PlayerCar;
-        Teleport(PlScrN.Info.TF, car.TF.position + new Vector3(2f, 0f, 0f));
+        Teleport(CurrentPlayer.Info.TF, car.TF.position + new Vector3(2f, 0f, 0f));
         Tap(GameObject.Find("CarButton"));
         EngineHost.Run(2f, 0.1f);
         QuestTutorP2 part2 = Object.FindObjectOfType<QuestTutorP2>();
@@ -347,7 +347,7 @@ public class StoryTests
         Assert.Equal(CameraState.FixedDirection, FreeLookCam.I.CurrentState); // turned to Zed
         EngineHost.Run(6f, 0.1f);
         Assert.False(part2.Z.GO.activeSelf);
-        Teleport(PlScrN.Info.TF, car.TF.position + new Vector3(2f, 0f, 0f));
+        Teleport(CurrentPlayer.Info.TF, car.TF.position + new Vector3(2f, 0f, 0f));
         Tap(GameObject.Find("CarButton"));
         Assert.True(part2.Checkpoint.gameObject.activeSelf);
         Teleport(car.TF, part2.Checkpoint.TF.position);

@@ -30,7 +30,7 @@ public class TutorialTests
 
     static string Dialog => DialogViewer.I.Panel.activeSelf ? DialogViewer.I.DialogText.text : "";
     static string Hint => ImgViewScr.I.GetImage != null ? ImgViewScr.I.GetImage.name : "";
-    static Vector3 Hero => PlScrN.Info.TF.position;
+    static Vector3 Hero => CurrentPlayer.Info.TF.position;
 
     // The finger drags the camera pad to the left: the camera turns toward the door.
     static void LookForTheDoor()

@@ -22,7 +22,7 @@ public class VehiclesTests
     }
 
     static AboutCar Parked { get { return GameObject.Find("Alfa Town").GetComponent<AboutCar>(); } }
-    static VechInfN Current { get { return PlScrN.Info.GetCarControl.GetCurrentVehicle(); } }
+    static VechInfN Current { get { return CurrentPlayer.Info.GetCarControl.GetCurrentVehicle(); } }
     static UIUserDialogMessage Dialog { get { return ControllerUserDialogMessage.I.UIUserDialogMessagePanel; } }
     // "Repaint Car", as the map's translator (MapsControl) shows it in the city
     static bool RepaintAsked { get { return Dialog.Panel.activeSelf && (Dialog.MainText.text == "Repaint Car" || Dialog.MainText.text == "修复载具"); } }
@@ -55,20 +55,20 @@ public class VehiclesTests
         AboutCar car = Parked;
         CarButton();
         Assert.Same(car, Current);
-        Assert.Same(car.TF, PlScrN.CurrentObjectPlayerControl);
-        Assert.Same(car.TF, PlScrN.Info.TF.parent);
-        Assert.Contains(PlScrN.Info.GO, car.Details.Passengers);
+        Assert.Same(car.TF, CurrentPlayer.CurrentObjectPlayerControl);
+        Assert.Same(car.TF, CurrentPlayer.Info.TF.parent);
+        Assert.Contains(CurrentPlayer.Info.GO, car.Details.Passengers);
         CarButton();
         Assert.Null(Current);
         Assert.Empty(car.Details.Passengers);
-        Assert.Null(PlScrN.Info.TF.parent);
-        Assert.Equal(1.5f, PlScrN.Info.TF.position.x, 3); // left door, beside the car
-        Assert.Same(PlScrN.Info.TF, PlScrN.CurrentObjectPlayerControl);
+        Assert.Null(CurrentPlayer.Info.TF.parent);
+        Assert.Equal(1.5f, CurrentPlayer.Info.TF.position.x, 3); // left door, beside the car
+        Assert.Same(CurrentPlayer.Info.TF, CurrentPlayer.CurrentObjectPlayerControl);
 
         CarButton();
         car.Details.KickAllPassengers(); // everyone out
         Assert.Null(Current);
-        PlScrN.Info.TF.position = new Vector3(-20f, 0f, -20f); // no car in reach: nothing happens
+        CurrentPlayer.Info.TF.position = new Vector3(-20f, 0f, -20f); // no car in reach: nothing happens
         CarButton();
         Assert.Null(Current);
         Assert.Empty(EngineHost.Exceptions);
@@ -85,7 +85,7 @@ public class VehiclesTests
         CarButton();
         EngineHost.Run(1f);
         Assert.True(car.TF.position.z > 2f && car.Controller.speed > 20f);
-        Assert.Equal(car.TF.position, PlScrN.Info.TF.position); // the hero rides along
+        Assert.Equal(car.TF.position, CurrentPlayer.Info.TF.position); // the hero rides along
         Stick(-200f);
         EngineHost.Run(1.5f);
         Assert.True(car.Controller.reverseGear && Vector3.Dot(car.RB.velocity, car.TF.forward) < 0f);
@@ -96,13 +96,13 @@ public class VehiclesTests
     public void RunningIntoAParkedCarKnocksNobodyDown()
     {
         City();
-        PlScrN.Info.TF.position = Parked.TF.position + new Vector3(-5.2f, 0f, 3f);
+        CurrentPlayer.Info.TF.position = Parked.TF.position + new Vector3(-5.2f, 0f, 3f);
         EngineHost.PointerDown(GameObject.Find("Joystick"));
         EngineHost.SetTouches(new Touch { fingerId = 0, position = new Vector2(173.2f, -100f), phase = TouchPhase.Moved });
         EngineHost.Run(1.5f);
-        Assert.True(PlScrN.Info.TF.position.x > Parked.TF.position.x); // ran through where the car stands
-        Assert.False(PlScrN.Info.MoveControl.IsFallBack);
-        Assert.Equal(100, PlScrN.Info.LifeControl.HP);
+        Assert.True(CurrentPlayer.Info.TF.position.x > Parked.TF.position.x); // ran through where the car stands
+        Assert.False(CurrentPlayer.Info.MoveControl.IsFallBack);
+        Assert.Equal(100, CurrentPlayer.Info.LifeControl.HP);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -130,7 +130,7 @@ public class VehiclesTests
         Assert.True(wreck.activeSelf);
         Assert.Equal(car.TF.position, wreck.transform.position);
         Assert.Empty(car.Details.Passengers); // the driver died with the car
-        Assert.True(PlScrN.Info.LifeControl.HP <= 0);
+        Assert.True(CurrentPlayer.Info.LifeControl.HP <= 0);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -163,7 +163,7 @@ public class VehiclesTests
         var car = StaticCarData.CreateCarByIDAtPosition(1, new Vector3(3f, 0f, 10f), Quaternion.identity);
         car.GetComponent<CrLScrN>().SetDamage(200f);
         wreck = Spawned("W_Alfa Town(Clone)");
-        PlScrN.Info.TF.position = new Vector3(3f, 0f, 70f); // 60 m away
+        CurrentPlayer.Info.TF.position = new Vector3(3f, 0f, 70f); // 60 m away
         EngineHost.Step();
         Assert.False(wreck.activeSelf);
         Assert.Empty(EngineHost.Exceptions);
@@ -206,7 +206,7 @@ public class VehiclesTests
         EngineHost.Step();
         Assert.True(car == null);
         Assert.Null(Current);
-        Assert.Equal(GameObject.Find("PlayerPosition").transform.position, PlScrN.Info.TF.position);
+        Assert.Equal(GameObject.Find("PlayerPosition").transform.position, CurrentPlayer.Info.TF.position);
         StaticData.SavePlayerData();
         Color32 c = paint;
         Assert.Equal("CAR|Alfa Town|0|" + c.r + "_" + c.g + "_" + c.b + "_255", PlayerPrefs.GetString("HouseVehicles"));
@@ -245,11 +245,11 @@ public class VehiclesTests
         InteractiveCreateZone zone = store.InteractiveZones[0];
         AboutCar parked = Parked;
         parked.TF.position = zone.Position;
-        PlScrN.Info.TF.position = zone.Position + Vector3.right;
+        CurrentPlayer.Info.TF.position = zone.Position + Vector3.right;
         GameObject car = store.CreateCarInZone(1, CarsKinds.Solo);
         EngineHost.Step();
         Assert.True(parked == null); // the parked car made room
-        Assert.Equal(3f, PlScrN.Info.TF.position.y); // people lifted 3 m
+        Assert.Equal(3f, CurrentPlayer.Info.TF.position.y); // people lifted 3 m
         Assert.Equal("Solo(Clone)", car.name);
         Assert.Equal(zone.Position, car.transform.position);
         Assert.Equal(90f, car.transform.eulerAngles.y, 2);

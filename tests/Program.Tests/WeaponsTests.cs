@@ -9,10 +9,10 @@ public class WeaponsTests
     // A man of the city: the pedestrian walking ahead of the hero, the first cop or the first bandit.
     static GameObject Man(string kind = "Pedestrian") => kind == "Cop" ? CopContrlN.Instance.livedPolicemans[0].gameObject
         : kind == "Bandit" ? BandContrl.Instance.livedBandits[0].gameObject : GameObject.Find("Pedestrian1");
-    static HealScr ManLife => Man().GetComponent<HealScr>();
-    static HealScr[] Men(string kind) => System.Array.FindAll(Object.FindObjectsOfType<HealScr>(), h => h.name.StartsWith(kind));
+    static HealthController ManLife => Man().GetComponent<HealthController>();
+    static HealthController[] Men(string kind) => System.Array.FindAll(Object.FindObjectsOfType<HealthController>(), h => h.name.StartsWith(kind));
     static PlCtrl.WeaponControl Control => PlCtrl.I.ControlWeapon;
-    static UIPanelChooseWeaponInGame Hud => ChWeapCtrlN.Instance.UIPanelInGame;
+    static UIPanelChooseWeaponInGame Hud => ChooseWeaponController.Instance.UIPanelInGame;
     static GameObject AttackButton => UIGamePanel.I.AttackButton.Button.Elements[0].gameObject;
     static PropertiesWeapon Pistol => Control.GetWeaponByKind(WeaponsKinds.DefaultPistol);
     static string Reserve(int clip) => clip + "/" + (Pistol.OverAllAmmo - clip);
@@ -54,7 +54,7 @@ public class WeaponsTests
     static int[] ShownEffects()
     {
         var kinds = new System.Collections.Generic.List<int>();
-        Transform pool = BullHitCtrlPool.I.transform;
+        Transform pool = BulletHitPoolController.I.transform;
         for (int i = 0; i < 90; i++)
             if (pool.GetChild(i).gameObject.activeSelf)
                 kinds.Add(i / 15);
@@ -63,20 +63,20 @@ public class WeaponsTests
 
     static void StandBefore(GameObject man, float distance)
     {
-        PlScrN.Info.TF.position = man.transform.position - new Vector3(0f, 0f, distance);
-        PlScrN.Info.TF.rotation = Quaternion.identity;
+        CurrentPlayer.Info.TF.position = man.transform.position - new Vector3(0f, 0f, distance);
+        CurrentPlayer.Info.TF.rotation = Quaternion.identity;
     }
 
     [Fact]
     public void LeftRightButtonsChangeTheWeaponInHand()
     {
         City();
-        WeapScrN weapon = Control.Weapon;
+        WeaponController weapon = Control.Weapon;
         Assert.Equal(WeaponsSubTypes.FISTS, weapon.CurrentTypeWeapon);
         Tap(ChooseWeaponButtonsInGameUI.Right);
         Assert.Equal(WeaponsSubTypes.PISTOLS, weapon.CurrentTypeWeapon);
         Assert.True(GameObject.Find("Glock").activeSelf);
-        Assert.Equal(2, PlScrN.Info.Anim.GetInteger(AnimatorHashes.i_CurrentGun));
+        Assert.Equal(2, CurrentPlayer.Info.Anim.GetInteger(AnimatorHashes.i_CurrentGun));
         Tap(ChooseWeaponButtonsInGameUI.Right);
         Assert.Equal(WeaponsSubTypes.RIFLES, weapon.CurrentTypeWeapon);
         Assert.Null(GameObject.Find("Glock"));
@@ -91,7 +91,7 @@ public class WeaponsTests
     public void HudShowsWeaponAmmoAndAttackIcon()
     {
         City();
-        ButtonAttack attack = ChWeapCtrlN.Instance.AttackButton;
+        ButtonAttack attack = ChooseWeaponController.Instance.AttackButton;
         Image attackImage = UIGamePanel.I.AttackButton.Button.Elements[0];
         Assert.Same(attack.HandsSprite, attackImage.sprite);
         Assert.False(Hud.LabelCountAmmoInGame.enabled);
@@ -104,7 +104,7 @@ public class WeaponsTests
         // The weapon panel (with an interstitial: the SDK loads it 8 s after start): owned weapons only; a pick closes it.
         EngineHost.Run(9f, 0.25f);
         Tap(ChooseWeaponButtonsInGameUI.Weap);
-        UIPanelChooseWeaponInPause panel = ChWeapCtrlN.Instance.UIPanelInPause;
+        UIPanelChooseWeaponInPause panel = ChooseWeaponController.Instance.UIPanelInPause;
         Assert.True(panel.gameObject.activeSelf);
         Assert.True(panel.ButtonsWeapon[(int)WeaponsSubTypes.RIFLES].interactable);
         Assert.False(panel.ButtonsWeapon[(int)WeaponsSubTypes.SHOTGUNS].interactable);
@@ -142,7 +142,7 @@ public class WeaponsTests
         EngineHost.Run(kind == "Bandit" ? 3f : 0f); // the gang takes its place
         GameObject[] men = kind == "Bandit" ? new[] { BandContrl.Instance.livedBandits.Find(b => !b.isWalker && !b.HaveGun).gameObject }
             : System.Array.ConvertAll(Object.FindObjectsOfType<NpcCtrlN>(), n => n.gameObject);
-        for (int i = 0; i < men.Length && PlScrN.Info.LifeControl.HP == 100; i++)
+        for (int i = 0; i < men.Length && CurrentPlayer.Info.LifeControl.HP == 100; i++)
         {
             StandBefore(men[i], 1f);
             EngineHost.Run(men[i].activeSelf ? 0f : 2.5f); // a hidden gang shows as the hero comes near
@@ -150,7 +150,7 @@ public class WeaponsTests
             Tap(AttackButton);
             EngineHost.Run(1f);
         }
-        Assert.True(PlScrN.Info.LifeControl.HP < 100);
+        Assert.True(CurrentPlayer.Info.LifeControl.HP < 100);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -163,16 +163,16 @@ public class WeaponsTests
         City();
         GameObject man = Man(kind);
         StandBefore(man, 8f);
-        PlScrN.Info.TF.rotation = Quaternion.Euler(0f, 40f, 0f); // he looks aside
+        CurrentPlayer.Info.TF.rotation = Quaternion.Euler(0f, 40f, 0f); // he looks aside
         Tap(ChooseWeaponButtonsInGameUI.Right);
         TapOn(man);
-        Assert.Same(man.transform, CrshPlayer.Instance.TARGET);
-        Assert.True(PlScrN.Info.GetComponent<TargetCrosshair>().ParentForTargets.activeSelf);
-        Vector3 toMan = man.transform.position - PlScrN.Info.TF.position;
-        Assert.True(Vector3.Angle(PlScrN.Info.TF.forward, new Vector3(toMan.x, 0f, toMan.z)) > 5f); // he turns to the man smoothly
+        Assert.Same(man.transform, PlayerCrosshair.Instance.TARGET);
+        Assert.True(CurrentPlayer.Info.GetComponent<TargetCrosshair>().ParentForTargets.activeSelf);
+        Vector3 toMan = man.transform.position - CurrentPlayer.Info.TF.position;
+        Assert.True(Vector3.Angle(CurrentPlayer.Info.TF.forward, new Vector3(toMan.x, 0f, toMan.z)) > 5f); // he turns to the man smoothly
         EngineHost.Run(1f);
-        toMan = man.transform.position - PlScrN.Info.TF.position;
-        Assert.True(Vector3.Angle(PlScrN.Info.TF.forward, new Vector3(toMan.x, 0f, toMan.z)) < 5f);
+        toMan = man.transform.position - CurrentPlayer.Info.TF.position;
+        Assert.True(Vector3.Angle(CurrentPlayer.Info.TF.forward, new Vector3(toMan.x, 0f, toMan.z)) < 5f);
         int hp = Men(kind).Sum(m => m.HP);
         Tap(AttackButton);
         Assert.Equal(hp - 15, Men(kind).Sum(m => m.HP)); // he, or the man in file before him (cops patrol from one point)
@@ -187,10 +187,10 @@ public class WeaponsTests
         Tap(ChooseWeaponButtonsInGameUI.Right);
         TapOn(Man());
         Tap(AttackButton);
-        Slider bar = EnemyHealCtrlN.Instance.HealthSlider;
+        Slider bar = EnemyHealthController.Instance.HealthSlider;
         Assert.True(bar.gameObject.activeSelf);
         Assert.Equal(0.85f, bar.value, 3);
-        Assert.Equal(Color.green, EnemyHealCtrlN.Instance.SliderFill.color);
+        Assert.Equal(Color.green, EnemyHealthController.Instance.SliderFill.color);
         Assert.Equal(new[] { 5 }, ShownEffects());
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -208,7 +208,7 @@ public class WeaponsTests
         Assert.False(ManLife.isLived);
         GameObject money = GameObject.Find("Money(Clone)");
         Assert.NotNull(money);
-        PlScrN.Info.TF.position = money.transform.position - Vector3.up * 0.5f;
+        CurrentPlayer.Info.TF.position = money.transform.position - Vector3.up * 0.5f;
         EngineHost.Step();
         EngineHost.Step();
         Assert.Null(GameObject.Find("Money(Clone)"));
@@ -217,7 +217,7 @@ public class WeaponsTests
         Assert.Equal("+" + got, Object.FindObjectOfType<TakenMoneyView>().Label.text);
 
         int ammo = Pistol.OverAllAmmo;
-        PlScrN.Info.TF.position = GameObject.Find("PistolCash").transform.position - Vector3.up * 0.5f;
+        CurrentPlayer.Info.TF.position = GameObject.Find("PistolCash").transform.position - Vector3.up * 0.5f;
         EngineHost.Step();
         EngineHost.Step();
         Assert.Null(GameObject.Find("PistolCash"));
@@ -288,7 +288,7 @@ public class WeaponsTests
         Assert.Equal(100, ManLife.HP);
         // Nor does a tap on a man lock him with bare hands.
         TapOn(Man());
-        Assert.Null(CrshPlayer.Instance.TARGET);
+        Assert.Null(PlayerCrosshair.Instance.TARGET);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -303,8 +303,8 @@ public class WeaponsTests
         EngineHost.PointerUp(AttackButton);
         Assert.False(ManLife.isLived);
         EngineHost.Step();
-        Assert.Null(CrshPlayer.Instance.TARGET);
-        Assert.False(PlScrN.Info.GetComponent<TargetCrosshair>().ParentForTargets.activeSelf);
+        Assert.Null(PlayerCrosshair.Instance.TARGET);
+        Assert.False(CurrentPlayer.Info.GetComponent<TargetCrosshair>().ParentForTargets.activeSelf);
         PropertiesWeapon rifle = Control.GetWeaponByKind(WeaponsKinds.RifleM16);
         Assert.Equal(0, rifle.CurrentCountAmmoInCage);
         EngineHost.Run(3.5f);
@@ -352,7 +352,7 @@ public class WeaponsTests
     public void HealthBarColourAndHiding()
     {
         City();
-        EnemyHealCtrlN bar = EnemyHealCtrlN.Instance;
+        EnemyHealthController bar = EnemyHealthController.Instance;
         bar.ViewHealthSlider(0.5f, Man().transform);
         Assert.Equal(Color.yellow, bar.SliderFill.color);
         bar.ViewHealthSlider(0.2f);

@@ -80,7 +80,7 @@ public class CrUsMoveScrN
         currentVehicle = vehicle;
         vehicleTag = vehicle.GO.tag;
         vehicle.GO.tag = "Player";
-        PlScrN.CurrentObjectPlayerControl = vehicle.TF;
+        CurrentPlayer.CurrentObjectPlayerControl = vehicle.TF;
         FreeLookCam.I.SetMode(CameraState.AUTO_CAR);
         AboutCar car = vehicle as AboutCar;
         if (car != null)
@@ -101,7 +101,7 @@ public class CrUsMoveScrN
     {
         currentVehicle = null;
         vehicle.GO.tag = vehicleTag;
-        PlScrN.CurrentObjectPlayerControl = null;
+        CurrentPlayer.CurrentObjectPlayerControl = null;
         if (FreeLookCam.I.CurrentState == CameraState.AUTO_CAR)
             FreeLookCam.I.SetMode(CameraState.HANDLE);
         AboutCar car = vehicle as AboutCar;

@@ -22,7 +22,7 @@ public class PlCtrl : MonoBehaviour
     {
         GlobalEventInGame.SetDefault();
         UserInterfaceCallback.SetDefault();
-        PlScrN.Active = null;
+        CurrentPlayer.Active = null;
     }
 
     void Start()
@@ -31,12 +31,12 @@ public class PlCtrl : MonoBehaviour
         MoveControl.Init(PlayerTarget);
         if (PlayerTarget.GetCarControl != null) {
             CarControl.Init(PlayerTarget);
-			PlScrN.Info.GetCarControl.InVehicle += OnInCar;
+			CurrentPlayer.Info.GetCarControl.InVehicle += OnInCar;
         }
         ControlWeapon.Init(PlayerTarget.WeaponControl, PlayerTarget.DamagerControl);
         ControlMoney.Init();
         SetUserControl();
-        PlScrN.Active += OnPlayerActive;
+        CurrentPlayer.Active += OnPlayerActive;
     }
 
     void OnInCar(VechInfN _veh) {
@@ -97,7 +97,7 @@ public class PlCtrl : MonoBehaviour
         /// <summary>
         /// Событие смены типа оружия в руке игрока.
         /// </summary>
-        public Action<WeapScrN> ChangeWeapon;
+        public Action<WeaponController> ChangeWeapon;
 
         /// <summary>
         /// Текущий тип оружия для подстановки в соответствующий скрипт.
@@ -107,12 +107,12 @@ public class PlCtrl : MonoBehaviour
         /// <summary>
         /// Контроллер оружия
         /// </summary>
-        public WeapScrN Weapon;
+        public WeaponController Weapon;
 
         /// <summary>
         /// Контроллер стрельбы с оружия
         /// </summary>
-        public DmgScr Damager;
+        public Damager Damager;
 
         public bool ChangeTypeWeaponInSubtype(WeaponsKinds weaponKind)
         {
@@ -228,7 +228,7 @@ public class PlCtrl : MonoBehaviour
         /// </summary>
         /// <param name="newWeapon">Контроллер нового оружия</param>
         /// <param name="newDmgControl">Контроллер стрельбы нового оружия</param>
-        public void SetWeapon(WeapScrN newWeapon, DmgScr newDmgControl)
+        public void SetWeapon(WeaponController newWeapon, Damager newDmgControl)
         {
             if (newWeapon == null || newDmgControl == null)
                 return;
@@ -254,7 +254,7 @@ public class PlCtrl : MonoBehaviour
             }
         }
 
-        public void Init(WeapScrN newWeaponControl, DmgScr newDmgControl)
+        public void Init(WeaponController newWeaponControl, Damager newDmgControl)
         {
             SetWeapon(newWeaponControl, newDmgControl);
             StaticData.PreSave -= OnSaveKostil;
@@ -325,10 +325,10 @@ public class PlCtrl : MonoBehaviour
     {
         public int CountDeathInSession = 0;
         public int LastTimeDeath = -1;
-        public HealScr Healther;
+        public HealthController Healther;
 
         private bool isActive = false;                
-        public event Action<HealScr> SwitchTarget;
+        public event Action<HealthController> SwitchTarget;
         public event Action<int, int> ChangeHealth;
         public event Action<int, int> ChangeArmor;
         public event Action<int> OnTakeDamage;
@@ -339,7 +339,7 @@ public class PlCtrl : MonoBehaviour
         /// Устанавливает цель для контроля здоровья игрока.
         /// </summary>
         /// <param name="healther">Цель для контроля</param>
-        public void SetPlayerHealth(HealScr healther)
+        public void SetPlayerHealth(HealthController healther)
         {
             if (healther == null)
             {

@@ -19,12 +19,12 @@ public sealed class WMetaCtrlN : MonoBehaviour {
         MTLCtrlN lanes = MTLCtrlN.I;
         Camera cam = Camera.main;
         if (!IsSpawningOnDistance || lanes == null || lanes.CountSpawnQuads == 0 || cam == null) return;
-        Vector3 player = PlScrN.CurrentObjectPlayerControl.position;
+        Vector3 player = CurrentPlayer.CurrentObjectPlayerControl.position;
         Vector3 corner = player - new Vector3(MaxRadiusSpawn, 0f, MaxRadiusSpawn) * 0.5f;
         float reach = MaxRadiusSpawn * MaxRadiusSpawn;
         NpcCtrlN[] walkers = FindObjectsOfType<NpcCtrlN>();
         foreach (NpcCtrlN walker in walkers) {
-            bool dead = !walker.GetComponent<HealScr>().isLived;
+            bool dead = !walker.GetComponent<HealthController>().isLived;
             if (!walker.enabled || !dead && (walker.transform.position - player).sqrMagnitude <= reach) continue;
             int quad = 0;
             for (int i = 1; i < lanes.CountSpawnQuads; i++)
@@ -33,7 +33,7 @@ public sealed class WMetaCtrlN : MonoBehaviour {
             int point = lanes.GetClosestPoint(lanes.SpawnQuads[quad] + new Vector3(Random.value, 0f, Random.value) * MaxRadiusSpawn, out lane);
             Vector3 at = lane.points[point], seen = cam.WorldToScreenPoint(at);
             if ((at - player).sqrMagnitude > reach || seen.z > 0f && seen.x > 0f && seen.x < Screen.width && seen.y > 0f && seen.y < Screen.height) continue;
-            NpcCtrlN alive = System.Array.Find(walkers, w => w.enabled && w.GetComponent<HealScr>().isLived);
+            NpcCtrlN alive = System.Array.Find(walkers, w => w.enabled && w.GetComponent<HealthController>().isLived);
             if (dead && alive == null) continue;
             NpcCtrlN back = dead ? Instantiate(alive) : walker;
             walker.enabled = !dead;

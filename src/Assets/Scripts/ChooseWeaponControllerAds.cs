@@ -1,4 +1,4 @@
-public partial class ChWeapCtrlN
+public partial class ChooseWeaponController
 {
     // interstitial on opening the choose weapon panel
     public void ShowInterstitialAd1()

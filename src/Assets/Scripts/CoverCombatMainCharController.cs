@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class CoverCombatMainCharController : MonoBehaviour {
 
-	public GunfireScrN gun;
+	public Gunfire gun;
 	// enemies aim at this point
 	public Transform targetPos;
 
@@ -10,7 +10,7 @@ public class CoverCombatMainCharController : MonoBehaviour {
 
 	private Animator anim;
 	private ThirdPersonCharacter moveControl;
-	private WeapScrN weapon;
+	private WeaponController weapon;
 
 	private bool isShooting, isReloading, isCrouch;
 	private float shotTimer, reloadTimer;

@@ -9,27 +9,27 @@ public class EditorHealtherTest : MonoBehaviour
     [ContextMenu("Kill")]
     public void KillPlayer()
     {
-        AboutCar getCmp=PlScrN.CurrentObjectPlayerControl.GetComponent<AboutCar>();
+        AboutCar getCmp=CurrentPlayer.CurrentObjectPlayerControl.GetComponent<AboutCar>();
         if (getCmp)
         {
             getCmp.LifeControl.SetDamage(200);
         }
         else
         {
-            PlScrN.Info.LifeControl.TakeDamage(200, false, null);
+            CurrentPlayer.Info.LifeControl.TakeDamage(200, false, null);
         }
     }
     [ContextMenu("Damage")]
     public void Takedamage()
     {
-        AboutCar getCmp = PlScrN.CurrentObjectPlayerControl.GetComponent<AboutCar>();
+        AboutCar getCmp = CurrentPlayer.CurrentObjectPlayerControl.GetComponent<AboutCar>();
         if (getCmp)
         {
             getCmp.LifeControl.SetDamage(10);
         }
         else
         {
-            PlScrN.Info.LifeControl.TakeDamage(10, false, null);
+            CurrentPlayer.Info.LifeControl.TakeDamage(10, false, null);
         }
     }
   }

@@ -26,7 +26,7 @@ public class EnStrangerScr : CheatKostilForAnimatorLoop
     float reloadTimer = 0;
     CoverType cover;
 
-    GunfireScrN weapon;
+    Gunfire weapon;
     Animator anim;
 
     int lineN;
@@ -36,10 +36,10 @@ public class EnStrangerScr : CheatKostilForAnimatorLoop
     // Start is called before the first frame update
     void Start()
     {
-        GetComponent<HealScr>().OnDeath += Death;
-        GetComponent<HealScr>().Set_Health_Armor(-1, -1);
+        GetComponent<HealthController>().OnDeath += Death;
+        GetComponent<HealthController>().Set_Health_Armor(-1, -1);
         anim = GetComponentInChildren<Animator>();
-        weapon = GetComponentInChildren<GunfireScrN>();
+        weapon = GetComponentInChildren<Gunfire>();
         PopBack();
 
     }
@@ -99,7 +99,7 @@ public class EnStrangerScr : CheatKostilForAnimatorLoop
             {
 
                 coverTimer -= Time.deltaTime;
-                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(new Vector3(PlScrN.Info.TF.GetComponent<CoverCombatMainCharController>().targetPos.position.x, transform.position.y, PlScrN.Info.TF.GetComponent<CoverCombatMainCharController>().targetPos.position.z) - transform.position), Time.deltaTime * 4);
+                transform.rotation = Quaternion.Lerp(transform.rotation, Quaternion.LookRotation(new Vector3(CurrentPlayer.Info.TF.GetComponent<CoverCombatMainCharController>().targetPos.position.x, transform.position.y, CurrentPlayer.Info.TF.GetComponent<CoverCombatMainCharController>().targetPos.position.z) - transform.position), Time.deltaTime * 4);
             }
             else
             {
@@ -157,7 +157,7 @@ public class EnStrangerScr : CheatKostilForAnimatorLoop
         }
         selfTargetMarker.SetActive(false);
         OnDeath?.Invoke();
-        GetComponent<HealScr>().OnDeath -= Death;
+        GetComponent<HealthController>().OnDeath -= Death;
         OnDeath = null;
 
         StartCoroutine(StartBleed());
@@ -169,7 +169,7 @@ public class EnStrangerScr : CheatKostilForAnimatorLoop
     IEnumerator StartBleed()
     {
         yield return new WaitForSeconds(1f);
-        GameObject _object = BullHitCtrlPool.I.GetBloodObjectFromPool();
+        GameObject _object = BulletHitPoolController.I.GetBloodObjectFromPool();
         _object.transform.position = transform.position + transform.up * 0.01f;
         _object.SetActive(true);
         _object.GetComponent<ParticleSystem>().Stop();

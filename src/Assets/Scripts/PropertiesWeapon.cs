@@ -7,7 +7,7 @@ public class PropertiesWeapon : MonoBehaviour {
     public AudioClip AC_Reload;
     public AudioClip AC_Empty;
     public WeaponsKinds Type;
-    public WeapDatN Data;
+    public WeaponsData Data;
     [HideInInspector]
     public WeaponInfo Info;
     [HideInInspector]

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class UIPanelChooseWeaponInPause : PanelElementUI
 {
     public Button[] ButtonsWeapon; // index = (int)WeaponsSubTypes
-    WeapScrN weaponControl;
+    WeaponController weaponControl;
 
     void Awake()
     {
@@ -15,7 +15,7 @@ public class UIPanelChooseWeaponInPause : PanelElementUI
         }
     }
 
-    public void Init(WeapScrN weapon)
+    public void Init(WeaponController weapon)
     {
         weaponControl = weapon;
     }

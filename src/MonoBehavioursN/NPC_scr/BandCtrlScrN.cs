@@ -41,13 +41,13 @@ public class BandCtrlScrN : WlkrMainCtrl
     Transform targetPos; // игрок или транспорт
     Rigidbody target;
     Transform selfTrans;
-    HealScr targetHealther;
-    HealScr myHealther;
+    HealthController targetHealther;
+    HealthController myHealther;
 
     Vector3 temp;
     GameObject player;
     Collider mainCollider;
-    DmgScr damager;
+    Damager damager;
     float sqrDistance;
 
     RaycastHit hit;
@@ -60,7 +60,7 @@ public class BandCtrlScrN : WlkrMainCtrl
     Transform playerTransform;
     Vector3 tempPosition;
 
-    HealScr hpControl;
+    HealthController hpControl;
 
     bool gunAttack;
     
@@ -70,7 +70,7 @@ public class BandCtrlScrN : WlkrMainCtrl
 
     protected override void Awake()
     {
-        hpControl = GetComponent<HealScr>();
+        hpControl = GetComponent<HealthController>();
         IgnoreWalking = true;
         base.Awake();
 
@@ -81,8 +81,8 @@ public class BandCtrlScrN : WlkrMainCtrl
 
         selfTrans = transform;
 
-        myHealther = GetComponent<HealScr>();
-        damager = GetComponent<DmgScr>();
+        myHealther = GetComponent<HealthController>();
+        damager = GetComponent<Damager>();
         sqrDistance = distance * distance;
 
         sqrVisibilityRadius = visibilityRadius * visibilityRadius;
@@ -93,14 +93,14 @@ public class BandCtrlScrN : WlkrMainCtrl
         startPosition = new Vector3(selfTrans.position.x, -1.0f, selfTrans.position.z);
         startRotation = selfTrans.rotation;
 
-        if (CrshPlayer.Instance != null)
-            CrshPlayer.Instance.AddMeshToList(GetComponentInChildren<SkinnedMeshRenderer>());
+        if (PlayerCrosshair.Instance != null)
+            PlayerCrosshair.Instance.AddMeshToList(GetComponentInChildren<SkinnedMeshRenderer>());
     }
 
 
     protected void Start()
     {
-        playerTransform = PlScrN.Info.TF;
+        playerTransform = CurrentPlayer.Info.TF;
 
         moveType = isWalker ? MovementType.Walk : MovementType.Idle;
 
@@ -226,7 +226,7 @@ public class BandCtrlScrN : WlkrMainCtrl
     void SetTarget(Transform t)
     {
         targetPos = t;
-        targetHealther = targetPos.GetComponentInChildren<HealScr>();
+        targetHealther = targetPos.GetComponentInChildren<HealthController>();
 
         AI.SetTarget(targetPos);
         AI.AITypeTarget = ImprovedAICharacterControl.TypeAITarget.Dynamic;
@@ -258,7 +258,7 @@ public class BandCtrlScrN : WlkrMainCtrl
                 {
                     Vector3 dist = selfTrans.position - playerTransform.position;
 
-                    if (dist.sqrMagnitude <= sqrVisibilityRadius && playerTransform.GetComponentInChildren<HealScr>().isLived)
+                    if (dist.sqrMagnitude <= sqrVisibilityRadius && playerTransform.GetComponentInChildren<HealthController>().isLived)
                     {
                         SetTarget(playerTransform);
 
@@ -547,7 +547,7 @@ public class BandCtrlScrN : WlkrMainCtrl
                         if (UnityEngine.Random.Range(0, 100) % 2 == 0)
                             if (hit.collider.CompareTag("Player") || hit.collider.CompareTag("AI"))
                             {
-                                HealScr h = hit.collider.GetComponent<HealScr>();
+                                HealthController h = hit.collider.GetComponent<HealthController>();
                                 if (h != null)
                                     h.TakeDamage(damage, false, gameObject);
                                 else
@@ -558,7 +558,7 @@ public class BandCtrlScrN : WlkrMainCtrl
                                 }
                             }
 
-                    BullHitCtrlPool.I.Hit(hit);
+                    BulletHitPoolController.I.Hit(hit);
                 }
 
                 yield return new WaitForSeconds(shotTimer);
@@ -641,7 +641,7 @@ public class BandCtrlScrN : WlkrMainCtrl
     public bool SetParametersForBandit(int banditHealth, float banditRunSpeed, float banditWalkSpeed, float banditVisibilityRadius, int banditDamage, int banditAggressive = 0, int chanceHaveGun = 50)
     {
         if (myHealther == null)
-            myHealther = GetComponent<HealScr>();
+            myHealther = GetComponent<HealthController>();
 
         myHealther.Health = banditHealth;
         myHealther.HP = banditHealth;

@@ -14,7 +14,7 @@ namespace SOLTAZO
 		{
 			SOLTAZOTimeController.I.ActivateTimer(info.CurrentTimer, false);
 			SOLTAZOTimeController.I.TimedEvent += ChangeTime;
-			PlScrN.Info.LifeControl.OnDeath += PlayerIsDead;
+			CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
 			CopContrlN.Instance.Stars = info.TargetCount;
 			CopContrlN.Instance.freezeStarTimer = true;
 			OnChange();
@@ -35,7 +35,7 @@ namespace SOLTAZO
 		{
 			SOLTAZOTimeController.I.DeactivateTimer();
 			SOLTAZOTimeController.I.TimedEvent -= ChangeTime;
-			PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
+			CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
 			CopContrlN.Instance.freezeStarTimer = false;
 		}
 

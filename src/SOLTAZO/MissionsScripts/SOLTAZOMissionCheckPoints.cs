@@ -56,7 +56,7 @@ namespace SOLTAZO
 			CheckpointsCars.I.Finish += CompleteMission;
 			PlCtrl.I.CarControl.InVeh += EnterVeh;
 			PlCtrl.I.CarControl.OutVeh += ExitVeh;
-			PlScrN.Info.LifeControl.OnDeath += PlayerIsDead;
+			CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
 
 			OnChange();
 		}
@@ -123,7 +123,7 @@ namespace SOLTAZO
 			PlCtrl.I.CarControl.InVeh -= EnterVeh;
 			PlCtrl.I.CarControl.OutVeh -= ExitVeh;
 			PlCtrl.I.CarControl.GetOutOfVehicle();
-			PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
+			CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
 			if (curVeh != null)
 				UnityEngine.Object.Destroy(curVeh.GO);
 

@@ -132,7 +132,7 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable {
 
 		var time = TimeManager.TimeDeltaTime;
 
-		var myChar = PlScrN.CurrentObjectPlayerControl;
+		var myChar = CurrentPlayer.CurrentObjectPlayerControl;
 		thisTrans.position = myChar.position;
 
 		var _motionPoint = TPad.PublicMotionPoint;
@@ -164,7 +164,7 @@ public class FreeLookCam : MonoBehaviour, ICameraManageable {
 			} else {
 				var rBody = myChar.GetComponent<Rigidbody>();
 				char_euler = myChar.localEulerAngles.y;
-				var myCharLocalVel = PlScrN.CurrentObjectPlayerControl.InverseTransformDirection(rBody.velocity);
+				var myCharLocalVel = CurrentPlayer.CurrentObjectPlayerControl.InverseTransformDirection(rBody.velocity);
 
 				this.new_ThisEulers.y = myCharLocalVel.z < -3.333f ? char_euler + 180 : char_euler;
 			}

@@ -59,7 +59,7 @@ namespace GameMaps
         void ManualUpdate()
         {
             //текущие координаты объекта игрока
-            Vector3 curPos = PlScrN.CurrentObjectPlayerControl.position;
+            Vector3 curPos = CurrentPlayer.CurrentObjectPlayerControl.position;
 
             MapObject mo;
             
@@ -85,7 +85,7 @@ namespace GameMaps
                 }
             }
 
-            tempV3 = PlScrN.CurrentObjectPlayerControl.position;
+            tempV3 = CurrentPlayer.CurrentObjectPlayerControl.position;
             tempV3.y = playerMapArrow.position.y;
             I.playerMapArrow.position = tempV3;
 
@@ -93,13 +93,13 @@ namespace GameMaps
                     Quaternion.Euler(
                         0,
                         0,
-                        CameraSwitcher.Instance.MainCamera.camTrans.eulerAngles.y - PlScrN.CurrentObjectPlayerControl.rotation.eulerAngles.y);
+                        CameraSwitcher.Instance.MainCamera.camTrans.eulerAngles.y - CurrentPlayer.CurrentObjectPlayerControl.rotation.eulerAngles.y);
 
             I.playerMapArrow.localRotation =
                     Quaternion.Euler(
                         90,
                         0,
-                        -PlScrN.CurrentObjectPlayerControl.rotation.eulerAngles.y);
+                        -CurrentPlayer.CurrentObjectPlayerControl.rotation.eulerAngles.y);
 
             I.playerMapArrow.localScale = BigMapControl.I.mapScaleFactor * playerMapArrowStartScale;
         }

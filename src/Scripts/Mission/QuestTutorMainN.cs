@@ -56,7 +56,7 @@ public class QuestTutorMainN : MonoBehaviour, IMission<MissionInfo>, ITaskProgre
 
         curIDPart = -1;
 
-        WlkLifeCtrlN.I.SetManualRespawnActions(OnPreRespawnPlayer);
+        PlayerLifeController.I.SetManualRespawnActions(OnPreRespawnPlayer);
 
         info.State = MissionState.Start;
         NextTask();
@@ -68,7 +68,7 @@ public class QuestTutorMainN : MonoBehaviour, IMission<MissionInfo>, ITaskProgre
 
     public void CompleteMission()
     {
-        WlkLifeCtrlN.I.SetManualRespawnActions(null);
+        PlayerLifeController.I.SetManualRespawnActions(null);
 
         if (Global.PlayerCar != null)
         {

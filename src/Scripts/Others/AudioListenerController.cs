@@ -14,6 +14,6 @@ public class AudioListenerController : MonoBehaviour
 
 	private void LateUpdate ()
 	{
-        selfTransform.position = PlScrN.CurrentObjectPlayerControl.position;
+        selfTransform.position = CurrentPlayer.CurrentObjectPlayerControl.position;
 	}
 }

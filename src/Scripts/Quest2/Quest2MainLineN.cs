@@ -34,12 +34,12 @@ public class Quest2MainLineN : MonoBehaviour
 		CheckPointArrow.Instance.AddTarget(TZBeginMission.TF);
 		TZBeginMission.Enter += On_TZBeginMission;
 		GlobalEventInGame.PlayerIsDeath += OnDeathPlayer;
-		WlkLifeCtrlN.I.SetManualRespawnActions(null, OnRespawnPlayer, OnRespawnPlayer);
+		PlayerLifeController.I.SetManualRespawnActions(null, OnRespawnPlayer, OnRespawnPlayer);
 	}
 
 	private void On_TZBeginMission()
 	{
-		var car = (VechInfN)PlScrN.CurrentObjectPlayerControl.GetComponent<AboutCar>();
+		var car = (VechInfN)CurrentPlayer.CurrentObjectPlayerControl.GetComponent<AboutCar>();
 		if(PlCtrl.I.CarControl.IsPlayerCar(car))
 		{
 			CheckPointArrow.Instance.Clear();
@@ -112,7 +112,7 @@ public class Quest2MainLineN : MonoBehaviour
 	{
 		BlackColScr.Instance.Show(1f, () => 
 		{ 
-			WlkLifeCtrlN.I.RespawnAction();
+			PlayerLifeController.I.RespawnAction();
 			OnRestartMission();
 			BlackColScr.Instance.Hide(1f, null, false);
 		}, true);
@@ -144,7 +144,7 @@ public class Quest2MainLineN : MonoBehaviour
 	{
 		QuestKosiliCtrl.I.haveMission = false;
 		GlobalEventInGame.PlayerIsDeath -= OnDeathPlayer;
-		WlkLifeCtrlN.I.SetManualRespawnActions(null, null, null);
+		PlayerLifeController.I.SetManualRespawnActions(null, null, null);
 		Part1.TaskRelease();
 		Part2.TaskRelease();
 		Part3.TaskRelease();

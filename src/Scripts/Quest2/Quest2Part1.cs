@@ -45,8 +45,8 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 
 	private void SetToDefault()
 	{
-		PlScrN.Info.GetCarControl.InVehicle -= OnEnterCarWhen_Z_InCar;
-		PlScrN.Info.GetCarControl.OutVehicle -= OnExitCarWhen_Z_InCar;
+		CurrentPlayer.Info.GetCarControl.InVehicle -= OnEnterCarWhen_Z_InCar;
+		CurrentPlayer.Info.GetCarControl.OutVehicle -= OnExitCarWhen_Z_InCar;
 		DialogViewer.I.Hide();
 		CheckPointArrow.Instance.Clear();
 		if(!this.gameObject.activeSelf) this.gameObject.SetActive(true);
@@ -80,7 +80,7 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 	public void RestartMission()
 	{
 		SetToDefault();
-		PlScrN.CurrentObjectPlayerControl.position = ctrlMngr.TZBeginMission.TF.position;
+		CurrentPlayer.CurrentObjectPlayerControl.position = ctrlMngr.TZBeginMission.TF.position;
 		StartMission();
 	}
 
@@ -98,7 +98,7 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 		{
 			if(!DialogViewer.I.IsDialogShow) DialogViewer.I.ManualShow(msgZ, false, 100000000); 
 			yield return new WaitForSeconds(2);
-			curCarForZ = PlScrN.Info.GetCarControl.GetCurrentVehicle();
+			curCarForZ = CurrentPlayer.Info.GetCarControl.GetCurrentVehicle();
 			var isPossibleMakeSeatCar = curCarForZ != null;
 			if(isPossibleMakeSeatCar)
 			if((Z.TF.position - curCarForZ.TF.position).sqrMagnitude < Z.GetCarControl.SquareDistanceToBrake)
@@ -114,8 +114,8 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 
 	private void On_Z_EnterToCar(VechInfN veh)
 	{
-		PlScrN.Info.GetCarControl.InVehicle += OnEnterCarWhen_Z_InCar;
-		PlScrN.Info.GetCarControl.OutVehicle += OnExitCarWhen_Z_InCar;
+		CurrentPlayer.Info.GetCarControl.InVehicle += OnEnterCarWhen_Z_InCar;
+		CurrentPlayer.Info.GetCarControl.OutVehicle += OnExitCarWhen_Z_InCar;
 		DialogViewer.I.Hide();
 		CheckPointArrow.Instance.Remove(Z.TF);
 		veh.DetailsVehicle.BlockEnterToGarage = true;
@@ -165,10 +165,10 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 	private void OnEnterTZCar()
 	{
 		Z.GetCarControl.GetCurrentVehicle().LifeControlVehicle.OnDeath -= OnDeathZ;
-		PlScrN.Info.GetCarControl.InVehicle -= OnEnterCarWhen_Z_InCar;
-		PlScrN.Info.GetCarControl.OutVehicle -= OnExitCarWhen_Z_InCar;
+		CurrentPlayer.Info.GetCarControl.InVehicle -= OnEnterCarWhen_Z_InCar;
+		CurrentPlayer.Info.GetCarControl.OutVehicle -= OnExitCarWhen_Z_InCar;
 		CheckPointArrow.Instance.Remove(TZCar.TF);
-		var veh = PlScrN.Info.GetCarControl.GetCurrentVehicle();
+		var veh = CurrentPlayer.Info.GetCarControl.GetCurrentVehicle();
 		veh.DetailsVehicle.BlockEnterToGarage = false;
 		veh.RB.velocity = Vector3.zero;
 		Z.GetCarControl.GetOutOfVehicle();
@@ -192,10 +192,10 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 
 	private void FailMission()
 	{
-		if(!PlScrN.Info.LifeControl.isLived)
+		if(!CurrentPlayer.Info.LifeControl.isLived)
 		{
-			WlkLifeCtrlN.I.OnRespawnPlayer();
-			PlScrN.Info.Character.SetDefault(true);
+			PlayerLifeController.I.OnRespawnPlayer();
+			CurrentPlayer.Info.Character.SetDefault(true);
 		}
 		CheckPointArrow.Instance.Clear();
 		ctrlMngr.MissionFail();

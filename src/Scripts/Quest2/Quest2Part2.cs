@@ -27,7 +27,7 @@ public class Quest2part2 : MonoBehaviour
 	private void StartMission()
 	{
 		CutScene.EndCutScene += OnEndCutScene;
-		CutScene.MainStart(Tommy, PlScrN.Info, CarTommy);
+		CutScene.MainStart(Tommy, CurrentPlayer.Info, CarTommy);
 	}
 
 	private void OnEndCutScene()

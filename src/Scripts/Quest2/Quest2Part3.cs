@@ -39,7 +39,7 @@ public class Quest2part3 : MonoBehaviour
 	{
 		hallway.OnCombatEnd -= OnCombatEnd;
 		CutScene.EndCutScene += OnEndCutScene;
-		CutScene.MainStart(ctrlMngr.Global.Tommy, ctrlMngr.Global.Z, PlScrN.Info);
+		CutScene.MainStart(ctrlMngr.Global.Tommy, ctrlMngr.Global.Z, CurrentPlayer.Info);
 	}
 
 	private void OnEndCutScene()

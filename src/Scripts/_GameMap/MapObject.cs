@@ -55,7 +55,7 @@ namespace GameMaps {
             animationIcon.MapIcon.Trans.position = new Vector3(MetricaInfo.Pos.x, 275, MetricaInfo.Pos.z);
             //отметим положения сз. объекта относительно объекта центра мини-карты
             //1. строим позиц. вектор от центра миник. в эту точку
-            Vector3 vectorMini = MetricaInfo.Pos - PlScrN.CurrentObjectPlayerControl.position;
+            Vector3 vectorMini = MetricaInfo.Pos - CurrentPlayer.CurrentObjectPlayerControl.position;
             //2. конвертируем в плоскость x-y
             vectorMini.y = vectorMini.z;
             vectorMini.z = 0f;

@@ -32,7 +32,7 @@ public class CoverSysReworkedN : MonoBehaviour
 	Animator plAnimator;
 	Transform playerTransform;
 	ImprovedAICharacterControl plCharControl;
-	CrshPlayer PCrosshair;
+	PlayerCrosshair PCrosshair;
     HWenemy currEnemy;
 	float gunTime;
 
@@ -51,10 +51,10 @@ public class CoverSysReworkedN : MonoBehaviour
 	{
 		FreeLook = FreeLookCam.I;
 
-		plAnimator = PlScrN.Info.Anim;
-		playerTransform = PlScrN.Info.TF;
-		plCharControl = PlScrN.Info.AI;
-		PCrosshair = CrshPlayer.Instance;
+		plAnimator = CurrentPlayer.Info.Anim;
+		playerTransform = CurrentPlayer.Info.TF;
+		plCharControl = CurrentPlayer.Info.AI;
+		PCrosshair = PlayerCrosshair.Instance;
 
 		tpad = TouchPad.I;
 
@@ -158,8 +158,8 @@ public class CoverSysReworkedN : MonoBehaviour
 				PlCtrl.I.SetAIControl();
 				plCharControl.Agent.enabled = true;
 				plCharControl.SetTarget(CurrentMission.CurrentCoverPoint.selfTransform);
-				PlScrN.Info.TF.position = CurrentMission.StartPoint.selfTransform.position + Vector3.forward;
-				PlScrN.Info.TF.rotation = CurrentMission.StartPoint.selfTransform.rotation;
+				CurrentPlayer.Info.TF.position = CurrentMission.StartPoint.selfTransform.position + Vector3.forward;
+				CurrentPlayer.Info.TF.rotation = CurrentMission.StartPoint.selfTransform.rotation;
 				if (CurrentMission.StartPoint.CameraPointTransform)
 				{
 					FlyingCamera.transform.position = CurrentMission.StartPoint.CameraPointTransform.position;
@@ -186,14 +186,14 @@ public class CoverSysReworkedN : MonoBehaviour
 
 	void StartBattle()
 	{
-		PlScrN.Info.GO.GetComponent<CapsuleCollider>().radius = 0.1f;
-		PlScrN.Info.GO.GetComponent<CapsuleCollider>().height = 2.2f;
+		CurrentPlayer.Info.GO.GetComponent<CapsuleCollider>().radius = 0.1f;
+		CurrentPlayer.Info.GO.GetComponent<CapsuleCollider>().height = 2.2f;
 		tpad.StartTouch += OnStartTouch;
 		tpad.EndTouch += OnEndTouch;
 		SetCombatMode(true);
 		playerHallwayControl.OnEndShootingAnimation += StopShooting;
 		plAnimator.runtimeAnimatorController = HallwayController;
-		PlScrN.Info.WeaponControl.ShootingMode = WeaponMode.HALLWAY;
+		CurrentPlayer.Info.WeaponControl.ShootingMode = WeaponMode.HALLWAY;
 		plCharControl.WasReachedTarget += CheckTargetReached;
 		FreeLook.enabled = false;
         FlyingCamera.enabled = true;
@@ -205,8 +205,8 @@ public class CoverSysReworkedN : MonoBehaviour
 
 	void EndBattle()
 	{
-		PlScrN.Info.GO.GetComponent<CapsuleCollider>().radius = 0.3f;
-		PlScrN.Info.GO.GetComponent<CapsuleCollider>().height = 2f;
+		CurrentPlayer.Info.GO.GetComponent<CapsuleCollider>().radius = 0.3f;
+		CurrentPlayer.Info.GO.GetComponent<CapsuleCollider>().height = 2f;
 		FlyingCamera.enabled = false;
 		FreeLook.enabled = true;
 		tpad.StartTouch -= OnStartTouch;
@@ -215,7 +215,7 @@ public class CoverSysReworkedN : MonoBehaviour
 		PlCtrl.I.SetUserControl();
 		playerHallwayControl.OnEndShootingAnimation -= StopShooting;
 		plAnimator.runtimeAnimatorController = DefaultController;
-		PlScrN.Info.WeaponControl.ShootingMode = WeaponMode.CUSTOM;
+		CurrentPlayer.Info.WeaponControl.ShootingMode = WeaponMode.CUSTOM;
 		plCharControl.WasReachedTarget -= CheckTargetReached;
 		running = false;
 	}

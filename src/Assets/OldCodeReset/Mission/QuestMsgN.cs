@@ -576,7 +576,7 @@ public class QuestMsgN : MonoBehaviour {
         for (int i = 0; i < aus.Length; i++) {
             AudioClip tempau = aus[i].audio;
             TimCtrlN.Instance.AddTimer(time, () => {
-                AudioController.PlaySoundAtPosition(tempau, PlScrN.CurrentObjectPlayerControl.position, isMacro ? 4 : 0);
+                AudioController.PlaySoundAtPosition(tempau, CurrentPlayer.CurrentObjectPlayerControl.position, isMacro ? 4 : 0);
             }, isMacro);
             if (!aus[i].isNotPausing)
                 time += aus[i].time;
@@ -587,7 +587,7 @@ public class QuestMsgN : MonoBehaviour {
     }
 
     static void ShamePlayAudioPlz(AudioClip au) {
-        AudioController.PlaySoundAtPosition(au, PlScrN.CurrentObjectPlayerControl.position); }
+        AudioController.PlaySoundAtPosition(au, CurrentPlayer.CurrentObjectPlayerControl.position); }
 
     public static void PlayDialog(int m, int d, Action callback = null, bool isMacro = false) {
         DialogViewer.RecordDialog[] dia = GetDialog(m, d);

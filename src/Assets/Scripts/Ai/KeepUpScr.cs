@@ -13,7 +13,7 @@ public class KeepUpScr : MonoBehaviour
     void Awake()
     {
         car = GetComponent<AboutCar>();
-        playerTransform = PlScrN.CurrentObjectPlayerControl;
+        playerTransform = CurrentPlayer.CurrentObjectPlayerControl;
         CarPlayer = playerTransform.GetComponent<AboutCar>();
     }
 

@@ -26,7 +26,7 @@ public class ZtutorScrN : CheatKostilForAnimatorLoop
 	private float gunTimer = 0f;
 	public float gunCD = 0.3333f;
 
-	public GunfireScrN shootModule;
+	public Gunfire shootModule;
 	public AudioSource shotSound;
 
 	private void Awake () 

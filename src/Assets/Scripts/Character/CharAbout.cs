@@ -11,9 +11,9 @@ public class CharAbout : MonoBehaviour
 
     [HideInInspector] public ImprovedAICharacterControl AI;
     [HideInInspector] public ThirdPersonCharacter MoveControl;
-    [HideInInspector] public HealScr LifeControl;
-    [HideInInspector] public WeapScrN WeaponControl;
-    [HideInInspector] public DmgScr DamagerControl;
+    [HideInInspector] public HealthController LifeControl;
+    [HideInInspector] public WeaponController WeaponControl;
+    [HideInInspector] public Damager DamagerControl;
     [HideInInspector] public Character Character;
     [HideInInspector] public CharCarControl GetCarControl; // null, если персонаж не садится в машины
     [HideInInspector] public CharIKControl IK;
@@ -33,9 +33,9 @@ public class CharAbout : MonoBehaviour
         Anim = GetComponent<Animator>();
         AI = GetComponent<ImprovedAICharacterControl>();
         MoveControl = GetComponent<ThirdPersonCharacter>();
-        LifeControl = GetComponent<HealScr>();
-        WeaponControl = GetComponent<WeapScrN>();
-        DamagerControl = GetComponent<DmgScr>();
+        LifeControl = GetComponent<HealthController>();
+        WeaponControl = GetComponent<WeaponController>();
+        DamagerControl = GetComponent<Damager>();
         Character = GetComponent<Character>();
         GetCarControl = GetComponent<CharCarControl>();
         IK = GetComponent<CharIKControl>();

@@ -32,7 +32,7 @@ public class CharCarControl : MonoBehaviour
         if (!veh.DetailsVehicle.TryGetEntrance(character.TF, out door))
             return;
         StopSeatInVehicle();
-        if (character.AI == null || PlScrN.Info == character)
+        if (character.AI == null || CurrentPlayer.Info == character)
         {
             Seat(veh);
             return;
@@ -73,8 +73,8 @@ public class CharCarControl : MonoBehaviour
         character.TF.SetParent(veh.TF);
         character.TF.localPosition = Vector3.zero;
         character.TF.localRotation = Quaternion.identity;
-        if (PlScrN.Info == character && PlScrN.Active != null)
-            PlScrN.Active(false); // в машине телом игрока не управляем
+        if (CurrentPlayer.Info == character && CurrentPlayer.Active != null)
+            CurrentPlayer.Active(false); // в машине телом игрока не управляем
         if (InVehicle != null)
             InVehicle(veh);
     }
@@ -91,8 +91,8 @@ public class CharCarControl : MonoBehaviour
         veh.DetailsVehicle.ExitPass(character.GO, true);
         character.RB.isKinematic = false;
         character.CLD.enabled = true;
-        if (PlScrN.Info == character && PlScrN.Active != null)
-            PlScrN.Active(true);
+        if (CurrentPlayer.Info == character && CurrentPlayer.Active != null)
+            CurrentPlayer.Active(true);
         if (OutVehicle != null)
             OutVehicle(veh);
     }

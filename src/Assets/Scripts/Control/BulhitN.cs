@@ -1,13 +1,13 @@
 using UnityEngine;
 
-// A surface that shows a bullet hit effect from BullHitCtrlPool
+// A surface that shows a bullet hit effect from BulletHitPoolController
 public class BulhitN : MonoBehaviour
 {
     public int hitType;
 
     public void Hit(Vector3 point, Vector3 normal)
     {
-        GameObject effect = BullHitCtrlPool.I.GetHitObjectFromPool(hitType);
+        GameObject effect = BulletHitPoolController.I.GetHitObjectFromPool(hitType);
         effect.transform.position = point;
         effect.transform.rotation = Quaternion.LookRotation(normal);
         effect.SetActive(true);

@@ -77,17 +77,17 @@ public class GunFireReworkN : MonoBehaviour
         {
             GameObject other = hit.collider.gameObject;
 
-            HealScr heal = other.GetComponentInParent<HealScr>();
+            HealthController heal = other.GetComponentInParent<HealthController>();
             if (heal != null && heal.gameObject.CompareTag("Player"))
             {
                 heal.TakeDamage(propertiesWeapon.Info.DamageInBody / 5, false, hit.point);
-                BullHitCtrlPool.I.Hit(hit);
+                BulletHitPoolController.I.Hit(hit);
             }
             else
             {
                 if (!hit.collider.CompareTag("AI"))
                 {
-                    BullHitCtrlPool.I.Hit(hit);
+                    BulletHitPoolController.I.Hit(hit);
                 }
             }
         }

@@ -37,7 +37,7 @@ public class CtSc_1 : MonoBehaviour {
         for (int k = 0; k < GameObjectForActiveBetweenParts.Length; k++) GameObjectForActiveBetweenParts[k].SetActive(false);
         AudioController.RegisterSource(BoomAS, false);
         StartCutScene?.Invoke();
-        PlScrN.CurrentObjectPlayerControl = Cam;
+        CurrentPlayer.CurrentObjectPlayerControl = Cam;
     }
 
     void StartPart1() {
@@ -88,7 +88,7 @@ public class CtSc_1 : MonoBehaviour {
         TH.enabled = true;
         Rec.SetActive(false);
         Cam.gameObject.SetActive(false);
-        PlScrN.CurrentObjectPlayerControl = PlScrN.Info.TF;
+        CurrentPlayer.CurrentObjectPlayerControl = CurrentPlayer.Info.TF;
         EndPart1?.Invoke();
     }
 
@@ -119,7 +119,7 @@ public class CtSc_1 : MonoBehaviour {
         for (int k = 0; k < GameObjectForActiveBetweenParts.Length; k++) GameObjectForActiveBetweenParts[k].SetActive(true);
         TH.enabled = true;
         Cam.gameObject.SetActive(false);
-        PlScrN.CurrentObjectPlayerControl = PlScrN.Info.TF;
+        CurrentPlayer.CurrentObjectPlayerControl = CurrentPlayer.Info.TF;
         PlCtrl.I.SetUserControl();
         Blocker.GetComponent<BoxCollider>().enabled = true;
         gameObject.SetActive(false);
@@ -248,7 +248,7 @@ public class CtSc_1 : MonoBehaviour {
 
     IEnumerator DeathUnit() {
         yield return new WaitForSeconds(1f);
-        GameObject tempObj = BullHitCtrlPool.I.GetBloodObjectFromPool();
+        GameObject tempObj = BulletHitPoolController.I.GetBloodObjectFromPool();
         tempObj.transform.position = IACC[1].transform.position + IACC[1].transform.up * 0.01f;
         tempObj.SetActive(true);
         tempObj.GetComponent<ParticleSystem>().Stop();
@@ -257,7 +257,7 @@ public class CtSc_1 : MonoBehaviour {
 
     IEnumerator DeathCop() {
         yield return new WaitForSeconds(1f);
-        GameObject tempObj = BullHitCtrlPool.I.GetBloodObjectFromPool();
+        GameObject tempObj = BulletHitPoolController.I.GetBloodObjectFromPool();
         tempObj.transform.position = IACC[0].transform.position + IACC[0].transform.up * 0.01f;
         tempObj.SetActive(true);
         tempObj.GetComponent<ParticleSystem>().Stop();

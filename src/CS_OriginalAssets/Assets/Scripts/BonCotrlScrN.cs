@@ -115,14 +115,14 @@ public class BonCotrlScrN : MonoBehaviour
 
 	public void AddHealth()
 	{
-		PlScrN.Info.LifeControl.HP += 50;
+		CurrentPlayer.Info.LifeControl.HP += 50;
 		UserAnalytics.PushMessageSent ("BONUS_EVENTS:{ +50 HP }");
 		StartTimer ();
 	}
 
 	public void AddArmor()
 	{
-		PlScrN.Info.LifeControl.ARMOR += 50;
+		CurrentPlayer.Info.LifeControl.ARMOR += 50;
 		UserAnalytics.PushMessageSent ("BONUS_EVENTS:{ +50 ARMOR }");
 		StartTimer ();
 	}
@@ -150,8 +150,8 @@ public class BonCotrlScrN : MonoBehaviour
 		if(!CreatedBonusesDict.ContainsKey(GiftType.UNIQUE_CAR))
 		{
 			GameObject car = CrShCtrlN.Instance.CreateCar (CarsKinds.Dominator, 
-				PlScrN.Info.TF.position + PlScrN.Info.TF.forward * 10f + Vector3.up * 2f, 
-				PlScrN.Info.TF.rotation);
+				CurrentPlayer.Info.TF.position + CurrentPlayer.Info.TF.forward * 10f + Vector3.up * 2f, 
+				CurrentPlayer.Info.TF.rotation);
 
 			if(car != null)
 				CreatedBonusesDict.Add(GiftType.UNIQUE_CAR, new UniqueBonus(car));
@@ -165,7 +165,7 @@ public class BonCotrlScrN : MonoBehaviour
 		UniqueBonus bonus;
 		if(CreatedBonusesDict.TryGetValue(GiftType.UNIQUE_CAR, out bonus))
 		{
-			if(PlScrN.CurrentObjectPlayerControl == bonus.BonusObject.transform)
+			if(CurrentPlayer.CurrentObjectPlayerControl == bonus.BonusObject.transform)
 			{
 				PlCtrl.I.CarControl.GetOutOfVehicle ();
 			}

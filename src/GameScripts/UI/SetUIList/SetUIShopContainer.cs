@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class SetUIShopContN : MonoBehaviour
+public class SetUIShopContainer : MonoBehaviour
 {
 	public Image Button;
 	public Text Name;

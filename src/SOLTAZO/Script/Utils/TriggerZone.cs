@@ -17,7 +17,7 @@ public class TriggerZone : TriggerElement
     // true for the player's body or the car the player drives
     public static bool ConditionsEnterPlayerOrPlayerCar(GameObject sender)
     {
-        Transform player = PlScrN.CurrentObjectPlayerControl;
+        Transform player = CurrentPlayer.CurrentObjectPlayerControl;
         return sender != null && player != null && sender.transform == player;
     }
 

@@ -26,7 +26,7 @@ public class DestroyedVechN : MonoBehaviour {
 	}
 
 	void Update() {
-		Vector3 playPos = PlScrN.CurrentObjectPlayerControl.position;
+		Vector3 playPos = CurrentPlayer.CurrentObjectPlayerControl.position;
 
 		foreach (var wreckCars in CarPools.Values) {
 			for (int i = wreckCars.Count - 1; i >= 0; i--) {

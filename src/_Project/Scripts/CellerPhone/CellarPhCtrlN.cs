@@ -31,7 +31,7 @@ public class CellarPhCtrlN : MonoBehaviour
 
     void Start()
     {
-        CondContrlScr.ConditionDoneEvent += AddCallerToList;
+        ConditionsController.ConditionDoneEvent += AddCallerToList;
         GlobalEventInGame.PlayerIsDeath += PlayerDeath;
         GlobalEventInGame.PlayerRespawn += RestartQueue;
     }
@@ -43,7 +43,7 @@ public class CellarPhCtrlN : MonoBehaviour
         RejectCallEvent -= RejectAction;
         AnswerToCallEvent -= CallerAction;
 
-        CondContrlScr.ConditionDoneEvent -= AddCallerToList;
+        ConditionsController.ConditionDoneEvent -= AddCallerToList;
         GlobalEventInGame.PlayerIsDeath -= PlayerDeath;
         GlobalEventInGame.PlayerRespawn -= RestartQueue;
     }

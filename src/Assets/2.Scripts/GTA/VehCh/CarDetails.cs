@@ -143,7 +143,7 @@ public sealed class CarDetails : VechDetN
     public override Transform GetEntrance(Transform targ)
     {
         Vector3 tpos = targ.position;
-        bool isPlayer = PlScrN.Info.TF == targ;
+        bool isPlayer = CurrentPlayer.Info.TF == targ;
         if (isPlayer)
         {
             float dist1 = float.MaxValue, dist2 = float.MaxValue;

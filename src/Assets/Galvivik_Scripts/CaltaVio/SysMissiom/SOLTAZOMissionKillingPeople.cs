@@ -33,8 +33,8 @@ namespace SOLTAZO
                 SOLTAZOTimeController.I.TimedEvent += ChangeTime;
             }
 
-            HealScr.GlobalOnDeath += KillSecured;
-            PlScrN.Info.LifeControl.OnDeath += PlayerIsDead;
+            HealthController.GlobalOnDeath += KillSecured;
+            CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
             OnChange();
         }
 
@@ -50,8 +50,8 @@ namespace SOLTAZO
 
         protected override void EndMission()
         {
-            HealScr.GlobalOnDeath -= KillSecured;
-            PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
+            HealthController.GlobalOnDeath -= KillSecured;
+            CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
 
             if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
             {

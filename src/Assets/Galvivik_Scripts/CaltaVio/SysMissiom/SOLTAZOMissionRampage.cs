@@ -28,9 +28,9 @@ public class SOLTAZOMissionRampage : SOLTAZOMissionTemplate
             SOLTAZOTimeController.I.TimedEvent += ChangeTime;
         }
 
-        HealScr.GlobalTakeDamage += KillSecured;
+        HealthController.GlobalTakeDamage += KillSecured;
         CrLScrN.GlobalCarTakeDamage += KillSecured;
-        PlScrN.Info.LifeControl.OnDeath += PlayerIsDead;
+        CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
         OnChange();
     }
 
@@ -46,9 +46,9 @@ public class SOLTAZOMissionRampage : SOLTAZOMissionTemplate
 
     protected override void EndMission()
     {
-        HealScr.GlobalTakeDamage -= KillSecured;
+        HealthController.GlobalTakeDamage -= KillSecured;
         CrLScrN.GlobalCarTakeDamage -= KillSecured;
-        PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
+        CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
 
         if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
         {

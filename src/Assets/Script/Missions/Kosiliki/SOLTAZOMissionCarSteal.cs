@@ -63,7 +63,7 @@ namespace SOLTAZO
             WaypointsCars.I.MainCheckPoint.Enter += CompleteMission;
             PlCtrl.I.CarControl.InVeh += EnterVehicle;
             PlCtrl.I.CarControl.OutVeh += ExitVehicle;
-            PlScrN.Info.LifeControl.OnDeath += PlayerIsDead;
+            CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
 
             OnChange();
         }
@@ -119,7 +119,7 @@ namespace SOLTAZO
             PlCtrl.I.CarControl.OutVeh -= ExitVehicle;
             PlCtrl.I.CarControl.GetOutOfVehicle();
 
-            PlScrN.Info.LifeControl.OnDeath -= PlayerIsDead;
+            CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
 
             if (curVeh != null)
                 GameObject.Destroy(curVeh.GO);

@@ -94,7 +94,7 @@ public class GarCtrlNN : MonoBehaviour
             Messages(StatusPackInGarage.Full);
 
         //perenos igroka v center garaja
-        PlScrN.Info.TF.position = PlayerPosition.position;
+        CurrentPlayer.Info.TF.position = PlayerPosition.position;
     }
 
     private StatusPackInGarage PackVehicle(VechInfN vehicle)

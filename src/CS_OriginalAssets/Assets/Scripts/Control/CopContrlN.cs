@@ -11,8 +11,8 @@ public class CopContrlN : MonoBehaviour
 	public List<CopNPC> livedPolicemans;
 	public List<CopNPC> pull;	
 	private Transform playerTransform;	
-	private HealScr playerHealther;
-	private DmgScr playerDamager;
+	private HealthController playerHealther;
+	private Damager playerDamager;
 	private int CrimeLVL = 0;
 	private float crimeTime = 0;
     [HideInInspector]
@@ -84,9 +84,9 @@ public class CopContrlN : MonoBehaviour
 
 	void Start()
 	{
-		playerTransform = PlScrN.Info.TF;
-		playerHealther =PlScrN.Info.LifeControl;
-		playerDamager = PlScrN.Info.DamagerControl;
+		playerTransform = CurrentPlayer.Info.TF;
+		playerHealther =CurrentPlayer.Info.LifeControl;
+		playerDamager = CurrentPlayer.Info.DamagerControl;
 
 		MaxPolicemansNumber = (int)(20f * (TimeManager.FPS <= 60 ? (TimeManager.FPS > 30 ? 0.7f : 0.5f) : 1f));
 		StartCoroutine (GenerateWalkers ());

@@ -9,7 +9,7 @@ public class TutorialEnemyDude : CheatKostilForAnimatorLoop {
 	public GameObject hitPrefab;
 
 	public GameObject selfTargetMarker;
-	private HealScr selfHealther;
+	private HealthController selfHealther;
 	public GameObject targeterPanel;
 
 	public TargeterController selfTargeter;
@@ -28,7 +28,7 @@ public class TutorialEnemyDude : CheatKostilForAnimatorLoop {
     private float shotCD = 1f;
 
     private CoverType cover;
-    private GunfireScrN weapon;
+    private Gunfire weapon;
 
     private Animator anim;
 
@@ -43,17 +43,17 @@ public class TutorialEnemyDude : CheatKostilForAnimatorLoop {
     }
 	// Use this for initialization
 	void Awake() {
-		selfHealther = GetComponent<HealScr> ();
+		selfHealther = GetComponent<HealthController> ();
 	}
 
 	void Start () {
 		if (selfHealther == null) {
-			selfHealther = GetComponent<HealScr> ();
+			selfHealther = GetComponent<HealthController> ();
 		}
 		selfHealther.Set_Health_Armor (-1, -1);
 		selfHealther.OnDeath += Death;
 		anim = GetComponentInChildren<Animator> ();
-		weapon = GetComponentInChildren<GunfireScrN> ();
+		weapon = GetComponentInChildren<Gunfire> ();
 		PopBack();
 	}
 
@@ -111,9 +111,9 @@ public class TutorialEnemyDude : CheatKostilForAnimatorLoop {
 					coverTimer += 0.015f;
 
             transform.rotation = Quaternion.Lerp(transform.rotation,
-                Quaternion.LookRotation(new Vector3(PlScrN.Info.TF.GetComponent<CoverCombatMainCharController>().targetPos.position.x,
+                Quaternion.LookRotation(new Vector3(CurrentPlayer.Info.TF.GetComponent<CoverCombatMainCharController>().targetPos.position.x,
                     transform.position.y,
-                    PlScrN.Info.TF.GetComponent<CoverCombatMainCharController>().targetPos.position.z)
+                    CurrentPlayer.Info.TF.GetComponent<CoverCombatMainCharController>().targetPos.position.z)
                     - transform.position),
                     Time.deltaTime * 2);
 
@@ -172,7 +172,7 @@ public class TutorialEnemyDude : CheatKostilForAnimatorLoop {
 
 	IEnumerator StartBleed(){
 		yield return new WaitForSeconds (1.0f);
-		var bleeding = BullHitCtrlPool.I.GetBloodObjectFromPool();
+		var bleeding = BulletHitPoolController.I.GetBloodObjectFromPool();
 		bleeding.transform.position = transform.position + transform.up * 0.01f;
         bleeding.SetActive(true);
         var psBleed = bleeding.GetComponent<ParticleSystem>();

@@ -8,7 +8,7 @@ public class ContainerUI : PanelElementUI {
 	public Button WeaponsButton;
 	public Button CarsButton;
 	public Button ClothesButton;
-	public SelItByOnclickN [] ButtonForegrounds;
+	public SelectItemByOnClick [] ButtonForegrounds;
 
 	[Header ("Top buttons")]
 	public GameObject ReloadButton;

@@ -6,14 +6,14 @@ public class TutEleN : MonoBehaviour {
     [Header ("TutorialElement objects:")]
     public Button SelfButton;
     public TutorialAnimations AnimatedComponent;
-    public SelItByOnclickN ButtonElement;
+    public SelectItemByOnClick ButtonElement;
 
     void Awake () {
         if (!SelfButton) {
             SelfButton = GetComponent <Button>();
         }
         if (!ButtonElement) {
-            ButtonElement = GetComponent <SelItByOnclickN>();
+            ButtonElement = GetComponent <SelectItemByOnClick>();
         }
         if (!AnimatedComponent) {
             AnimatedComponent = GetComponent <TutorialAnimations>();

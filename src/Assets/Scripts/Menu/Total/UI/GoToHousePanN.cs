@@ -4,7 +4,7 @@ using UnityEngine.Events;
 using System.Collections.Generic;
 
 public class GoToHousePanN : MonoBehaviour {
-    public DatCtrlMngr DCManager;
+    public DataControlManager DCManager;
 	public EnterToBuildingPanelUI EnterPanelUI;
 	public Button EnterButton, ExitButton;
 	public Text EnterPanelText;

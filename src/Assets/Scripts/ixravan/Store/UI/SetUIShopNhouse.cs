@@ -107,7 +107,7 @@ public class SetUIShopNhouse : PanelElementUI
     [Serializable]
     public class WindowCategories
     {
-        public SetUIShopContN[] Categories;
+        public SetUIShopContainer[] Categories;
         public UIPointerDownUpElements CategoryButtons;
         public Sprite ActiveCategory;
         public Sprite DeactiveCategory;

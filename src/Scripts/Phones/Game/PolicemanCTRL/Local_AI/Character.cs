@@ -22,7 +22,7 @@ public class Character : MonoBehaviour
     void OnEnable()
     {
         // Для игрока сброс при включении не выполняется.
-        if (PlScrN.Info.GO != character.GO)
+        if (CurrentPlayer.Info.GO != character.GO)
             SetDefault(true);
     }
 

@@ -20,7 +20,7 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
     // Попадание пули полицейских рядом с игроком.
     public void SetVisualHit(Vector3 pos)
     {
-        GameObject hit = BullHitCtrlPool.I.GetHitObjectFromPool(2);
+        GameObject hit = BulletHitPoolController.I.GetHitObjectFromPool(2);
         hit.transform.position = pos;
         hit.SetActive(true);
         hit.GetComponent<ParticleSystem>().Play();
@@ -37,10 +37,10 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
         PlayerCar.LifeControl.OnDeath += OnDeathCar;
         PlCtrl.I.CarControl.InVeh += OnInVehicle;
         // Сброс значений игрока, если прошлая попытка закончилась его смертью
-        if (!PlScrN.Info.LifeControl.isLived)
+        if (!CurrentPlayer.Info.LifeControl.isLived)
         {
-            WlkLifeCtrlN.I.OnRespawnPlayer();
-            PlScrN.Info.Character.SetDefault(true);
+            PlayerLifeController.I.OnRespawnPlayer();
+            CurrentPlayer.Info.Character.SetDefault(true);
         }
 
         CheckPointArrow.Instance.Clear();

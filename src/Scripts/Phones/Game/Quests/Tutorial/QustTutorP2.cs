@@ -121,14 +121,14 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
         UIGamePanel.I.gameObject.SetActive(false);
 
         // Сброс значений игрока
-        if (!PlScrN.Info.LifeControl.isLived)
+        if (!CurrentPlayer.Info.LifeControl.isLived)
         {
-            WlkLifeCtrlN.I.OnRespawnPlayer();
-            PlScrN.Info.Character.SetDefault(PlayerStartPos.position, PlayerStartPos.rotation, true);
+            PlayerLifeController.I.OnRespawnPlayer();
+            CurrentPlayer.Info.Character.SetDefault(PlayerStartPos.position, PlayerStartPos.rotation, true);
         }
         else
         {
-            PlScrN.Info.Character.SetDefault(PlayerStartPos.position, PlayerStartPos.rotation, false);
+            CurrentPlayer.Info.Character.SetDefault(PlayerStartPos.position, PlayerStartPos.rotation, false);
         }
     }
 

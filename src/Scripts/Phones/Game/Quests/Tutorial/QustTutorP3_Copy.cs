@@ -67,8 +67,8 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMainN>
 
         // Смена камеры управления на краном
         pickCran.gameObject.SetActive(true);
-        PlScrN.Info.TF.position = PlayerPosCrane.position;
-        PlScrN.Info.TF.rotation = PlayerPosCrane.rotation;
+        CurrentPlayer.Info.TF.position = PlayerPosCrane.position;
+        CurrentPlayer.Info.TF.rotation = PlayerPosCrane.rotation;
         CraneCam.position = CameraPosCrane.position;
         CraneCam.rotation = CameraPosCrane.rotation;
         itJoy.Hide();
@@ -157,8 +157,8 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMainN>
         // Смена камеры управления на персонажа
         camFreeLook.TurnOn();
         pickCran.gameObject.transform.SetParent(null);
-        PlScrN.Info.RB.useGravity = true;
-        PlScrN.Info.CLD.enabled = true;
+        CurrentPlayer.Info.RB.useGravity = true;
+        CurrentPlayer.Info.CLD.enabled = true;
         itJoy.Show();
         camFreeLook.SetMode(CameraState.HANDLE);
         CheckPointArrow.Instance.Clear();

@@ -91,6 +91,6 @@ public class CtrlMainQuest : MonoBehaviour
     private void Start()
     {
         // подписка на событие CtrlMainQuest подписался на событие
-        PlScrN.Info.LifeControl.OnDeath += DeathPlayer;
+        CurrentPlayer.Info.LifeControl.OnDeath += DeathPlayer;
     }
 }

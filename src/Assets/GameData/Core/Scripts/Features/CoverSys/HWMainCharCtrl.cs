@@ -6,7 +6,7 @@ public class HWMainCharCtrl : CheatKostilForAnimatorLoop
 	public event Action OnStartShootingAnimation;
 	public event Action OnEndShootingAnimation;
 
-	WeapScrN playerWeapon;
+	WeaponController playerWeapon;
 
 	Animator playerAnim;
 	ThirdPersonCharacter playerTPCharControl;
@@ -19,9 +19,9 @@ public class HWMainCharCtrl : CheatKostilForAnimatorLoop
 
 	void Start ()
 	{
-		playerAnim = PlScrN.Info.Anim;
-		playerWeapon = PlScrN.Info.WeaponControl;
-		playerTPCharControl = PlScrN.Info.MoveControl;
+		playerAnim = CurrentPlayer.Info.Anim;
+		playerWeapon = CurrentPlayer.Info.WeaponControl;
+		playerTPCharControl = CurrentPlayer.Info.MoveControl;
 	}
 
 	void OnEnable ()

@@ -16,7 +16,7 @@ public class HWenemy : MonoBehaviour
 	public GameObject targeterPanel;
 
 	private TargReworkN TFtarg;
-	[HideInInspector]public HealScr selfHealther;
+	[HideInInspector]public HealthController selfHealther;
 
 	public GameObject targetPos;	
 	Transform tform;
@@ -43,7 +43,7 @@ public class HWenemy : MonoBehaviour
 
 	void Awake()
 	{
-		selfHealther = this.GetComponent<HealScr>();
+		selfHealther = this.GetComponent<HealthController>();
 		itColl = this.GetComponent<CapsuleCollider>();
 		if(!weapon)weapon = GetComponentInChildren<GunFireReworkN>();
 		tform = gameObject.transform;
@@ -65,7 +65,7 @@ public class HWenemy : MonoBehaviour
 			coverType = CoverType.TALL_B;
 
 
-		if(PlScrN.Info.TF)playerTransform = PlScrN.Info.TF;
+		if(CurrentPlayer.Info.TF)playerTransform = CurrentPlayer.Info.TF;
 		
 		InnerState = ActionState.HIDE;
 		inCover = anim.PopBack(coverType);
@@ -164,7 +164,7 @@ public class HWenemy : MonoBehaviour
 	IEnumerator StartBleed()
 	{
 		yield return yi;
-		GameObject isVisiblePrefab = BullHitCtrlPool.I.GetBloodObjectFromPool();
+		GameObject isVisiblePrefab = BulletHitPoolController.I.GetBloodObjectFromPool();
 		
 		isVisiblePrefab.transform.position = tform.position + tform.up * 0.01f;
 		isVisiblePrefab.SetActive(true);

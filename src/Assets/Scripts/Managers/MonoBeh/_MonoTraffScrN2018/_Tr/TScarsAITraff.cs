@@ -239,7 +239,7 @@ public class TScarsAITraff : MonoBehaviour
 		if (state)
 		{
 			SetMode(AIMode.Chaser);
-			SetChaseTarget(PlScrN.CurrentObjectPlayerControl);
+			SetChaseTarget(CurrentPlayer.CurrentObjectPlayerControl);
 		}
 		else
 		{
@@ -962,7 +962,7 @@ public class TScarsAITraff : MonoBehaviour
 			EditorDebugError.AnyError(GetType(), "GetNearestPlayerDistance num >= count", true);
 			num2 = -1;
 		}
-		if (PlScrN.Info.TF == null || playerSensor == null || _wheelsCenter == null || myTransform == null)
+		if (CurrentPlayer.Info.TF == null || playerSensor == null || _wheelsCenter == null || myTransform == null)
 		{
 			EditorDebugError.AnyError(GetType(), "GetNearestPlayerDistance WHERE IS NULL", true);
 			return num;
@@ -970,7 +970,7 @@ public class TScarsAITraff : MonoBehaviour
 		RaycastHit hitInfo;
 		if (num2 < 0)
 		{
-			if (stopTimer <= 0f || Vector3.SqrMagnitude(PlScrN.Info.TF.position - myTransform.position) > 100f)
+			if (stopTimer <= 0f || Vector3.SqrMagnitude(CurrentPlayer.Info.TF.position - myTransform.position) > 100f)
 			{
 				num = float.MaxValue;
 			}
@@ -1294,7 +1294,7 @@ public class TScarsAITraff : MonoBehaviour
 		RaycastHit hitInfo;
 		for (int num5 = array.Length - 1; num5 >= 0; num5--)
 		{
-			if (Physics.Raycast(localPosition, Quaternion.AngleAxis(array[num5], up) * forward, out hitInfo, (num5 <= 3) ? num2 : num3, obstacleLayers, QueryTriggerInteraction.Ignore) && !(hitInfo.transform.root == base.transform) && !(hitInfo.collider.transform == PlScrN.CurrentObjectPlayerControl))
+			if (Physics.Raycast(localPosition, Quaternion.AngleAxis(array[num5], up) * forward, out hitInfo, (num5 <= 3) ? num2 : num3, obstacleLayers, QueryTriggerInteraction.Ignore) && !(hitInfo.transform.root == base.transform) && !(hitInfo.collider.transform == CurrentPlayer.CurrentObjectPlayerControl))
 			{
 				newInputSteer += lerp_Steer[num5] * (1f - hitInfo.distance * num4);
 				raycasting = true;

@@ -1,17 +1,17 @@
 using System.Collections;
 using UnityEngine;
 
-public class MeleeFightN : MonoBehaviour {
+public class MeleeFight : MonoBehaviour {
 
-    private DmgScr dmg;
+    private Damager dmg;
 
     public int Damage = 1;
     private bool itMob;
     private bool itCrime;
     private bool itPolice;
 
-    private HealScr victimHeal;
-    private HealScr myHeal;
+    private HealthController victimHeal;
+    private HealthController myHeal;
 
     public Transform parentTransform;
     private Animator mAni;
@@ -21,7 +21,7 @@ public class MeleeFightN : MonoBehaviour {
     private CopNPC copCtrl;
 
     void Awake() {
-        myHeal = GetComponentInParent<HealScr>();
+        myHeal = GetComponentInParent<HealthController>();
 
         mainCollider = GetComponent<Collider>();
         mainCollider.enabled = false;
@@ -31,7 +31,7 @@ public class MeleeFightN : MonoBehaviour {
         if (parentTransform == null)
             parentTransform = transform.root;
 
-        dmg = GetComponentInParent<DmgScr>();
+        dmg = GetComponentInParent<Damager>();
         itCrime = parentTransform.GetComponent<BandCtrlScrN>() ? true : false;
         itPolice = parentTransform.GetComponent<CopNPC>() ? true : false;
         bool itEnemyDefault = parentTransform.GetComponent<NpcCtrlN>() ? true : false;
@@ -52,7 +52,7 @@ public class MeleeFightN : MonoBehaviour {
                         bndCtrl.AttackBand(parentTransform, true);
                     }
                     
-                    victimHeal = coll.gameObject.GetComponentInParent<HealScr>();
+                    victimHeal = coll.gameObject.GetComponentInParent<HealthController>();
 
                     if (victimHeal != null && ((itPolice && copCtrl == null) || !itPolice)) {
                         victimHeal.TakeDamage(Damage <= victimHeal.HP ? Damage : victimHeal.HP, false, myHeal.gameObject);
@@ -62,7 +62,7 @@ public class MeleeFightN : MonoBehaviour {
 
                 else if (!itMob && dmg != null && dmg.FightMode) {
                     
-                    victimHeal = coll.gameObject.GetComponentInParent<HealScr>();
+                    victimHeal = coll.gameObject.GetComponentInParent<HealthController>();
 
                     if (victimHeal != null && victimHeal != myHeal) {
 
@@ -71,7 +71,7 @@ public class MeleeFightN : MonoBehaviour {
                         copCtrl = coll.GetComponentInChildren<CopNPC>();
                         if (copCtrl != null) {
                             copCtrl.FightMode = true;
-                            copCtrl.GetComponent<DmgScr>().SetTarget(parentTransform.gameObject);
+                            copCtrl.GetComponent<Damager>().SetTarget(parentTransform.gameObject);
                             copCtrl.SetTarget(parentTransform);
                         }
                         bndCtrl = coll.GetComponentInChildren<BandCtrlScrN>();
@@ -87,7 +87,7 @@ public class MeleeFightN : MonoBehaviour {
                     }
                     if (victimHeal != null && victimHeal != myHeal)
                     {
-                        EnemyHealCtrlN.Instance.ViewHealthSlider(victimHeal.HP / (float)victimHeal.Health, coll.gameObject.transform);
+                        EnemyHealthController.Instance.ViewHealthSlider(victimHeal.HP / (float)victimHeal.Health, coll.gameObject.transform);
                     }
                     
                     if (CopContrlN.Instance.Stars < 2) {

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class HBonScN : MonoBehaviour {
+public class HealthBarOnScene : MonoBehaviour {
     public GameObject HealthBarPrefab;    
     public List<GameObject> prefabsOnScene;
-    public static HBonScN Instance;
+    public static HealthBarOnScene Instance;
 
     void Awake() {
         Instance = this;
@@ -18,7 +18,7 @@ public class HBonScN : MonoBehaviour {
 
     private void FindObjects() {
 
-        if (EnemyHealCtrlN.Instance == null) {
+        if (EnemyHealthController.Instance == null) {
 
             prefabsOnScene.Clear();
 

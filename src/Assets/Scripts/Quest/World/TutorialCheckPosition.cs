@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 
 [RequireComponent(typeof(Collider))]
-public class TutorChkPos : MonoBehaviour
+public class TutorialCheckPosition : MonoBehaviour
 {
     public event UnityAction OnReached;
     private bool isActive = false;

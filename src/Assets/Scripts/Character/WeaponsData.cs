@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // Weapons of a character and the audio source they shoot with
-public class WeapDatN : MonoBehaviour
+public class WeaponsData : MonoBehaviour
 {
     public List<PropertiesWeapon> CurrentWeapons = new List<PropertiesWeapon>();
     public AudioSource AS;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class MnViewScr : MonoBehaviour
+public class MenuView : MonoBehaviour
 {		[Header("General UI:")]
 		public Button BuyMoneyButton;
 		public Button BuyGemsButton;

@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class EnemyHealCtrlN : MonoBehaviour {
-    public static EnemyHealCtrlN Instance { get; private set; }
+public class EnemyHealthController : MonoBehaviour {
+    public static EnemyHealthController Instance { get; private set; }
     public Slider HealthSlider;  // Reference to the UI's health bar.
     private Transform EnemyElementsCanvasTransform;
     public GameObject MotionCamera;
@@ -40,7 +40,7 @@ public class EnemyHealCtrlN : MonoBehaviour {
             // And follow a enemy transform
 
             if (tform != null) {
-                if ((PlScrN.Info.TF.position - tform.position).sqrMagnitude <= 10000) {
+                if ((CurrentPlayer.Info.TF.position - tform.position).sqrMagnitude <= 10000) {
                     EnemyElementsCanvasTransform.position = tform.position + Vector3.up * 2.25F;
                 } else {
                     DisableSlider();
@@ -83,7 +83,7 @@ public class EnemyHealCtrlN : MonoBehaviour {
     /// </summary>
     private void CheckFightMode() {
 
-        if (PlScrN.Info.DamagerControl != null) {
+        if (CurrentPlayer.Info.DamagerControl != null) {
 
             if (HealthSlider.value < 0.01F) {
                 DisableSlider();

@@ -1,14 +1,14 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-public partial class ChWeapCtrlN : MonoBehaviour {
+public partial class ChooseWeaponController : MonoBehaviour {
 
-    public static ChWeapCtrlN Instance;
+    public static ChooseWeaponController Instance;
     public UIPanelChooseWeaponInPause UIPanelInPause;
     public UIPanelChooseWeaponInGame UIPanelInGame;
     public ButtonAttack AttackButton;
 
-    private WeapScrN WeaponControl;
+    private WeaponController WeaponControl;
     public event UnityAction SniperRifleOn;
     public event UnityAction SniperRifleOff;
     public event System.Action ClickButtonChooseWeaponPanel;
@@ -104,13 +104,13 @@ public partial class ChWeapCtrlN : MonoBehaviour {
     }
 
 
-    void OnChangeCurrentWeapon(WeapScrN weapon)
+    void OnChangeCurrentWeapon(WeaponController weapon)
     {
         WeaponControl = weapon;
         ChangeInnerWeapon();
     }
 
-    void OnChangeWeapon(WeapScrN weapon)
+    void OnChangeWeapon(WeaponController weapon)
     {
         if (weapon == null) return;
         if (WeaponControl != null)

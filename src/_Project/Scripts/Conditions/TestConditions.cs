@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Этот класс применяется для отладки системы Caller-Conditions
-public class TstCondScr : MonoBehaviour
+public class TestConditions : MonoBehaviour
 {
     [Header("Test parameters:")]
     public int GunAvailableTest;
@@ -18,7 +18,7 @@ public class TstCondScr : MonoBehaviour
         set
         {
             conditionType = value;
-            Conditions = CondContrlScr.Instance.GetCondition(value);
+            Conditions = ConditionsController.Instance.GetCondition(value);
             SetCondition();
         }
     }
@@ -52,7 +52,7 @@ public class TstCondScr : MonoBehaviour
                         !isRus?"在任务中使用":"Используйте его в миссиях"
                     };
 
-                    CondContrlScr.Instance.Action(caller);
+                    ConditionsController.Instance.Action(caller);
                 }
                 break;
         }
@@ -73,7 +73,7 @@ public class TstCondScr : MonoBehaviour
                     !isRus?"你可以买武器和弹药!": "Можете их потратить на патроны и оружие!"
             };
 
-            CondContrlScr.Instance.Action(caller);
+            ConditionsController.Instance.Action(caller);
         }
     }
     #endregion
@@ -82,13 +82,13 @@ public class TstCondScr : MonoBehaviour
     {
         Caller caller = new Caller(name);
         caller.dialogText = new string[] { string.Empty };
-        CondContrlScr.Instance.Action(caller);
+        ConditionsController.Instance.Action(caller);
     }
 
     #region TEST_VOIDS
     void CheckGunAvailableTest()
     {
-        Conditions = CondContrlScr.Instance.GetCondition(ConditionType.GUN_AVAILABLE);
+        Conditions = ConditionsController.Instance.GetCondition(ConditionType.GUN_AVAILABLE);
         if (Conditions(GunAvailableTest))
         {
             AddCallerToList("Gun N" + GunAvailableTest + " -> OK!");
@@ -96,7 +96,7 @@ public class TstCondScr : MonoBehaviour
     }
     void CheckGunAndAmmoAvailableTest()
     {
-        Conditions = CondContrlScr.Instance.GetCondition(ConditionType.HAS_GUN_AND_AMMO);
+        Conditions = ConditionsController.Instance.GetCondition(ConditionType.HAS_GUN_AND_AMMO);
         if (Conditions(GunAvailableTest))
         {
             AddCallerToList("Gun & ammo N" + GunAvailableTest + " -> OK!");
@@ -104,7 +104,7 @@ public class TstCondScr : MonoBehaviour
     }
     void CheckMissionsCompleteTest()
     {
-        Conditions = CondContrlScr.Instance.GetCondition(ConditionType.CURRENT_NUMBER_MISSION_COMPLETE);
+        Conditions = ConditionsController.Instance.GetCondition(ConditionType.CURRENT_NUMBER_MISSION_COMPLETE);
         if (Conditions(MissionsNumberTest))
         {
             AddCallerToList("Missions N" + MissionsNumberTest + " -> OK!");
@@ -113,7 +113,7 @@ public class TstCondScr : MonoBehaviour
 
     void CheckNumberOfMissionsTest()
     {
-        Conditions = CondContrlScr.Instance.GetCondition(ConditionType.CURRENT_NUMBER_MISSION_COMPLETE);
+        Conditions = ConditionsController.Instance.GetCondition(ConditionType.CURRENT_NUMBER_MISSION_COMPLETE);
         if (Conditions(MissionsNumberTest))
         {
             AddCallerToList("Missions N" + MissionsNumberTest + " -> OK!");

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using System;
 
-public class WlkLifeCtrlN : MonoBehaviour
+public class PlayerLifeController : MonoBehaviour
 {
     private const float TimeToDamageUI = 0.2f; //Visual damage time part
     private const float TimeScaleToDeath = 0.5f; //During StartDeath PlayerTime will Down
@@ -11,7 +11,7 @@ public class WlkLifeCtrlN : MonoBehaviour
     private Action continueAction; //Func start when we click to "Continue"
     private Action restartAction; //Func start when we click to "Restart"
 
-    public static WlkLifeCtrlN I;
+    public static PlayerLifeController I;
     public GameObject VisualDamagePanel;
     public Transform PlayerRespawnPlace;
     Coroutine damageTake;
@@ -46,8 +46,8 @@ public class WlkLifeCtrlN : MonoBehaviour
     void DefaultRespawnAction()
     {
         RespawnAction();
-        PlScrN.Info.TF.position = PlayerRespawnPlace.position;
-        PlScrN.Info.TF.rotation = PlayerRespawnPlace.rotation;
+        CurrentPlayer.Info.TF.position = PlayerRespawnPlace.position;
+        CurrentPlayer.Info.TF.rotation = PlayerRespawnPlace.rotation;
     }
 
     void OnDeathPlayer()
@@ -114,7 +114,7 @@ public class WlkLifeCtrlN : MonoBehaviour
     public void RespawnAction()
     {
         VisualDamagePanel.SetActive(false);
-        PlScrN.Info.Character.SetDefault(true);
+        CurrentPlayer.Info.Character.SetDefault(true);
     }
     void UIDeathPlayer()
     {

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class BullHitCtrlPool : MonoBehaviour {
+public class BulletHitPoolController : MonoBehaviour {
 
-	public static BullHitCtrlPool I;
+	public static BulletHitPoolController I;
 
     public GameObject BloodPoolPrefab;
     public GameObject[] HitPrefabs;
@@ -116,7 +116,7 @@ public class BullHitCtrlPool : MonoBehaviour {
         switch (kind)
         {
             case 0:
-                target = GetHitObjectFromPool( target.GetComponent<HealScr>() != null ? 5 : 1);
+                target = GetHitObjectFromPool( target.GetComponent<HealthController>() != null ? 5 : 1);
                 target.transform.position = p;
                 target.transform.rotation = Quaternion.LookRotation(n);
                 target.SetActive(true);
@@ -180,7 +180,7 @@ public class BullHitCtrlPool : MonoBehaviour {
         switch (kind)
         {
             case 0:
-                target = GetHitObjectFromPool(obj.GetComponent<HealScr>() != null ? 5 : 1);
+                target = GetHitObjectFromPool(obj.GetComponent<HealthController>() != null ? 5 : 1);
                 target.transform.position = p;
                 target.transform.rotation = Quaternion.LookRotation(n);
                 target.SetActive(true);

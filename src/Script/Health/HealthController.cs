@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using Object = UnityEngine.Object;
 
-public class HealScr : MonoBehaviour
+public class HealthController : MonoBehaviour
 {
 	public int Health;
 	public int Armor;
@@ -20,7 +20,7 @@ public class HealScr : MonoBehaviour
 	public event Action OnResurrection;
 	public static event Action<InfoAboutDeathUnit> GlobalOnDeath;
 	public static event Action<float> GlobalTakeDamage;
-	public event Action<HealScr> CommonChange;
+	public event Action<HealthController> CommonChange;
 	public event Action<int, int> OnChangeArmor;
 	public event Action<int, int> OnChangeHealth;
 	public event Action<int> TakenDamage;

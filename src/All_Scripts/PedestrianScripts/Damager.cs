@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class DmgScr : MonoBehaviour {
+public class Damager : MonoBehaviour {
     bool fightMode;
     public float Radius = 5;
 
@@ -16,26 +16,26 @@ public class DmgScr : MonoBehaviour {
     Transform targetPos;
     Rigidbody target;
     Transform selfTrans;
-    HealScr targetHealther;
+    HealthController targetHealther;
     Vector3 temp;
     RaycastHit hit;
-    MeleeFightN[] fists;
-    DmgScr damager;
+    MeleeFight[] fists;
+    Damager damager;
     BandCtrlScrN bandit;
     CopNPC policeman;
     Collider[] cldrs;
     Collider targetCollider;
-    HealScr healther;
+    HealthController healther;
     #region MonoBehaviour
     void Awake() {
         selfTrans = transform;
-        fists = selfTrans.GetComponentsInChildren<MeleeFightN>(true);
+        fists = selfTrans.GetComponentsInChildren<MeleeFight>(true);
         isPlayer = CompareTag("Player");
         character = GetComponent<CharAbout>();
     }
     void Start() {
         if (!isPlayer) {
-            GetComponent<HealScr>().OnDeath += DisableDamager;
+            GetComponent<HealthController>().OnDeath += DisableDamager;
         }
         SetFists(false);
     }
@@ -43,7 +43,7 @@ public class DmgScr : MonoBehaviour {
     public void SetTarget(GameObject obj) {
         target = obj.GetComponent<Rigidbody>();
         targetPos = obj.transform;
-        targetHealther = target.GetComponent<HealScr>();
+        targetHealther = target.GetComponent<HealthController>();
     }
 
     private void SelfLookAt() {
@@ -55,7 +55,7 @@ public class DmgScr : MonoBehaviour {
     private void SetTarget(Collider obj) {
         targetPos = obj.transform;
         target = targetPos.GetComponent<Rigidbody>();
-        targetHealther = targetPos.GetComponent<HealScr>();
+        targetHealther = targetPos.GetComponent<HealthController>();
 
     }
     void CheckSphere() {
@@ -63,7 +63,7 @@ public class DmgScr : MonoBehaviour {
         targetCollider = null;
         float sqrDistance = DistanceToTarget * DistanceToTarget;
         foreach (var c in cldrs) {
-            healther = c.gameObject.GetComponentInParent<HealScr>();
+            healther = c.gameObject.GetComponentInParent<HealthController>();
             if (FightMode && healther != null && healther.HP > 0) {
                 if (c.gameObject.CompareTag("AI") || c.gameObject.CompareTag("Victim")) {
                     float sqrTargetDist = (c.transform.position - selfTrans.position).sqrMagnitude;
@@ -73,7 +73,7 @@ public class DmgScr : MonoBehaviour {
                         targetHealther = healther;
                         SetTarget(c.gameObject);
                         SelfLookAt();
-                        damager = c.GetComponent<DmgScr>();
+                        damager = c.GetComponent<Damager>();
                         if (damager != null)
                             damager.FightMode = true;
                         break;

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class WeapScrN : MonoBehaviour
+public class WeaponController : MonoBehaviour
 {
-    public System.Action<WeapScrN> Change;
+    public System.Action<WeaponController> Change;
     public System.Action ChangeMelee, ChangeOnFists;
     public WeaponsSubTypes CurrentTypeWeapon;
-    public WeapDatN data;
+    public WeaponsData data;
     public System.Action<PropertiesWeapon> PreChange, ChangePWGun;
 
     bool IsInit;
@@ -25,7 +25,7 @@ public class WeapScrN : MonoBehaviour
     public bool shootingAllowed = true;
     int idGun;
     [HideInInspector, SerializeField]
-    IkPosForWeapN[] ikPoints;
+    IkPositionForWeapon[] ikPoints;
     bool IsShoot, isTarget, isClickShoot, isReloading, isPrepareForShooting;
     public WeaponMode ShootingMode;
     public int Accuracy = 50; // Властность автомата 0 - 100
@@ -167,8 +167,8 @@ public class WeapScrN : MonoBehaviour
     void ContinueShoot() //Do PointsIK or without it
     {
         isClickShoot = true;
-        if (ShootingMode == WeaponMode.CUSTOM && CrshPlayer.Instance.enabled && CrshPlayer.Instance.TARGET == null)
-            CrshPlayer.Instance.FindNextTarget();
+        if (ShootingMode == WeaponMode.CUSTOM && PlayerCrosshair.Instance.enabled && PlayerCrosshair.Instance.TARGET == null)
+            PlayerCrosshair.Instance.FindNextTarget();
     }
 
     public void EbaniyKostilForShoot(bool _state)
@@ -195,7 +195,7 @@ public class WeapScrN : MonoBehaviour
         else
         {
             IsShoot = false;
-            if (CrshPlayer.Instance.TARGET == null)
+            if (PlayerCrosshair.Instance.TARGET == null)
                 Invoke("DropHands", 1f);
             else
                 CancelInvoke("DropHands");
@@ -208,9 +208,9 @@ public class WeapScrN : MonoBehaviour
     {
         if (_state)
         {
-            if (CrshPlayer.Instance.HAS_TARGET && !isPrepareForShooting)
+            if (PlayerCrosshair.Instance.HAS_TARGET && !isPrepareForShooting)
             {
-                if (CoverSysReworkedN.Instance != null && PlScrN.Info.GO == this.gameObject)
+                if (CoverSysReworkedN.Instance != null && CurrentPlayer.Info.GO == this.gameObject)
                     CoverSysReworkedN.Instance.playerHallwayControl.Shooooooting(_state);
                 isPrepareForShooting = true;
                 StartCoroutine("ShootInHallwayMode");
@@ -220,11 +220,11 @@ public class WeapScrN : MonoBehaviour
         }
         else
         {
-            if (CoverSysReworkedN.Instance != null && PlScrN.Info.GO == this.gameObject)
+            if (CoverSysReworkedN.Instance != null && CurrentPlayer.Info.GO == this.gameObject)
                 CoverSysReworkedN.Instance.playerHallwayControl.Shooooooting(_state);
             StopCoroutine("ShootInHallwayMode");
             IsShoot = isPrepareForShooting = false;
-            if (CrshPlayer.Instance.TARGET == null)
+            if (PlayerCrosshair.Instance.TARGET == null)
                 Invoke("DropHands", 1f);
             else
                 CancelInvoke("DropHands");
@@ -258,7 +258,7 @@ public class WeapScrN : MonoBehaviour
 
     void Update()
     {
-        if (CrshPlayer.Instance == null)
+        if (PlayerCrosshair.Instance == null)
         {
             enabled = false;
             return;
@@ -274,7 +274,7 @@ public class WeapScrN : MonoBehaviour
         }
         else
         {
-            if (CrshPlayer.Instance.TARGET == null)
+            if (PlayerCrosshair.Instance.TARGET == null)
             {
                 if (isTarget)
                 {
@@ -326,8 +326,8 @@ public class WeapScrN : MonoBehaviour
                         default:
                             CheckBulletHit(hit.collider);
 
-                            if (BullHitCtrlPool.I)
-                                BullHitCtrlPool.I.Hit(hit);
+                            if (BulletHitPoolController.I)
+                                BulletHitPoolController.I.Hit(hit);
                             else
                                 EditorDebugError.AnyError(GetType(), " BulletHitPoolController is null", true);
                             break;
@@ -368,7 +368,7 @@ public class WeapScrN : MonoBehaviour
                 if (tempRay.collider != null)
                 {
                     CheckBulletHit(tempRay.collider);
-                    BullHitCtrlPool.I.Hit(tempRay);
+                    BulletHitPoolController.I.Hit(tempRay);
                 }
             }
         }
@@ -376,7 +376,7 @@ public class WeapScrN : MonoBehaviour
 
     void CheckBulletHit(Collider tempCol)
     {
-        HealScr HP = tempCol.GetComponentInParent<HealScr>();
+        HealthController HP = tempCol.GetComponentInParent<HealthController>();
 
         if (HP != null)
         {
@@ -398,10 +398,10 @@ public class WeapScrN : MonoBehaviour
             if (wasLived && HP.HP <= 0)
             {
                 CopContrlN.Instance.AddCrimeStar((CopContrlN.Instance.Stars >= 3) ? 10 : 15);
-                CrshPlayer.Instance.FindNextTarget();
+                PlayerCrosshair.Instance.FindNextTarget();
             }
-            if (HP.Health > 0 && EnemyHealCtrlN.Instance != null)
-                EnemyHealCtrlN.Instance.ViewHealthSlider((float)HP.HP / HP.Health, tempCol.transform);
+            if (HP.Health > 0 && EnemyHealthController.Instance != null)
+                EnemyHealthController.Instance.ViewHealthSlider((float)HP.HP / HP.Health, tempCol.transform);
         }
         else
         {
@@ -421,14 +421,14 @@ public class WeapScrN : MonoBehaviour
         if (PlayerTransform != null)
         {
             Ray ray = new Ray();
-            if (CrshPlayer.Instance.TARGET != null)
+            if (PlayerCrosshair.Instance.TARGET != null)
             {
                 ray.origin = PlayerTransform.position + new Vector3(0f, 0.4f, 0f) + ((ShootingMode == WeaponMode.CUSTOM) ? PlayerTransform.forward * 0.1f + PlayerTransform.up : PlayerTransform.forward * 5f + PlayerTransform.up);
-                float tempAngle = CrshPlayer.Instance.TARGET.up.y;
+                float tempAngle = PlayerCrosshair.Instance.TARGET.up.y;
                 if (tempAngle >= 0)
                     mult = 0.1f;
                 else mult = 1.4f;
-                ray.direction = (CrshPlayer.Instance.TARGET.position + CrshPlayer.Instance.TARGET.up * mult) - (PlayerTransform.position + new Vector3(0f, 0.4f, 0f));
+                ray.direction = (PlayerCrosshair.Instance.TARGET.position + PlayerCrosshair.Instance.TARGET.up * mult) - (PlayerTransform.position + new Vector3(0f, 0.4f, 0f));
                 MakeAShot(ray);
             }
             else
@@ -440,7 +440,7 @@ public class WeapScrN : MonoBehaviour
         }
     }
     //Съемки хоррора, реализация стрельбы по противнику
-    public void MakeAShot(HealScr targetShot)
+    public void MakeAShot(HealthController targetShot)
     {
         if (targetShot.isLived && this.PW.Shot)
         {

@@ -5,9 +5,9 @@ using UnityEngine.Purchasing;
 // Содержит проверяемые условия.
 // Этот скрипт вешается на объект в сцене и содержит функции,
 // которые будут проверяться
-public class CondContrlScr : MonoBehaviour
+public class ConditionsController : MonoBehaviour
 {
-    public static CondContrlScr Instance;
+    public static ConditionsController Instance;
 
     public static UnityEngine.Events.UnityAction<Caller> ConditionDoneEvent;
 

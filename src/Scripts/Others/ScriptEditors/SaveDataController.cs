@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public class SavDatCtrlN : MonoBehaviour 
+public class SaveDataController : MonoBehaviour 
 {
-    public static SavDatCtrlN I;
+    public static SaveDataController I;
     [SerializeField] private float timeChangeData = 10f;
     private bool isChange = false;
     private float tempTime;

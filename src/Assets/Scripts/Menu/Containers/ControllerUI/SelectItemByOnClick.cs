@@ -2,11 +2,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-public class SelItByOnclickN : MonoBehaviour {
+public class SelectItemByOnClick : MonoBehaviour {
 	public Button SelfButton;
 	public Sprite ClickedSprite;
 	public Sprite DefaultSprite;
-	public event UnityAction <SelItByOnclickN> ActivateEvent;
+	public event UnityAction <SelectItemByOnClick> ActivateEvent;
 
 	void Awake () {
 		if (!SelfButton) {

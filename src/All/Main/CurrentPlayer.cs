@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 // Быстрый доступ к игроку.
-public static class PlScrN
+public static class CurrentPlayer
 {
     static Transform currentObject;
 

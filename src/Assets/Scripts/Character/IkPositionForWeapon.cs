@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // IK point of the hands for a two-handed weapon
-public class IkPosForWeapN : MonoBehaviour
+public class IkPositionForWeapon : MonoBehaviour
 {
     public void Active(bool state)
     {

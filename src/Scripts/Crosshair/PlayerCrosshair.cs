@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class CrshPlayer : MonoBehaviour
+public class PlayerCrosshair : MonoBehaviour
 {
-    public static CrshPlayer Instance;
+    public static PlayerCrosshair Instance;
 
     [HideInInspector]
     public TargetCrosshair Crosshair;
@@ -22,8 +22,8 @@ public class CrshPlayer : MonoBehaviour
     private Quaternion tartRot;
     private Quaternion plTargRot;
     private Vector2 iniPos;
-    private HealScr targHeal;
-    private HealScr plHeal;
+    private HealthController targHeal;
+    private HealthController plHeal;
     private CrLScrN carHeal;
 
     [Header("Meshes:")]
@@ -46,7 +46,7 @@ public class CrshPlayer : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        plHeal = PlScrN.Info.LifeControl;
+        plHeal = CurrentPlayer.Info.LifeControl;
         DPI = 1 / (Screen.dpi > 0 ? Screen.dpi : 96f);
         
         Crosshair = GetComponent<TargetCrosshair>();
@@ -151,7 +151,7 @@ public class CrshPlayer : MonoBehaviour
 				}
 				if (!temp_rend.isVisible) { continue; }
 
-				HealScr temp_healScr = temp_rend.GetComponentInParent<HealScr> ();
+				HealthController temp_healScr = temp_rend.GetComponentInParent<HealthController> ();
 				if (temp_healScr == null || temp_healScr.HP <= 0) { continue; }
                 else
                 {
@@ -184,7 +184,7 @@ public class CrshPlayer : MonoBehaviour
             bool isCar = targ.GetComponent<AboutCar>();
             targTF = targ;
             if (isCar) { carHeal = targTF.GetComponent<CrLScrN>(); }
-            targHeal = targTF.GetComponent<HealScr>();
+            targHeal = targTF.GetComponent<HealthController>();
             if ((isCar && carHeal != null && carHeal.Life > 0) || (targHeal != null && targHeal.HP > 0))
             {
                 if (!isMeshFinded) { rendChange = isCar ? targTF.GetComponentInChildren<MeshRenderer>() : targTF.GetComponentInChildren<SkinnedMeshRenderer>(); }
@@ -221,7 +221,7 @@ public class CrshPlayer : MonoBehaviour
             {
                 Collider coll = points[i].collider;
                 AboutCar aboutCar = coll.GetComponent<AboutCar>();
-                bool canSetTarget = ((coll.CompareTag("TrafficCar") || coll.CompareTag("AI") || aboutCar != null || coll.GetComponent<CharAbout>()) && PlScrN.Info.GO != coll.gameObject);
+                bool canSetTarget = ((coll.CompareTag("TrafficCar") || coll.CompareTag("AI") || aboutCar != null || coll.GetComponent<CharAbout>()) && CurrentPlayer.Info.GO != coll.gameObject);
                 if (canSetTarget && aboutCar != null && aboutCar.Details.BlockHowTarget) { canSetTarget = false; }
                 if (coll != null) { if (canSetTarget) { SetTarget(coll.transform); return; } }
             }

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GunfireScrN : MonoBehaviour
+public class Gunfire : MonoBehaviour
 {
     private static Vector3 leftPos = new Vector3(-0.35f, 1.5f, 1.16f);
     private static Vector3 centerPos = new Vector3(0.09f, 1.5f, 1.15f);
@@ -32,11 +32,11 @@ public class GunfireScrN : MonoBehaviour
             // not real shot only shows the hit
             if (realShot)
             {
-                HealScr heal = hit.collider.GetComponentInParent<HealScr>();
+                HealthController heal = hit.collider.GetComponentInParent<HealthController>();
                 if (heal != null)
                     heal.TakeDamage(damage, false, hit.point);
             }
-            BullHitCtrlPool.I.Hit(hit);
+            BulletHitPoolController.I.Hit(hit);
         }
     }
 
