@@ -14,7 +14,7 @@ public class MeleeFight : MonoBehaviour {
     private HealthController myHeal;
 
     public Transform parentTransform;
-    private Animator mAni;
+    private Animator animator;
     public Collider mainCollider;
 
     private BandCtrlScrN bndCtrl;
@@ -26,7 +26,7 @@ public class MeleeFight : MonoBehaviour {
         mainCollider = GetComponent<Collider>();
         mainCollider.enabled = false;
 
-        mAni = GetComponentInParent<Animator>();
+        animator = GetComponentInParent<Animator>();
 
         if (parentTransform == null)
             parentTransform = transform.root;
@@ -45,7 +45,7 @@ public class MeleeFight : MonoBehaviour {
 
     void OnTriggerEnter(Collider coll) {
         if (coll.gameObject.CompareTag("AI") || coll.gameObject.CompareTag("Player")) {
-            if (mAni != null && mAni.GetBool(AnimatorHashes.b_KickHand)) {
+            if (animator != null && animator.GetBool(AnimatorHashes.b_KickHand)) {
                 if (itMob) {
                     bndCtrl = coll.GetComponentInChildren<BandCtrlScrN>();
                     if (bndCtrl != null) {

@@ -28,8 +28,8 @@ public class MapZoneOwner : MonoBehaviour {
         }
     }
 
-    IEnumerator ChangeOwner(Owner nO) {
-        if (nO != _owner) { 
+    IEnumerator ChangeOwner(Owner newOwner) {
+        if (newOwner != _owner) { 
             if (_owner != Owner.None) {
                 float startTime = Time.realtimeSinceStartup;
                 float endTime = startTime + fadeTime;
@@ -39,7 +39,7 @@ public class MapZoneOwner : MonoBehaviour {
                     yield return null;
                 }
             }
-            _owner = nO;
+            _owner = newOwner;
             if (_owner != Owner.None) {
                 zoneRenderer.sprite = zoneSprites[(int)_owner - 1];
                 float startTime = Time.realtimeSinceStartup;

@@ -184,12 +184,12 @@ public class PlCtrl : MonoBehaviour
             {
                 if (subType == WeaponsSubTypes.FISTS)
                 {
-                    UIGamePanel.I.ClickButtonAttack -= Weapon.EbaniyKostilForShoot;
+                    UIGamePanel.I.ClickButtonAttack -= Weapon.ShootByMode;
                     UIGamePanel.I.ClickButtonAttack += Damager.FightOn;
                 }
                 else if(beforeW == WeaponsSubTypes.FISTS)
                 {
-                    UIGamePanel.I.ClickButtonAttack += Weapon.EbaniyKostilForShoot;
+                    UIGamePanel.I.ClickButtonAttack += Weapon.ShootByMode;
                     UIGamePanel.I.ClickButtonAttack -= Damager.FightOn;
                 }
                 return true;
@@ -233,7 +233,7 @@ public class PlCtrl : MonoBehaviour
             if (newWeapon == null || newDmgControl == null)
                 return;
             if (Weapon != null)
-                UIGamePanel.I.ClickButtonAttack -= Weapon.EbaniyKostilForShoot;
+                UIGamePanel.I.ClickButtonAttack -= Weapon.ShootByMode;
             if (Damager != null)
                 UIGamePanel.I.ClickButtonAttack -= Damager.FightOn;                              
 
@@ -257,11 +257,11 @@ public class PlCtrl : MonoBehaviour
         public void Init(WeaponController newWeaponControl, Damager newDmgControl)
         {
             SetWeapon(newWeaponControl, newDmgControl);
-            StaticData.PreSave -= OnSaveKostil;
-            StaticData.PreSave += OnSaveKostil;
+            StaticData.PreSave -= OnPreSave;
+            StaticData.PreSave += OnPreSave;
         }        
 
-        void OnSaveKostil()
+        void OnPreSave()
         {            
             AddWeaponAllAmmo(0);
         }

@@ -17,13 +17,13 @@ public class Damager : MonoBehaviour {
     Rigidbody target;
     Transform selfTrans;
     HealthController targetHealther;
-    Vector3 temp;
+    Vector3 lookPoint;
     RaycastHit hit;
     MeleeFight[] fists;
     Damager damager;
     BandCtrlScrN bandit;
     CopNPC policeman;
-    Collider[] cldrs;
+    Collider[] colliders;
     Collider targetCollider;
     HealthController healther;
     #region MonoBehaviour
@@ -47,9 +47,9 @@ public class Damager : MonoBehaviour {
     }
 
     private void SelfLookAt() {
-        temp = targetPos.position;
-        temp.y = selfTrans.position.y;
-        selfTrans.LookAt(temp);
+        lookPoint = targetPos.position;
+        lookPoint.y = selfTrans.position.y;
+        selfTrans.LookAt(lookPoint);
     }
 
     private void SetTarget(Collider obj) {
@@ -59,10 +59,10 @@ public class Damager : MonoBehaviour {
 
     }
     void CheckSphere() {
-        cldrs = Physics.OverlapSphere(selfTrans.position, Radius);
+        colliders = Physics.OverlapSphere(selfTrans.position, Radius);
         targetCollider = null;
         float sqrDistance = DistanceToTarget * DistanceToTarget;
-        foreach (var c in cldrs) {
+        foreach (var c in colliders) {
             healther = c.gameObject.GetComponentInParent<HealthController>();
             if (FightMode && healther != null && healther.HP > 0) {
                 if (c.gameObject.CompareTag("AI") || c.gameObject.CompareTag("Victim")) {

@@ -13,7 +13,7 @@ public class BulletHitPoolController : MonoBehaviour {
     int[] lenghIt = new int[6];
     int bloodCountEff = 0;
 
-    void Start1()
+    void SetBloodPrefabColor()
     {
         BloodPoolPrefab.GetComponentInChildren<ParticleSystem>().startColor = Color.blue;
         BloodPoolPrefab.GetComponent<ParticleSystem>().startColor = Color.blue;
@@ -47,13 +47,13 @@ public class BulletHitPoolController : MonoBehaviour {
         BloodPoolPrefab.GetComponentInChildren<ParticleSystem>().startColor = Color.blue;
     }
 
-    void Start2()
+    void SetHitPrefabsColor()
     {
         for (int i = 0; i < HitPrefabs.Length; i++)
             HitPrefabs[i].GetComponent<ParticleSystem>().startColor = Color.blue;
     }
 
-    void Start3()
+    void SetBloodPoolColor()
     {
         for (int i = 0; i < BloodPoolPool.Length; i++)
             BloodPoolPool[i].GetComponentInChildren<ParticleSystem>().startColor = Color.blue;

@@ -11,7 +11,7 @@ public class Gunfire : MonoBehaviour
     public int damage = 10;
 
     private Transform TF;
-    private float sctr = 0.075f;
+    private float scatter = 0.075f;
 
     void Awake()
     {
@@ -27,7 +27,7 @@ public class Gunfire : MonoBehaviour
         CheckPosition(position);
 
         RaycastHit hit;
-        if (Physics.Raycast(TF.position, TF.right + (Random.onUnitSphere * sctr), out hit, 100f))
+        if (Physics.Raycast(TF.position, TF.right + (Random.onUnitSphere * scatter), out hit, 100f))
         {
             // not real shot only shows the hit
             if (realShot)

@@ -20,8 +20,8 @@ public class PropertiesWeapon : MonoBehaviour {
     public bool UnlimitAmmo;
     public GameObject ViewEffect;
 
-    private YieldInstruction YI_ttbs;
-    private YieldInstruction YI_ttra;    
+    private YieldInstruction waitBetweenShots;
+    private YieldInstruction waitReload;    
     private bool isInit;    
 
     private StateGun SG;
@@ -111,8 +111,8 @@ public class PropertiesWeapon : MonoBehaviour {
             SG = StateGun.ready;
         }
 
-        YI_ttbs = new WaitForSeconds(Info.BetweenShots);
-        YI_ttra = new WaitForSeconds(Info.ReloadTime);        
+        waitBetweenShots = new WaitForSeconds(Info.BetweenShots);
+        waitReload = new WaitForSeconds(Info.ReloadTime);        
 
         isInit = true;
     }
@@ -203,21 +203,21 @@ public class PropertiesWeapon : MonoBehaviour {
         if (onChange != null) onChange(this);
     }
 
-    private readonly YieldInstruction yi_kostil = new WaitForSeconds(0.0001f);
+    private readonly YieldInstruction waitBeforeReload = new WaitForSeconds(0.0001f);
 
     private IEnumerator ReloadAmmo()
     {
         SG = StateGun.reload;
-        yield return yi_kostil;
+        yield return waitBeforeReload;
         PlayAudio(AC_Reload);
         if (reloadAmmoAction != null) reloadAmmoAction();
-        yield return YI_ttra;
+        yield return waitReload;
         GunReloadAmmo();
     }
     private IEnumerator TimeToBetweenShot()
     {
         SG = StateGun.betweenshots;
-        yield return YI_ttbs;
+        yield return waitBetweenShots;
 
         if (IsEmptyCage)
         {

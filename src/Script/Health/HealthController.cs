@@ -128,7 +128,7 @@ public class HealthController : MonoBehaviour
 	void Awake()
 	{
             Blood = transform.GetComponentInChildren<ParticleSystem>(true);
-		Start1 ();
+		SetBloodColor ();
 		if (Blood)
 		{
 			bloodGo = Blood.gameObject;
@@ -143,7 +143,7 @@ public class HealthController : MonoBehaviour
 			Blood.startColor = Color.blue;
 	}
 
-	void Start1()
+	void SetBloodColor()
 	{
 		if (Blood)
 			Blood.startColor = Color.blue;
@@ -193,11 +193,11 @@ public class HealthController : MonoBehaviour
 		}
 		else 
 		{
-			int b = _armorPoints;
+			int armorBefore = _armorPoints;
 			OnArmor(_armorPoints - dmg);
-			if (dmg > b)
+			if (dmg > armorBefore)
 			{
-				OnHP(_healthPoints - (dmg - b));
+				OnHP(_healthPoints - (dmg - armorBefore));
 			}
 			if (TakenDamage != null)
 				TakenDamage(dmg);

@@ -19,9 +19,9 @@ public class PlayerCrosshair : MonoBehaviour
     private Transform targTF;
     public Transform TARGET { get { return targTF; } }
 	public bool HAS_TARGET { get { return targTF != null; } }
-    private Quaternion tartRot;
+    private Quaternion targetRotation;
     private Quaternion plTargRot;
-    private Vector2 iniPos;
+    private Vector2 touchStartPosition;
     private HealthController targHeal;
     private HealthController plHeal;
     private CrLScrN carHeal;
@@ -39,15 +39,15 @@ public class PlayerCrosshair : MonoBehaviour
     private float ScreenHeightMin;
     public float K_SCREEN = 0.7f;
 
-    private float mn_smoothN = 10f;
+    private float turnSmoothing = 10f;
 
-    private float DPI = 96f;
+    private float inverseDpi = 96f;
 
     void Awake()
     {
         Instance = this;
         plHeal = CurrentPlayer.Info.LifeControl;
-        DPI = 1 / (Screen.dpi > 0 ? Screen.dpi : 96f);
+        inverseDpi = 1 / (Screen.dpi > 0 ? Screen.dpi : 96f);
         
         Crosshair = GetComponent<TargetCrosshair>();
         playerTrans = transform;
@@ -83,14 +83,14 @@ public class PlayerCrosshair : MonoBehaviour
                     {
                         if (touch.phase == TouchPhase.Began)
                         {
-                            iniPos.x = UItouch.x;
-                            iniPos.y = UItouch.y;
+                            touchStartPosition.x = UItouch.x;
+                            touchStartPosition.y = UItouch.y;
                         }
                         else if (touch.phase == TouchPhase.Ended)
                         {
-                            if ((((UItouch.x - iniPos.x) * (UItouch.x - iniPos.x)) + ((UItouch.y - iniPos.y) * (UItouch.y - iniPos.y))) * DPI < 25)
+                            if ((((UItouch.x - touchStartPosition.x) * (UItouch.x - touchStartPosition.x)) + ((UItouch.y - touchStartPosition.y) * (UItouch.y - touchStartPosition.y))) * inverseDpi < 25)
                             {
-                                iniPos = TransEx.V2Zero;
+                                touchStartPosition = TransEx.V2Zero;
                                 CheckTargets(UItouch);
                             }
                         }
@@ -103,12 +103,12 @@ public class PlayerCrosshair : MonoBehaviour
                 Vector3 dir = targTF.position - playerTrans.position;
                 if (Joystick.PublicMotion.x < 0.8f && Joystick.PublicMotion.x > -0.8f)
                 {
-                    tartRot = Quaternion.LookRotation(dir, TransEx.V3Up);
+                    targetRotation = Quaternion.LookRotation(dir, TransEx.V3Up);
                     Vector3 playerRot = playerTrans.rotation.eulerAngles;
-                    playerRot.y = tartRot.eulerAngles.y;
+                    playerRot.y = targetRotation.eulerAngles.y;
                     plTargRot = Quaternion.Euler(playerRot);
                     float plTargRotY = playerTrans.rotation.eulerAngles.y - plTargRot.eulerAngles.y;
-                    playerTrans.rotation = (plTargRotY > 2.5f || plTargRotY < -2.5f) ? Quaternion.Lerp(playerTrans.rotation, plTargRot, mn_smoothN * TimeManager.TimeDeltaTime) : plTargRot;
+                    playerTrans.rotation = (plTargRotY > 2.5f || plTargRotY < -2.5f) ? Quaternion.Lerp(playerTrans.rotation, plTargRot, turnSmoothing * TimeManager.TimeDeltaTime) : plTargRot;
                 }
                 if (rendChange == null || !rendChange.isVisible || System.Math.Abs(Vector3.Angle(dir, Cam.thisTrans.forward)) > 60 || dir.x * dir.x + dir.y * dir.y + dir.z * dir.z >= weapRng * weapRng)
                 {
@@ -194,8 +194,8 @@ public class PlayerCrosshair : MonoBehaviour
 
                 Crosshair.SetTarget(targTF);
 
-                tartRot = Quaternion.LookRotation(targTF.position - playerTrans.position, TransEx.V3Up);
-                plTargRot = Quaternion.Euler(playerTrans.rotation.eulerAngles.x, tartRot.eulerAngles.y, playerTrans.rotation.eulerAngles.z);
+                targetRotation = Quaternion.LookRotation(targTF.position - playerTrans.position, TransEx.V3Up);
+                plTargRot = Quaternion.Euler(playerTrans.rotation.eulerAngles.x, targetRotation.eulerAngles.y, playerTrans.rotation.eulerAngles.z);
             }
             else { targTF = null; }
         }

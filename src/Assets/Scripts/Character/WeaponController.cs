@@ -29,7 +29,7 @@ public class WeaponController : MonoBehaviour
     bool IsShoot, isTarget, isClickShoot, isReloading, isPrepareForShooting;
     public WeaponMode ShootingMode;
     public int Accuracy = 50; // Властность автомата 0 - 100
-    YieldInstruction yi = new WaitForSeconds(0.5f);
+    YieldInstruction hallwayShotDelay = new WaitForSeconds(0.5f);
 
     #region ChooseWeapon
     public bool ChooseWeapon(WeaponsSubTypes subType)
@@ -98,10 +98,10 @@ public class WeaponController : MonoBehaviour
         return true;
     }
 
-    void OnChangePWGun(PropertiesWeapon __pw)
+    void OnChangePWGun(PropertiesWeapon pw)
     {
         if (ChangePWGun != null)
-            ChangePWGun(__pw);
+            ChangePWGun(pw);
     }
 
     void OnReload()
@@ -171,7 +171,7 @@ public class WeaponController : MonoBehaviour
             PlayerCrosshair.Instance.FindNextTarget();
     }
 
-    public void EbaniyKostilForShoot(bool _state)
+    public void ShootByMode(bool _state)
     {
         switch(ShootingMode)
         {
@@ -233,7 +233,7 @@ public class WeaponController : MonoBehaviour
 
     IEnumerator ShootInHallwayMode()
     {
-        yield return yi;
+        yield return hallwayShotDelay;
         IsShoot = true;
         StartShooting();
     }
@@ -250,7 +250,7 @@ public class WeaponController : MonoBehaviour
             ContinueShoot();
     }
 
-    public void UnShootKostil()
+    public void DeactivateIkPoint()
     {
         if (idGun == 3 || idGun == 1)
             ikPoints[idGun].Active(false);
@@ -376,9 +376,9 @@ public class WeaponController : MonoBehaviour
 
     void CheckBulletHit(Collider tempCol)
     {
-        HealthController HP = tempCol.GetComponentInParent<HealthController>();
+        HealthController health = tempCol.GetComponentInParent<HealthController>();
 
-        if (HP != null)
+        if (health != null)
         {
             var bandCtrl = tempCol.GetComponentInChildren<BandCtrlScrN>();
             if (bandCtrl != null)
@@ -392,16 +392,16 @@ public class WeaponController : MonoBehaviour
                 cop.behaviorType = PolicemanState.Attack;
             }
 
-            bool wasLived = HP.isLived;
-            HP.TakeDamage(PW.Info.DamageInBody, false, this.gameObject);
+            bool wasLived = health.isLived;
+            health.TakeDamage(PW.Info.DamageInBody, false, this.gameObject);
 
-            if (wasLived && HP.HP <= 0)
+            if (wasLived && health.HP <= 0)
             {
                 CopContrlN.Instance.AddCrimeStar((CopContrlN.Instance.Stars >= 3) ? 10 : 15);
                 PlayerCrosshair.Instance.FindNextTarget();
             }
-            if (HP.Health > 0 && EnemyHealthController.Instance != null)
-                EnemyHealthController.Instance.ViewHealthSlider((float)HP.HP / HP.Health, tempCol.transform);
+            if (health.Health > 0 && EnemyHealthController.Instance != null)
+                EnemyHealthController.Instance.ViewHealthSlider((float)health.HP / health.Health, tempCol.transform);
         }
         else
         {

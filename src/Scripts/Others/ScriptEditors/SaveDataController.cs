@@ -5,7 +5,7 @@ public class SaveDataController : MonoBehaviour
     public static SaveDataController I;
     [SerializeField] private float timeChangeData = 10f;
     private bool isChange = false;
-    private float tempTime;
+    private float nextSaveTime;
     private bool stop = false;
 
     public bool Stop
@@ -38,7 +38,7 @@ public class SaveDataController : MonoBehaviour
 
     public static void ResetTimer ()
     {
-        if (I != null) I.tempTime = Time.unscaledTime + I.timeChangeData;
+        if (I != null) I.nextSaveTime = Time.unscaledTime + I.timeChangeData;
     }
 
     void OnEnable ()
@@ -57,7 +57,7 @@ public class SaveDataController : MonoBehaviour
         {
             return;
         }
-        if (tempTime <= Time.unscaledTime) 
+        if (nextSaveTime <= Time.unscaledTime) 
         {
             StaticData.SavePlayerData();
         }  
