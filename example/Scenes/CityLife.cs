@@ -146,7 +146,7 @@ public static partial class Scenes
         for (int i = 0; i < 4; i++)
             details.Doors[i] = LifeChild(car, "Door" + i, new Vector3(i % 2 == 0 ? -1.2f : 1.2f, 0f, i < 2 ? 0.5f : -0.5f)).transform;
         details.Police = police;
-        SetVehicleField(car.AddComponent<CrLScrN>(), "VisualEngineEffect", LifeChild(car, "Engine", new Vector3(0f, 0.8f, 1.8f)).transform);
+        SetVehicleField(car.AddComponent<CarLifeControl>(), "VisualEngineEffect", LifeChild(car, "Engine", new Vector3(0f, 0.8f, 1.8f)).transform);
         var controller = car.AddComponent<CarCtrlStyleTGA>();
         controller.FrontLeft.WCTransform = LifeChild(car, "WheelFL", new Vector3(-0.9f, 0.4f, 1.4f)).transform;
         controller.deformableMeshFilters = new[] { body.GetComponent<MeshFilter>() };

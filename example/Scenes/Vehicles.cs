@@ -24,8 +24,8 @@ public static partial class Scenes
             hud.CarButton = button.AddComponent<Button>();
         }
 
-        new GameObject("DestroyedVehicles").AddComponent<DestroyedVechN>();
-        new GameObject("SkidMarks", typeof(MeshFilter), typeof(MeshRenderer)).AddComponent<RCCmarksSomeN>();
+        new GameObject("DestroyedVehicles").AddComponent<DestroyedVehiclePool>();
+        new GameObject("SkidMarks", typeof(MeshFilter), typeof(MeshRenderer)).AddComponent<Skidmarks>();
         new GameObject("HintMessage").AddComponent<ControllerHintMessage>();
 
         // Home garage, ahead of the parked car: outer zone opens the door, inner zone stores the car.
@@ -67,7 +67,7 @@ public static partial class Scenes
             string name = info.Name;
             EngineHost.RegisterPrefab("Cars/Game/" + name, () => VehicleCar(k, name, Vector3.zero));
             EngineHost.RegisterPrefab("Cars/Wrecked/W_" + name, () => VehicleBody(new GameObject("W_" + name, typeof(Rigidbody))).transform.parent.gameObject);
-            EngineHost.RegisterPrefab("Cars/Models/M_" + name, () => VehicleBody(new GameObject("M_" + name)).AddComponent<RandVechCol>().transform.parent.gameObject);
+            EngineHost.RegisterPrefab("Cars/Models/M_" + name, () => VehicleBody(new GameObject("M_" + name)).AddComponent<RandomVehicleColor>().transform.parent.gameObject);
         }
         foreach (string path in new[] { "Cars/VisualEffects/WheelSlipAsphalt", "Cars/VisualEffects/CarEngineFire",
             "Cars/VisualEffects/CarEngineSmoke", "Game/VisualEffects/Explosion", "Game/VisualEffects/Sparks" })
@@ -90,7 +90,7 @@ public static partial class Scenes
         var control = car.AddComponent<CarCtrlStyleTGA>();
         control.FrontLeft.WCTransform = VehicleChild("WheelFL", car, new Vector3(-0.8f, 0.3f, 1.4f)).transform;
         control.deformableMeshFilters = new[] { body.GetComponent<MeshFilter>() };
-        SetVehicleField(car.AddComponent<CrLScrN>(), "VisualEngineEffect", VehicleChild("Engine", car, new Vector3(0f, 0.8f, 1.8f)).transform);
+        SetVehicleField(car.AddComponent<CarLifeControl>(), "VisualEngineEffect", VehicleChild("Engine", car, new Vector3(0f, 0.8f, 1.8f)).transform);
         var details = car.AddComponent<CarDetails>();
         details.ID = kind + 1;
         details.ModelRenderer = body.GetComponent<MeshRenderer>();

@@ -604,7 +604,7 @@ public class CopNPC : WlkrMainCtrl
                 if (hit.collider.CompareTag("TrafficCar"))
                 {
                     if (Random.Range(0, 100) % 2 != 0)
-                        hit.collider.GetComponentInChildren<CrLScrN>().SetDamage(distanceGunAttackDamage / 2);
+                        hit.collider.GetComponentInChildren<CarLifeControl>().SetDamage(distanceGunAttackDamage / 2);
                 }
                 else if (hit.collider.CompareTag("Player"))
                 {
@@ -615,7 +615,7 @@ public class CopNPC : WlkrMainCtrl
                             targetEnemyHealth.TakeDamage(distanceGunAttackDamage, false, gameObject);
                         else
                         {
-                            var cCrLN = hit.collider.GetComponent<CrLScrN>();
+                            var cCrLN = hit.collider.GetComponent<CarLifeControl>();
                             if (cCrLN != null)
                                 cCrLN.SetDamage(distanceGunAttackDamage);
                         }

@@ -73,14 +73,14 @@ public class CityLifeTests
             car.transform.rotation = upright;
             EngineHost.Run(1f);
         }
-        Assert.Equal(100f, car.GetComponent<CrLScrN>().Life);
+        Assert.Equal(100f, car.GetComponent<CarLifeControl>().Life);
         car.transform.rotation = Quaternion.Euler(0f, 0f, 180f);
         EngineHost.Run(9f);
         Assert.True(car.activeSelf);
-        Assert.Equal(100f, car.GetComponent<CrLScrN>().Life);
+        Assert.Equal(100f, car.GetComponent<CarLifeControl>().Life);
         EngineHost.Run(2f);
         Assert.False(car.activeSelf);
-        Assert.Equal(0f, car.GetComponent<CrLScrN>().Life);
+        Assert.Equal(0f, car.GetComponent<CarLifeControl>().Life);
     }
 
     [Fact]

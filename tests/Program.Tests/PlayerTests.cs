@@ -134,7 +134,7 @@ public class PlayerTests
         FreeLookCam cam = FreeLookCam.I;
         EngineHost.Click(GameObject.Find("CarButton"));
         EngineHost.Step();
-        VechInfN car = CurrentPlayer.Info.GetCarControl.GetCurrentVehicle();
+        VehicleInfo car = CurrentPlayer.Info.GetCarControl.GetCurrentVehicle();
         Assert.Equal(CameraState.AUTO_CAR, cam.CurrentState);
         Assert.Equal(-6f - car.DetailsVehicle.SizeVeh.z * 0.5f, cam.camTrans.localPosition.z, 3);
         Assert.Equal(car.TF.position, cam.thisTrans.position);

@@ -236,7 +236,7 @@ public class SideMissionsTests
         if (how == "death")
             CurrentPlayer.Info.LifeControl.TakeDamage(1000, true);
         else
-            UnityEngine.Object.FindObjectOfType<IconFollower>().followTarget.GetComponent<CrLScrN>().SetDamage(100000f);
+            UnityEngine.Object.FindObjectOfType<IconFollower>().followTarget.GetComponent<CarLifeControl>().SetDamage(100000f);
         Assert.True(Failed);
         Assert.False(QuestKosiliCtrl.I.haveMission);
         Assert.Equal(money, PlCtrl.I.ControlMoney.Money);

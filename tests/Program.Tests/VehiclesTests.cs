@@ -22,7 +22,7 @@ public class VehiclesTests
     }
 
     static AboutCar Parked { get { return GameObject.Find("Alfa Town").GetComponent<AboutCar>(); } }
-    static VechInfN Current { get { return CurrentPlayer.Info.GetCarControl.GetCurrentVehicle(); } }
+    static VehicleInfo Current { get { return CurrentPlayer.Info.GetCarControl.GetCurrentVehicle(); } }
     static UIUserDialogMessage Dialog { get { return ControllerUserDialogMessage.I.UIUserDialogMessagePanel; } }
     // "Repaint Car", as the map's translator (MapsControl) shows it in the city
     static bool RepaintAsked { get { return Dialog.Panel.activeSelf && (Dialog.MainText.text == "Repaint Car" || Dialog.MainText.text == "修复载具"); } }
@@ -161,7 +161,7 @@ public class VehiclesTests
         Assert.True(wreck == null);
 
         var car = StaticCarData.CreateCarByIDAtPosition(1, new Vector3(3f, 0f, 10f), Quaternion.identity);
-        car.GetComponent<CrLScrN>().SetDamage(200f);
+        car.GetComponent<CarLifeControl>().SetDamage(200f);
         wreck = Spawned("W_Alfa Town(Clone)");
         CurrentPlayer.Info.TF.position = new Vector3(3f, 0f, 70f); // 60 m away
         EngineHost.Step();
@@ -299,7 +299,7 @@ public class VehiclesTests
     public void SkidMarksJoinIntoATrackMesh()
     {
         City();
-        RCCmarksSomeN marks = Object.FindObjectOfType<RCCmarksSomeN>();
+        Skidmarks marks = Object.FindObjectOfType<Skidmarks>();
         Assert.Equal(-1, marks.AddSkidMark(Vector3.zero, Vector3.up, -0.5f, -1)); // no grip lost: no mark
         int first = marks.AddSkidMark(Vector3.zero, Vector3.up, 0.5f, -1);
         marks.AddSkidMark(new Vector3(0f, 0f, 1f), Vector3.up, 3f, first);
@@ -336,7 +336,7 @@ public class VehiclesTests
         CarButton();
         var escort = StaticCarData.CreateCarByIDAtPosition(2, new Vector3(3f, 0f, -10f), Quaternion.identity).GetComponent<AboutCar>();
         escort.AI.enabled = false;
-        escort.gameObject.AddComponent<KeepUpScr>();
+        escort.gameObject.AddComponent<KeepUpWithPlayer>();
         EngineHost.Step();
         Assert.Equal(80f, escort.AI.maximumSpeed); // near the player: capped at 80
         escort.TF.position = new Vector3(3f, 0f, -250f);
@@ -345,7 +345,7 @@ public class VehiclesTests
 
         var follower = StaticCarData.CreateCarByIDAtPosition(2, new Vector3(3f, 0f, -30f), Quaternion.identity).GetComponent<AboutCar>();
         follower.AI.enabled = false;
-        var keep = follower.gameObject.AddComponent<KeepDistScr>();
+        var keep = follower.gameObject.AddComponent<KeepDistance>();
         keep.playerInfo = Parked;
         keep.desiredDistance = 20f;
         keep.terminationDist = 100f;

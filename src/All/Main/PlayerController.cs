@@ -11,7 +11,7 @@ public class PlCtrl : MonoBehaviour
     public MoneyControl ControlMoney = new MoneyControl();
     public WeaponControl ControlWeapon = new WeaponControl();
     public ThirdPersonUserControl MoveControl = new ThirdPersonUserControl();
-    public CrUsMoveScrN CarControl = new CrUsMoveScrN();
+    public PlayerCarControl CarControl = new PlayerCarControl();
 
     void Awake()
     {
@@ -39,7 +39,7 @@ public class PlCtrl : MonoBehaviour
         CurrentPlayer.Active += OnPlayerActive;
     }
 
-    void OnInCar(VechInfN _veh) {
+    void OnInCar(VehicleInfo _veh) {
         FreeLookCam.I.PositionCameraToCar(_veh.DetailsVehicle.SizeVeh);
     }
 

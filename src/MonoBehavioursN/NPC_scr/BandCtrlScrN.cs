@@ -552,7 +552,7 @@ public class BandCtrlScrN : WlkrMainCtrl
                                     h.TakeDamage(damage, false, gameObject);
                                 else
                                 {
-                                    CrLScrN cdc = hit.collider.GetComponent<CrLScrN>();
+                                    CarLifeControl cdc = hit.collider.GetComponent<CarLifeControl>();
                                     if (cdc != null)
                                         cdc.SetDamage(damage);
                                 }

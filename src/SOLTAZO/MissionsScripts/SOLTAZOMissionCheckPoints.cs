@@ -10,7 +10,7 @@ namespace SOLTAZO
 			info = _info;
 		}
 
-		VechInfN curVeh;
+		VehicleInfo curVeh;
 		IconFollower iconTF;
 
 		void CreateAuto()
@@ -18,8 +18,8 @@ namespace SOLTAZO
 			Vector3 poz = new Vector3(0,0,0);
 			Quaternion rot = new Quaternion();
 			rot.eulerAngles = new Vector3(0,270,0);
-			curVeh = StaticCarData.CreateCarByIDAtPosition(5, poz, rot).GetComponent<VechInfN>();
-			if (curVeh.VehicleType == VechInfN.cVType.Traffic)
+			curVeh = StaticCarData.CreateCarByIDAtPosition(5, poz, rot).GetComponent<VehicleInfo>();
+			if (curVeh.VehicleType == VehicleInfo.VehicleKind.Traffic)
 			{
 				TsNavN nav = curVeh.GO.GetComponent<TsNavN>();
 				TScarsAITraff aiTraff = curVeh.GO.GetComponent<TScarsAITraff>();
@@ -36,7 +36,7 @@ namespace SOLTAZO
 			{
 				curVeh.GO.SetActive(true);
 			}
-			curVeh.GO.AddComponent<StikCarRotate>();
+			curVeh.GO.AddComponent<FlippedCarDamage>();
 		}
 
 		protected override void AddMission()
@@ -77,7 +77,7 @@ namespace SOLTAZO
 			FailMission();
 		}
 
-		void ExitVeh(VechInfN sender)
+		void ExitVeh(VehicleInfo sender)
 		{
 			if (sender == curVeh)
 			{
@@ -87,7 +87,7 @@ namespace SOLTAZO
 			}
 		}
 
-		void EnterVeh(VechInfN sender)
+		void EnterVeh(VehicleInfo sender)
 		{
 			if (sender == curVeh)
 			{

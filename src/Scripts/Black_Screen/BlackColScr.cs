@@ -28,9 +28,9 @@ public class BlackColScr : MonoBehaviour
 
     void OnEnd()
     {
-        if (DestroyedVechN.I != null)
+        if (DestroyedVehiclePool.I != null)
         {
-            DestroyedVechN.I.Clear();
+            DestroyedVehiclePool.I.Clear();
 
         }
     }

@@ -24,7 +24,7 @@ public class PlayerCrosshair : MonoBehaviour
     private Vector2 touchStartPosition;
     private HealthController targHeal;
     private HealthController plHeal;
-    private CrLScrN carHeal;
+    private CarLifeControl carHeal;
 
     [Header("Meshes:")]
 	private List<Renderer> meshList = new List<Renderer>();
@@ -183,7 +183,7 @@ public class PlayerCrosshair : MonoBehaviour
         {
             bool isCar = targ.GetComponent<AboutCar>();
             targTF = targ;
-            if (isCar) { carHeal = targTF.GetComponent<CrLScrN>(); }
+            if (isCar) { carHeal = targTF.GetComponent<CarLifeControl>(); }
             targHeal = targTF.GetComponent<HealthController>();
             if ((isCar && carHeal != null && carHeal.Life > 0) || (targHeal != null && targHeal.HP > 0))
             {

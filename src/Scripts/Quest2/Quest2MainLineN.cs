@@ -39,7 +39,7 @@ public class Quest2MainLineN : MonoBehaviour
 
 	private void On_TZBeginMission()
 	{
-		var car = (VechInfN)CurrentPlayer.CurrentObjectPlayerControl.GetComponent<AboutCar>();
+		var car = (VehicleInfo)CurrentPlayer.CurrentObjectPlayerControl.GetComponent<AboutCar>();
 		if(PlCtrl.I.CarControl.IsPlayerCar(car))
 		{
 			CheckPointArrow.Instance.Clear();

@@ -11,10 +11,10 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 	public CharAbout   Z;
 
 	private Quest2MainLineN ctrlMngr;
-	private VechInfN	curCarForZ;
+	private VehicleInfo	curCarForZ;
 	private Coroutine   ZedSeatCor;
 	private int 	 	stateTask;
-	private VechInfN     ZVEH;
+	private VehicleInfo     ZVEH;
 	private string[]     msg = new string[1];
 	private string[]     msgZ = new string[1];
 
@@ -112,7 +112,7 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 		}
 	}
 
-	private void On_Z_EnterToCar(VechInfN veh)
+	private void On_Z_EnterToCar(VehicleInfo veh)
 	{
 		CurrentPlayer.Info.GetCarControl.InVehicle += OnEnterCarWhen_Z_InCar;
 		CurrentPlayer.Info.GetCarControl.OutVehicle += OnExitCarWhen_Z_InCar;
@@ -129,7 +129,7 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 		CheckPointArrow.Instance.AddTarget(TZCar.TF);
 	}
 
-	private void OnEnterCarWhen_Z_InCar(VechInfN veh)
+	private void OnEnterCarWhen_Z_InCar(VehicleInfo veh)
 	{
 		if(Z.GetCarControl.GetCurrentVehicle() == veh)
 		{
@@ -140,7 +140,7 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 		}
 	}
 
-	private void OnExitCarWhen_Z_InCar(VechInfN veh)
+	private void OnExitCarWhen_Z_InCar(VehicleInfo veh)
 	{
 		DialogViewer.I.ManualShow(msg, false, 100000000);
 		CheckPointArrow.Instance.Remove(TZCar.TF);

@@ -8,23 +8,23 @@ public class CharCarControl : MonoBehaviour
     // Квадрат расстояния до машины, на котором персонаж садится в неё (машине пора тормозить)
     public float SquareDistanceToBrake = 100f;
 
-    public event Action<VechInfN> InVehicle, OutVehicle;
+    public event Action<VehicleInfo> InVehicle, OutVehicle;
 
     CharAbout character;
-    VechInfN currentVehicle, targetVehicle;
+    VehicleInfo currentVehicle, targetVehicle;
 
     void Awake()
     {
         character = GetComponent<CharAbout>();
     }
 
-    public VechInfN GetCurrentVehicle()
+    public VehicleInfo GetCurrentVehicle()
     {
         return currentVehicle;
     }
 
     // Игрок садится сразу, NPC сначала идёт к двери
-    public void SeatInVehicle(VechInfN veh)
+    public void SeatInVehicle(VehicleInfo veh)
     {
         if (veh == null || currentVehicle != null || targetVehicle == veh)
             return;
@@ -54,14 +54,14 @@ public class CharCarControl : MonoBehaviour
 
     void OnReachedDoor()
     {
-        VechInfN veh = targetVehicle;
+        VehicleInfo veh = targetVehicle;
         StopSeatInVehicle();
         Transform door;
         if (veh != null && veh.DetailsVehicle.TryGetEntrance(character.TF, out door))
             Seat(veh);
     }
 
-    void Seat(VechInfN veh)
+    void Seat(VehicleInfo veh)
     {
         currentVehicle = veh;
         veh.DetailsVehicle.Passengers.Add(character.GO);
@@ -84,7 +84,7 @@ public class CharCarControl : MonoBehaviour
         StopSeatInVehicle();
         if (currentVehicle == null)
             return;
-        VechInfN veh = currentVehicle;
+        VehicleInfo veh = currentVehicle;
         currentVehicle = null;
         character.TF.SetParent(null);
         character.TF.rotation = Quaternion.Euler(0f, veh.TF.eulerAngles.y, 0f);

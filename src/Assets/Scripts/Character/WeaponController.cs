@@ -405,7 +405,7 @@ public class WeaponController : MonoBehaviour
         }
         else
         {
-            var car = tempCol.GetComponentInParent<CrLScrN>();
+            var car = tempCol.GetComponentInParent<CarLifeControl>();
             if (car != null)
             {
                 if (UnityEngine.Random.Range(0, 100) < Accuracy)

@@ -16,12 +16,12 @@ public class EnvironmentSoundComponent : MonoBehaviour
         m_City.Play();
     }
 
-    private void OnGetInVehicle(VechInfN sender)
+    private void OnGetInVehicle(VehicleInfo sender)
     {
         m_City.Stop();
     }
 
-    private void OnGetOutOfVehicle(VechInfN sender)
+    private void OnGetOutOfVehicle(VehicleInfo sender)
     {
         m_City.Play();
     }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 
-public sealed class CarDetails : VechDetN
+public sealed class CarDetails : VehicleDetails
 {
     public int ID;
     public int Seats = 4;

@@ -5,7 +5,7 @@ using Random = UnityEngine.Random;
 using UnityEngine;
 
 
-public class CrLScrN : VehicleLife
+public class CarLifeControl : VehicleLife
 {
     public static int burnHP = 50, burnTick = 5;
     public static YieldInstruction waitASecond = new WaitForSeconds(1.0f);
@@ -127,7 +127,7 @@ public class CrLScrN : VehicleLife
         VisualEffectController.DestroyGO(tmpVisualEffect);
         VisualEffectController.AddExplosion(new DefaultParameters(car.TF.position, car.TF.rotation), true, true, 10f);
         if (car.Controller.deformableMeshFilters != null && car.Controller.deformableMeshFilters.Length > 0)
-            DestroyedVechN.I.PutWreckAtPos(car.TF, car.Controller.deformableMeshFilters[0], car.Details.ID, default(Vector3));
+            DestroyedVehiclePool.I.PutWreckAtPos(car.TF, car.Controller.deformableMeshFilters[0], car.Details.ID, default(Vector3));
         if (OnDeath != null)
             OnDeath(gameObject);
         if (OnAfterDeath != null)

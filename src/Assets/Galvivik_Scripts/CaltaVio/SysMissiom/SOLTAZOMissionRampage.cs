@@ -29,7 +29,7 @@ public class SOLTAZOMissionRampage : SOLTAZOMissionTemplate
         }
 
         HealthController.GlobalTakeDamage += KillSecured;
-        CrLScrN.GlobalCarTakeDamage += KillSecured;
+        CarLifeControl.GlobalCarTakeDamage += KillSecured;
         CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
         OnChange();
     }
@@ -47,7 +47,7 @@ public class SOLTAZOMissionRampage : SOLTAZOMissionTemplate
     protected override void EndMission()
     {
         HealthController.GlobalTakeDamage -= KillSecured;
-        CrLScrN.GlobalCarTakeDamage -= KillSecured;
+        CarLifeControl.GlobalCarTakeDamage -= KillSecured;
         CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
 
         if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)

@@ -5,7 +5,7 @@ namespace SOLTAZO
 {
     public class SOLTAZOMissionCarSteal : SOLTAZOMissionTemplate
     {
-        private VechInfN curVeh;
+        private VehicleInfo curVeh;
 
         private IconFollower iconTF;
 
@@ -22,8 +22,8 @@ namespace SOLTAZO
             Quaternion rot = new Quaternion();
             rot.eulerAngles = new Vector3(0, 270, 0);
 
-            curVeh = StaticCarData.CreateCarByIDAtPosition(UnityEngine.Random.Range(1, 8), pos, rot).GetComponent<VechInfN>();
-            if (curVeh.VehicleType == VechInfN.cVType.Traffic)
+            curVeh = StaticCarData.CreateCarByIDAtPosition(UnityEngine.Random.Range(1, 8), pos, rot).GetComponent<VehicleInfo>();
+            if (curVeh.VehicleType == VehicleInfo.VehicleKind.Traffic)
             {
                 TsNavN T1 = curVeh.GO.GetComponent<TsNavN>();
                 TScarsAITraff T2 = curVeh.GO.GetComponent<TScarsAITraff>();
@@ -43,7 +43,7 @@ namespace SOLTAZO
 
             if (!curVeh.GO.activeSelf) curVeh.GO.SetActive(true);
 
-            curVeh.GO.AddComponent<StikCarRotate>();
+            curVeh.GO.AddComponent<FlippedCarDamage>();
         }
 
 
@@ -73,7 +73,7 @@ namespace SOLTAZO
             FailMission();
         }
 
-        private void ExitVehicle(VechInfN sender)
+        private void ExitVehicle(VehicleInfo sender)
         {
             if (sender == curVeh)
             {
@@ -82,7 +82,7 @@ namespace SOLTAZO
             }
         }
 
-        private void EnterVehicle(VechInfN sender)
+        private void EnterVehicle(VehicleInfo sender)
         {
             if (sender == curVeh)
             {

@@ -82,7 +82,7 @@ public class GarCtrlNN : MonoBehaviour
     #region SetVehicle in Garage:
     private void EnterToGarage(GameObject vehicle)
     {
-        if (vehicle.GetComponent<VechInfN>().DetailsVehicle.BlockEnterToGarage)
+        if (vehicle.GetComponent<VehicleInfo>().DetailsVehicle.BlockEnterToGarage)
             return;
 
         CtrlGoToBild.I.EnterToInteractive(ObjectType.HOUSE, (int)HouseElementType.Cars, () => OpenGarage(vehicle));
@@ -90,14 +90,14 @@ public class GarCtrlNN : MonoBehaviour
 
     private void OpenGarage(GameObject vehicle)
     {
-        if (PackVehicle(vehicle.GetComponent<VechInfN>()) == StatusPackInGarage.Full)
+        if (PackVehicle(vehicle.GetComponent<VehicleInfo>()) == StatusPackInGarage.Full)
             Messages(StatusPackInGarage.Full);
 
         //perenos igroka v center garaja
         CurrentPlayer.Info.TF.position = PlayerPosition.position;
     }
 
-    private StatusPackInGarage PackVehicle(VechInfN vehicle)
+    private StatusPackInGarage PackVehicle(VehicleInfo vehicle)
     {
         if (vehicle == null)
             return StatusPackInGarage.Error;
@@ -116,8 +116,8 @@ public class GarCtrlNN : MonoBehaviour
         return StatusPackInGarage.OK;
     }
 
-    public bool TryPackVehicle(VechInfN vehicle) { return PackVehicle(vehicle) == StatusPackInGarage.OK; }
-    public bool TryPackVehicle(GameObject vehicle) { return vehicle.IsDestroyed() ? false : TryPackVehicle(vehicle.GetComponent<VechInfN>()); }
+    public bool TryPackVehicle(VehicleInfo vehicle) { return PackVehicle(vehicle) == StatusPackInGarage.OK; }
+    public bool TryPackVehicle(GameObject vehicle) { return vehicle.IsDestroyed() ? false : TryPackVehicle(vehicle.GetComponent<VehicleInfo>()); }
 
     private void CheckSpaceInGarage()
     {
@@ -151,7 +151,7 @@ public class GarCtrlNN : MonoBehaviour
         if (GarageTZ) GarageTZ.UseExit();
     }
 
-    private void GetOutOfVehicle(VechInfN info)
+    private void GetOutOfVehicle(VehicleInfo info)
     {
         switch ((CategoryVehicle)info.ID.Type)
         {
@@ -160,7 +160,7 @@ public class GarCtrlNN : MonoBehaviour
         }
     }
 
-    private void SeatInVehicle(VechInfN obj)
+    private void SeatInVehicle(VehicleInfo obj)
     {
         switch ((CategoryVehicle)obj.ID.Type)
         {
@@ -169,7 +169,7 @@ public class GarCtrlNN : MonoBehaviour
         }
     }
 
-    private VechInfN CreateVehicle(CategoryVehicle category, int type, Color color)
+    private VehicleInfo CreateVehicle(CategoryVehicle category, int type, Color color)
     {
         switch (category)
         {
@@ -192,7 +192,7 @@ public class GarCtrlNN : MonoBehaviour
             case CategoryVehicle.CAR:
                 GameObject go = Instantiate(StaticDataObjects.Cars.GetPrefab(info.ID, 0));
 
-                RandVechCol randCol = go.GetComponentInChildren<RandVechCol>();
+                RandomVehicleColor randCol = go.GetComponentInChildren<RandomVehicleColor>();
                 if (randCol != null)
                     randCol.Set(true, info.GetColor());
 

@@ -97,12 +97,12 @@ public class CopContrlN : MonoBehaviour
 		PlCtrl.I.CarControl.OutVeh += OnOutVehicle;
     }
 
-    void OnInVehicle(VechInfN curVeh)
+    void OnInVehicle(VehicleInfo curVeh)
     {
         SetUserCar(curVeh.GO);
     }
 
-    void OnOutVehicle(VechInfN curVeh)
+    void OnOutVehicle(VehicleInfo curVeh)
     {
         LeaveCar();
     }

@@ -10,7 +10,7 @@ public static class CollisionManager
 
     public static void CollisionEnterCharacter(CharAbout character, Collision coll)
     {
-        if (!character.LifeControl.isLived || coll.rigidbody == null || coll.rigidbody.GetComponent<VechInfN>() == null)
+        if (!character.LifeControl.isLived || coll.rigidbody == null || coll.rigidbody.GetComponent<VehicleInfo>() == null)
             return;
         float speed = coll.rigidbody.velocity.magnitude;
         if (speed < MinHitSpeed)

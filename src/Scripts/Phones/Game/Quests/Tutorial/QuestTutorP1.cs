@@ -48,7 +48,7 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
         BlackColScr.Instance.Hide(1.5f, null, true);
     }
 
-    private void OnInVehicle(VechInfN sender)
+    private void OnInVehicle(VehicleInfo sender)
     {
         if (sender.TF != PlayerCar.TF)
             return;

@@ -45,7 +45,7 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
     }
 
 
-    private void ChangeArrowTargetCP(VechInfN sender)
+    private void ChangeArrowTargetCP(VehicleInfo sender)
     {
         if (sender.TF == targTFn)
         {
@@ -55,7 +55,7 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
         }
     }
 
-    private void ChangeArrowTargetCar(VechInfN sender)
+    private void ChangeArrowTargetCar(VehicleInfo sender)
     {
         Checkpoint.Active(false);
         CheckPointArrow.Instance.Remove(Checkpoint.TF);

@@ -293,7 +293,7 @@ public class TScarsAITraff : MonoBehaviour
 		}
 		halfCarWidth = carWidth / 2f;
 		halfCarDepth = carDepth / 2f;
-		CrLScrN component = GetComponent<CrLScrN>();
+		CarLifeControl component = GetComponent<CarLifeControl>();
 		if (component != null)
 		{
 			component.OnDeath += SetGridOff;
@@ -430,7 +430,7 @@ public class TScarsAITraff : MonoBehaviour
 			upSideDownTimer += TimeManager.TimeDeltaTime;
 			if (upSideDownTimer > TStraffSpawnItN.I.respawnUpSideDownTime)
 			{
-				GetComponent<CrLScrN>().SetDamage(200f);
+				GetComponent<CarLifeControl>().SetDamage(200f);
 			}
 		}
 		else

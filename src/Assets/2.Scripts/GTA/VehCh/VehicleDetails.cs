@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public abstract class VechDetN : MonoBehaviour
+public abstract class VehicleDetails : MonoBehaviour
 {
-    public VechInfN thisVehInfo;
+    public VehicleInfo thisVehInfo;
     public List<GameObject> Passengers;
     public Material ModelMaterial;
     public Vector3 SizeVeh;

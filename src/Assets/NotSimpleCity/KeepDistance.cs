@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
 
-public class KeepDistScr : MonoBehaviour {
+public class KeepDistance : MonoBehaviour {
 	public float desiredDistance;
 	public float terminationDist;
 	public float minimalSpeed;

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 //Paint of a vehicle model: saved color or random one
-public class RandVechCol : MonoBehaviour
+public class RandomVehicleColor : MonoBehaviour
 {
     public void Set(bool useColor, Color32 color)
     {

@@ -2,9 +2,9 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityEngine;
 
-public class DestroyedVechN : MonoBehaviour {
+public class DestroyedVehiclePool : MonoBehaviour {
 
-	public static DestroyedVechN I;
+	public static DestroyedVehiclePool I;
 	private Dictionary<int, List<WreckedCar>> CarPools;
 	private int destrVechLenght;
 

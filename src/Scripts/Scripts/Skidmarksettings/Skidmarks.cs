@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class RCCmarksSomeN : MonoBehaviour {
+public class Skidmarks : MonoBehaviour {
 
     public int maxMarks = 1024;
 	public float markWidth = 0.275f;

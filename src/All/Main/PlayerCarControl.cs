@@ -2,16 +2,16 @@ using System;
 using UnityEngine;
 
 // управление машиной игрока: посадка и высадка через CharAbout, события для остальных систем
-public class CrUsMoveScrN
+public class PlayerCarControl
 {
     private CharAbout character;
-    private VechInfN currentVehicle;
+    private VehicleInfo currentVehicle;
     private string vehicleTag;
     private InputCar input = new InputCar();
     private const float ReachCar = 5f; // до машины, в которую садимся кнопкой
 
-    public event Action<VechInfN> InVeh;
-    public event Action<VechInfN> OutVeh;
+    public event Action<VehicleInfo> InVeh;
+    public event Action<VehicleInfo> OutVeh;
     public event Action<bool> ActivityVehicle;
 
     public void Init(CharAbout character)
@@ -70,12 +70,12 @@ public class CrUsMoveScrN
         character.GetCarControl.SeatInVehicle(car);
     }
 
-    public bool IsPlayerCar(VechInfN vehicle)
+    public bool IsPlayerCar(VehicleInfo vehicle)
     {
         return vehicle != null && vehicle == currentVehicle;
     }
 
-    void OnInVehicle(VechInfN vehicle)
+    void OnInVehicle(VehicleInfo vehicle)
     {
         currentVehicle = vehicle;
         vehicleTag = vehicle.GO.tag;
@@ -97,7 +97,7 @@ public class CrUsMoveScrN
             ActivityVehicle(true);
     }
 
-    void OnOutVehicle(VechInfN vehicle)
+    void OnOutVehicle(VehicleInfo vehicle)
     {
         currentVehicle = null;
         vehicle.GO.tag = vehicleTag;

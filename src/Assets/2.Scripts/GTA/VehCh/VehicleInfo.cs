@@ -1,10 +1,10 @@
 using UnityEngine;
 
-public abstract class VechInfN : MonoBehaviour
+public abstract class VehicleInfo : MonoBehaviour
 {
-    public enum cVType { Traffic }
+    public enum VehicleKind { Traffic }
 
-    public cVType VehicleType;
+    public VehicleKind VehicleType;
     public IdentifierClass ID = new IdentifierClass();
 
     GameObject go;
@@ -15,6 +15,6 @@ public abstract class VechInfN : MonoBehaviour
     public Transform TF { get { if (tf == null) tf = transform; return tf; } }
     public Rigidbody RB { get { if (rb == null) rb = GetComponent<Rigidbody>(); return rb; } }
 
-    public abstract VechDetN DetailsVehicle { get; }
+    public abstract VehicleDetails DetailsVehicle { get; }
     public abstract VehicleLife LifeControlVehicle { get; }
 }

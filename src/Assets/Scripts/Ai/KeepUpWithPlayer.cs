@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class KeepUpScr : MonoBehaviour
+public class KeepUpWithPlayer : MonoBehaviour
 {
     AboutCar car;
     [HideInInspector]
@@ -44,7 +44,7 @@ public class KeepUpScr : MonoBehaviour
                 }
 
                 if (Vector3.SqrMagnitude(playerTransform.position - transform.position) > DistExplode * DistExplode)
-                    GetComponent<CrLScrN>().SetDamage(200f);
+                    GetComponent<CarLifeControl>().SetDamage(200f);
             }
             else
             {

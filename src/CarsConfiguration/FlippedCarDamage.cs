@@ -1,9 +1,9 @@
 using UnityEngine;
 
-public class StikCarRotate : MonoBehaviour {
+public class FlippedCarDamage : MonoBehaviour {
 
 	public Transform tf;
-	public CrLScrN car;
+	public CarLifeControl car;
 	public float z;
 	private float dmgTimer = 1;
 	private float currTime;
@@ -11,7 +11,7 @@ public class StikCarRotate : MonoBehaviour {
 	void Start()
 	{
 		tf = GetComponent<Transform> ();
-		car = GetComponent<CrLScrN> ();
+		car = GetComponent<CarLifeControl> ();
 	}
 
 	void Update()
