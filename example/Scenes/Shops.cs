@@ -22,7 +22,7 @@ public static partial class Scenes
         if (sprites.Money == null)
             sprites.Money = new Sprite();
 
-        city.Buildings = new GameObject("GoToBuilding").AddComponent<CtrlGoToBild>();
+        city.Buildings = new GameObject("GoToBuilding").AddComponent<ControllerGoToBuilding>();
 
         // Preview: root -> pivot -> camera (not the main camera); the model place spins.
         var viewRoot = new GameObject("ViewModelRoot");
@@ -34,14 +34,14 @@ public static partial class Scenes
         viewCam.enabled = false;
         var place = new GameObject("PlaceModel");
         place.transform.position = viewRoot.transform.position;
-        var view = viewRoot.AddComponent<CamViewScrN>();
+        var view = viewRoot.AddComponent<ItemViewCamera>();
         view.Cam = viewCam;
         view.PlaceModel = place.transform;
         view.RotateScript = place.AddComponent<RotateObjectOnPlace>();
         view.RotateScript.SpeedRotate = 30f;
         view.RotateScript.Unscale = true;
 
-        SetUIShopNhouse window = ShopWindow(canvas);
+        UIShopAndHousePanel window = ShopWindow(canvas);
         city.ShopWindow = window;
 
         var weapons = new GameObject("WeaponShop").AddComponent<ControllerShopWeapons>();
@@ -83,7 +83,7 @@ public static partial class Scenes
                 { ID = 1, Position = delivery, Center = delivery + Vector3.up, HalfSize = new Vector3(2f, 1f, 3f), PositionTriggerZone = delivery } };
         }
 
-        city.House = new GameObject("SafeHouse").AddComponent<CtrlHouseN>();
+        city.House = new GameObject("SafeHouse").AddComponent<ControllerHouse>();
         city.House.UI = window;
 
         // Door zones, walked into by the player.
@@ -98,7 +98,7 @@ public static partial class Scenes
             var head = new GameObject("HeadPoint");
             head.transform.SetParent(city.Player.transform, false);
             head.transform.localPosition = new Vector3(0f, 1.7f, 0f);
-            city.Player.AddComponent<ClCtrlN>().HeadPoint = head.transform;
+            city.Player.AddComponent<ClothesController>().HeadPoint = head.transform;
         }
 
         city.Bonuses = ShopBonuses(canvas);
@@ -141,27 +141,27 @@ public static partial class Scenes
     }
 
     // The shop and house window: categories, item with stats and count, prev/next, buy, house sections.
-    static SetUIShopNhouse ShopWindow(GameObject canvas)
+    static UIShopAndHousePanel ShopWindow(GameObject canvas)
     {
         var go = ShopUi("ShopWindow", canvas);
-        var w = go.AddComponent<SetUIShopNhouse>();
+        var w = go.AddComponent<UIShopAndHousePanel>();
 
-        w.Items = new SetUIShopNhouse.WindowItems
+        w.Items = new UIShopAndHousePanel.WindowItems
         {
             PrevNextButtons = ShopButtons("PrevNext", go, "Prev", "Next"),
-            InfoItems = new SetUIShopNhouse.WindowItems.ItemsInfo
+            InfoItems = new UIShopAndHousePanel.WindowItems.ItemsInfo
             {
                 Name = ShopText("ItemName", go), LockImg = ShopImage("ItemLock", go), IconItem = ShopImage("AmmoIcon", go), Count = ShopText("AmmoCount", go)
             },
-            Property = new SetUIShopNhouse.WindowItems.PropertyItems { stats = new SetUIShopNhouse.WindowItems.PropertyItems.PropertyStats[3] },
+            Property = new UIShopAndHousePanel.WindowItems.PropertyItems { stats = new UIShopAndHousePanel.WindowItems.PropertyItems.PropertyStats[3] },
             Count = ShopText("ItemNumber", go),
         };
         for (int i = 0; i < 3; i++)
-            w.Items.Property.stats[i] = new SetUIShopNhouse.WindowItems.PropertyItems.PropertyStats
+            w.Items.Property.stats[i] = new UIShopAndHousePanel.WindowItems.PropertyItems.PropertyStats
                 { Name = ShopText("StatName" + i, go), Slider = ShopUi("Stat" + i, go, typeof(Slider)).GetComponent<Slider>() };
 
         var tabs = ShopButtons("Categories", go, "Category0", "Category1", "Category2", "Category3");
-        w.Categories = new SetUIShopNhouse.WindowCategories
+        w.Categories = new UIShopAndHousePanel.WindowCategories
         {
             CategoryButtons = tabs, ActiveCategory = new Sprite(), DeactiveCategory = new Sprite(), Categories = new SetUIShopContainer[tabs.Elements.Length]
         };
@@ -175,47 +175,47 @@ public static partial class Scenes
         }
 
         var shopHead = ShopUi("ShopHeadLine", go);
-        w.ShopHead = new SetUIShopNhouse.ShopHeadLine { HeadLinePanel = shopHead, Money = ShopText("Money", shopHead) };
+        w.ShopHead = new UIShopAndHousePanel.ShopHeadLine { HeadLinePanel = shopHead, Money = ShopText("Money", shopHead) };
         var buy = ShopButtons("BuyButtons", go, "Buy");
-        w.ButtonsStore = new SetUIShopNhouse.BuyButtons
+        w.ButtonsStore = new UIShopAndHousePanel.BuyButtons
         {
             BuyButtonsTrigger = buy, ActiveSprite = new Sprite(), DeactiveSprite = new Sprite(),
-            Buttons = new[] { new SetUIShopNhouse.BuyButtons.BuyButton {
+            Buttons = new[] { new UIShopAndHousePanel.BuyButtons.BuyButton {
                 PriceText = ShopText("Price", buy.Elements[0].gameObject), IconCurrency = ShopImage("Currency", buy.Elements[0].gameObject),
                 Message = ShopText("Message", buy.Elements[0].gameObject) } }
         };
 
         var houseHead = ShopUi("HouseHeadLine", go);
         var sections = ShopButtons("Sections", houseHead, "ButtonWeapons", "ButtonClothes", "ButtonCars");
-        w.HouseHead = new SetUIShopNhouse.HouseHeadLine
+        w.HouseHead = new UIShopAndHousePanel.HouseHeadLine
         {
             HeadLinePanel = houseHead, Buttons = sections, ActiveSprite = new Sprite(), DeactiveSprite = new Sprite(),
             Names = Array.ConvertAll(sections.Elements, e => ShopText("Name", e.gameObject))
         };
         var use = ShopButtons("HouseButtons", go, "Use");
-        w.ButtonsHouse = new SetUIShopNhouse.HouseButtons
+        w.ButtonsHouse = new UIShopAndHousePanel.HouseButtons
             { ButtonTrigger = use, Message = ShopText("Message", use.Elements[0].gameObject), ActiveSprite = new Sprite(), DeactiveSprite = new Sprite() };
 
-        w.ModelView = new SetUIShopNhouse.ViewModel { Img = ShopUi("ModelView", go, typeof(RawImage)).GetComponent<RawImage>() };
+        w.ModelView = new UIShopAndHousePanel.ViewModel { Img = ShopUi("ModelView", go, typeof(RawImage)).GetComponent<RawImage>() };
         ShopUi("Close", go, typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => w.Active(false));
         go.SetActive(false);
         return w;
     }
 
     // The bonus panel: "+" opens it; one card per quick bonus (health, armour, ammo, stars).
-    static BonCotrlScrN ShopBonuses(GameObject canvas)
+    static BonusController ShopBonuses(GameObject canvas)
     {
-        var bonuses = new GameObject("Bonuses").AddComponent<BonCotrlScrN>();
+        var bonuses = new GameObject("Bonuses").AddComponent<BonusController>();
         bonuses.PlusButton = ShopButtons("PlusButtons", canvas, "PlusButton");
         var panelGo = ShopUi("BonusesPanel", canvas);
         var panel = panelGo.AddComponent<UIBonusesPanel>();
         panel.BonusesMainPanel = panelGo;
-        panel.TimeBonusesContainers = new BonPan[0];
-        panel.QuickBonusesContainers = new BonPan[4];
+        panel.TimeBonusesContainers = new BonusPanel[0];
+        panel.QuickBonusesContainers = new BonusPanel[4];
         panel.BonusImagesDictionary = new BonusImages[0];
         for (int i = 0; i < 4; i++)
         {
-            var card = ShopUi("Bonus" + i, panelGo).AddComponent<BonPan>();
+            var card = ShopUi("Bonus" + i, panelGo).AddComponent<BonusPanel>();
             card.TakeBonusButton = ShopUi("Take", card.gameObject, typeof(Image), typeof(Button)).GetComponent<Button>();
             card.TakeBonusButton.image = card.TakeBonusButton.GetComponent<Image>();
             card.NameText = ShopText("Name", card.gameObject);
@@ -268,9 +268,9 @@ public static partial class Scenes
 
 public partial class CityScene
 {
-    public CtrlGoToBild Buildings;
-    public SetUIShopNhouse ShopWindow;
+    public ControllerGoToBuilding Buildings;
+    public UIShopAndHousePanel ShopWindow;
     public MapInteractiveObject WeaponShopDoor, ClothesShopDoor, CarShopDoor, HouseDoor;
-    public CtrlHouseN House;
-    public BonCotrlScrN Bonuses;
+    public ControllerHouse House;
+    public BonusController Bonuses;
 }

@@ -31,11 +31,11 @@ public static partial class Scenes
         // Home garage, ahead of the parked car: outer zone opens the door, inner zone stores the car.
         var garage = new GameObject("Garage");
         garage.transform.position = new Vector3(3f, 0f, 25f);
-        var door = VehicleChild("GarageDoor", garage, new Vector3(0f, 1.5f, -4f)).AddComponent<CrDoorLrp>();
+        var door = VehicleChild("GarageDoor", garage, new Vector3(0f, 1.5f, -4f)).AddComponent<GarageDoor>();
         SetVehicleField(door, "doorObj", door.transform);
         SetVehicleField(door, "doorClosed", VehicleChild("DoorClosed", garage, new Vector3(0f, 1.5f, -4f)).transform);
         SetVehicleField(door, "doorOpened", VehicleChild("DoorOpened", garage, new Vector3(0f, 4.5f, -4f)).transform);
-        var gar = garage.AddComponent<GarCtrlNN>();
+        var gar = garage.AddComponent<GarageController>();
         SetVehicleField(gar, "carDoor", door);
         gar.GaragePosition = garage.transform;
         gar.PlayerPosition = VehicleChild("PlayerPosition", garage, new Vector3(4f, 0f, 0f)).transform;
@@ -138,7 +138,7 @@ public static partial class Scenes
 public partial class CityScene
 {
     public GameObject ParkedCar;
-    public GarCtrlNN Garage;
+    public GarageController Garage;
     public InteractiveCarsStore CarsStore;
     public PayAndSpray PaySpray;
 }

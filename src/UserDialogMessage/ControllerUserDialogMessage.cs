@@ -86,7 +86,7 @@ namespace UserDialogMessage
                     cancelSprite = null,
                     acceptSprite = SpriteData.I.AdVideoWatch,
                 },
-                OnAccept = () => { BonCotrlScrN.Instance.ActiveBonusByID(GiftType.HEALTH);},
+                OnAccept = () => { BonusController.Instance.ActiveBonusByID(GiftType.HEALTH);},
             };
 
             armorParams = new UserDialogMessageControllerParams()
@@ -100,7 +100,7 @@ namespace UserDialogMessage
                     cancelSprite = null,
                     acceptSprite = SpriteData.I.AdVideoWatch,
                 },
-                OnAccept = () => { BonCotrlScrN.Instance.ActiveBonusByID(GiftType.ARMOR);},
+                OnAccept = () => { BonusController.Instance.ActiveBonusByID(GiftType.ARMOR);},
             };
 
             deathParams = new UserDialogMessageControllerParams()
@@ -149,7 +149,7 @@ namespace UserDialogMessage
                 if (timeToNextExtraHelpHP < Time.time)
                 {
                     timeToNextExtraHelpHP = Time.time + TimeToNextExtraHelp;
-                    if (!BonCotrlScrN.Instance.CheckBonusByID (GiftType.HEALTH)) {
+                    if (!BonusController.Instance.CheckBonusByID (GiftType.HEALTH)) {
                         healthParams.UIParams.isAccept = Advertising.AdCernel.IsLoadedRewardedVideoOrInterstitial();
                         if (healthParams.UIParams.isAccept) {
                             OnAccept = healthParams.OnAccept;
@@ -169,7 +169,7 @@ namespace UserDialogMessage
                 if (timeToNextExtraHelpArmor < Time.time)
                 {
                     timeToNextExtraHelpArmor = Time.time + TimeToNextExtraHelp;
-                    if (!BonCotrlScrN.Instance.CheckBonusByID (GiftType.ARMOR)) {
+                    if (!BonusController.Instance.CheckBonusByID (GiftType.ARMOR)) {
                         armorParams.UIParams.isAccept = Advertising.AdCernel.IsLoadedRewardedVideoOrInterstitial();
                         if (armorParams.UIParams.isAccept) {
                             OnAccept = armorParams.OnAccept;

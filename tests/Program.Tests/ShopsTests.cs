@@ -24,9 +24,9 @@ public class ShopsTests
         EngineHost.Step();
     }
 
-    static SetUIShopNhouse W { get { return CtrlHouseN.I.UI; } }
+    static UIShopAndHousePanel W { get { return ControllerHouse.I.UI; } }
     static UIUserDialogMessage Dialog { get { return ControllerUserDialogMessage.I.UIUserDialogMessagePanel; } }
-    static Transform Head { get { return ClCtrlN.I.HeadPoint; } }
+    static Transform Head { get { return ClothesController.I.HeadPoint; } }
 
     // Walks the hero into a door zone and answers the prompt.
     static void Enter(string door, bool accept = true)
@@ -69,17 +69,17 @@ public class ShopsTests
         Assert.Equal("Glock", W.Items.InfoItems.Name.text);
         Assert.Equal(StaticDataObjects.Weapons.ViewStats(WeaponsKinds.DefaultPistol)[0].Value, W.Items.Property.stats[0].Slider.value);
         Assert.Equal("200", W.ButtonsStore.Buttons[0].PriceText.text);
-        Assert.Equal("Glock(Clone)", CamViewScrN.I.PlaceModel.GetChild(0).name);
-        Assert.True(CamViewScrN.I.Cam.enabled);
+        Assert.Equal("Glock(Clone)", ItemViewCamera.I.PlaceModel.GetChild(0).name);
+        Assert.True(ItemViewCamera.I.Cam.enabled);
         Tap(W.Categories.CategoryButtons, 1);
         Assert.Equal("m4", W.Items.InfoItems.Name.text); // MapsControl renames it for China next frame
         EngineHost.Step();
-        Assert.Equal("m4(Clone)", CamViewScrN.I.PlaceModel.GetChild(0).name);
-        Assert.Equal(1, CamViewScrN.I.PlaceModel.childCount);
+        Assert.Equal("m4(Clone)", ItemViewCamera.I.PlaceModel.GetChild(0).name);
+        Assert.Equal(1, ItemViewCamera.I.PlaceModel.childCount);
 
         EngineHost.Click(W.transform.Find("Close").gameObject);
         Assert.False(W.gameObject.activeSelf);
-        Assert.False(CamViewScrN.I.Cam.enabled);
+        Assert.False(ItemViewCamera.I.Cam.enabled);
         Enter("ClothesShopDoor");
         Assert.Equal("1/4", W.Items.Count.text);
         Tap(W.Items.PrevNextButtons, 1);
@@ -100,7 +100,7 @@ public class ShopsTests
         Assert.Equal("800", W.ShopHead.Money.text);
         Assert.Equal(ammo + 30, StaticData.PD.CountAmmoWeapons[0]);
         Assert.Equal(PlCtrl.I.ControlWeapon.ViewCountAmmo(WeaponsKinds.DefaultPistol), W.Items.InfoItems.Count.text);
-        Assert.Equal("Glock", CtrlHouseN.I.Weapons.GetItem((int)WeaponsSubTypes.PISTOLS, (int)WeaponsKinds.DefaultPistol).Name); // listed in the house
+        Assert.Equal("Glock", ControllerHouse.I.Weapons.GetItem((int)WeaponsSubTypes.PISTOLS, (int)WeaponsKinds.DefaultPistol).Name); // listed in the house
         EngineHost.Run(11f, 0.1f); // the autosave
         Assert.Equal("800", PlayerPrefs.GetString("PD.Money"));
         Assert.Empty(EngineHost.Exceptions);
@@ -219,7 +219,7 @@ public class ShopsTests
 
         Tap(W.HouseHead.Buttons, 2); // no car stored: the section stays shut
         Assert.Equal("Panda", W.Items.InfoItems.Name.text);
-        Assert.True(GarCtrlNN.I.TryPackVehicle(GameObject.Find("Alfa Town")));
+        Assert.True(GarageController.I.TryPackVehicle(GameObject.Find("Alfa Town")));
         Tap(W.HouseHead.Buttons, 2);
         Assert.Equal("Alfa Town 获取", W.Items.InfoItems.Name.text + " " + W.ButtonsHouse.Message.text);
         Tap(W.ButtonsHouse.ButtonTrigger);
@@ -260,12 +260,12 @@ public class ShopsTests
     {
         City();
         EngineHost.Run(0.1f);
-        GameObject panel = BonCotrlScrN.Instance.UIPanel.gameObject;
+        GameObject panel = BonusController.Instance.UIPanel.gameObject;
         Assert.True(GameObject.Find("PlusButton").activeInHierarchy);
         Assert.False(panel.activeSelf);
         EngineHost.Click(GameObject.Find("PlusButton"));
         Assert.True(panel.activeSelf);
-        BonPan[] cards = BonCotrlScrN.Instance.UIPanel.QuickBonusesContainers;
+        BonusPanel[] cards = BonusController.Instance.UIPanel.QuickBonusesContainers;
         Assert.All(cards, c => Assert.False(c.TakeBonusButton.enabled)); // no ad loaded (AdCernel)
         EngineHost.Click(panel.transform.Find("Cancel").gameObject);
         Assert.False(panel.activeSelf);
@@ -278,7 +278,7 @@ public class ShopsTests
     {
         City();
         EngineHost.Run(0.1f);
-        BonCotrlScrN bonuses = BonCotrlScrN.Instance;
+        BonusController bonuses = BonusController.Instance;
         HealthController life = CurrentPlayer.Info.LifeControl;
         life.HP = 40;
         int ammo = StaticData.PD.CountAmmoWeapons[3];

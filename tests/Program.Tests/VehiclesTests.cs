@@ -211,13 +211,13 @@ public class VehiclesTests
         Color32 c = paint;
         Assert.Equal("CAR|Alfa Town|0|" + c.r + "_" + c.g + "_" + c.b + "_255", PlayerPrefs.GetString("HouseVehicles"));
 
-        GameObject model = GarCtrlNN.I.CreateModelVehicleFromGarage(0);
+        GameObject model = GarageController.I.CreateModelVehicleFromGarage(0);
         Assert.Equal("M_Alfa Town(Clone)", model.name); // the menu model for the house
-        GarCtrlNN.I.UnpackCar(0);
+        GarageController.I.UnpackCar(0);
         AboutCar back = (AboutCar)Current;
         Assert.Equal("Alfa Town(Clone)", back.name);
         Assert.Equal(paint, back.Details.ModelRenderer.material.color);
-        Assert.Equal(GarCtrlNN.I.InnerGarageTZ.TF.position, back.TF.position);
+        Assert.Equal(GarageController.I.InnerGarageTZ.TF.position, back.TF.position);
         EngineHost.Run(0.5f);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -227,7 +227,7 @@ public class VehiclesTests
     {
         City("CAR|Solo|6|0_0_255_255;CAR|Blues|13|0_0_255_255;CAR|Dominator|7|0_0_255_255");
         EngineHost.Step();
-        Assert.Equal(3, CtrlHouseN.I.Cars.GetCategories().Sum(cat => cat.Types.Length));
+        Assert.Equal(3, ControllerHouse.I.Cars.GetCategories().Sum(cat => cat.Types.Length));
         Transform door = GameObject.Find("GarageDoor").transform;
         CarButton();
         Stick(200f);

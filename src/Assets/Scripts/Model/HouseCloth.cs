@@ -17,7 +17,7 @@ public class HouseCloth : ClothModel, IHouseModel
 	public bool Select(bool state)
 	{
 		if (CanSelect (state)) {
-			ClCtrlN.I.SetInSlot (Type,state);
+			ClothesController.I.SetInSlot (Type,state);
 			return true;
 		}
 		return false;
@@ -35,7 +35,7 @@ public class HouseCloth : ClothModel, IHouseModel
 
 	public bool IsUsed()
 	{
-		return ClCtrlN.I.GetClothDressStatus (Type);
+		return ClothesController.I.GetClothDressStatus (Type);
 	}
 
 	Model IHouseModel.GetModel 

@@ -87,9 +87,9 @@ public class HouseCarCategory : TemplateCategory<HouseCar>
 		Available = Visible = 1;
 	}
 }
-public class CtrlHouseN : MonoBehaviour, IBuildingInteractive
+public class ControllerHouse : MonoBehaviour, IBuildingInteractive
 {
-	public static CtrlHouseN I;
+	public static ControllerHouse I;
 
 	class HouseInterfaces
 	{
@@ -103,7 +103,7 @@ public class CtrlHouseN : MonoBehaviour, IBuildingInteractive
 	}
 
 	private const int DefaultActiveElement = 0;//Weapons
-	public SetUIShopNhouse UI;
+	public UIShopAndHousePanel UI;
 
 	[NonSerialized]
 	public ControllerHouseWeapons Weapons;
@@ -139,10 +139,10 @@ public class CtrlHouseN : MonoBehaviour, IBuildingInteractive
 
 		UI.HouseHead.Init(OnClickSection, new string[]{Weapons.Name, Clothes.Name, Cars.Name});
 		
-		CtrlGoToBild.I.RegistryController(ObjectType.HOUSE, this);
+		ControllerGoToBuilding.I.RegistryController(ObjectType.HOUSE, this);
 		
-		GarCtrlNN.I.VehicleActionWithGarage += OnVehicleActionInGarage;
-		GarCtrlNN.I.OutFromGarageOnCar += OnOutFromGarage;
+		GarageController.I.VehicleActionWithGarage += OnVehicleActionInGarage;
+		GarageController.I.OutFromGarageOnCar += OnOutFromGarage;
 	}
 	public void SetBtnPosLeave2()
 	{

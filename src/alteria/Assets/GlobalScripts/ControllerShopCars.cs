@@ -118,7 +118,7 @@ public sealed class ControllerShopCars : ControllerShop<ShopCarCategory, ShopCar
         base.Type = ShopType.CARS;
         base.WelcomeMessage = (StaticData.RUL ? "你想进入汽车商店吗?" : "你想进入汽车商店吗?");
         base.statusMessage = new string[] { (StaticData.RUL ? "不可用" : "不可用"), string.Empty, (StaticData.RUL ? "购买" : "购买"), string.Empty };
-        CtrlGoToBild.I.RegistryController(ObjectType.CARS_SHOP, this);
+        ControllerGoToBuilding.I.RegistryController(ObjectType.CARS_SHOP, this);
     }
 
     public ShopCar SelectModelWeaponByType(CategoryCar subType, CarsKinds type)

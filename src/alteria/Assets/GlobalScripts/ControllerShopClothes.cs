@@ -18,8 +18,8 @@ public class ShopCloth : ClothModel, IShopModel
         {
             if (Currency == CurrencyType.MONEY)
                 PlCtrl.I.ControlMoney.Money -= PriceMoney;
-            ClCtrlN.I.AddClothesAndSetInSlot(this.Type);
-            CtrlHouseN.I.Clothes.AddItem(this.Type);
+            ClothesController.I.AddClothesAndSetInSlot(this.Type);
+            ControllerHouse.I.Clothes.AddItem(this.Type);
             return true;
         }
         return false;
@@ -36,7 +36,7 @@ public class ShopCloth : ClothModel, IShopModel
 
     public bool IsBought()
     {
-        return ClCtrlN.I.GetClothStatus(this.Type);
+        return ClothesController.I.GetClothStatus(this.Type);
     }
 
     #region Interface
@@ -84,7 +84,7 @@ public sealed class ControllerShopClothes : ControllerShop<ShopClothCategory, Sh
         base.Type = ShopType.CLOTHES;
         base.WelcomeMessage = (StaticData.RUL ? "你想进服装店吗?" : "你想进服装店吗?");
         base.statusMessage = new string[] { (StaticData.RUL ? "不可用" : "不可用"), string.Empty, (StaticData.RUL ? "购买" : "购买"), string.Empty };
-        CtrlGoToBild.I.RegistryController(ObjectType.CLOTHES_SHOP, this);
+        ControllerGoToBuilding.I.RegistryController(ObjectType.CLOTHES_SHOP, this);
     }
 
     public ShopCloth SelectModelWeaponByType(ClothesSubTypes subType, ClothKinds type)

@@ -20,7 +20,7 @@ public class ShopWeapon : WeaponModel, IShopModel
             if (Currency == CurrencyType.MONEY)
                 PlCtrl.I.ControlMoney.Money -= PriceMoney;
             PlCtrl.I.ControlWeapon.AddWeaponAmmo(this.Type, this.AddCountAmmo);
-            CtrlHouseN.I.Weapons.AddItem(this.Type);
+            ControllerHouse.I.Weapons.AddItem(this.Type);
             return true;
         }
         return false;
@@ -85,7 +85,7 @@ public sealed class ControllerShopWeapons : ControllerShop<ShopWeaponCategory, S
         base.Type = ShopType.WEAPONS;
         base.WelcomeMessage = (StaticData.RUL ? "你想进入武器商店吗?" : "你想进入武器商店吗?");
         base.statusMessage = new string[] { (StaticData.RUL ? "不可用" : "不可用"), string.Empty, (StaticData.RUL ? "限制" : "限制"), string.Empty };
-         CtrlGoToBild.I.RegistryController(ObjectType.WEAPON_SHOP, this);
+         ControllerGoToBuilding.I.RegistryController(ObjectType.WEAPON_SHOP, this);
     }
 
     public ShopWeapon SelectModelWeaponByType(WeaponsSubTypes subType, WeaponsKinds type)

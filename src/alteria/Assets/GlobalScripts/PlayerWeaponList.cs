@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 //==========================================================
-public class PlWeapLst : MonoBehaviour
+public class PlayerWeaponList : MonoBehaviour
 {
     [Header("Properties weapons: ")]
 	public PropertiesWeapon[] PW; //все весапоны общий список(АК, пистолеты, гранатометы и тд)

@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public class CrShCtrlN : MonoBehaviour
+public class CarShopManager : MonoBehaviour
 {
-    public static CrShCtrlN Instance { get; private set; }
+    public static CarShopManager Instance { get; private set; }
 
     public CarShopCoordinates[] Shops;
 

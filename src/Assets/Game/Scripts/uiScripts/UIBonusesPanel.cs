@@ -9,9 +9,9 @@ public class UIBonusesPanel : PanelElementUI
 {
     [Header("Containers")]
 
-    public BonPan[] QuickBonusesContainers;
+    public BonusPanel[] QuickBonusesContainers;
 
-    public BonPan[] TimeBonusesContainers;
+    public BonusPanel[] TimeBonusesContainers;
 
     [Header("Panel and button")]
 

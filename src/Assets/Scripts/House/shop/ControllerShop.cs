@@ -7,7 +7,7 @@ public abstract class ControllerShop<T, T2> : ControllerSelection<T, T2>, IStore
     where T : TemplateCategory<T2>
     where T2 : Model, IShopModel
 {
-    public SetUIShopNhouse UI;
+    public UIShopAndHousePanel UI;
     protected string[] statusMessage; //строковые сообщения для статусов покупки предмета магазина.
     protected int currentID;
     

@@ -14,7 +14,7 @@ public class HouseCar : CarModel, IHouseModel
 
 
     //Methods:
-    public override GameObject GetObject() { return GarCtrlNN.I.CreateModelVehicleFromGarage(ID); }
+    public override GameObject GetObject() { return GarageController.I.CreateModelVehicleFromGarage(ID); }
 
     public bool CanSelect(bool state) { return GetStatus() == StatusModelHouse.CanUse ? state : false; }
 
@@ -22,7 +22,7 @@ public class HouseCar : CarModel, IHouseModel
     {
         if (CanSelect(state))
         {
-            GarCtrlNN.I.UnpackCar(ID);
+            GarageController.I.UnpackCar(ID);
             return true;
         }
 

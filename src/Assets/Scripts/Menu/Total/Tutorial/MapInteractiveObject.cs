@@ -13,8 +13,8 @@ public class MapInteractiveObject : TriggerZone {
 		AnalyticMessages.OpenInteractiveBulding (Type.ToString ());
 	}
 	protected virtual void EnterToZone () {
-		if (CtrlGoToBild.I) {
-			CtrlGoToBild.I.EnterToInteractive (Type, ID, AnalyticMessage);
+		if (ControllerGoToBuilding.I) {
+			ControllerGoToBuilding.I.EnterToInteractive (Type, ID, AnalyticMessage);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-//Buildings the player can enter (MapInteractiveObject.Type, CtrlGoToBild).
+//Buildings the player can enter (MapInteractiveObject.Type, ControllerGoToBuilding).
 public enum ObjectType
 {
 	HOUSE,

@@ -1,4 +1,4 @@
-//Mode of the SetUIShopNhouse window.
+//Mode of the UIShopAndHousePanel window.
 public enum MyObjectType
 {
     SHOP,

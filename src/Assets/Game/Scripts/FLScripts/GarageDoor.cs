@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-public class CrDoorLrp : MonoBehaviour
+public class GarageDoor : MonoBehaviour
 {
     public bool isOpen { get { return state == State.Open; } }
 
@@ -21,10 +21,10 @@ public class CrDoorLrp : MonoBehaviour
     [ContextMenu("OpenDoor")]
     public void OpenDoor()
     {
-        if (state == CrDoorLrp.State.Open || state == CrDoorLrp.State.Opening)
+        if (state == GarageDoor.State.Open || state == GarageDoor.State.Opening)
             return;
 
-        state = CrDoorLrp.State.Opening;
+        state = GarageDoor.State.Opening;
         if (OnOpenStart != null) OnOpenStart();
 
         if (DoorMovement != null)
@@ -35,10 +35,10 @@ public class CrDoorLrp : MonoBehaviour
     [ContextMenu("CloseDoor")]
     public void CloseDoor()
     {
-        if (state == CrDoorLrp.State.Close || state == CrDoorLrp.State.Closing)
+        if (state == GarageDoor.State.Close || state == GarageDoor.State.Closing)
             return;
 
-        state = CrDoorLrp.State.Closing;
+        state = GarageDoor.State.Closing;
         if (OnCloseStart != null) OnCloseStart();
 
         if (DoorMovement != null)
@@ -98,7 +98,7 @@ public class CrDoorLrp : MonoBehaviour
         doorObj.rotation = doorRotation;
         doorObj.localScale = doorScale;
 
-        state = (!open) ? CrDoorLrp.State.Close : CrDoorLrp.State.Open;
+        state = (!open) ? GarageDoor.State.Close : GarageDoor.State.Open;
         yield break;
     }
 

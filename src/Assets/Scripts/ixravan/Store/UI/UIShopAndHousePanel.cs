@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
-public class SetUIShopNhouse : PanelElementUI
+public class UIShopAndHousePanel : PanelElementUI
 {
     [Serializable]
     public class WindowItems
@@ -369,7 +369,7 @@ public class SetUIShopNhouse : PanelElementUI
                 Img.texture = rendTn;
             }
 
-            CamViewScrN.I.SetRenderTexture(rendTn);
+            ItemViewCamera.I.SetRenderTexture(rendTn);
         }
 
         public void Set(Model item)
@@ -380,7 +380,7 @@ public class SetUIShopNhouse : PanelElementUI
             }
             lastGO = item.GetObject();
             models[item.ID] = lastGO;
-            CamViewScrN.I.Set(lastGO);
+            ItemViewCamera.I.Set(lastGO);
         }
 
         public void Clear()
@@ -399,9 +399,9 @@ public class SetUIShopNhouse : PanelElementUI
 
         public void Active(bool state)
         {
-            if (!CamViewScrN.I.gameObject.IsDestroyed())
+            if (!ItemViewCamera.I.gameObject.IsDestroyed())
             {
-                CamViewScrN.I.Active(state);
+                ItemViewCamera.I.Active(state);
             }
             if (!state)
             {

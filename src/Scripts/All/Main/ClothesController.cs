@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public class ClCtrlN : MonoBehaviour {
+public class ClothesController : MonoBehaviour {
 
-	public static ClCtrlN I;
+	public static ClothesController I;
 	public Transform HeadPoint;
 	private Dictionary <int, GameObject> currentObjs;
 	const int countSlots = 4;

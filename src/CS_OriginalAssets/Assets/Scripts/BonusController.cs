@@ -4,9 +4,9 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
-public class BonCotrlScrN : MonoBehaviour 
+public class BonusController : MonoBehaviour 
 {
-    public static BonCotrlScrN Instance;
+    public static BonusController Instance;
 
     public UIBonusesPanel UIPanel;
     public HintPan HintForBonuses;
@@ -149,7 +149,7 @@ public class BonCotrlScrN : MonoBehaviour
 	{
 		if(!CreatedBonusesDict.ContainsKey(GiftType.UNIQUE_CAR))
 		{
-			GameObject car = CrShCtrlN.Instance.CreateCar (CarsKinds.Dominator, 
+			GameObject car = CarShopManager.Instance.CreateCar (CarsKinds.Dominator, 
 				CurrentPlayer.Info.TF.position + CurrentPlayer.Info.TF.forward * 10f + Vector3.up * 2f, 
 				CurrentPlayer.Info.TF.rotation);
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-public class BonPan : MonoBehaviour
+public class BonusPanel : MonoBehaviour
 {
     //Панель
     public GameObject MainContainer;

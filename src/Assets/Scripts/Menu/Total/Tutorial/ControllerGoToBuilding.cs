@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UserDialogMessage;
 
 //Entering buildings: asks the player, then opens the registered shop or house.
-public class CtrlGoToBild : MonoBehaviour {
-	public static CtrlGoToBild I;
+public class ControllerGoToBuilding : MonoBehaviour {
+	public static ControllerGoToBuilding I;
 	Dictionary <ObjectType, IBuildingInteractive> controllers = new Dictionary <ObjectType, IBuildingInteractive> ();
 
 	void Awake () {

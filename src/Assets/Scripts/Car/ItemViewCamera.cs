@@ -1,8 +1,8 @@
 using UnityEngine;
 
-public class CamViewScrN : MonoBehaviour
+public class ItemViewCamera : MonoBehaviour
 {
-	public static CamViewScrN I;
+	public static ItemViewCamera I;
 	private Transform camTFn;
 	private Transform camRootN;
 	private Transform CamPivotN;

@@ -2,13 +2,13 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-public class GarCtrlNN : MonoBehaviour
+public class GarageController : MonoBehaviour
 {
     private enum StatusPackInGarage { OK, Full, Error, LAST }
 
     public const int DefaultCountSlots = 3;
 
-    public static GarCtrlNN I;
+    public static GarageController I;
 
     #region Variables:
     public System.Action<int, int, bool> VehicleActionWithGarage;
@@ -27,7 +27,7 @@ public class GarCtrlNN : MonoBehaviour
     public Transform GaragePosition;
     public Transform PlayerPosition;
     [SerializeField]
-    private CrDoorLrp carDoor;
+    private GarageDoor carDoor;
     public TriggerZone GarageTZ, InnerGarageTZ;
     #endregion
 
@@ -85,7 +85,7 @@ public class GarCtrlNN : MonoBehaviour
         if (vehicle.GetComponent<VehicleInfo>().DetailsVehicle.BlockEnterToGarage)
             return;
 
-        CtrlGoToBild.I.EnterToInteractive(ObjectType.HOUSE, (int)HouseElementType.Cars, () => OpenGarage(vehicle));
+        ControllerGoToBuilding.I.EnterToInteractive(ObjectType.HOUSE, (int)HouseElementType.Cars, () => OpenGarage(vehicle));
     }
 
     private void OpenGarage(GameObject vehicle)
