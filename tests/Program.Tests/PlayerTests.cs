@@ -136,7 +136,7 @@ public class PlayerTests
         EngineHost.Step();
         VehicleInfo car = CurrentPlayer.Info.GetCarControl.GetCurrentVehicle();
         Assert.Equal(CameraState.AUTO_CAR, cam.CurrentState);
-        Assert.Equal(-6f - car.DetailsVehicle.SizeVeh.z * 0.5f, cam.camTrans.localPosition.z, 3);
+        Assert.Equal(-6f - car.DetailsVehicle.VehicleSize.z * 0.5f, cam.camTrans.localPosition.z, 3);
         Assert.Equal(car.TF.position, cam.thisTrans.position);
         var stick = GameObject.Find("Joystick");
         EngineHost.PointerDown(stick);

@@ -10,8 +10,8 @@ public class PlayerCarControl
     private InputCar input = new InputCar();
     private const float ReachCar = 5f; // до машины, в которую садимся кнопкой
 
-    public event Action<VehicleInfo> InVeh;
-    public event Action<VehicleInfo> OutVeh;
+    public event Action<VehicleInfo> InVehicle;
+    public event Action<VehicleInfo> OutVehicle;
     public event Action<bool> ActivityVehicle;
 
     public void Init(CharAbout character)
@@ -91,8 +91,8 @@ public class PlayerCarControl
             car.Controller.AIController = false;
             car.Controller.canControl = true;
         }
-        if (InVeh != null)
-            InVeh(vehicle);
+        if (InVehicle != null)
+            InVehicle(vehicle);
         if (ActivityVehicle != null)
             ActivityVehicle(true);
     }
@@ -110,8 +110,8 @@ public class PlayerCarControl
             car.Controller.canControl = false;
             car.Controller.ResetInput();
         }
-        if (OutVeh != null)
-            OutVeh(vehicle);
+        if (OutVehicle != null)
+            OutVehicle(vehicle);
         if (ActivityVehicle != null)
             ActivityVehicle(false);
     }

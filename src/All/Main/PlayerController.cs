@@ -40,7 +40,7 @@ public class PlCtrl : MonoBehaviour
     }
 
     void OnInCar(VehicleInfo _veh) {
-        FreeLookCam.I.PositionCameraToCar(_veh.DetailsVehicle.SizeVeh);
+        FreeLookCam.I.PositionCameraToCar(_veh.DetailsVehicle.VehicleSize);
     }
 
     void OnPlayerActive(bool state)

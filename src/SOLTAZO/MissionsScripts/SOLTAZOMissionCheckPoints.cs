@@ -54,8 +54,8 @@ namespace SOLTAZO
 
 			CheckpointsCars.I.MainCheckPoint.Enter += AddTime;
 			CheckpointsCars.I.Finish += CompleteMission;
-			PlCtrl.I.CarControl.InVeh += EnterVeh;
-			PlCtrl.I.CarControl.OutVeh += ExitVeh;
+			PlCtrl.I.CarControl.InVehicle += EnterVeh;
+			PlCtrl.I.CarControl.OutVehicle += ExitVeh;
 			CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
 
 			OnChange();
@@ -120,8 +120,8 @@ namespace SOLTAZO
 			CheckPointArrow.Instance.Clear();
 			CheckpointsCars.I.MainCheckPoint.Enter -= AddTime;
 			CheckpointsCars.I.Finish -= CompleteMission;
-			PlCtrl.I.CarControl.InVeh -= EnterVeh;
-			PlCtrl.I.CarControl.OutVeh -= ExitVeh;
+			PlCtrl.I.CarControl.InVehicle -= EnterVeh;
+			PlCtrl.I.CarControl.OutVehicle -= ExitVeh;
 			PlCtrl.I.CarControl.GetOutOfVehicle();
 			CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
 			if (curVeh != null)

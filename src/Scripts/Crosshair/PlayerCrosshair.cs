@@ -222,7 +222,7 @@ public class PlayerCrosshair : MonoBehaviour
                 Collider coll = points[i].collider;
                 AboutCar aboutCar = coll.GetComponent<AboutCar>();
                 bool canSetTarget = ((coll.CompareTag("TrafficCar") || coll.CompareTag("AI") || aboutCar != null || coll.GetComponent<CharAbout>()) && CurrentPlayer.Info.GO != coll.gameObject);
-                if (canSetTarget && aboutCar != null && aboutCar.Details.BlockHowTarget) { canSetTarget = false; }
+                if (canSetTarget && aboutCar != null && aboutCar.Details.BlockAsTarget) { canSetTarget = false; }
                 if (coll != null) { if (canSetTarget) { SetTarget(coll.transform); return; } }
             }
         }

@@ -88,7 +88,7 @@ public class CharCarControl : MonoBehaviour
         currentVehicle = null;
         character.TF.SetParent(null);
         character.TF.rotation = Quaternion.Euler(0f, veh.TF.eulerAngles.y, 0f);
-        veh.DetailsVehicle.ExitPass(character.GO, true);
+        veh.DetailsVehicle.ExitPassenger(character.GO, true);
         character.RB.isKinematic = false;
         character.CLD.enabled = true;
         if (CurrentPlayer.Info == character && CurrentPlayer.Active != null)

@@ -28,14 +28,14 @@ public class EnvironmentSoundComponent : MonoBehaviour
 
     private void OnEnable()
     {
-        PlCtrl.I.CarControl.InVeh += OnGetInVehicle;
-        PlCtrl.I.CarControl.OutVeh += OnGetOutOfVehicle;
+        PlCtrl.I.CarControl.InVehicle += OnGetInVehicle;
+        PlCtrl.I.CarControl.OutVehicle += OnGetOutOfVehicle;
     }
 
     private void OnDisable()
     {
-        PlCtrl.I.CarControl.InVeh -= OnGetInVehicle;
-        PlCtrl.I.CarControl.OutVeh -= OnGetOutOfVehicle;
+        PlCtrl.I.CarControl.InVehicle -= OnGetInVehicle;
+        PlCtrl.I.CarControl.OutVehicle -= OnGetOutOfVehicle;
         
     }
 }

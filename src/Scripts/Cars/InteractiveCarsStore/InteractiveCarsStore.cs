@@ -6,11 +6,11 @@ public class InteractiveCarsStore : MonoBehaviour
     public InteractiveCreateZone[] InteractiveZones;
     public GameObject TriggerPrefab;
 
-    Collider[] arrayCLD;
+    Collider[] overlapBuffer;
 
     void Awake()
     {
-        arrayCLD = new Collider[5];
+        overlapBuffer = new Collider[5];
         CreateTriggerZones();
     }
 
@@ -55,7 +55,7 @@ public class InteractiveCarsStore : MonoBehaviour
 
     void CheckZone(InteractiveCreateZone icz)
     {
-        int count = Physics.OverlapBoxNonAlloc(icz.Center, icz.HalfSize, arrayCLD, icz.Qua, -1, QueryTriggerInteraction.Ignore);
+        int count = Physics.OverlapBoxNonAlloc(icz.Center, icz.HalfSize, overlapBuffer, icz.Qua, -1, QueryTriggerInteraction.Ignore);
         if (count == 0)
         {
             return;
@@ -67,7 +67,7 @@ public class InteractiveCarsStore : MonoBehaviour
         List<GameObject> processed = new List<GameObject>();
         for (int i = 0; i < count; i++)
         {
-            go = arrayCLD[i].gameObject;
+            go = overlapBuffer[i].gameObject;
             if (processed.Contains(go))
             {
                 continue;

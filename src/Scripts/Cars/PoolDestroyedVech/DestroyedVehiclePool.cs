@@ -6,7 +6,7 @@ public class DestroyedVehiclePool : MonoBehaviour {
 
 	public static DestroyedVehiclePool I;
 	private Dictionary<int, List<WreckedCar>> CarPools;
-	private int destrVechLenght;
+	private int carCount;
 
 	public float timeToHideWrecks = 30f;
 	public float timeToDeleteWrecks = 60f;
@@ -17,7 +17,7 @@ public class DestroyedVehiclePool : MonoBehaviour {
 	}
 
 	void Start() {
-		destrVechLenght = StaticCarData.CountCars;
+		carCount = StaticCarData.CountCars;
 
 		CarPools = new Dictionary<int, List<WreckedCar>>();
 		for (int i = StaticCarData.ArrayIndexAccessCars.Length - 1; i >= 0; i--) {
@@ -73,7 +73,7 @@ public class DestroyedVehiclePool : MonoBehaviour {
 		[Optional]Vector3 velocity) {
 
 		if (!CarPools.ContainsKey(type)) {
-			Debug.Log($"{type} {destrVechLenght}");
+			Debug.Log($"{type} {carCount}");
 			EditorDebugError.AnyError(GetType(), "Type wreck car not exist",false);
 			return;
 		}

@@ -22,9 +22,9 @@ public class Skidmarks : MonoBehaviour {
 		public Vector3 posr = Vector3.zero; //Cache position on satart and end
 	}
 
-	private markSection[] marksN;
+	private markSection[] marks;
 
-	private bool updBool = false;
+	private bool meshChanged = false;
 
 	void Start()
 	{
@@ -34,11 +34,11 @@ public class Skidmarks : MonoBehaviour {
 
 	void Awake()
 	{
-		marksN = new markSection[maxMarks];
+		marks = new markSection[maxMarks];
 
 		for (int i = 0; i < maxMarks; i++)
 		{
-			marksN[i] = new markSection();
+			marks[i] = new markSection();
 		}
 
 		if (GetComponent<MeshFilter>().mesh == null)
@@ -54,7 +54,7 @@ public class Skidmarks : MonoBehaviour {
 		if (intensity < 0f)
 			return -1;
 
-		markSection curSection = marksN[markID % maxMarks];
+		markSection curSection = marks[markID % maxMarks];
 		curSection.pos = pos + normal * groundOffset;
 		curSection.normal = normal;
 		curSection.intensity = intensity;
@@ -62,7 +62,7 @@ public class Skidmarks : MonoBehaviour {
 
 		if (lastIndex != -1)
 		{
-			markSection lastSection = marksN[lastIndex % maxMarks];
+			markSection lastSection = marks[lastIndex % maxMarks];
 			Vector3 dir = curSection.pos - lastSection.pos;
 			Vector3 curSide = Vector3.Cross(dir, normal).normalized;
 			curSection.posl = curSection.pos + curSide * markWidth * .5f;
@@ -78,17 +78,17 @@ public class Skidmarks : MonoBehaviour {
 		}
 		markID++;
 
-		updBool = true;
+		meshChanged = true;
 
 		return markID - 1;
 	}
 
 	void LateUpdate()
 	{
-		if (!updBool)
+		if (!meshChanged)
 			return;
 
-		updBool = false;
+		meshChanged = false;
 		Mesh mesh = GetComponent<MeshFilter>().mesh;
 
 		mesh.Clear();
@@ -96,7 +96,7 @@ public class Skidmarks : MonoBehaviour {
 		int realMarkCount = 0;
 		for (int i = 0; i < markID && i < maxMarks; i++)
 		{
-			if (marksN[i].lastIndex != -1 && marksN[i].lastIndex > markID - maxMarks)
+			if (marks[i].lastIndex != -1 && marks[i].lastIndex > markID - maxMarks)
 				realMarkCount++;
 		}
 
@@ -111,10 +111,10 @@ public class Skidmarks : MonoBehaviour {
 
 		for (int i = 0; i < markID && i < maxMarks; i++)
 		{
-			if (marksN[i].lastIndex != -1 && marksN[i].lastIndex > markID - maxMarks)
+			if (marks[i].lastIndex != -1 && marks[i].lastIndex > markID - maxMarks)
 			{
-				markSection curSection = marksN[i];
-				markSection lastSection = marksN[curSection.lastIndex % maxMarks];
+				markSection curSection = marks[i];
+				markSection lastSection = marks[curSection.lastIndex % maxMarks];
 				newVertices[realMarkCount * 4 + 0] = lastSection.posl;
 				newVertices[realMarkCount * 4 + 1] = lastSection.posr;
 				newVertices[realMarkCount * 4 + 2] = curSection.posl;

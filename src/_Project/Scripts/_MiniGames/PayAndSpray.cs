@@ -7,12 +7,12 @@ public class PayAndSpray : MonoBehaviour
     private bool isChecking;
     private AboutCar car;
     private TriggerZone TZ;
-    private YieldInstruction yi = new WaitForSeconds(1f);
-    private YieldInstruction yiActive = new WaitForSeconds(2f);
+    private YieldInstruction checkDelay = new WaitForSeconds(1f);
+    private YieldInstruction repaintDelay = new WaitForSeconds(2f);
     private UserDialogMessage.UserDialogMessageControllerParams messageInfo;
     private Vector3 pos;
     private Quaternion qua;
-    private static AudioClip source;
+    private static AudioClip repaintSound;
     void Awake()
     {
         TZ = GetComponent<TriggerZone>();
@@ -21,9 +21,9 @@ public class PayAndSpray : MonoBehaviour
         Transform T = transform;
         pos = T.position;
         qua = T.rotation;
-        if (source == null)
+        if (repaintSound == null)
         {
-            source = Resources.Load("Audio/RepaintCar") as AudioClip;
+            repaintSound = Resources.Load("Audio/RepaintCar") as AudioClip;
         }
     }
     void Start()
@@ -69,7 +69,7 @@ public class PayAndSpray : MonoBehaviour
     IEnumerator RepaintChecking()
     {
         isChecking = true;
-        while (car != null && car.Controller.speed > 1f) yield return yi;
+        while (car != null && car.Controller.speed > 1f) yield return checkDelay;
         if (car != null)
         {
             car.RB.velocity = Vector3.zero;
@@ -80,7 +80,7 @@ public class PayAndSpray : MonoBehaviour
     }
     IEnumerator WaitRepaint()
     {
-        yield return yiActive;
+        yield return repaintDelay;
     }
     public void ShowInterstitialAd1()
     {
@@ -118,9 +118,9 @@ public class PayAndSpray : MonoBehaviour
         car.TF.rotation = qua;
         car.Details.ChangeRandomColor();
 
-        if (source != null)
+        if (repaintSound != null)
         {
-            AudioController.PlaySoundAtPosition(source, pos, 1, 1, -1);
+            AudioController.PlaySoundAtPosition(repaintSound, pos, 1, 1, -1);
         }
         BlackColScr.Instance.Hide(3);
     }

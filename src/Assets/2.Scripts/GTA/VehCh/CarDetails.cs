@@ -69,11 +69,11 @@ public sealed class CarDetails : VehicleDetails
         {
             message = new string[] { StaticData.RUL ? "Дверь заблокирована" : "门是锁着的" };
         }
-        thisVehInfo = GetComponent<AboutCar>();
+        thisVehicleInfo = GetComponent<AboutCar>();
         Passengers = new List<GameObject>();
         ModelMaterial = ModelRenderer.material;
-        SizeVeh = CarSize(thisVehInfo.TF).size;
-        thisVehInfo.LifeControlVehicle.OnDeath += IfDeath;
+        VehicleSize = CarSize(thisVehicleInfo.TF).size;
+        thisVehicleInfo.LifeControlVehicle.OnDeath += IfDeath;
     }
 
     void KillAllPassengers()
@@ -215,7 +215,7 @@ public sealed class CarDetails : VehicleDetails
         }
     }
 
-    public override bool ExitPass(GameObject passenger, bool force = false)
+    public override bool ExitPassenger(GameObject passenger, bool force = false)
     {
         return ExitPassenger(passenger, 0, force);
     }
@@ -235,13 +235,13 @@ public sealed class CarDetails : VehicleDetails
     bool GetExit(ref int door, out Vector3 pos, bool force)
     {
         RaycastHit hit;
-        Vector3 dirLeavePass = thisVehInfo.TF.right * (SizeVeh.x * 0.5f + 0.5f);
+        Vector3 dirLeavePass = thisVehicleInfo.TF.right * (VehicleSize.x * 0.5f + 0.5f);
 
         if (door > Doors.Length - 1)
             door = Doors.Length - 1;
 
         Vector3 Origin = Doors[door].position;
-        float defaultX = thisVehInfo.TF.position.x;
+        float defaultX = thisVehicleInfo.TF.position.x;
         Origin.x = defaultX;
         bool ok = !Physics.Raycast(Origin, dirLeavePass * Mathf.Pow(-1, door + 3), out hit, 1, -5,
                       QueryTriggerInteraction.Ignore);

@@ -3,16 +3,16 @@ using UnityEngine;
 
 public abstract class VehicleDetails : MonoBehaviour
 {
-    public VehicleInfo thisVehInfo;
+    public VehicleInfo thisVehicleInfo;
     public List<GameObject> Passengers;
     public Material ModelMaterial;
-    public Vector3 SizeVeh;
-    public bool BlockEnterToGarage, BlockHowTarget;
+    public Vector3 VehicleSize;
+    public bool BlockEnterToGarage, BlockAsTarget;
 
     public abstract void SetColor(Color color);
     public abstract bool TryGetEntrance(Transform targ, out Transform outEnter);
     public abstract Transform GetEntrance(Transform targ);
-    public abstract bool ExitPass(GameObject passenger, bool force = false);
+    public abstract bool ExitPassenger(GameObject passenger, bool force = false);
 
     // убирает пассажира из машины и ставит его в точку выхода
     public bool RemovePassenger(GameObject passenger, Vector3 exitPos)

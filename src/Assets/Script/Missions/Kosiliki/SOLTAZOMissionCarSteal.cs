@@ -61,8 +61,8 @@ namespace SOLTAZO
 
             curVeh.LifeControlVehicle.OnDeath += CarDestroyed;
             WaypointsCars.I.MainCheckPoint.Enter += CompleteMission;
-            PlCtrl.I.CarControl.InVeh += EnterVehicle;
-            PlCtrl.I.CarControl.OutVeh += ExitVehicle;
+            PlCtrl.I.CarControl.InVehicle += EnterVehicle;
+            PlCtrl.I.CarControl.OutVehicle += ExitVehicle;
             CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
 
             OnChange();
@@ -115,8 +115,8 @@ namespace SOLTAZO
             CheckPointArrow.Instance.Clear();
             WaypointsCars.I.InActiveMainCheckPoint();
             WaypointsCars.I.MainCheckPoint.Enter -= CompleteMission;
-            PlCtrl.I.CarControl.InVeh -= EnterVehicle;
-            PlCtrl.I.CarControl.OutVeh -= ExitVehicle;
+            PlCtrl.I.CarControl.InVehicle -= EnterVehicle;
+            PlCtrl.I.CarControl.OutVehicle -= ExitVehicle;
             PlCtrl.I.CarControl.GetOutOfVehicle();
 
             CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;

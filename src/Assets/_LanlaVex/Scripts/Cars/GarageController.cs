@@ -15,7 +15,7 @@ public class GarageController : MonoBehaviour
     public System.Action OutFromGarageOnCar;
 
     //ID Transport:
-    private int mxID;
+    private int nextSlotID;
 
     //Dialog:
     private string[] messages;
@@ -36,7 +36,7 @@ public class GarageController : MonoBehaviour
     {
         saveElement = new SaveElement(6);
         //Init id Vehicle
-        mxID += saveElement.SaveInfo.Count;
+        nextSlotID += saveElement.SaveInfo.Count;
 
 
     }
@@ -106,9 +106,9 @@ public class GarageController : MonoBehaviour
         if (saveElement.CountSlots == countSavedVechs)
             return StatusPackInGarage.Full;
 
-        saveElement.Add((CategoryVehicle)vehicle.ID.Type, vehicle.ID.Name, vehicle.ID.ID, mxID, vehicle.DetailsVehicle.ModelMaterial.color);
-        VehicleActionWithGarage?.Invoke(vehicle.ID.ID, mxID, true);
-        mxID++;
+        saveElement.Add((CategoryVehicle)vehicle.ID.Type, vehicle.ID.Name, vehicle.ID.ID, nextSlotID, vehicle.DetailsVehicle.ModelMaterial.color);
+        VehicleActionWithGarage?.Invoke(vehicle.ID.ID, nextSlotID, true);
+        nextSlotID++;
 
         PlCtrl.I.CarControl.GetOutOfVehicle();
 
@@ -253,7 +253,7 @@ public class GarageController : MonoBehaviour
     private class SaveElement
     {
         private const string NameElem = "HouseVehicles", NameCount = "CountHouseVehicles";
-        private const char sep = '|', sep2 = '_', sep3 = ';';
+        private const char fieldSeparator = '|', colorSeparator = '_', entrySeparator = ';';
         private const int capacity = 39;
 
         public List<SaveVehicleInfo> SaveInfo;
@@ -348,29 +348,29 @@ public class GarageController : MonoBehaviour
 
             for (int i = 0; i < count - 1; i++)
             {
-                GetStringOneElement(SaveInfo[i]);
-                sb.Append(sep3);
+                AppendOneElement(SaveInfo[i]);
+                sb.Append(entrySeparator);
             }
 
             if (count > 0)
-                GetStringOneElement(SaveInfo[count - 1]);
+                AppendOneElement(SaveInfo[count - 1]);
 
             string output = sb.ToString(0, sb.Length);
             sb.Remove(0, sb.Length);
             return output;
         }
 
-        private void GetStringOneElement(SaveVehicleInfo info)
+        private void AppendOneElement(SaveVehicleInfo info)
         {
-            sb.Append(info.Category).Append(sep).Append(info.Name).Append(sep).Append(info.ID).Append(sep);
+            sb.Append(info.Category).Append(fieldSeparator).Append(info.Name).Append(fieldSeparator).Append(info.ID).Append(fieldSeparator);
             for (int i = 0; i < info.Color.Length - 1; i++)
-                sb.Append(info.Color[i]).Append(sep2);
+                sb.Append(info.Color[i]).Append(colorSeparator);
             sb.Append(info.Color[3]);
         }
 
         private void SetOneElement(string str)
         {
-            string[] parts = str.Split(sep);
+            string[] parts = str.Split(fieldSeparator);
 
             if (parts.Length < 4)
                 return;
@@ -381,7 +381,7 @@ public class GarageController : MonoBehaviour
             if (!int.TryParse(parts[2], out int type))
                 return;
 
-            parts = parts[3].Split(sep2);
+            parts = parts[3].Split(colorSeparator);
             if (parts.Length < 4)
                 return;
 
@@ -398,7 +398,7 @@ public class GarageController : MonoBehaviour
             if (string.IsNullOrEmpty(output))
                 return;
 
-            string[] parts = output.Split(sep3);
+            string[] parts = output.Split(entrySeparator);
 
             if (parts.Length == 0)
                 return;

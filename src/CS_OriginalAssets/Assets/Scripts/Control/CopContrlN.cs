@@ -93,8 +93,8 @@ public class CopContrlN : MonoBehaviour
 		StartCoroutine (CheckStarsInTime());
 		StartCoroutine (CheckPolicemansInTime());
 
-		PlCtrl.I.CarControl.InVeh += OnInVehicle;
-		PlCtrl.I.CarControl.OutVeh += OnOutVehicle;
+		PlCtrl.I.CarControl.InVehicle += OnInVehicle;
+		PlCtrl.I.CarControl.OutVehicle += OnOutVehicle;
     }
 
     void OnInVehicle(VehicleInfo curVeh)

@@ -35,7 +35,7 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
         ctrlTutor.Global.PlayerCar = PlayerCar;
         PlayerCar.TF.SetParent(null, true);
         PlayerCar.LifeControl.OnDeath += OnDeathCar;
-        PlCtrl.I.CarControl.InVeh += OnInVehicle;
+        PlCtrl.I.CarControl.InVehicle += OnInVehicle;
         // Сброс значений игрока, если прошлая попытка закончилась его смертью
         if (!CurrentPlayer.Info.LifeControl.isLived)
         {
@@ -64,7 +64,7 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
 
     public void TaskRelease()
     {
-        PlCtrl.I.CarControl.InVeh -= OnInVehicle;
+        PlCtrl.I.CarControl.InVehicle -= OnInVehicle;
         PlayerCar.LifeControl.OnDeath -= OnDeathCar;
         Destroy(gameObject);
     }

@@ -261,9 +261,9 @@ public class TScarsAITraff : MonoBehaviour
 		NavigateToWaypoints = carInfo.Navigation;
 		_wheelsCenter = myTransform;
 		Rigid = carInfo.RB;
-		carDepth = carInfo.DetailsVehicle.SizeVeh.z;
-		carWidth = carInfo.DetailsVehicle.SizeVeh.x;
-		carHeight = carInfo.DetailsVehicle.SizeVeh.y;
+		carDepth = carInfo.DetailsVehicle.VehicleSize.z;
+		carWidth = carInfo.DetailsVehicle.VehicleSize.x;
+		carHeight = carInfo.DetailsVehicle.VehicleSize.y;
 		carController = carInfo.Controller;
 	}
 
