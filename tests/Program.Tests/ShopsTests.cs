@@ -154,7 +154,7 @@ public class ShopsTests
         City(money: 2500);
         Enter("CarShopDoor");
         Assert.Equal("Alfa Town", W.Items.InfoItems.Name.text);
-        Assert.Null(ControllerShopCars.I.SelectModelWeaponByType(CategoryCar.SPORTCARS, CarsKinds.AlfaTown)); // not a sports car
+        Assert.Null(ControllerShopCars.I.SelectModelByType(CategoryCar.SPORTCARS, CarsKinds.AlfaTown)); // not a sports car
         Tap(W.ButtonsStore.BuyButtonsTrigger);
         Assert.Equal(1500, StaticData.PD.Money);
         Assert.False(W.gameObject.activeSelf);

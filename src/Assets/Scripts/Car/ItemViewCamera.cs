@@ -3,38 +3,38 @@ using UnityEngine;
 public class ItemViewCamera : MonoBehaviour
 {
 	public static ItemViewCamera I;
-	private Transform camTFn;
-	private Transform camRootN;
-	private Transform CamPivotN;
+	private Transform camTransform;
+	private Transform camRoot;
+	private Transform camPivot;
     public Camera Cam;
 
 	public Transform PlaceModel;
 	public RotateObjectOnPlace RotateScript;
-	private Transform targTFn;
+	private Transform targetTransform;
 
-	private GameObject targSelectGOn;
-	private RenderTexture rendtN;
+	private GameObject targetObject;
+	private RenderTexture renderTexture;
 	
-	private int layerN;
+	private int modelLayer;
 	public float TESTFLOAT = 2;
 	public float TESTFLOAT2 = 2;
 
 	private void Awake()
 	{
 		I = this;
-		layerN = LayerMask.NameToLayer("GunsCamera");
-		camTFn = Cam.transform;
-		CamPivotN = Cam.transform.parent;
-		camRootN = CamPivotN.parent;
+		modelLayer = LayerMask.NameToLayer("GunsCamera");
+		camTransform = Cam.transform;
+		camPivot = Cam.transform.parent;
+		camRoot = camPivot.parent;
 	}
 	
 	public void Set(GameObject model)
 	{
 		if (model == null) return;
 
-		targSelectGOn = model;
-		targTFn = model.transform;
-		if (!targSelectGOn.activeSelf) targSelectGOn.SetActive(true);
+		targetObject = model;
+		targetTransform = model.transform;
+		if (!targetObject.activeSelf) targetObject.SetActive(true);
 		SetCamera();
 		Active(true);
 
@@ -42,27 +42,27 @@ public class ItemViewCamera : MonoBehaviour
 
 	public void SetRenderTexture(int w,int h)
 	{
-		rendtN = new RenderTexture(w, h, 24, RenderTextureFormat.Default,
+		renderTexture = new RenderTexture(w, h, 24, RenderTextureFormat.Default,
 			RenderTextureReadWrite.Default);
-		Cam.targetTexture = rendtN;
+		Cam.targetTexture = renderTexture;
 
 
 	}
 
 	public void SetRenderTexture(RenderTexture newRT)
 	{
-		if (newRT == rendtN || newRT == null) return;
+		if (newRT == renderTexture || newRT == null) return;
 		
-		Cam.targetTexture = rendtN = newRT;
+		Cam.targetTexture = renderTexture = newRT;
 	}
 
 	public void RemoveRenderTexture()
 	{
-		Cam.targetTexture = rendtN = null;
+		Cam.targetTexture = renderTexture = null;
 	}
 	public RenderTexture GetRenderTexture()
 	{
-		return rendtN;
+		return renderTexture;
 	}
 
 	public void Active(bool state)
@@ -71,27 +71,27 @@ public class ItemViewCamera : MonoBehaviour
 		Cam.enabled = state;
 		if (!state)
 		{
-			targTFn = null;
-			targSelectGOn = null;
+			targetTransform = null;
+			targetObject = null;
 		}
 	}
 
 	private void SetCamera()
 	{
-		targTFn.SetParent(PlaceModel, true);
-		targTFn.localPosition = TransEx.V3Zero;
-		targTFn.localRotation = TransEx.RotZero;
+		targetTransform.SetParent(PlaceModel, true);
+		targetTransform.localPosition = TransEx.V3Zero;
+		targetTransform.localRotation = TransEx.RotZero;
 
-		var renderers = targSelectGOn.GetComponentsInChildren<MeshRenderer>(false);
+		var renderers = targetObject.GetComponentsInChildren<MeshRenderer>(false);
 
 		Bounds bounds = renderers[0].bounds;
-		renderers[0].gameObject.layer = layerN;
+		renderers[0].gameObject.layer = modelLayer;
 
 		Vector3 pivot = bounds.center;
 		Bounds b;
 		for (int i = 1; i < renderers.Length; i++)
 		{
-			renderers[i].gameObject.layer = layerN;
+			renderers[i].gameObject.layer = modelLayer;
 			b = renderers[i].bounds;
 			bounds.Encapsulate(b);
 			pivot += b.center;
@@ -110,8 +110,8 @@ public class ItemViewCamera : MonoBehaviour
 		v.x = v.y = 0;
 		v.z = -(far + dd*0.5f);
 		
-		camTFn.localPosition = v;
-		camRootN.position = pivot; // наводка на модель
+		camTransform.localPosition = v;
+		camRoot.position = pivot; // наводка на модель
 	}
 
 

@@ -20,7 +20,7 @@ public class BonusController : MonoBehaviour
     Dictionary<int, BonusContainer> bonusesList = new Dictionary<int, BonusContainer>();
     Dictionary<GiftType, UniqueBonus> CreatedBonusesDict = new Dictionary<GiftType, UniqueBonus>();
 
-    YieldInstruction yi = new WaitForEndOfFrame();
+    YieldInstruction endOfFrame = new WaitForEndOfFrame();
     void Awake()
 	{
 		Instance = this;
@@ -223,7 +223,7 @@ public class BonusController : MonoBehaviour
 		int count;
 		while(true)
 		{
-			yield return yi;
+			yield return endOfFrame;
 			if(time <= Time.realtimeSinceStartup)
 			{
 				count = 0;

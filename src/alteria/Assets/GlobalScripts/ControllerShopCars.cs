@@ -121,7 +121,7 @@ public sealed class ControllerShopCars : ControllerShop<ShopCarCategory, ShopCar
         ControllerGoToBuilding.I.RegistryController(ObjectType.CARS_SHOP, this);
     }
 
-    public ShopCar SelectModelWeaponByType(CategoryCar subType, CarsKinds type)
+    public ShopCar SelectModelByType(CategoryCar subType, CarsKinds type)
     {
         return SelectItem((int)subType, (int)type);
     }

@@ -87,7 +87,7 @@ public sealed class ControllerShopClothes : ControllerShop<ShopClothCategory, Sh
         ControllerGoToBuilding.I.RegistryController(ObjectType.CLOTHES_SHOP, this);
     }
 
-    public ShopCloth SelectModelWeaponByType(ClothesSubTypes subType, ClothKinds type)
+    public ShopCloth SelectModelByType(ClothesSubTypes subType, ClothKinds type)
     {
         return SelectItem((int)subType, (int)type);
     }

@@ -88,7 +88,7 @@ public sealed class ControllerShopWeapons : ControllerShop<ShopWeaponCategory, S
          ControllerGoToBuilding.I.RegistryController(ObjectType.WEAPON_SHOP, this);
     }
 
-    public ShopWeapon SelectModelWeaponByType(WeaponsSubTypes subType, WeaponsKinds type)
+    public ShopWeapon SelectModelByType(WeaponsSubTypes subType, WeaponsKinds type)
     {
         return SelectItem((int)subType, (int)type);
     }

@@ -328,7 +328,7 @@ public class UIShopAndHousePanel : PanelElementUI
 
     public WindowItems Items;
     public WindowCategories Categories;
-    private ISelectionCategoryItems cntr;
+    private ISelectionCategoryItems selector;
 
     private int indexCategory, indexItem;
     private int countCategories, countItems;
@@ -353,7 +353,7 @@ public class UIShopAndHousePanel : PanelElementUI
     public class ViewModel
     {
         public RawImage Img;
-        private RenderTexture rendTn;
+        private RenderTexture renderTexture;
         private GameObject lastGO;
         public int SizeRT = 256;
 
@@ -361,15 +361,15 @@ public class UIShopAndHousePanel : PanelElementUI
 
         public void Init()
         {
-            if (rendTn == null)
+            if (renderTexture == null)
             {
-                rendTn = new RenderTexture(SizeRT, SizeRT, 24, RenderTextureFormat.Default,
+                renderTexture = new RenderTexture(SizeRT, SizeRT, 24, RenderTextureFormat.Default,
                     RenderTextureReadWrite.Default);
 
-                Img.texture = rendTn;
+                Img.texture = renderTexture;
             }
 
-            ItemViewCamera.I.SetRenderTexture(rendTn);
+            ItemViewCamera.I.SetRenderTexture(renderTexture);
         }
 
         public void Set(Model item)
@@ -414,7 +414,7 @@ public class UIShopAndHousePanel : PanelElementUI
     {
         ModelView.Clear();
         Active(true);
-        cntr = control;
+        selector = control;
         SetData();
     }
 
@@ -423,7 +423,7 @@ public class UIShopAndHousePanel : PanelElementUI
         countCategories = countItems = 0;
 
         ModelView.Init();
-        CategoriesData.Categories = cntr.GetCategories();
+        CategoriesData.Categories = selector.GetCategories();
         countCategories = CategoriesData.Categories.Length;
 
         Categories.Set(CategoriesData);
