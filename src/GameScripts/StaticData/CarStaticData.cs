@@ -32,23 +32,23 @@ public class CarStatsData : TemplateData<CarStatsInfo>
 	{
 		Init(id, maxStats, items);
 	}
-	public override Stats[] ViewStats(CarStatsInfo typeWI)
+	public override Stats[] ViewStats(CarStatsInfo info)
 	{
 		Stats[] result = new Stats[3];
 		result[0] = new Stats()
 			{
 				Name = StatsName[0],
-				Value = (MaxStats.MaxHealth <= 0f) ? 0f : (typeWI.MaxHealth / MaxStats.MaxHealth)
+				Value = (MaxStats.MaxHealth <= 0f) ? 0f : (info.MaxHealth / MaxStats.MaxHealth)
 			};
 		result[1] = new Stats()
 			{
 				Name = StatsName[1],
-				Value = (MaxStats.MaxSpeed <= 0f) ? 0f : (typeWI.MaxSpeed / MaxStats.MaxSpeed)
+				Value = (MaxStats.MaxSpeed <= 0f) ? 0f : (info.MaxSpeed / MaxStats.MaxSpeed)
 			};
 		result[2] = new Stats()
 			{
 				Name = StatsName[2],
-				Value = (MaxStats.MaxControl <= 0f) ? 0f : (typeWI.MaxControl / MaxStats.MaxControl)
+				Value = (MaxStats.MaxControl <= 0f) ? 0f : (info.MaxControl / MaxStats.MaxControl)
 			};
 		return result;
 	}

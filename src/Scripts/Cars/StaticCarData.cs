@@ -79,7 +79,7 @@ public class StaticCarData
 			if (string.IsNullOrWhiteSpace(colorsHeads[i]))
 				continue;
 			var nameData = colorsHeads[i].Split('=');
-			var namesCaDataStr = nameData[0].Split(',');
+			var carIDs = nameData[0].Split(',');
 			var colors = nameData[1].Split(',');
 			var cnt = colors.Length;
 			var packColors = new Color32[cnt];
@@ -90,11 +90,11 @@ public class StaticCarData
 				packColors[j] = new Color32(System.Convert.ToByte(rgb[0]), System.Convert.ToByte(rgb[1]), System.Convert.ToByte(rgb[2]), 255);
 			}
 
-			for (int j = namesCaDataStr.Length - 1; j >= 0; j--)
+			for (int j = carIDs.Length - 1; j >= 0; j--)
 			{
-				var fCarInfo = Cars[System.Convert.ToInt32(namesCaDataStr[j])];
-				fCarInfo.Colors = packColors;
-				fCarInfo.CountColors = cnt;
+				var carInfo = Cars[System.Convert.ToInt32(carIDs[j])];
+				carInfo.Colors = packColors;
+				carInfo.CountColors = cnt;
 			}
 		}
 	}

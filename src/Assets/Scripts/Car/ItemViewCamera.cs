@@ -40,9 +40,9 @@ public class ItemViewCamera : MonoBehaviour
 
 	}
 
-	public void SetRenderTexture(int w,int h)
+	public void SetRenderTexture(int width,int height)
 	{
-		renderTexture = new RenderTexture(w, h, 24, RenderTextureFormat.Default,
+		renderTexture = new RenderTexture(width, height, 24, RenderTextureFormat.Default,
 			RenderTextureReadWrite.Default);
 		Cam.targetTexture = renderTexture;
 

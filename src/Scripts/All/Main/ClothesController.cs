@@ -24,22 +24,22 @@ public class ClothesController : MonoBehaviour {
 
 	public bool GetClothDressStatus(ClothKinds kind)
 	{
-		int Kind;
-		if (! StaticData.PD.ClothesOnHero.TryGetValue((int)GetSlotType(kind), out Kind)) {
-			Kind = -1;
+		int dressedKind;
+		if (! StaticData.PD.ClothesOnHero.TryGetValue((int)GetSlotType(kind), out dressedKind)) {
+			dressedKind = -1;
 		}
 
-		return Kind == (int)kind;
+		return dressedKind == (int)kind;
 	}
 
 	public bool GetClothStatus(ClothKinds kind)
 	{
-		int isHave;
-		if (! StaticData.PD.Clothes.TryGetValue((int)kind, out isHave)) {
-			isHave = -1;
+		int owned;
+		if (! StaticData.PD.Clothes.TryGetValue((int)kind, out owned)) {
+			owned = -1;
 		}
 		
-		return isHave == 1;
+		return owned == 1;
 	}
 
 	public void AddClothesInWardrobe(ClothKinds kind)

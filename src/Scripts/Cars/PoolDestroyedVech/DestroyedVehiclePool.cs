@@ -34,11 +34,11 @@ public class DestroyedVehiclePool : MonoBehaviour {
 				item.lifeTimer += TimeManager.TimeDeltaTime;
 
 				if (item.isActive) {
-					var trPoss = item.thisTrans.position;
+					var wreckPosition = item.thisTrans.position;
 					if (item.lifeTimer > timeToHideWrecks || 
-						((trPoss.x - playPos.x) * (trPoss.x - playPos.x) +
-						(trPoss.y - playPos.y) * (trPoss.y - playPos.y) +
-						(trPoss.z - playPos.z) * (trPoss.z - playPos.z)) > sqrDistOff) {
+						((wreckPosition.x - playPos.x) * (wreckPosition.x - playPos.x) +
+						(wreckPosition.y - playPos.y) * (wreckPosition.y - playPos.y) +
+						(wreckPosition.z - playPos.z) * (wreckPosition.z - playPos.z)) > sqrDistOff) {
 						item.hull.SetActive(false);
 						item.isActive = false;
 						continue;
@@ -81,16 +81,16 @@ public class DestroyedVehiclePool : MonoBehaviour {
 		WreckedCar wreckCar = null;
 		List<WreckedCar> allData = CarPools[type];
 
-		bool wreckIsEnd = false;
+		bool foundFree = false;
 		for (int j = allData.Count-1; j >= 0; j--) {
 			if (!allData[j].isActive) {
 				wreckCar = allData[j];
-				wreckIsEnd = true;
+				foundFree = true;
 				break;
 			}
 		}
 
-		if (!wreckIsEnd)
+		if (!foundFree)
 		{
 			wreckCar = new WreckedCar();
 			wreckCar.hull = Instantiate(StaticCarData.GetPrefabWreckedCar(type));
@@ -106,12 +106,12 @@ public class DestroyedVehiclePool : MonoBehaviour {
 
 		wreckCar.thisTrans.position = posTransform.position;
 		wreckCar.thisTrans.rotation = posTransform.rotation;
-		var componMF = wreckCar.hull.GetComponentInChildren<MeshFilter>();
-		componMF.mesh = meshFilter.mesh;
+		var wreckMeshFilter = wreckCar.hull.GetComponentInChildren<MeshFilter>();
+		wreckMeshFilter.mesh = meshFilter.mesh;
 
 		if (StaticCarData.CheckColorCarByID(type) > 0)
 		{
-			componMF.GetComponent<MeshRenderer>().material.color = meshFilter.GetComponent<MeshRenderer>().material.color;
+			wreckMeshFilter.GetComponent<MeshRenderer>().material.color = meshFilter.GetComponent<MeshRenderer>().material.color;
 		}
 
 		wreckCar.hull.GetComponent<Rigidbody>().velocity = velocity;

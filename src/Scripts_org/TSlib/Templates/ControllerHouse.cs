@@ -246,19 +246,19 @@ public abstract class ControllerHouseElement<T, T2> : ControllerSelection<T, T2>
 		
 		for(int c = cl - 1; c >= 0 ; c--)
 		{
-			T cCount = categories[c];
+			T category = categories[c];
 			
 			DataCategory cat = cs[c] = new DataCategory();
-			cat.Name = cCount.Name;
-			cat.ID = cCount.ID;
+			cat.Name = category.Name;
+			cat.ID = category.ID;
 			cat.Available = true;
 			
-			int mc = cCount.Models.Count;
+			int mc = category.Models.Count;
 			cat.Types = new int[mc];
 			
 			for( int m = mc - 1; m >= 0; m-- )
 			{
-				cat.Types[m] = cCount.Models[m].ID;
+				cat.Types[m] = category.Models[m].ID;
 			}
 		}
 		
@@ -356,11 +356,11 @@ public sealed class ControllerHouseClothes : ControllerHouseElement<HouseClothCa
 	private void CheckSlots()
 	{
 		categories = new List<HouseClothCategory>(3);
-		int slot;
-		foreach(var pair in StaticData.PD.Clothes.Keys)
+		int owned;
+		foreach(var kind in StaticData.PD.Clothes.Keys)
 		{
-			slot = StaticData.PD.Clothes[pair];
-			if(slot > -1) AddItem((ClothKinds)pair);
+			owned = StaticData.PD.Clothes[kind];
+			if(owned > -1) AddItem((ClothKinds)kind);
 		}
 		CheckAvailable();
 	}

@@ -18,9 +18,9 @@ public class PayAndSpray : MonoBehaviour
         TZ = GetComponent<TriggerZone>();
         TZ.EnterSender += StartCheckRepaint;
         TZ.Exit += ExitFromPaintSpray;
-        Transform T = transform;
-        pos = T.position;
-        qua = T.rotation;
+        Transform place = transform;
+        pos = place.position;
+        qua = place.rotation;
         if (repaintSound == null)
         {
             repaintSound = Resources.Load("Audio/RepaintCar") as AudioClip;

@@ -82,10 +82,10 @@ public class CarLifeControl : VehicleLife
         }
     }
 
-    public void SetDamage(float v)
+    public void SetDamage(float damage)
     {
         if (Immortal || IsExplode) return;
-        lifes = Mathf.Clamp(lifes - v, 0.0f, MaxLifes);
+        lifes = Mathf.Clamp(lifes - damage, 0.0f, MaxLifes);
         if (lifes <= 0.0f)
         {
             Explode();
@@ -93,7 +93,7 @@ public class CarLifeControl : VehicleLife
         else
         {
             if (GlobalCarTakeDamage != null)
-                GlobalCarTakeDamage(v);
+                GlobalCarTakeDamage(damage);
             if (lifes <= burnHP)
             {
                 if (!fire)

@@ -111,7 +111,7 @@ public class GarageDoor : MonoBehaviour
         value.x -= a.x;
         value.y -= a.y;
         value.z -= a.z;
-        float num = b.x * b.x + b.y * b.y + b.z * b.z;
-        return (num != 0) ? (value.x * b.x + value.y * b.y + value.z * b.z) / num : 0F;
+        float sqrLength = b.x * b.x + b.y * b.y + b.z * b.z;
+        return (sqrLength != 0) ? (value.x * b.x + value.y * b.y + value.z * b.z) / sqrLength : 0F;
     }
 }

@@ -102,8 +102,8 @@ public class GarageController : MonoBehaviour
         if (vehicle == null)
             return StatusPackInGarage.Error;
 
-        int countSavedVechs = saveElement.SaveInfo.Count;
-        if (saveElement.CountSlots == countSavedVechs)
+        int savedCount = saveElement.SaveInfo.Count;
+        if (saveElement.CountSlots == savedCount)
             return StatusPackInGarage.Full;
 
         saveElement.Add((CategoryVehicle)vehicle.ID.Type, vehicle.ID.Name, vehicle.ID.ID, nextSlotID, vehicle.DetailsVehicle.ModelMaterial.color);
@@ -160,11 +160,11 @@ public class GarageController : MonoBehaviour
         }
     }
 
-    private void SeatInVehicle(VehicleInfo obj)
+    private void SeatInVehicle(VehicleInfo vehicle)
     {
-        switch ((CategoryVehicle)obj.ID.Type)
+        switch ((CategoryVehicle)vehicle.ID.Type)
         {
-            case CategoryVehicle.CAR: PlCtrl.I.CarControl.ForceSeatInVehicle(obj.GO.GetComponent<AboutCar>()); break;
+            case CategoryVehicle.CAR: PlCtrl.I.CarControl.ForceSeatInVehicle(vehicle.GO.GetComponent<AboutCar>()); break;
             default: break;
         }
     }
@@ -180,9 +180,9 @@ public class GarageController : MonoBehaviour
     #endregion
 
     #region Create GameObject:
-    public GameObject CreateModelVehicleFromGarage(int Slot)
+    public GameObject CreateModelVehicleFromGarage(int slot)
     {
-        SaveVehicleInfo info = saveElement.GetBySlotID(Slot);
+        SaveVehicleInfo info = saveElement.GetBySlotID(slot);
         if (info == null)
             return null;
 

@@ -596,18 +596,18 @@ public class UIShopAndHousePanel : PanelElementUI
         Button _button = freeMoneyPanelBtn.GetComponent<Button>();
         _button.transition = Selectable.Transition.ColorTint;
         freeMoneyPanelBtn.AddComponent<Image>();
-        Image _fmPB_Img = freeMoneyPanelBtn.GetComponent<Image>();
-        _fmPB_Img.sprite = Resources.Load<Sprite>("UISprite");
-        _fmPB_Img.type = Image.Type.Sliced;
-        _fmPB_Img.color = Color.red;
+        Image buttonImage = freeMoneyPanelBtn.GetComponent<Image>();
+        buttonImage.sprite = Resources.Load<Sprite>("UISprite");
+        buttonImage.type = Image.Type.Sliced;
+        buttonImage.color = Color.red;
         freeMoneyPanelBtn.GetComponent<RectTransform>().sizeDelta = new Vector2(350, 120);
-        GameObject tmpbtnTextGO = new GameObject("Text")
+        GameObject textObject = new GameObject("Text")
         {
             transform = {parent = freeMoneyPanelBtn.transform}
         };
-        tmpbtnTextGO.AddComponent<Text>();
+        textObject.AddComponent<Text>();
         
-        Text btnText = tmpbtnTextGO.GetComponent<Text>();
+        Text btnText = textObject.GetComponent<Text>();
         btnText.font = Resources.GetBuiltinResource<Font>("Arial.ttf");
         btnText.color = Color.white;
         btnText.text = "免费获取300金钱";
@@ -615,7 +615,7 @@ public class UIShopAndHousePanel : PanelElementUI
         btnText.horizontalOverflow = HorizontalWrapMode.Overflow;
         btnText.alignment = TextAnchor.MiddleCenter;
         freeMoneyPanelBtn.transform.position = new Vector3(Screen.width - 250, ShopHead.HeadLinePanel.transform.position.y, ShopHead.HeadLinePanel.transform.position.z);
-        _button.targetGraphic = _fmPB_Img;
+        _button.targetGraphic = buttonImage;
         _button.onClick.AddListener(FreeMoneyButtonDown);
     }
 
