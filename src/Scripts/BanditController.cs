@@ -52,7 +52,7 @@ public class BandContrl : MonoBehaviour
 
 	private int BanditsNumberByFPS()
 	{
-		return (int)((float)MAX_BANDITS_NUMBER * ((TimeManager.FPS <= 60) ? ((TimeManager.FPS > 30) ? 0.7f : 0.5f) : 1.0f)); 
+		return (int)(MAX_BANDITS_NUMBER * ((TimeManager.FPS <= 60) ? ((TimeManager.FPS > 30) ? 0.7f : 0.5f) : 1.0f)); 
 	}
 
     void GeneratedRandomBands(int nums) { GenerateBands(generatedNumber: nums, createGhetto: false, pointNumber: 0); }

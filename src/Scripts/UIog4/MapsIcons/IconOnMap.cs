@@ -48,7 +48,7 @@ public class IconOnMap
 
     public void Init(Sprite sprite)
     {
-        thisGO = (GameObject)UnityEngine.Object.Instantiate(PrefabsData.Get("IconMiniMap"));
+        thisGO = UnityEngine.Object.Instantiate(PrefabsData.Get("IconMiniMap"));
         Icon = thisGO.GetComponent<RectTransform>();
 
         Icon.GetComponent<Image>().sprite = sprite;

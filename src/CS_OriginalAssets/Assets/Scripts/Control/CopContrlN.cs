@@ -165,7 +165,7 @@ public class CopContrlN : MonoBehaviour
 			yield return before;
             if (MTLCtrlN.I.points.Count > 0)
             {
-                policemanObject = (GameObject)Instantiate(PolicePrefabs[Random.Range(0, PolicePrefabs.Length)],
+                policemanObject = Instantiate(PolicePrefabs[Random.Range(0, PolicePrefabs.Length)],
                     MTLCtrlN.I.points[Random.Range(0, MTLCtrlN.I.points.Count)].position, Quaternion.identity) as GameObject;
                 policemanObject.name += policemanObject.GetInstanceID();
                 policeComponent = policemanObject.GetComponent<CopNPC>();
@@ -300,7 +300,7 @@ public class CopContrlN : MonoBehaviour
                         }
                         else
                         {
-                            policemanObject = (GameObject)Instantiate(PolicePrefabs[Random.Range(0, 100) % PolicePrefabs.Length],
+                            policemanObject = Instantiate(PolicePrefabs[Random.Range(0, 100) % PolicePrefabs.Length],
                                 point.position, Quaternion.identity) as GameObject;
 
                             if (policemanObject != null)
@@ -339,7 +339,7 @@ public class CopContrlN : MonoBehaviour
         }
         else
         {
-            policemanObject = (GameObject)Instantiate(PolicePrefabs[Random.Range(0, 100) % PolicePrefabs.Length],
+            policemanObject = Instantiate(PolicePrefabs[Random.Range(0, 100) % PolicePrefabs.Length],
                 point.position, Quaternion.identity) as GameObject;
 
             if (policemanObject != null)
