@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Part E, city life: traffic, police and stars, pedestrians, gangs, AI movement, death, culling.
+// City life: traffic, police and stars, pedestrians, gangs, AI movement, death, culling.
 public class CityLifeTests
 {
     static Transform Player { get { return CurrentPlayer.Info.TF; } }
