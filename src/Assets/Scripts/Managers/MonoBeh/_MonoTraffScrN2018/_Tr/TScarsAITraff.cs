@@ -452,7 +452,7 @@ public class TScarsAITraff : MonoBehaviour
 		{
 			num = 1f;
 		}
-		LookAheadDistance = 2f + carSpeed * 0.33f * num;
+		LookAheadDistance = LOOKAHEAD_CONST + carSpeed * LOOKAHEAD_FACTOR * num;
 		Vector3 point = NavigateToWaypoints.waypoints[NavigateToWaypoints.currentWaypoint].point;
 		Vector3 point2 = NavigateToWaypoints.waypoints[NavigateToWaypoints.previousWaypointSteer].point;
 		float num2 = (float)Math.Sqrt((point.x - point2.x) * (point.x - point2.x) + (point.y - point2.y) * (point.y - point2.y) + (point.z - point2.z) * (point.z - point2.z));
@@ -480,7 +480,7 @@ public class TScarsAITraff : MonoBehaviour
 		{
 			num = 1f;
 		}
-		LookAheadDistance = 2f + carSpeed * 0.33f * num;
+		LookAheadDistance = LOOKAHEAD_CONST + carSpeed * LOOKAHEAD_FACTOR * num;
 		Vector3 vector = NavigateToWaypoints.waypoints[NavigateToWaypoints.currentWaypoint].point;
 		Vector3 position = myTransform.position;
 		vector.x -= position.x;
@@ -515,7 +515,7 @@ public class TScarsAITraff : MonoBehaviour
 		{
 			num = 1f;
 		}
-		LookAheadDistance = 2f + carSpeed * 0.33f * num;
+		LookAheadDistance = LOOKAHEAD_CONST + carSpeed * LOOKAHEAD_FACTOR * num;
 		Vector3 vector = NavigateToWaypoints.waypoints[NavigateToWaypoints.currentWaypoint].point;
 		Vector3 position = myTransform.position;
 		vector.x -= position.x;
@@ -549,7 +549,7 @@ public class TScarsAITraff : MonoBehaviour
 		{
 			num = 1f;
 		}
-		LookAheadDistance = 2f + carSpeed * 0.33f * num;
+		LookAheadDistance = LOOKAHEAD_CONST + carSpeed * LOOKAHEAD_FACTOR * num;
 		Vector3 forward = myTransform.forward;
 		Vector3 point = NavigateToWaypoints.waypoints[NavigateToWaypoints.currentWaypoint].point;
 		Vector3 position = myTransform.position;
@@ -585,7 +585,7 @@ public class TScarsAITraff : MonoBehaviour
 		{
 			num = 1f;
 		}
-		LookAheadDistance = 2f + carSpeed * 0.33f * num;
+		LookAheadDistance = LOOKAHEAD_CONST + carSpeed * LOOKAHEAD_FACTOR * num;
 		TSPoints tSPoints = NavigateToWaypoints.waypoints[NavigateToWaypoints.currentWaypoint];
 		TSPoints tSPoints2 = NavigateToWaypoints.waypoints[NavigateToWaypoints.previousWaypointSteer];
 		Vector3 result = default(Vector3);
