@@ -317,7 +317,6 @@ public class NpcCtrlN : WlkrMainCtrl {
         animator.SetFloat("Fear", 0.0f);
         animator.SetFloat("Idle", 0.0f);
         StopFighting();
-        return;
     }
 
     private void SetNextStep() {

@@ -264,7 +264,6 @@ public sealed class CarDetails : VehicleDetails
         }
 
         pos = Origin + dirLeavePass * Mathf.Pow(-1, door + 3);
-        ok = true;
-        return ok;
+        return true;
     }
 }

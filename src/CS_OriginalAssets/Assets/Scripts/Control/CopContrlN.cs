@@ -363,10 +363,8 @@ public class CopContrlN : MonoBehaviour
 
     CopNPC FindWalkerPoliceman()
     {
-        CopNPC cnpc;
-        foreach(CopNPC cn in livedPolicemans)
+        foreach(CopNPC cnpc in livedPolicemans)
         {
-            cnpc = cn;
             if (cnpc.behaviorType != PolicemanState.Attack)
             {
 				if ((cnpc.selfTrans.position - playerTransform.position).sqrMagnitude >= 5000f && cnpc.GetComponentInParent<CarCtrlStyleTGA>() == null)
@@ -385,10 +383,8 @@ public class CopContrlN : MonoBehaviour
             crimeTime = 0;
             if (livedPolicemans.Count > 0)
             {
-                CopNPC cop;
-                foreach (CopNPC cn in livedPolicemans)
+                foreach (CopNPC cop in livedPolicemans)
                 {
-                    cop = cn;
                     if (cop != null)
                     {
                         if (!cop.isActiveAndEnabled)
@@ -399,10 +395,8 @@ public class CopContrlN : MonoBehaviour
             }
             if (pull.Count > 0)
             {
-                CopNPC cop;
-                foreach (CopNPC cn in pull)
+                foreach (CopNPC cop in pull)
                 {
-                    cop = cn;
                     if (cop != null)
                     {
                         if (!cop.isActiveAndEnabled)

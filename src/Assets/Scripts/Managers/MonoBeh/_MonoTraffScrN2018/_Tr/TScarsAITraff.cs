@@ -408,12 +408,11 @@ public class TScarsAITraff : MonoBehaviour
 			TSBrakeSpeeds tSBrakeSpeeds = default(TSBrakeSpeeds);
 			tSBrakeSpeeds.point = currenPoint;
 			tSBrakeSpeeds.distance = position.x * position.x + position.y * position.y + position.z * position.z;
-			TSBrakeSpeeds item = tSBrakeSpeeds;
-			if (item.distance < sqrMaxLockaheadDistance && maxSpeedLimit > carSpeed)
+			if (tSBrakeSpeeds.distance < sqrMaxLockaheadDistance && maxSpeedLimit > carSpeed)
 			{
 				returningValue += 1f;
 			}
-			brakeSpeeds.Add(item);
+			brakeSpeeds.Add(tSBrakeSpeeds);
 		}
 	}
 
@@ -1044,18 +1043,15 @@ public class TScarsAITraff : MonoBehaviour
 	private bool TryToReservePoint(ref bool stillMine)
 	{
 		TsNavN.TSReservedPoints item = default(TsNavN.TSReservedPoints);
-		TsNavN.TSReservedPoints tSReservedPoints = item;
-		tSReservedPoints.connector = null;
-		tSReservedPoints.point = currenPoint;
-		item = tSReservedPoints;
+		item.connector = null;
+		item.point = currenPoint;
 		if ((currenPoint.reservationID == 0 || currenPoint.reservationID == NavigateToWaypoints.myID) && stillMine)
 		{
 			currenPoint.reservationID = NavigateToWaypoints.myID;
 			currenPoint.carwhoReserved = this;
 			if (currentConnector != null)
 			{
-				bool flag = true;
-				if (!reservedConnector && flag)
+				if (!reservedConnector)
 				{
 					reservedConnector = NavigateToWaypoints.ReserveNearConnectorPoints(ref currentConnector, lane);
 				}
@@ -1171,10 +1167,9 @@ public class TScarsAITraff : MonoBehaviour
 			if (!finalStop)
 			{
 				finalStop = true;
-				Action onFinishedPath = this.OnFinishedPath;
-				if (onFinishedPath != null)
+				if (this.OnFinishedPath != null)
 				{
-					onFinishedPath();
+					this.OnFinishedPath();
 				}
 			}
 		}
@@ -1287,14 +1282,12 @@ public class TScarsAITraff : MonoBehaviour
 		newInputSteer = 0f;
 		raycasting = false;
 		float[] array = ((!carController.reverseGear) ? angles : angles2);
-		float num2 = num;
-		float num3 = num;
-		float num4 = 1f / num2;
+		float num4 = 1f / num;
 		Vector3 up = myTransform.up;
 		RaycastHit hitInfo;
 		for (int num5 = array.Length - 1; num5 >= 0; num5--)
 		{
-			if (Physics.Raycast(localPosition, Quaternion.AngleAxis(array[num5], up) * forward, out hitInfo, (num5 <= 3) ? num2 : num3, obstacleLayers, QueryTriggerInteraction.Ignore) && !(hitInfo.transform.root == base.transform) && !(hitInfo.collider.transform == CurrentPlayer.CurrentObjectPlayerControl))
+			if (Physics.Raycast(localPosition, Quaternion.AngleAxis(array[num5], up) * forward, out hitInfo, num, obstacleLayers, QueryTriggerInteraction.Ignore) && !(hitInfo.transform.root == base.transform) && !(hitInfo.collider.transform == CurrentPlayer.CurrentObjectPlayerControl))
 			{
 				newInputSteer += lerp_Steer[num5] * (1f - hitInfo.distance * num4);
 				raycasting = true;
