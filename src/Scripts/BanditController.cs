@@ -69,7 +69,7 @@ public class BandContrl : MonoBehaviour
             BandCtrlScrN bs_script = bandit.GetComponent<BandCtrlScrN>();
             bs_script.isWalker = true;
             bs_script.Controller = this;
-            bool ifCommon = (Random.Range(0, 100) % 2) == 1 ? true : false;
+            bool ifCommon = (Random.Range(0, 100) % 2) == 1;
 			bs_script.SetParametersForBandit(banditHealth: ifCommon ? Random.Range(30, 46) : Random.Range(40, 61), banditRunSpeed: 0.5f, banditWalkSpeed: 0.3f, banditVisibilityRadius: Random.Range(15f, 20f),
 				banditDamage: 1, banditAggressive: ifCommon ? Random.Range(2, 5) : Random.Range(4, 11), chanceHaveGun: 100);
             livedBandits.Add(bs_script);

@@ -662,7 +662,7 @@ public class CopNPC : WlkrMainCtrl
             damager.FightOn(false);
         attackType = type;
         if (Gun)
-            Gun.gameObject.SetActive((type == 2) ? true : false);
+            Gun.gameObject.SetActive(type == 2);
         if (m_Animator != null && gameObject.activeSelf)
         {
             AI.Character.MoveControl.Attake(attackType);

@@ -85,7 +85,7 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour
     {
         get
         {
-            return Agent != null && State == AIStateControl.ReachedTarget ? true : false;
+            return Agent != null && State == AIStateControl.ReachedTarget;
         }
     }
 
@@ -139,7 +139,7 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour
     private void SetDefault()
     {
         Agent.updateRotation = false;      // Сразу необходимо отключить процессинга для поворота
-        Agent.updatePosition = (AITypeControl == TypeAITransformControl.PositionControl) ? true : false; // Установка для агента режима управления само позиции
+        Agent.updatePosition = AITypeControl == TypeAITransformControl.PositionControl; // Установка для агента режима управления само позиции
 
         SetStoppingDistance(StoppingDistance);               // Остановочная дистанция
 
