@@ -41,7 +41,7 @@ namespace SOLTAZO
             if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
             {
                 Timer.text = SOLTAZOTimeController.TimeToString(info.CurrentTimer);
-                ProgressTimer.value = (float)info.CurrentTimer.Ticks / (float)info.TargetTimer.Ticks;
+                ProgressTimer.value = info.CurrentTimer.Ticks / (float)info.TargetTimer.Ticks;
             }
         }
 

@@ -60,7 +60,7 @@ namespace SOLTAZO
                         };
                     }
 
-                    Info.Progress = (float)info.CurrentCount / (float)info.TargetCount;
+                    Info.Progress = info.CurrentCount / (float)info.TargetCount;
                     Info.Timed = info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed;
 
                     if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)

@@ -21,7 +21,7 @@ namespace SOLTAZO
                 case 1:
                     pred = (arg) =>
                         arg.Killer != null && !arg.Victim.CompareTag("Player")
-                        && PlCtrl.I.CarControl.IsPlayerCar((VehicleInfo)arg.Killer.GetComponent<AboutCar>()) && arg.Killer.CompareTag("Player")
+                        && PlCtrl.I.CarControl.IsPlayerCar(arg.Killer.GetComponent<AboutCar>()) && arg.Killer.CompareTag("Player")
                         ;
                     break;
             }
@@ -89,7 +89,7 @@ namespace SOLTAZO
 
             newInfo.TargetCount = UnityEngine.Random.Range(2, 5) * 5;
 
-            float koffDif = 1.0f + ((float)newInfo.Difficulty / 10.0f);
+            float koffDif = 1.0f + (newInfo.Difficulty / 10.0f);
 
             newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * newInfo.TargetCount * koffDif * koffDif));
 
@@ -122,7 +122,7 @@ namespace SOLTAZO
 
             newInfo.TargetCount = UnityEngine.Random.Range(20, 51);
 
-            float koffDif = 1.0f + ((float)newInfo.Difficulty / 10.0f);
+            float koffDif = 1.0f + (newInfo.Difficulty / 10.0f);
 
             newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * newInfo.TargetCount * koffDif * koffDif));
 
@@ -155,7 +155,7 @@ namespace SOLTAZO
 
             newInfo.TargetCount = 1;
 
-            float koffDif = 1.0f + ((float)newInfo.Difficulty / 10.0f);
+            float koffDif = 1.0f + (newInfo.Difficulty / 10.0f);
 
             int Targets = UnityEngine.Random.Range(6, 9) * 5;
 
@@ -222,7 +222,7 @@ namespace SOLTAZO
             newInfo.Difficulty = UnityEngine.Random.Range(0, 11);
             newInfo.TargetCount = 1;
 
-            float koffDif = 1.0f + ((float)newInfo.Difficulty / 10.0f);
+            float koffDif = 1.0f + (newInfo.Difficulty / 10.0f);
             int Checkpoints = UnityEngine.Random.Range(1, 2) * 4;
 
             newInfo.Reward.Add("money", Mathf.CeilToInt(50.0f * Checkpoints * koffDif * koffDif));
@@ -255,7 +255,7 @@ namespace SOLTAZO
 
             newInfo.TargetCount = UnityEngine.Random.Range(900, 1400);
 
-            float koffDif = 1.0f + ((float)newInfo.Difficulty / 10.0f);
+            float koffDif = 1.0f + (newInfo.Difficulty / 10.0f);
 
             newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * newInfo.TargetCount * koffDif * koffDif) / 82);
 

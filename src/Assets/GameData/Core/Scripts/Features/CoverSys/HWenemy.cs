@@ -230,7 +230,7 @@ public class HWenemy : MonoBehaviour
 	//marker
 	void CreateMarker()
 	{
-		selfTargetMarker = (GameObject)Instantiate(PrefabsData.Get("TargetMarkerNew"));
+		selfTargetMarker = Instantiate(PrefabsData.Get("TargetMarkerNew"));
 		selfTargetMarker.transform.SetParent(targeterPanel.transform);
 		selfTargetMarker.transform.localScale = Vector3.one;
 		TFtarg = selfTargetMarker.GetComponent<TargReworkN>();
