@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Part F: side missions. QuestGiver_0..5 give: kill, run over, steal a car, survival, courier, rampage.
+// Side missions. QuestGiver_0..5 give: kill, run over, steal a car, survival, courier, rampage.
 public class SideMissionsTests
 {
     static void City()
@@ -221,7 +221,7 @@ public class SideMissionsTests
         EngineHost.Run(6f, 0.5f);
         Assert.True(Completed);
         Assert.Equal(money + reward, PlCtrl.I.ControlMoney.Money);
-        Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace.Contains("SOLTAZO")); // traffic crashes are not this part's
+        Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace.Contains("SOLTAZO")); // traffic crashes are not the missions'
     }
 
     [Theory]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Part G, the rest: the ambush cutscene and the cover fight of the tutorial's level 2, and the hallway
+// The ambush cutscene and the cover fight of the tutorial's level 2, and the hallway
 // hero's shooting state (mission 2's cutscenes and hallway fight: StoryTests).
 public class StoryCoverTests
 {
@@ -86,7 +86,7 @@ public class StoryCoverTests
         Assert.True(hints.Hints.Length > 0 && hints.Hints.All(h => h.activeSelf)); // the lesson's hints show
         Assert.False(MobileJoystick.I.gameObject.activeInHierarchy);
         Assert.True(Until(() => Vector3.Distance(Hero, fight.combatLines[0].linePoints[1].transform.position) < 1f, 10f));
-        Assert.Equal(1, fight.GetCoverIndex()); // the starting point it runs to (was 0)
+        Assert.Equal(1, fight.GetCoverIndex()); // the starting point it runs to
         Until(() => false, 1f);
         EnStrangerScr[] thugs = fight.combatLines.SelectMany(l => l.lineEnemies).ToArray();
         Assert.True(Until(() => thugs[0].GetComponent<Animator>().GetBool("fire"), 6f)); // they pop out
@@ -116,7 +116,7 @@ public class StoryCoverTests
         EngineHost.Step();
         hero.StartShooting();
         Assert.True(CurrentPlayer.Info.Anim.GetBool(AnimatorHashes.b_Fire));
-        hero.StartReload(); // was: never shooting, so the fire went on
+        hero.StartReload(); // reloading ends the shooting
         Assert.False(CurrentPlayer.Info.Anim.GetBool(AnimatorHashes.b_Fire));
     }
 }

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Part H: the tutorial level (scene 3) played through with the device's input, and the
+// The tutorial level (scene 3) played through with the device's input, and the
 // building-panel tutorial at the home door of the city.
 public class TutorialTests
 {
