@@ -317,8 +317,7 @@ public class CoverSysScr : MonoBehaviour
         if (combatStarted)
         {
             Ray ray = TPCam.ScreenPointToRay(pointerPos);
-            RaycastHit closestHit;
-            closestHit = new RaycastHit();
+            RaycastHit closestHit = new RaycastHit();
             RaycastHit[] allHits = Physics.RaycastAll(ray, 1000);
             for (int i = 0; i < allHits.Length; i++)
             {

@@ -92,12 +92,12 @@ public class PickingCrane : MonoBehaviour {
 			if (!(Mathf.Abs (Mathf.DeltaAngle (startAngle, currAngle)) < 0.01f && Mathf.Abs (currPos - upPos) < 0.01f)) {
 
 				if (GetArrowDeviation () >= 180 && GetArrowDeviation () <= 359.5f) {
-					Move (Mathf.Max (2 * 1, currPos - upPos), Mathf.Min (0.2f, GetArrowDeviation ()));
+					Move (Mathf.Max (2, currPos - upPos), Mathf.Min (0.2f, GetArrowDeviation ()));
 				} else if (GetArrowDeviation () < 180 && GetArrowDeviation () >= 0.5f) {
-					Move (Mathf.Max (2 * 1, currPos - upPos), Mathf.Max (-0.2f, -1*GetArrowDeviation ()));
+					Move (Mathf.Max (2, currPos - upPos), Mathf.Max (-0.2f, -1*GetArrowDeviation ()));
 				} else {
 					shoulder.localRotation = Quaternion.Euler (0, startAngle, 0);
-					Move (Mathf.Max (2 * 1, currPos - upPos), 0);
+					Move (Mathf.Max (2, currPos - upPos), 0);
 				}
 
 			} else {

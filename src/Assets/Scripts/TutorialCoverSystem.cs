@@ -415,8 +415,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 	{
 		if (inCombat && ((targetTutorial && shootTutorial && moveTutorial) || !targetTutorial))
 		{
-			RaycastHit[] hits; 
-			hits = Physics.RaycastAll(TPCam.ScreenPointToRay(pointerPos), 1000f); 
+			RaycastHit[] hits = Physics.RaycastAll(TPCam.ScreenPointToRay(pointerPos), 1000f); 
 
 			float nearest = float.MaxValue;
 			TutorialEnemyDude nearHit = null;

@@ -62,7 +62,7 @@ public class QuestKosiliCtrl : MonoBehaviour
 	void CreateMISSION1()
     {
 		MissionUI.Deactive();
-        Object newMission = Instantiate(Resources.Load(Mission1));
+        Instantiate(Resources.Load(Mission1));
     }
 
     void CheckState()

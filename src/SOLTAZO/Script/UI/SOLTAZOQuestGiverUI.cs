@@ -44,7 +44,6 @@ namespace SOLTAZO
                 }
                 for (; i < RewardText.Length; i++)
                 {
-                    Text txt = RewardText[i];
                     if (RewardText[i].gameObject.activeSelf) RewardText[i].gameObject.SetActive(false);
                 }
             }

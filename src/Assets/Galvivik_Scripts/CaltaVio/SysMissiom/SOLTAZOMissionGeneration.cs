@@ -163,7 +163,7 @@ namespace SOLTAZO
 
             int Timer = Mathf.CeilToInt((10f / koffDif) * Targets);
 
-            newInfo.TargetTimer = Timed ? new TimeSpan(0, 0, Mathf.CeilToInt((10f / koffDif) * Targets)) : TimeSpan.Zero; ;
+            newInfo.TargetTimer = Timed ? new TimeSpan(0, 0, Timer) : TimeSpan.Zero;
             newInfo.CurrentTimer = newInfo.TargetTimer;
 
             if (Timed)
