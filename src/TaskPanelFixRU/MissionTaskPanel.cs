@@ -24,28 +24,23 @@ public class MissionTaskPanel : MonoBehaviour
     void SetBtnText3()
     {
         Text[] Text1 = panel.GetComponentsInChildren<Text>();
-        bool state;
         for (int i = 0; i < Text1.Length; i++)
         {
             if (Text1[i] != null)
             {
-                state = Text1[i].text.Contains("PROGRESS");
-                if (state == true)
+                if (Text1[i].text.Contains("PROGRESS"))
                 {
                     Text1[i].text = "进度";
                 }
-                state = Text1[i].text.Contains("GIFTS");
-                if (state == true)
+                if (Text1[i].text.Contains("GIFTS"))
                 {
                     Text1[i].text = "奖励";
                 }
-                state = Text1[i].text.Contains("RELOAD");
-                if (state == true)
+                if (Text1[i].text.Contains("RELOAD"))
                 {
                     Text1[i].text = "重新开始";
                 }
-                state = Text1[i].text.Contains("SKIP");
-                if (state == true)
+                if (Text1[i].text.Contains("SKIP"))
                 {
                     Text1[i].text = "跳过";
                 }
