@@ -2,17 +2,17 @@ using UnityEngine;
 
 public class AboutCar : VehicleInfo
 {
-    TScarsAITraff ai;
-    CarCtrlStyleTGA controller;
+    TSTrafficAI ai;
+    SimpleCarController controller;
     CarLifeControl lifeControl;
     CarDetails details;
-    TsNavN navigation;
+    TSNavigation navigation;
 
-    public TScarsAITraff AI { get { if (ai == null) ai = GetComponent<TScarsAITraff>(); return ai; } }
-    public CarCtrlStyleTGA Controller { get { if (controller == null) controller = GetComponent<CarCtrlStyleTGA>(); return controller; } }
+    public TSTrafficAI AI { get { if (ai == null) ai = GetComponent<TSTrafficAI>(); return ai; } }
+    public SimpleCarController Controller { get { if (controller == null) controller = GetComponent<SimpleCarController>(); return controller; } }
     public CarLifeControl LifeControl { get { if (lifeControl == null) lifeControl = GetComponent<CarLifeControl>(); return lifeControl; } }
     public CarDetails Details { get { if (details == null) details = GetComponent<CarDetails>(); return details; } }
-    public TsNavN Navigation { get { if (navigation == null) navigation = GetComponent<TsNavN>(); return navigation; } }
+    public TSNavigation Navigation { get { if (navigation == null) navigation = GetComponent<TSNavigation>(); return navigation; } }
 
     public override VehicleDetails DetailsVehicle { get { return Details; } }
     public override VehicleLife LifeControlVehicle { get { return LifeControl; } }

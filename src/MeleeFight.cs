@@ -17,7 +17,7 @@ public class MeleeFight : MonoBehaviour {
     private Animator animator;
     public Collider mainCollider;
 
-    private BandCtrlScrN bndCtrl;
+    private BanditNPC bndCtrl;
     private CopNPC copCtrl;
 
     void Awake() {
@@ -32,9 +32,9 @@ public class MeleeFight : MonoBehaviour {
             parentTransform = transform.root;
 
         dmg = GetComponentInParent<Damager>();
-        itCrime = parentTransform.GetComponent<BandCtrlScrN>() ? true : false;
+        itCrime = parentTransform.GetComponent<BanditNPC>() ? true : false;
         itPolice = parentTransform.GetComponent<CopNPC>() ? true : false;
-        bool itEnemyDefault = parentTransform.GetComponent<NpcCtrlN>() ? true : false;
+        bool itEnemyDefault = parentTransform.GetComponent<PedestrianNPC>() ? true : false;
         itMob = itCrime || itPolice ? true : itEnemyDefault;
 
 
@@ -47,7 +47,7 @@ public class MeleeFight : MonoBehaviour {
         if (coll.gameObject.CompareTag("AI") || coll.gameObject.CompareTag("Player")) {
             if (animator != null && animator.GetBool(AnimatorHashes.b_KickHand)) {
                 if (itMob) {
-                    bndCtrl = coll.GetComponentInChildren<BandCtrlScrN>();
+                    bndCtrl = coll.GetComponentInChildren<BanditNPC>();
                     if (bndCtrl != null) {
                         bndCtrl.AttackBand(parentTransform, true);
                     }
@@ -74,12 +74,12 @@ public class MeleeFight : MonoBehaviour {
                             copCtrl.GetComponent<Damager>().SetTarget(parentTransform.gameObject);
                             copCtrl.SetTarget(parentTransform);
                         }
-                        bndCtrl = coll.GetComponentInChildren<BandCtrlScrN>();
+                        bndCtrl = coll.GetComponentInChildren<BanditNPC>();
                         if (bndCtrl != null) {
                             bndCtrl.FightMode = true;
                             bndCtrl.AttackBand(parentTransform, true);
                         }
-                        NpcCtrlN npcTarget = coll.GetComponent<NpcCtrlN>();
+                        PedestrianNPC npcTarget = coll.GetComponent<PedestrianNPC>();
                         if (npcTarget != null) {
                             npcTarget.CheckStateAfterPunch(parentTransform);
                         }
@@ -90,14 +90,14 @@ public class MeleeFight : MonoBehaviour {
                         EnemyHealthController.Instance.ViewHealthSlider(victimHeal.HP / (float)victimHeal.Health, coll.gameObject.transform);
                     }
                     
-                    if (CopContrlN.Instance.Stars < 2) {
-                        CopContrlN.Instance.AddCrimeStar(1);
+                    if (PoliceController.Instance.Stars < 2) {
+                        PoliceController.Instance.AddCrimeStar(1);
                     }
 
                     if (victimHeal != null && victimHeal.HP <= 0) {
-                        CopContrlN.Instance.AddCrimeStar(coll.GetComponentInChildren<CopNPC>() != null ? 5 : 2);
-                        if (CopContrlN.Instance.Stars > 1) {
-                            ShootCtrlSctN.Instance.CheckPedestriansAfterDeath(coll.gameObject);
+                        PoliceController.Instance.AddCrimeStar(coll.GetComponentInChildren<CopNPC>() != null ? 5 : 2);
+                        if (PoliceController.Instance.Stars > 1) {
+                            ShootingNotifier.Instance.CheckPedestriansAfterDeath(coll.gameObject);
                         }
                         
                     }

@@ -16,7 +16,7 @@ public static partial class Scenes
     static partial void CityLife(CityScene city)
     {
         // Traffic: four lanes around the loop, each with one connector (the corner) to the next.
-        var traffic = new GameObject("Traffic").AddComponent<TStraffSpawnItN>();
+        var traffic = new GameObject("Traffic").AddComponent<TSTrafficSpawner>();
         var lanes = new TSLaneInfo[4];
         for (int i = 0; i < 4; i++)
         {
@@ -32,7 +32,7 @@ public static partial class Scenes
         TrafficCar("PoliceCar", traffic.transform, new Vector3(40f, 0f, 70f), 0f, true);
 
         // Sidewalks: two lanes along the street, each end leading to the other lane.
-        var walk = new GameObject("Sidewalks").AddComponent<MTLCtrlN>();
+        var walk = new GameObject("Sidewalks").AddComponent<SidewalkLanes>();
         walk.lanes = new[] { WalkLane(0, new Vector3(-20f, 0f, 8f), new Vector3(20f, 0f, 8f)), WalkLane(1, new Vector3(20f, 0f, -8f), new Vector3(-20f, 0f, -8f)) };
         walk.lanes[0].lanesFromEnd = new[] { new LaneController.LaneToLane { NumTargetLane = 1, NumTargetPoint = 0 } };
         walk.lanes[0].lanesFromStart = new[] { new LaneController.LaneToLane { NumTargetLane = 1, NumTargetPoint = 8 } };
@@ -46,16 +46,16 @@ public static partial class Scenes
             point.position = p;
             walk.points.Add(point);
         }
-        new GameObject("WorldMeta").AddComponent<WMetaCtrlN>();
+        new GameObject("WorldMeta").AddComponent<WalkerSpawner>();
         for (int i = 0; i < 3; i++)
         {
             var walker = LifeActor("Pedestrian" + i, new Vector3(-15f + 15f * i, 0f, 8f), "AI");
-            walker.AddComponent<NpcCtrlN>().Blood = walker.GetComponentInChildren<ParticleSystem>();
+            walker.AddComponent<PedestrianNPC>().Blood = walker.GetComponentInChildren<ParticleSystem>();
         }
 
         // Police: the controller with its cop prefab, the stars on the HUD.
         EngineHost.RegisterPrefab("Life/Cop", () => NpcPrefab("Cop", "AI", typeof(CopNPC)));
-        var police = new GameObject("PoliceController").AddComponent<CopContrlN>();
+        var police = new GameObject("PoliceController").AddComponent<PoliceController>();
         police.PolicePrefabs = new[] { Resources.Load<GameObject>("Life/Cop") };
         var starsGo = new GameObject("CopStars", typeof(RectTransform));
         starsGo.transform.SetParent(city.Canvas.transform, false);
@@ -75,15 +75,15 @@ public static partial class Scenes
         // Gangs: the bandit prefab (walkers start at its place) and the band start points.
         EngineHost.RegisterPrefab("Life/Bandit", () =>
         {
-            var bandit = NpcPrefab("Bandit", "AI", typeof(BandCtrlScrN));
+            var bandit = NpcPrefab("Bandit", "AI", typeof(BanditNPC));
             bandit.transform.position = new Vector3(-20f, 0f, -8f);
             var icon = new GameObject("AgressiveIcon");
             icon.transform.SetParent(bandit.transform, false);
-            bandit.GetComponent<BandCtrlScrN>().BanditAgressiveIcon = icon;
-            bandit.GetComponent<BandCtrlScrN>().Friends = new List<BandCtrlScrN>();
+            bandit.GetComponent<BanditNPC>().BanditAgressiveIcon = icon;
+            bandit.GetComponent<BanditNPC>().Friends = new List<BanditNPC>();
             return bandit;
         });
-        var gangs = new GameObject("BanditController").AddComponent<BandContrl>();
+        var gangs = new GameObject("BanditController").AddComponent<BanditController>();
         gangs.BanditPrefabs = new[] { Resources.Load<GameObject>("Life/Bandit") };
         var gangPoint = new GameObject("BandPoint0").transform;
         gangPoint.position = new Vector3(0f, 0f, -100f);
@@ -147,11 +147,11 @@ public static partial class Scenes
             details.Doors[i] = LifeChild(car, "Door" + i, new Vector3(i % 2 == 0 ? -1.2f : 1.2f, 0f, i < 2 ? 0.5f : -0.5f)).transform;
         details.Police = police;
         SetVehicleField(car.AddComponent<CarLifeControl>(), "VisualEngineEffect", LifeChild(car, "Engine", new Vector3(0f, 0.8f, 1.8f)).transform);
-        var controller = car.AddComponent<CarCtrlStyleTGA>();
+        var controller = car.AddComponent<SimpleCarController>();
         controller.FrontLeft.WCTransform = LifeChild(car, "WheelFL", new Vector3(-0.9f, 0.4f, 1.4f)).transform;
         controller.deformableMeshFilters = new[] { body.GetComponent<MeshFilter>() };
-        car.AddComponent<TsNavN>();
-        var ai = car.AddComponent<TScarsAITraff>();
+        car.AddComponent<TSNavigation>();
+        var ai = car.AddComponent<TSTrafficAI>();
         ai.playerSensor = LifeChild(car, "PlayerSensor", Vector3.zero).AddComponent<BoxCollider>();
         ai.playerSensor.size = Vector3.one * 0.5f;
         return car;
@@ -202,20 +202,20 @@ public static partial class Scenes
         gun.ViewEffect = LifeChild(gun.gameObject, "Flash", Vector3.zero);
         gun.Data = go.AddComponent<WeaponsData>();
         gun.Data.AS = go.AddComponent<AudioSource>();
-        var walker = (WlkrMainCtrl)go.AddComponent(npc);
+        var walker = (WalkerController)go.AddComponent(npc);
         go.GetComponent<ImprovedAICharacterControl>().TypeMove = MovementType.Walk;
         if (walker is CopNPC cop)
             cop.Gun = gun;
         else
-            ((BandCtrlScrN)walker).Gun = gun;
+            ((BanditNPC)walker).Gun = gun;
         return go;
     }
 }
 
 public partial class CityScene
 {
-    public TStraffSpawnItN Traffic;
-    public CopContrlN Police;
+    public TSTrafficSpawner Traffic;
+    public PoliceController Police;
     public CopStarsPan Stars;
-    public BandContrl Gangs;
+    public BanditController Gangs;
 }

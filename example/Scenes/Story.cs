@@ -177,8 +177,8 @@ public static partial class Scenes
         part.Tommy.gameObject.SetActive(false);
         var car = VehicleCar(0, "TommyCar", new Vector3(120f, 0f, 10f));
         car.transform.SetParent(part.transform, true);
-        car.GetComponent<TScarsAITraff>().enabled = false;
-        car.GetComponent<TsNavN>().enabled = false;
+        car.GetComponent<TSTrafficAI>().enabled = false;
+        car.GetComponent<TSNavigation>().enabled = false;
         part.CarTommy = car.GetComponent<AboutCar>();
 
         var m2 = StoryChild("CutSceneM2_2", part.gameObject).AddComponent<CutSceneM2_2>();
@@ -223,8 +223,8 @@ public static partial class Scenes
         var part = root.AddComponent<QuestTutorP1>();
         GameObject car = VehicleCar(0, "MissionCar", new Vector3(-20f, 0f, 0f));
         car.transform.SetParent(root.transform, true);
-        car.GetComponent<TScarsAITraff>().enabled = false;
-        car.GetComponent<TsNavN>().enabled = false;
+        car.GetComponent<TSTrafficAI>().enabled = false;
+        car.GetComponent<TSNavigation>().enabled = false;
         part.PlayerCar = car.GetComponent<AboutCar>();
         return root;
     }

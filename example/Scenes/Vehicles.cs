@@ -12,8 +12,8 @@ public static partial class Scenes
         RegisterCarPrefabs();
 
         city.ParkedCar = VehicleCar(0, "Alfa Town", new Vector3(3f, 0f, 0f));
-        city.ParkedCar.GetComponent<TScarsAITraff>().enabled = false;
-        city.ParkedCar.GetComponent<TsNavN>().enabled = false;
+        city.ParkedCar.GetComponent<TSTrafficAI>().enabled = false;
+        city.ParkedCar.GetComponent<TSNavigation>().enabled = false;
 
         if (city.Canvas != null)
         {
@@ -87,7 +87,7 @@ public static partial class Scenes
         box.center = new Vector3(0f, 0.75f, 0f);
         box.size = new Vector3(2f, 1.5f, 4.5f);
         var body = VehicleBody(car);
-        var control = car.AddComponent<CarCtrlStyleTGA>();
+        var control = car.AddComponent<SimpleCarController>();
         control.FrontLeft.WCTransform = VehicleChild("WheelFL", car, new Vector3(-0.8f, 0.3f, 1.4f)).transform;
         control.deformableMeshFilters = new[] { body.GetComponent<MeshFilter>() };
         SetVehicleField(car.AddComponent<CarLifeControl>(), "VisualEngineEffect", VehicleChild("Engine", car, new Vector3(0f, 0.8f, 1.8f)).transform);
@@ -98,8 +98,8 @@ public static partial class Scenes
         details.Doors = new Transform[4];
         for (int i = 0; i < 4; i++)
             details.Doors[i] = VehicleChild("Door" + i, details.RootDoors.gameObject, new Vector3(i % 2 == 0 ? -1f : 1f, 0.5f, i < 2 ? 0.5f : -0.8f)).transform;
-        car.AddComponent<TsNavN>();
-        car.AddComponent<TScarsAITraff>();
+        car.AddComponent<TSNavigation>();
+        car.AddComponent<TSTrafficAI>();
         return car;
     }
 

@@ -66,7 +66,7 @@ public static partial class Scenes
         health.SliderFill = WeaponImage("Fill", health.HealthSlider.gameObject);
         health.HealthSlider.gameObject.SetActive(false);
 
-        new GameObject("ShootsController").AddComponent<ShootCtrlSctN>();
+        new GameObject("ShootsController").AddComponent<ShootingNotifier>();
 
         // An ammo pickup lying in the street.
         var ammo = Object.Instantiate(Resources.Load<GameObject>("Prefab/PistolCash"), new Vector3(10f, 0.5f, 0f), Quaternion.identity);

@@ -2,16 +2,16 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class BandContrl : MonoBehaviour
+public class BanditController : MonoBehaviour
 {
-    public static BandContrl Instance;
+    public static BanditController Instance;
 
     #region External Fields
 
     public GameObject[] BanditPrefabs;
     public Transform[] BanditStartPoints;
-    public List<BandCtrlScrN> livedBandits;
-    public List<BandCtrlScrN> pull;
+    public List<BanditNPC> livedBandits;
+    public List<BanditNPC> pull;
 
     #endregion
 
@@ -36,7 +36,7 @@ public class BandContrl : MonoBehaviour
     void Awake()
     {
         if (Instance == null) { Instance = this; } else { Destroy(gameObject); }
-        pull = new List<BandCtrlScrN>();
+        pull = new List<BanditNPC>();
         freePointsForBandits = new List<int>();
     }
 
@@ -45,7 +45,7 @@ public class BandContrl : MonoBehaviour
         playerTransform = CurrentPlayer.Info.TF;
 		MaxBandits = BanditsNumberByFPS();
         sqrMinDistance = minDistForViewing * minDistForViewing;
-        livedBandits = new List<BandCtrlScrN>();
+        livedBandits = new List<BanditNPC>();
         GenerateWalkers();
         StartCoroutine(CheckBanditsOnPoint(CheckIntervalTime));
     }
@@ -66,7 +66,7 @@ public class BandContrl : MonoBehaviour
         {
             GameObject bandit = Instantiate(BanditPrefabs[Random.Range(0, BanditPrefabs.Length)]) as GameObject;
             bandit.name += bandit.GetInstanceID();
-            BandCtrlScrN bs_script = bandit.GetComponent<BandCtrlScrN>();
+            BanditNPC bs_script = bandit.GetComponent<BanditNPC>();
             bs_script.isWalker = true;
             bs_script.Controller = this;
             bool ifCommon = (Random.Range(0, 100) % 2) == 1;
@@ -126,7 +126,7 @@ public class BandContrl : MonoBehaviour
                     else { tempBandit = Instantiate(BanditPrefabs[typeMob], cntr + offset, Quaternion.identity) as GameObject; }
                     tempBandit.name += tempBandit.GetInstanceID();
                     banditsInGroup.Add(tempBandit);
-                    BandCtrlScrN bs_script = tempBandit.GetComponent<BandCtrlScrN>();
+                    BanditNPC bs_script = tempBandit.GetComponent<BanditNPC>();
                     if (!livedBandits.Contains(bs_script)) { livedBandits.Add(bs_script); }
                     tempBandit.transform.LookAt(cntr);
                 }
@@ -136,12 +136,12 @@ public class BandContrl : MonoBehaviour
                     GameObject band = banditsInGroup[b];
                     if (band != null)
                     {
-                        BandCtrlScrN bs_script = band.GetComponent<BandCtrlScrN>();
+                        BanditNPC bs_script = band.GetComponent<BanditNPC>();
                         bs_script.Controller = this;
-                        bs_script.Friends = new List<BandCtrlScrN>();
+                        bs_script.Friends = new List<BanditNPC>();
                         foreach (GameObject bnd2 in banditsInGroup)
                         {
-                            if (!band.Equals(bnd2)) { bs_script.Friends.Add(bnd2.GetComponent<BandCtrlScrN>()); }
+                            if (!band.Equals(bnd2)) { bs_script.Friends.Add(bnd2.GetComponent<BanditNPC>()); }
                         }
                         bs_script.bandPoint = pntNum;
                         bs_script.Center = cntr;
@@ -152,7 +152,7 @@ public class BandContrl : MonoBehaviour
                     }
                 }
                 commander = Random.Range(0, 100) % bandNum;
-                banditsInGroup[commander].GetComponent<BandCtrlScrN>().SetTimer(Random.Range(10f, 20f));
+                banditsInGroup[commander].GetComponent<BanditNPC>().SetTimer(Random.Range(10f, 20f));
 
                 for (int b = 0; b < banditsInGroup.Count; b++)
                 {
@@ -166,7 +166,7 @@ public class BandContrl : MonoBehaviour
         }
     }
 
-    public void DeleteBandit(BandCtrlScrN bandit)
+    public void DeleteBandit(BanditNPC bandit)
     {
         int ind = livedBandits.IndexOf(bandit);
         if (ind != -1)
@@ -184,7 +184,7 @@ public class BandContrl : MonoBehaviour
         {
             for (int i = 0; i < max; i++)
             {
-                BandCtrlScrN bc_script = livedBandits[i];
+                BanditNPC bc_script = livedBandits[i];
                 if (bc_script != null && bc_script.bandPoint == pnt || bc_script == null) { return false; }
             }
         }
@@ -210,7 +210,7 @@ public class BandContrl : MonoBehaviour
         {
             for (int i = 0; i < bLen; i++)
             {
-                BandCtrlScrN person = livedBandits[i];
+                BanditNPC person = livedBandits[i];
                 if (person != null)
                 {
                     float dist;
@@ -230,7 +230,7 @@ public class BandContrl : MonoBehaviour
                     else if (dist >= 2 * sqrMinDistance) { person.gameObject.SetActive(false); }
                     else
                     {
-                        BandCtrlScrN bs;
+                        BanditNPC bs;
                         bool activeFriend = false;
                         for (int f = 0; f < person.Friends.Count; f++)
                         {

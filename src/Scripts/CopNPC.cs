@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class CopNPC : WlkrMainCtrl 
+public class CopNPC : WalkerController 
 {
     HealthController hpControl;
     float distance = 0.95f;
@@ -33,7 +33,7 @@ public class CopNPC : WlkrMainCtrl
     bool rotated;
     public bool createForPursuit;
     public GameObject PoliceIcon;
-    [HideInInspector] public CopContrlN controller;
+    [HideInInspector] public PoliceController controller;
     float actionTimer = 0;
     MovementType moveType;
     bool isDisabled;
@@ -81,7 +81,7 @@ public class CopNPC : WlkrMainCtrl
         selfGO = gameObject;
         myHealther = GetComponent<HealthController>();
         myHealther.OnDeath += new System.Action<GameObject>(ViewBlood);
-        myHealther.OnDeath += new System.Action<GameObject>(ShootCtrlSctN.Instance.CheckPedestriansAfterDeath);
+        myHealther.OnDeath += new System.Action<GameObject>(ShootingNotifier.Instance.CheckPedestriansAfterDeath);
         SetAnimatorState(true, 0, 0);
         
         ClearTarget();
@@ -103,8 +103,8 @@ public class CopNPC : WlkrMainCtrl
         if (PoliceIcon != null)
             PoliceIcon.SetActive(true);
 
-        ShootCtrlSctN.Instance.Shoots += new System.Action<GameObject>(RunningAfterShooting);
-        ShootCtrlSctN.Instance.Death += new System.Action<GameObject>(RunningAfterShooting);
+        ShootingNotifier.Instance.Shoots += new System.Action<GameObject>(RunningAfterShooting);
+        ShootingNotifier.Instance.Death += new System.Action<GameObject>(RunningAfterShooting);
         character.MoveControl.WasFallBack += new System.Action(CopFallBack);
     }
 
@@ -114,8 +114,8 @@ public class CopNPC : WlkrMainCtrl
         StopShooting();
         CancelInvoke("DetectEnemy");
         StopAllCoroutines();
-        ShootCtrlSctN.Instance.Shoots -= new System.Action<GameObject>(RunningAfterShooting);
-        ShootCtrlSctN.Instance.Death -= new System.Action<GameObject>(RunningAfterShooting);
+        ShootingNotifier.Instance.Shoots -= new System.Action<GameObject>(RunningAfterShooting);
+        ShootingNotifier.Instance.Death -= new System.Action<GameObject>(RunningAfterShooting);
         character.MoveControl.WasFallBack -= new System.Action(CopFallBack);
     }
 
@@ -629,7 +629,7 @@ public class CopNPC : WlkrMainCtrl
                 }
                 BulletHitPoolController.I.Hit(hit);
             }
-            ShootCtrlSctN.Instance.CheckPedestriansAfterShooting(selfTrans, 1);
+            ShootingNotifier.Instance.CheckPedestriansAfterShooting(selfTrans, 1);
             yield return new WaitForSeconds(0.5f);
             if (Gun.CurCountAmmoInCage == 0)
             {

@@ -28,14 +28,14 @@ public class CityLifeTests
         return string.Concat(Object.FindObjectOfType<CopStarsPan>().StarsImages.Select(i => i.sprite.name == "StarOn" ? "*" : "."));
     }
 
-    static string Action(NpcCtrlN npc)
+    static string Action(PedestrianNPC npc)
     {
-        return typeof(NpcCtrlN).GetField("actionType", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(npc).ToString();
+        return typeof(PedestrianNPC).GetField("actionType", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(npc).ToString();
     }
 
     static string Mode(Transform car)
     {
-        return typeof(TScarsAITraff).GetField("behaviorSelector", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(car.GetComponent<TScarsAITraff>()).ToString();
+        return typeof(TSTrafficAI).GetField("behaviorSelector", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(car.GetComponent<TSTrafficAI>()).ToString();
     }
 
     static float Dist(Component a, Transform b) { return Vector3.Distance(a.transform.position, b.position); }
@@ -48,13 +48,13 @@ public class CityLifeTests
         EngineHost.Run(3f);
         Assert.True(car1.transform.position.x > -22f);
         Assert.Equal(40f, car1.transform.position.z, 1);
-        var nav = car1.GetComponent<TsNavN>();
+        var nav = car1.GetComponent<TSNavigation>();
         Assert.NotEmpty(nav.reservedPoints);
         Assert.All(nav.reservedPoints, r => Assert.Equal(nav.myID, r.point.reservationID));
 
-        car2.GetComponent<CarCtrlStyleTGA>().canControl = false;
+        car2.GetComponent<SimpleCarController>().canControl = false;
         EngineHost.Run(10f);
-        Assert.Equal(0f, car1.GetComponent<CarCtrlStyleTGA>().speed, 1);
+        Assert.Equal(0f, car1.GetComponent<SimpleCarController>().speed, 1);
         float gap = car2.transform.position.x - car1.transform.position.x;
         Assert.InRange(gap, 4f, 20f);
         Assert.Empty(EngineHost.Exceptions);
@@ -90,16 +90,16 @@ public class CityLifeTests
         var police = Find("PoliceCar").transform;
         float carFrom = Dist(police, Player);
         Assert.Equal(".....", Stars());
-        CopContrlN.Instance.AddCrimeStar(10);
+        PoliceController.Instance.AddCrimeStar(10);
         Assert.Equal("*....", Stars());
         EngineHost.Run(8f);
-        var cops = CopContrlN.Instance.livedPolicemans;
+        var cops = PoliceController.Instance.livedPolicemans;
         Assert.All(cops, c => Assert.Contains(c.behaviorType, new[] { PolicemanState.RunToTarget, PolicemanState.Attack }));
         Assert.True(Dist(police, Player) < carFrom / 2f);
         Assert.Equal("Chaser", Mode(police));
         Assert.True(CurrentPlayer.Info.LifeControl.HP < 100);
 
-        CopContrlN.Instance.SetStarsToZero();
+        PoliceController.Instance.SetStarsToZero();
         EngineHost.Run(1f);
         Assert.Equal(".....", Stars());
         int hp = CurrentPlayer.Info.LifeControl.HP;
@@ -117,7 +117,7 @@ public class CityLifeTests
         City();
         EngineHost.Click(Find("CarButton"));
         Assert.NotNull(CurrentPlayer.CurrentObjectPlayerControl);
-        CopContrlN.Instance.AddCrimeStar(10);
+        PoliceController.Instance.AddCrimeStar(10);
         EngineHost.Run(10f);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -126,7 +126,7 @@ public class CityLifeTests
     public void StarRatingLevelsDecayAndDeath()
     {
         City();
-        var police = CopContrlN.Instance;
+        var police = PoliceController.Instance;
         police.AddCrimeStar(9);
         Assert.Equal(".....", Stars());
         police.AddCrimeStar(41);
@@ -157,8 +157,8 @@ public class CityLifeTests
     {
         City();
         EngineHost.Run(1f);
-        var cops = CopContrlN.Instance.livedPolicemans.ToList();
-        Assert.Equal(CopContrlN.Instance.MaxPolicemansNumber, cops.Count);
+        var cops = PoliceController.Instance.livedPolicemans.ToList();
+        Assert.Equal(PoliceController.Instance.MaxPolicemansNumber, cops.Count);
         Vector3 before = cops[0].transform.position;
         EngineHost.Run(1f);
         Assert.NotEqual(before, cops[0].transform.position);
@@ -166,25 +166,25 @@ public class CityLifeTests
 
         var shooter = new GameObject("Shooter").transform;
         shooter.position = new Vector3(0f, 0f, 20f);
-        ShootCtrlSctN.Instance.CheckPedestriansAfterShooting(shooter);
+        ShootingNotifier.Instance.CheckPedestriansAfterShooting(shooter);
         Assert.All(cops, c => Assert.Equal(PolicemanState.RunToTarget, c.behaviorType));
         EngineHost.Run(14f); // at the shot they look around, then patrol on
         Assert.All(cops, c => Assert.Contains(c.behaviorType, new[] { PolicemanState.Search, PolicemanState.Moving }));
 
         var dead = cops[0];
         dead.myHealther.TakeDamage(1000, true);
-        Assert.Contains(dead, CopContrlN.Instance.pull);
-        Assert.DoesNotContain(dead, CopContrlN.Instance.livedPolicemans);
+        Assert.Contains(dead, PoliceController.Instance.pull);
+        Assert.DoesNotContain(dead, PoliceController.Instance.livedPolicemans);
         EngineHost.Run(4.5f);
         Assert.False(dead.gameObject.activeSelf);
 
         // With a star and a free slot the pooled cop comes back for the pursuit at a patrol point.
         CurrentPlayer.Info.LifeControl.Immortal = true;
         Find("PoliceCar").SetActive(false);
-        CopContrlN.Instance.AddCrimeStar(10);
+        PoliceController.Instance.AddCrimeStar(10);
         EngineHost.Run(14f);
         Assert.True(dead.gameObject.activeSelf);
-        Assert.Contains(dead, CopContrlN.Instance.livedPolicemans);
+        Assert.Contains(dead, PoliceController.Instance.livedPolicemans);
         Player.position = new Vector3(-60f, 0f, 0f); // he runs after the player who ran off
         EngineHost.Run(15f);
         Assert.InRange(Dist(dead, Player), 0f, 12f);
@@ -197,13 +197,13 @@ public class CityLifeTests
     {
         City();
         EngineHost.Run(1f);
-        var police = CopContrlN.Instance;
+        var police = PoliceController.Instance;
         var dead = police.livedPolicemans[0];
         dead.myHealther.TakeDamage(1000, true);
         EngineHost.Run(4.5f);
         Player.position = new Vector3(-30f, 0f, 8f);
         Assert.Same(dead.gameObject, police.MakePoliceman());
-        Assert.Equal(MTLCtrlN.I.points[0].position, dead.transform.position);
+        Assert.Equal(SidewalkLanes.I.points[0].position, dead.transform.position);
 
         Player.position = new Vector3(0f, 0f, 5000f);
         Assert.Null(police.MakePoliceman());
@@ -214,11 +214,11 @@ public class CityLifeTests
     public void RouteCarFollowsItsPathAndRaisesFinished()
     {
         City();
-        var ai = Find("TrafficCar1").GetComponent<TScarsAITraff>();
+        var ai = Find("TrafficCar1").GetComponent<TSTrafficAI>();
         bool finished = false;
         ai.OnFinishedPath += () => finished = true;
         ai.SetPath(new WayPointsPathData { Count = 2, Path = new[] { new WayPointsData { Position = new Vector3(-10f, 0f, 40f) }, new WayPointsData { Position = new Vector3(0f, 0f, 30f), MaxSpeed = 20f } } });
-        ai.SetMode(TScarsAITraff.AIMode.FollowPath);
+        ai.SetMode(TSTrafficAI.AIMode.FollowPath);
         EngineHost.Run(15f);
         Assert.True(finished);
         Assert.InRange(Vector3.Distance(ai.transform.position, new Vector3(0f, 0f, 30f)), 0f, ai.stopDistance);
@@ -229,13 +229,13 @@ public class CityLifeTests
     public void PedestriansWalkTheSidewalksFleeShotsAndFightBackOrRun()
     {
         City();
-        var peds = Object.FindObjectsOfType<NpcCtrlN>();
+        var peds = Object.FindObjectsOfType<PedestrianNPC>();
         Vector3 from = peds[1].transform.position;
         EngineHost.Run(2f);
         Assert.True(Vector3.Distance(from, peds[1].transform.position) > 2f);
         Assert.All(peds, p => Assert.Equal("Moving", Action(p)));
 
-        ShootCtrlSctN.Instance.CheckPedestriansAfterShooting(Player);
+        ShootingNotifier.Instance.CheckPedestriansAfterShooting(Player);
         Assert.All(peds, p => Assert.Contains(Action(p), new[] { "Runaway", "Fear" }));
 
         // Punched: half fight back (fists out), the others run.
@@ -265,10 +265,10 @@ public class CityLifeTests
     public void WalkersAllKilledDoNotComeBackOnTheDeadLayer()
     {
         City();
-        foreach (var ped in Object.FindObjectsOfType<NpcCtrlN>())
+        foreach (var ped in Object.FindObjectsOfType<PedestrianNPC>())
             ped.GetComponent<HealthController>().TakeDamage(1000, true);
         EngineHost.Run(4f);
-        Assert.DoesNotContain(Object.FindObjectsOfType<NpcCtrlN>(), w => w.gameObject.layer == 13);
+        Assert.DoesNotContain(Object.FindObjectsOfType<PedestrianNPC>(), w => w.gameObject.layer == 13);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -277,16 +277,16 @@ public class CityLifeTests
     {
         City();
         EngineHost.Run(1f);
-        var peds = Object.FindObjectsOfType<NpcCtrlN>();
+        var peds = Object.FindObjectsOfType<PedestrianNPC>();
         var far = new GameObject("FarShot").transform;
         far.position = new Vector3(0f, 0f, 5000f);
-        ShootCtrlSctN.Instance.CheckPedestriansAfterShooting(far);
+        ShootingNotifier.Instance.CheckPedestriansAfterShooting(far);
         Assert.All(peds, p => Assert.Equal("Moving", Action(p)));
 
         var victim = peds[0];
         victim.GetComponent<HealthController>().TakeDamage(1000, true);
         Assert.All(peds.Skip(1), p => Assert.Contains(Action(p), new[] { "Runaway", "Fear" }));
-        Assert.All(CopContrlN.Instance.livedPolicemans, c => Assert.Equal(PolicemanState.RunToTarget, c.behaviorType));
+        Assert.All(PoliceController.Instance.livedPolicemans, c => Assert.Equal(PolicemanState.RunToTarget, c.behaviorType));
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -294,10 +294,10 @@ public class CityLifeTests
     public void BanditWalkersAndAHiddenGangShownAndHiddenByDistance()
     {
         City();
-        Assert.Equal(4, BandContrl.Instance.livedBandits.Count);
-        Assert.All(BandContrl.Instance.livedBandits, b => Assert.True(b.isWalker));
+        Assert.Equal(4, BanditController.Instance.livedBandits.Count);
+        Assert.All(BanditController.Instance.livedBandits, b => Assert.True(b.isWalker));
         EngineHost.Run(3f);
-        var gang = BandContrl.Instance.livedBandits.Where(b => !b.isWalker).ToList();
+        var gang = BanditController.Instance.livedBandits.Where(b => !b.isWalker).ToList();
         Assert.InRange(gang.Count, 2, 5);
         Assert.All(gang, b => Assert.False(b.gameObject.activeSelf));
 
@@ -315,7 +315,7 @@ public class CityLifeTests
     {
         City();
         EngineHost.Run(3f);
-        var gang = BandContrl.Instance.livedBandits.Where(b => !b.isWalker).ToList();
+        var gang = BanditController.Instance.livedBandits.Where(b => !b.isWalker).ToList();
         Player.position = new Vector3(0f, 0f, -60f);
         EngineHost.Run(2.5f);
         Assert.Single(gang, b => b.isTalking);
@@ -342,9 +342,9 @@ public class CityLifeTests
     {
         City();
         EngineHost.Run(1f);
-        var gunman = BandContrl.Instance.livedBandits.First(b => b.isWalker && b.HaveGun);
+        var gunman = BanditController.Instance.livedBandits.First(b => b.isWalker && b.HaveGun);
         int shots = 0;
-        ShootCtrlSctN.Instance.Shoots += g => { if (g == gunman.gameObject) shots++; };
+        ShootingNotifier.Instance.Shoots += g => { if (g == gunman.gameObject) shots++; };
         CurrentPlayer.Info.LifeControl.Immortal = true;
         Player.position = gunman.transform.position + new Vector3(10f, 0f, 0f);
         gunman.AttackBand(Player, false);
@@ -371,7 +371,7 @@ public class CityLifeTests
     public void AiWalksToATargetRaisesReachedAndStopsWhenDeactivated()
     {
         City();
-        var ped = Object.FindObjectsOfType<NpcCtrlN>()[0];
+        var ped = Object.FindObjectsOfType<PedestrianNPC>()[0];
         ped.enabled = false;
         var ai = ped.AI;
         int reached = 0, deactive = 0;
@@ -415,7 +415,7 @@ public class CityLifeTests
     public void DeadActorFallsOnTheDeadLayerAndResetGivesFullHealth()
     {
         City();
-        var cop = CopContrlN.Instance;
+        var cop = PoliceController.Instance;
         EngineHost.Run(0.5f);
         var actor = cop.livedPolicemans[0];
         int layer = actor.gameObject.layer;

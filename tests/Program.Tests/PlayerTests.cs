@@ -203,8 +203,8 @@ public class PlayerTests
         bool dead = false;
         HealthController.GlobalOnDeath += info => dead = info.Victim == CurrentPlayer.Info.GO;
         Hero.position = new Vector3(20f, 0f, 20f);
-        CopContrlN.Instance.AddCrimeStar(60);
-        Assert.True(CopContrlN.Instance.Stars > 0);
+        PoliceController.Instance.AddCrimeStar(60);
+        Assert.True(PoliceController.Instance.Stars > 0);
         Die();
         Assert.True(dead);
         EngineHost.Step();
@@ -222,7 +222,7 @@ public class PlayerTests
         Assert.True((GameObject.Find("PlayerRespawnPlace").transform.position - Hero.position).magnitude < 0.1f);
         Assert.Equal(100, CurrentPlayer.Info.LifeControl.HP);
         Assert.True(CurrentPlayer.Info.LifeControl.isLived);
-        Assert.Equal(0, CopContrlN.Instance.Stars);
+        Assert.Equal(0, PoliceController.Instance.Stars);
         EngineHost.Run(1.1f);
         Assert.False(Object.FindObjectOfType<BlackColScr>().Image.enabled);
         Assert.Empty(EngineHost.Exceptions);

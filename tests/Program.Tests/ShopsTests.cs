@@ -282,12 +282,12 @@ public class ShopsTests
         HealthController life = CurrentPlayer.Info.LifeControl;
         life.HP = 40;
         int ammo = StaticData.PD.CountAmmoWeapons[3];
-        CopContrlN.Instance.Stars = 2;
+        PoliceController.Instance.Stars = 2;
         bonuses.ActiveBonusByID(GiftType.HEALTH);
         bonuses.ActiveBonusByID(GiftType.ARMOR);
         bonuses.ActiveBonusByID(GiftType.AMMO);
         bonuses.ActiveBonusByID(GiftType.COP_STARS);
-        Assert.Equal(new[] { 90, 50, ammo + 50, 0 }, new[] { life.HP, life.ARMOR, StaticData.PD.CountAmmoWeapons[3], CopContrlN.Instance.Stars });
+        Assert.Equal(new[] { 90, 50, ammo + 50, 0 }, new[] { life.HP, life.ARMOR, StaticData.PD.CountAmmoWeapons[3], PoliceController.Instance.Stars });
         Assert.True(bonuses.CheckBonusByID(GiftType.HEALTH));
         EngineHost.Run(2.5f);
         Assert.Equal("04:58", bonuses.UIPanel.QuickBonusesContainers[0].TimeText.text);

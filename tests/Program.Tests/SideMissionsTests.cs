@@ -125,7 +125,7 @@ public class SideMissionsTests
         EngineHost.Run(5f);
         for (int i = 0; i < 60 && !Completed; i++) // at the next walker on the sidewalks: the dead come back
         {
-            var walker = Array.Find(UnityEngine.Object.FindObjectsOfType<NpcCtrlN>(), w => w.enabled && w.GetComponent<HealthController>().isLived);
+            var walker = Array.Find(UnityEngine.Object.FindObjectsOfType<PedestrianNPC>(), w => w.enabled && w.GetComponent<HealthController>().isLived);
             car.position = walker.transform.position - car.forward * 4f;
             EngineHost.Run(0.3f);
         }
@@ -211,12 +211,12 @@ public class SideMissionsTests
         City();
         int reward = Accept(3), money = PlCtrl.I.ControlMoney.Money;
         int stars = Target, time = Seconds(Hud("Timer"));
-        Assert.Equal(stars, CopContrlN.Instance.Stars);
+        Assert.Equal(stars, PoliceController.Instance.Stars);
         Walk(Player.transform, new Vector3(5f, 0f, 0f)); // into the parked car and far from the police
         EngineHost.Click(GameObject.Find("CarButton"));
         Walk(GameObject.Find("Alfa Town").transform, new Vector3(0f, 0f, -400f));
         EngineHost.Run(time - 5f, 0.5f);
-        Assert.Equal(stars, CopContrlN.Instance.Stars); // the stars do not wear off
+        Assert.Equal(stars, PoliceController.Instance.Stars); // the stars do not wear off
         Assert.False(Completed);
         EngineHost.Run(6f, 0.5f);
         Assert.True(Completed);

@@ -282,12 +282,12 @@ public class VehiclesTests
         police.Details.Police = true;
         bool chase = false;
         police.Details.OnChangeChasePlayer += on => chase = on;
-        CopContrlN.Instance.Stars = 2;
+        PoliceController.Instance.Stars = 2;
         EngineHost.Step();
         Assert.True(chase);
         EngineHost.Click(Dialog.CancelButton.gameObject); // "free repair"
         EngineHost.Step();
-        Assert.Equal(0, CopContrlN.Instance.Stars);
+        Assert.Equal(0, PoliceController.Instance.Stars);
         Assert.False(chase); // the police give up
         Assert.Equal(100f, car.LifeControl.Life);
         Assert.Equal(Quaternion.identity, car.TF.rotation);
@@ -317,10 +317,10 @@ public class VehiclesTests
     {
         City();
         GameObject police = GameObject.Find("PoliceCar");
-        TsNavN nav = police.GetComponent<TsNavN>();
+        TSNavigation nav = police.GetComponent<TSNavigation>();
         EngineHost.Run(2f);
         Assert.NotEmpty(nav.reservedPoints);
-        CopContrlN.Instance.AddCrimeStar(10);
+        PoliceController.Instance.AddCrimeStar(10);
         EngineHost.Run(1f);
         Assert.False(nav.enabled);
         Assert.Empty(nav.reservedPoints);

@@ -7,8 +7,8 @@ using Xunit;
 public class WeaponsTests
 {
     // A man of the city: the pedestrian walking ahead of the hero, the first cop or the first bandit.
-    static GameObject Man(string kind = "Pedestrian") => kind == "Cop" ? CopContrlN.Instance.livedPolicemans[0].gameObject
-        : kind == "Bandit" ? BandContrl.Instance.livedBandits[0].gameObject : GameObject.Find("Pedestrian1");
+    static GameObject Man(string kind = "Pedestrian") => kind == "Cop" ? PoliceController.Instance.livedPolicemans[0].gameObject
+        : kind == "Bandit" ? BanditController.Instance.livedBandits[0].gameObject : GameObject.Find("Pedestrian1");
     static HealthController ManLife => Man().GetComponent<HealthController>();
     static HealthController[] Men(string kind) => System.Array.FindAll(Object.FindObjectsOfType<HealthController>(), h => h.name.StartsWith(kind));
     static PlCtrl.WeaponControl Control => PlCtrl.I.ControlWeapon;
@@ -140,8 +140,8 @@ public class WeaponsTests
     {
         City();
         EngineHost.Run(kind == "Bandit" ? 3f : 0f); // the gang takes its place
-        GameObject[] men = kind == "Bandit" ? new[] { BandContrl.Instance.livedBandits.Find(b => !b.isWalker && !b.HaveGun).gameObject }
-            : System.Array.ConvertAll(Object.FindObjectsOfType<NpcCtrlN>(), n => n.gameObject);
+        GameObject[] men = kind == "Bandit" ? new[] { BanditController.Instance.livedBandits.Find(b => !b.isWalker && !b.HaveGun).gameObject }
+            : System.Array.ConvertAll(Object.FindObjectsOfType<PedestrianNPC>(), n => n.gameObject);
         for (int i = 0; i < men.Length && CurrentPlayer.Info.LifeControl.HP == 100; i++)
         {
             StandBefore(men[i], 1f);

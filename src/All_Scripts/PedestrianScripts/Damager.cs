@@ -21,7 +21,7 @@ public class Damager : MonoBehaviour {
     RaycastHit hit;
     MeleeFight[] fists;
     Damager damager;
-    BandCtrlScrN bandit;
+    BanditNPC bandit;
     CopNPC policeman;
     Collider[] colliders;
     Collider targetCollider;

@@ -22,9 +22,9 @@ public class LaneController {
 }
 
 
-public sealed class MTLCtrlN : MonoBehaviour {
+public sealed class SidewalkLanes : MonoBehaviour {
     #region static header
-    public static MTLCtrlN I;
+    public static SidewalkLanes I;
 
     #endregion
     #region vars
@@ -52,7 +52,7 @@ public sealed class MTLCtrlN : MonoBehaviour {
         float bb = Single.MinValue, yy = Single.MinValue, ff = Single.MaxValue, ll = Single.MaxValue;
         Vector3 _p = TransEx.V3Zero;
 
-        float maxSizeQuad = WMetaCtrlN.I.MaxRadiusSpawn;
+        float maxSizeQuad = WalkerSpawner.I.MaxRadiusSpawn;
 
         #region clamp lane bounds
         for (int i = CountLanes - 1; i >= 0; i--) {

@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
 
-public class ShootCtrlSctN : MonoBehaviour {
-    public static ShootCtrlSctN Instance;
+public class ShootingNotifier : MonoBehaviour {
+    public static ShootingNotifier Instance;
     public float sqrShootSoundRadius;
     public float sqrFightSoundRadius;
 

@@ -22,10 +22,10 @@ public class CopStarsPan : MonoBehaviour
 
     void Init()
     {
-        if (CopContrlN.Instance != null)
+        if (PoliceController.Instance != null)
         {
-            CheckStars(CopContrlN.Instance.Stars);
-            CopContrlN.Instance.ChangeStars += new System.Action<int>(CheckStars);
+            CheckStars(PoliceController.Instance.Stars);
+            PoliceController.Instance.ChangeStars += new System.Action<int>(CheckStars);
         }
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-public class EnStrangerScr : CheatKostilForAnimatorLoop
+public class EnStrangerScr : AnimatorLoopListener
 {
     bool outOfCover = true;
     public bool highlighted = false;

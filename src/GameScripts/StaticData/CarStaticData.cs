@@ -130,8 +130,8 @@ public class CarStaticData : TemplateStaticData<CarStatsInfo, CarStatsData>
 		GameObject car = UnityEngine.Object.Instantiate(GetPrefab(ID, 2), pos, qua);
 		AboutCar ac = car.GetComponent<AboutCar>( );
 		ac.Details.SetColor(color);
-		TsNavN nav = car.GetComponent<TsNavN>( );
-		car.GetComponent<TScarsAITraff>( ).enabled = false;
+		TSNavigation nav = car.GetComponent<TSNavigation>( );
+		car.GetComponent<TSTrafficAI>( ).enabled = false;
 		nav.enabled = false;
 		
 		return ac;

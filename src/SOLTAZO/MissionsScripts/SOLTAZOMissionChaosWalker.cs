@@ -15,8 +15,8 @@ namespace SOLTAZO
 			SOLTAZOTimeController.I.ActivateTimer(info.CurrentTimer, false);
 			SOLTAZOTimeController.I.TimedEvent += ChangeTime;
 			CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
-			CopContrlN.Instance.Stars = info.TargetCount;
-			CopContrlN.Instance.freezeStarTimer = true;
+			PoliceController.Instance.Stars = info.TargetCount;
+			PoliceController.Instance.freezeStarTimer = true;
 			OnChange();
 		}
 
@@ -36,7 +36,7 @@ namespace SOLTAZO
 			SOLTAZOTimeController.I.DeactivateTimer();
 			SOLTAZOTimeController.I.TimedEvent -= ChangeTime;
 			CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
-			CopContrlN.Instance.freezeStarTimer = false;
+			PoliceController.Instance.freezeStarTimer = false;
 		}
 
 		void PlayerIsDead(GameObject sender)

@@ -21,8 +21,8 @@ namespace SOLTAZO
 			curVeh = StaticCarData.CreateCarByIDAtPosition(5, poz, rot).GetComponent<VehicleInfo>();
 			if (curVeh.VehicleType == VehicleInfo.VehicleKind.Traffic)
 			{
-				TsNavN nav = curVeh.GO.GetComponent<TsNavN>();
-				TScarsAITraff aiTraff = curVeh.GO.GetComponent<TScarsAITraff>();
+				TSNavigation nav = curVeh.GO.GetComponent<TSNavigation>();
+				TSTrafficAI aiTraff = curVeh.GO.GetComponent<TSTrafficAI>();
 				nav.enabled = false;
 				aiTraff.enabled = false;
 			}

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class npcTestTrash : WlkrMainCtrl
+public class npcTestTrash : WalkerController
 {   
     void Start () {
         AI.Character.MoveControl.Info.TypeMove = MovementType.Walk;

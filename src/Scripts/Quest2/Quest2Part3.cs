@@ -27,9 +27,9 @@ public class Quest2part3 : MonoBehaviour
 	private void StartMission()
 	{
 		// the city holds still through the fight and Tommy's end (CutSceneM2_3 brings it back)
-		CopContrlN.Instance.CanAddStars = false;
-		TStraffSpawnItN.I.ActiveAllCars(false, false);
-		WMetaCtrlN.I.IsSpawningOnDistance = false;
+		PoliceController.Instance.CanAddStars = false;
+		TSTrafficSpawner.I.ActiveAllCars(false, false);
+		WalkerSpawner.I.IsSpawningOnDistance = false;
 		hallway.CurrentMission = fight;
 		hallway.OnCombatEnd += OnCombatEnd;
 		hallway.ActivateMobsAndLines();

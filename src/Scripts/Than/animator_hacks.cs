@@ -4,7 +4,7 @@ public class AnimatorLoopBegin : StateMachineBehaviour
 {
 	public override void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		CheatKostilForAnimatorLoop CKFAL = animator.GetComponent<CheatKostilForAnimatorLoop>();
+		AnimatorLoopListener CKFAL = animator.GetComponent<AnimatorLoopListener>();
 		if (CKFAL != null)
 		{
 			CKFAL.Begin();
@@ -17,7 +17,7 @@ public class AnimatorLoopEnd : StateMachineBehaviour
 {
 	public override void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		CheatKostilForAnimatorLoop CKFAL = animator.GetComponent<CheatKostilForAnimatorLoop>();
+		AnimatorLoopListener CKFAL = animator.GetComponent<AnimatorLoopListener>();
 		if (CKFAL != null)
 		{
 			CKFAL.End();

@@ -108,14 +108,14 @@ public class CutSceneM2_3 : CSbaseNN {
 			FlyingCamImproved.I.ChangeClippingPlanes(1f, -1f);
 			FlyingCamImproved.I.enabled = false;
             FreeLookCam.I.enabled = true;
-			if (CopContrlN.Instance != null) {
-				CopContrlN.Instance.CanAddStars = true;
-				CopContrlN.Instance.SetStarsToZero();
+			if (PoliceController.Instance != null) {
+				PoliceController.Instance.CanAddStars = true;
+				PoliceController.Instance.SetStarsToZero();
 			}
-			if (TStraffSpawnItN.I != null)
-				TStraffSpawnItN.I.ActiveAllCars();
-			if (WMetaCtrlN.I != null)
-				WMetaCtrlN.I.IsSpawningOnDistance = true;
+			if (TSTrafficSpawner.I != null)
+				TSTrafficSpawner.I.ActiveAllCars();
+			if (WalkerSpawner.I != null)
+				WalkerSpawner.I.IsSpawningOnDistance = true;
 			CutsceneMode(false);
 			break;
 		}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [RequireComponent(typeof(ImprovedAICharacterControl))]
-public class ZtutorScrN : CheatKostilForAnimatorLoop 
+public class ZtutorScrN : AnimatorLoopListener 
 {
 
 	public GameObject[] waypoints = null;

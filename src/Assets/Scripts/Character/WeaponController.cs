@@ -333,15 +333,15 @@ public class WeaponController : MonoBehaviour
                             break;
                     }
                 }
-                if (ShootCtrlSctN.Instance)
-                    ShootCtrlSctN.Instance.CheckPedestriansAfterShooting(PlayerTransform, 1f);
+                if (ShootingNotifier.Instance)
+                    ShootingNotifier.Instance.CheckPedestriansAfterShooting(PlayerTransform, 1f);
                 else
                     EditorDebugError.AnyError(GetType(), " ShootsController is null", true);
 
-                if (CopContrlN.Instance)
+                if (PoliceController.Instance)
                 {
-                    if (CopContrlN.Instance.Stars < 2)
-                        CopContrlN.Instance.AddCrimeStar(3);
+                    if (PoliceController.Instance.Stars < 2)
+                        PoliceController.Instance.AddCrimeStar(3);
                 }
                 else
                     EditorDebugError.AnyError(GetType(), " PoliceController is null", true);
@@ -380,7 +380,7 @@ public class WeaponController : MonoBehaviour
 
         if (health != null)
         {
-            var bandCtrl = tempCol.GetComponentInChildren<BandCtrlScrN>();
+            var bandCtrl = tempCol.GetComponentInChildren<BanditNPC>();
             if (bandCtrl != null)
                 bandCtrl.AttackBand(PlayerTransform, false);
 
@@ -397,7 +397,7 @@ public class WeaponController : MonoBehaviour
 
             if (wasLived && health.HP <= 0)
             {
-                CopContrlN.Instance.AddCrimeStar((CopContrlN.Instance.Stars >= 3) ? 10 : 15);
+                PoliceController.Instance.AddCrimeStar((PoliceController.Instance.Stars >= 3) ? 10 : 15);
                 PlayerCrosshair.Instance.FindNextTarget();
             }
             if (health.Health > 0 && EnemyHealthController.Instance != null)

@@ -129,9 +129,9 @@ public class BonusController : MonoBehaviour
 
 	public void DecreaseCopStars()
 	{
-		if(CopContrlN.Instance.Stars > 0)
+		if(PoliceController.Instance.Stars > 0)
 		{
-			CopContrlN.Instance.Stars -= 2;
+			PoliceController.Instance.Stars -= 2;
 			UserAnalytics.PushMessageSent ("BONUS_EVENTS:{ -2 Police Stars }");
 		}
 			

@@ -60,7 +60,7 @@ public class PlayerLifeController : MonoBehaviour
     {
         VisualDamagePanel.SetActive(false);
         TimeManager.SetScaleTime(1);
-        CopContrlN.Instance.SetStarsToZero();
+        PoliceController.Instance.SetStarsToZero();
         if (AfterDeathPlayer != null) StopCoroutine(AfterDeathPlayer);
     }
 

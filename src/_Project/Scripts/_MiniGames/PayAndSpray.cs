@@ -108,9 +108,9 @@ public class PayAndSpray : MonoBehaviour
     }
     private void AcceptRepaint()
     {
-        if (CopContrlN.Instance != null)
+        if (PoliceController.Instance != null)
         {
-            CopContrlN.Instance.SetStarsToZero();
+            PoliceController.Instance.SetStarsToZero();
         }
         car.Controller.repairNow = true;
         car.LifeControl.SetDefault();

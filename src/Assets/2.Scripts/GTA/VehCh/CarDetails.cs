@@ -106,7 +106,7 @@ public sealed class CarDetails : VehicleDetails
 
     void Update()
     {
-        if (Police && CopContrlN.Instance.Stars >= 1)
+        if (Police && PoliceController.Instance.Stars >= 1)
         {
             StartPlayerChase();
         }

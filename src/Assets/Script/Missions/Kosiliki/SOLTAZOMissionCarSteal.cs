@@ -25,8 +25,8 @@ namespace SOLTAZO
             curVeh = StaticCarData.CreateCarByIDAtPosition(UnityEngine.Random.Range(1, 8), pos, rot).GetComponent<VehicleInfo>();
             if (curVeh.VehicleType == VehicleInfo.VehicleKind.Traffic)
             {
-                TsNavN T1 = curVeh.GO.GetComponent<TsNavN>();
-                TScarsAITraff T2 = curVeh.GO.GetComponent<TScarsAITraff>();
+                TSNavigation T1 = curVeh.GO.GetComponent<TSNavigation>();
+                TSTrafficAI T2 = curVeh.GO.GetComponent<TSTrafficAI>();
 
                 T1.enabled = false;
                 T2.enabled = false;

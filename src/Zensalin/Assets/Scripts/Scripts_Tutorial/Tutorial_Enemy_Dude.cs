@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.Events;
 
-public class TutorialEnemyDude : CheatKostilForAnimatorLoop {
+public class TutorialEnemyDude : AnimatorLoopListener {
 
 	public bool highlighted;
 

@@ -12,11 +12,11 @@ public class TstWpN : MonoBehaviour
 	int prevPos = 0;
 	int nextPos = 0;
 
-	CarCtrlStyleTGA car;
+	SimpleCarController car;
 
 	void Start () 
 	{
-		car = GetComponent<CarCtrlStyleTGA>();
+		car = GetComponent<SimpleCarController>();
 		//find cur target
 		float minVal = float.MaxValue;
 		int actualPoint = 0;

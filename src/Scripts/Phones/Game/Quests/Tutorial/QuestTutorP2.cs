@@ -93,7 +93,7 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
     // Стандратный сброс
     private void InitDefault()
     {
-        CopContrlN.Instance.SetStarsToZero();
+        PoliceController.Instance.SetStarsToZero();
         AboutCar temp = ctrlTutor.Global.PlayerCar;
 
         if (temp.GO.activeSelf)
@@ -146,7 +146,7 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
 
         Z.GO.SetActive(true);
         Z.AI.SetTarget(PosZ);
-        TStraffSpawnItN.I.ActiveAllCars(false, true);
+        TSTrafficSpawner.I.ActiveAllCars(false, true);
         Z.AI.WasReachedTarget += ZComplete;
     }
 
@@ -154,8 +154,8 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
     {
         UIGamePanel.I.gameObject.SetActive(true);
         FreeLookCam.I.SetMode(CameraState.HANDLE);
-        TStraffSpawnItN.I.ActiveAllCars(true, true);
-        WMetaCtrlN.I.IsSpawningOnDistance = true;
+        TSTrafficSpawner.I.ActiveAllCars(true, true);
+        WalkerSpawner.I.IsSpawningOnDistance = true;
         Z.GO.SetActive(false);
         StartMoveToContainer();
     }

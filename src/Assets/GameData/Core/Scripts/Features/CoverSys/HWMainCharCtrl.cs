@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 
-public class HWMainCharCtrl : CheatKostilForAnimatorLoop
+public class HWMainCharCtrl : AnimatorLoopListener
 {
 	public event Action OnStartShootingAnimation;
 	public event Action OnEndShootingAnimation;

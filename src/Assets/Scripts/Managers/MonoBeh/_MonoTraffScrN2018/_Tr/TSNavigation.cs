@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 // Навигация машины трафика по полосам: текущая точка, путь вперед (полоса - соединение - полоса ...),
 // резервы точек (reservationID/carwhoReserved), смена полосы и обгон по встречной.
-public class TsNavN : MonoBehaviour
+public class TSNavigation : MonoBehaviour
 {
 	public struct TSNextLaneSelection
 	{
@@ -73,7 +73,7 @@ public class TsNavN : MonoBehaviour
 	[NonSerialized]
 	public Queue<TSLaneConnector> reservedConnectors = new Queue<TSLaneConnector>();
 
-	private TScarsAITraff car;
+	private TSTrafficAI car;
 
 	private int laneBeforeOvertaking;
 
@@ -91,7 +91,7 @@ public class TsNavN : MonoBehaviour
 
 	private void Start()
 	{
-		car = GetComponent<TScarsAITraff>();
+		car = GetComponent<TSTrafficAI>();
 		Init();
 	}
 
@@ -112,9 +112,9 @@ public class TsNavN : MonoBehaviour
 	// Встать на ближайшую точку полос.
 	private void Init()
 	{
-		if (TStraffSpawnItN.I != null)
+		if (TSTrafficSpawner.I != null)
 		{
-			lanes = TStraffSpawnItN.I.lanes;
+			lanes = TSTrafficSpawner.I.lanes;
 		}
 		int bestLane = -1;
 		int bestPoint = 0;

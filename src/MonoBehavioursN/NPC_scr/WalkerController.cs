@@ -4,7 +4,7 @@ using UnityEngine;
 /// Класс, который описывает базовые принципы и функции для ходячих бандитов
 /// </summary>
 [RequireComponent(typeof(ImprovedAICharacterControl))]
-public class WlkrMainCtrl : MonoBehaviour
+public class WalkerController : MonoBehaviour
 {
     [HideInInspector]
     public ImprovedAICharacterControl AI;    //компонент, за счет которого осуществляется навигация ходячего
@@ -130,7 +130,7 @@ public class WlkrMainCtrl : MonoBehaviour
         Vector3 p = AI.Character.TF.position;
 
         //находим ближайшую точку и выбираем направление обхода
-        Info.curPoint = MTLCtrlN.I.GetClosestPoint(p, out Info.lane);
+        Info.curPoint = SidewalkLanes.I.GetClosestPoint(p, out Info.lane);
         Info.inverseDirection = Random.Range(0, 2) == 0;
 
         //остается только направится к ближайшей псевдоточке

@@ -2,8 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-[RequireComponent(typeof (TsNavN))]
-public class TScarsAITraff : MonoBehaviour
+[RequireComponent(typeof (TSNavigation))]
+public class TSTrafficAI : MonoBehaviour
 {
 	public delegate void SetInputCar(InputCar inputCar);
 
@@ -28,13 +28,13 @@ public class TScarsAITraff : MonoBehaviour
 	public bool limitSpeed;
 
 	[HideInInspector]
-	public TsNavN NavigateToWaypoints;
+	public TSNavigation NavigateToWaypoints;
 
 	private bool RAMMING_SPEED;
 
 	private AIMode behaviorSelector;
 
-	private CarCtrlStyleTGA carController;
+	private SimpleCarController carController;
 
 	[HideInInspector]
 	public Transform movementTarget;
@@ -427,7 +427,7 @@ public class TScarsAITraff : MonoBehaviour
 		{
 			isUpSideDown = true;
 			upSideDownTimer += TimeManager.TimeDeltaTime;
-			if (upSideDownTimer > TStraffSpawnItN.I.respawnUpSideDownTime)
+			if (upSideDownTimer > TSTrafficSpawner.I.respawnUpSideDownTime)
 			{
 				GetComponent<CarLifeControl>().SetDamage(200f);
 			}
@@ -826,7 +826,7 @@ public class TScarsAITraff : MonoBehaviour
 
 	private bool GetCurrentPoint()
 	{
-		TsNavN.TSNextLaneSelection tSNextLaneSelection = NavigateToWaypoints.nextTrackPath[nextPathIndex];
+		TSNavigation.TSNextLaneSelection tSNextLaneSelection = NavigateToWaypoints.nextTrackPath[nextPathIndex];
 		if (!tSNextLaneSelection.isConnector)
 		{
 			bool flag = false;
@@ -1042,7 +1042,7 @@ public class TScarsAITraff : MonoBehaviour
 
 	private bool TryToReservePoint(ref bool stillMine)
 	{
-		TsNavN.TSReservedPoints item = default(TsNavN.TSReservedPoints);
+		TSNavigation.TSReservedPoints item = default(TSNavigation.TSReservedPoints);
 		item.connector = null;
 		item.point = currenPoint;
 		if ((currenPoint.reservationID == 0 || currenPoint.reservationID == NavigateToWaypoints.myID) && stillMine)

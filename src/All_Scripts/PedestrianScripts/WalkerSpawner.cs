@@ -1,7 +1,7 @@
 using UnityEngine;
 
-public sealed class WMetaCtrlN : MonoBehaviour {
-    public static WMetaCtrlN I;
+public sealed class WalkerSpawner : MonoBehaviour {
+    public static WalkerSpawner I;
 
     // size of a spawn quad of the city
     public float MaxRadiusSpawn = 100f;
@@ -16,14 +16,14 @@ public sealed class WMetaCtrlN : MonoBehaviour {
     // point nearest a random spot of the spawn quad nearest the player, within reach and out of his sight;
     // a dead one only while a living walker is there to copy.
     void Update() {
-        MTLCtrlN lanes = MTLCtrlN.I;
+        SidewalkLanes lanes = SidewalkLanes.I;
         Camera cam = Camera.main;
         if (!IsSpawningOnDistance || lanes == null || lanes.CountSpawnQuads == 0 || cam == null) return;
         Vector3 player = CurrentPlayer.CurrentObjectPlayerControl.position;
         Vector3 corner = player - new Vector3(MaxRadiusSpawn, 0f, MaxRadiusSpawn) * 0.5f;
         float reach = MaxRadiusSpawn * MaxRadiusSpawn;
-        NpcCtrlN[] walkers = FindObjectsOfType<NpcCtrlN>();
-        foreach (NpcCtrlN walker in walkers) {
+        PedestrianNPC[] walkers = FindObjectsOfType<PedestrianNPC>();
+        foreach (PedestrianNPC walker in walkers) {
             bool dead = !walker.GetComponent<HealthController>().isLived;
             if (!walker.enabled || !dead && (walker.transform.position - player).sqrMagnitude <= reach) continue;
             int quad = 0;
@@ -33,9 +33,9 @@ public sealed class WMetaCtrlN : MonoBehaviour {
             int point = lanes.GetClosestPoint(lanes.SpawnQuads[quad] + new Vector3(Random.value, 0f, Random.value) * MaxRadiusSpawn, out lane);
             Vector3 at = lane.points[point], seen = cam.WorldToScreenPoint(at);
             if ((at - player).sqrMagnitude > reach || seen.z > 0f && seen.x > 0f && seen.x < Screen.width && seen.y > 0f && seen.y < Screen.height) continue;
-            NpcCtrlN alive = System.Array.Find(walkers, w => w.enabled && w.GetComponent<HealthController>().isLived);
+            PedestrianNPC alive = System.Array.Find(walkers, w => w.enabled && w.GetComponent<HealthController>().isLived);
             if (dead && alive == null) continue;
-            NpcCtrlN back = dead ? Instantiate(alive) : walker;
+            PedestrianNPC back = dead ? Instantiate(alive) : walker;
             walker.enabled = !dead;
             back.gameObject.SetActive(false);
             back.transform.position = at;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public class BandCtrlScrN : WlkrMainCtrl
+public class BanditNPC : WalkerController
 {
 
     [HideInInspector]
@@ -88,7 +88,7 @@ public class BandCtrlScrN : WlkrMainCtrl
         sqrVisibilityRadius = visibilityRadius * visibilityRadius;
 
         myHealther.OnDeath += ViewBlood;
-        myHealther.OnDeath += ShootCtrlSctN.Instance.CheckPedestriansAfterDeath;
+        myHealther.OnDeath += ShootingNotifier.Instance.CheckPedestriansAfterDeath;
 
         startPosition = new Vector3(selfTrans.position.x, -1.0f, selfTrans.position.z);
         startRotation = selfTrans.rotation;
@@ -205,7 +205,7 @@ public class BandCtrlScrN : WlkrMainCtrl
 
     public void StopChecking()
     {
-        myHealther.OnDeath -= ShootCtrlSctN.Instance.CheckPedestriansAfterDeath;
+        myHealther.OnDeath -= ShootingNotifier.Instance.CheckPedestriansAfterDeath;
 
         Destroy(gameObject, 3.0f);
 
@@ -393,7 +393,7 @@ public class BandCtrlScrN : WlkrMainCtrl
                                 StartCoroutine("Shooting");
                         }
                     }
-                    else if (temp.sqrMagnitude >= sqrDistance * 1.1f || CopContrlN.Instance.userInCar)
+                    else if (temp.sqrMagnitude >= sqrDistance * 1.1f || PoliceController.Instance.userInCar)
                     {
                         behaviorType = BanditState.Moving;
                         Running();
@@ -541,7 +541,7 @@ public class BandCtrlScrN : WlkrMainCtrl
             {
                 if (Physics.Raycast(gunTransform.position, -1.0f * gunTransform.forward, out hit, visibilityRadius))
                 {
-                    ShootCtrlSctN.Instance.CheckPedestriansAfterShooting(selfTrans, 5.0f); // делаем проверку пешеходов, которые могут быть сбиты
+                    ShootingNotifier.Instance.CheckPedestriansAfterShooting(selfTrans, 5.0f); // делаем проверку пешеходов, которые могут быть сбиты
 
                     if (Gun.Shot) // при выстреле есть вероятность попадания в цель
                         if (UnityEngine.Random.Range(0, 100) % 2 == 0)
@@ -704,7 +704,7 @@ public class BandCtrlScrN : WlkrMainCtrl
     public bool isGhetto = false; // наезжает ли гоп-банда
 
     [HideInInspector]
-    public BandContrl Controller;
+    public BanditController Controller;
 
     public void RetreatAfterShooting()
     {
@@ -782,7 +782,7 @@ public class BandCtrlScrN : WlkrMainCtrl
             if (fSize > 0)
                 for (int i = 0; i < fSize; i++)
                 {
-                    BandCtrlScrN b = Friends[i];
+                    BanditNPC b = Friends[i];
 
                     if (b != null)
                     {
@@ -849,7 +849,7 @@ public class BandCtrlScrN : WlkrMainCtrl
     }
 
     [HideInInspector]
-    public List<BandCtrlScrN> Friends;
+    public List<BanditNPC> Friends;
     [HideInInspector]
     public Vector3 Center;
 
@@ -859,7 +859,7 @@ public class BandCtrlScrN : WlkrMainCtrl
         if (nxt != -1 && fSize > 0)
             for (int i = 0; i < fSize; i++)
             {
-                BandCtrlScrN b = Friends[i];
+                BanditNPC b = Friends[i];
 
                 if (b != null)
                     if (!b.isTalking)
@@ -883,14 +883,14 @@ public class BandCtrlScrN : WlkrMainCtrl
         if (fSize > 0)
             for (int i = 0; i < fSize; i++)
             {
-                BandCtrlScrN b = Friends[i];
+                BanditNPC b = Friends[i];
 
                 if (b != null)
                     b.DeleteBanditFromBand(this);
             }
     }
 
-    public void DeleteBanditFromBand(BandCtrlScrN bnd)
+    public void DeleteBanditFromBand(BanditNPC bnd)
     {
         if (bnd != null)
         {

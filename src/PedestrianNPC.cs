@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-public class NpcCtrlN : WlkrMainCtrl {
+public class PedestrianNPC : WalkerController {
 
     protected enum ActionType {
         Fighting,
@@ -62,8 +62,8 @@ public class NpcCtrlN : WlkrMainCtrl {
 
     protected override void OnDisable() {
         base.OnDisable();
-        ShootCtrlSctN.Instance.Shoots -= CheckShooting;
-        ShootCtrlSctN.Instance.Death -= CheckShooting;
+        ShootingNotifier.Instance.Shoots -= CheckShooting;
+        ShootingNotifier.Instance.Death -= CheckShooting;
         StopAllCoroutines();
         hpControl.OnDeath -= ViewBlood;
     }
@@ -79,8 +79,8 @@ public class NpcCtrlN : WlkrMainCtrl {
         if (!dmg.enabled) {
             dmg.enabled = true;
         }
-        ShootCtrlSctN.Instance.Shoots += CheckShooting;
-        ShootCtrlSctN.Instance.Death += CheckShooting;
+        ShootingNotifier.Instance.Shoots += CheckShooting;
+        ShootingNotifier.Instance.Death += CheckShooting;
 
         actionType = ActionType.Moving;
 
@@ -101,10 +101,10 @@ public class NpcCtrlN : WlkrMainCtrl {
     }
 
     private void ViewBlood(GameObject sender) {
-        ShootCtrlSctN.Instance.Shoots -= CheckShooting;
-        ShootCtrlSctN.Instance.Death -= CheckShooting;
+        ShootingNotifier.Instance.Shoots -= CheckShooting;
+        ShootingNotifier.Instance.Death -= CheckShooting;
         hpControl.OnDeath -= ViewBlood;
-        ShootCtrlSctN.Instance.CheckPedestriansAfterDeath(gameObject);
+        ShootingNotifier.Instance.CheckPedestriansAfterDeath(gameObject);
 
         Blood.gameObject.SetActive(true);
         Start1();
@@ -387,7 +387,7 @@ public class NpcCtrlN : WlkrMainCtrl {
     }
 
     public void CheckShooting(GameObject sender) {
-        if (sender != null && ShootCtrlSctN.Instance.CheckDistance(itTF, sender.transform)) {
+        if (sender != null && ShootingNotifier.Instance.CheckDistance(itTF, sender.transform)) {
             if (Random.Range(0, 5) == 2) {
                 Fear(sender.transform);
             }

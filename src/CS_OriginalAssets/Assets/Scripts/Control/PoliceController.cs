@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-public class CopContrlN : MonoBehaviour
+public class PoliceController : MonoBehaviour
 {
-    public static CopContrlN Instance;
+    public static PoliceController Instance;
     public bool freezeStarTimer = false;
     public GameObject[] PolicePrefabs;
 	[Header("Policemans: ")]
@@ -163,10 +163,10 @@ public class CopContrlN : MonoBehaviour
 		for (int i = 0; i < MaxPolicemansNumber; ++i) 
 		{
 			yield return before;
-            if (MTLCtrlN.I.points.Count > 0)
+            if (SidewalkLanes.I.points.Count > 0)
             {
                 policemanObject = Instantiate(PolicePrefabs[Random.Range(0, PolicePrefabs.Length)],
-                    MTLCtrlN.I.points[Random.Range(0, MTLCtrlN.I.points.Count)].position, Quaternion.identity) as GameObject;
+                    SidewalkLanes.I.points[Random.Range(0, SidewalkLanes.I.points.Count)].position, Quaternion.identity) as GameObject;
                 policemanObject.name += policemanObject.GetInstanceID();
                 policeComponent = policemanObject.GetComponent<CopNPC>();
                 policeComponent.controller = this;
@@ -278,7 +278,7 @@ public class CopContrlN : MonoBehaviour
 
             if (timerCheck >= addTime && livedPolicemans.Count < MaxPolicemansNumber)
             {
-                var point = MTLCtrlN.I.GetNearPoint(playerTransform, 2000f);
+                var point = SidewalkLanes.I.GetNearPoint(playerTransform, 2000f);
 
                 if (point != null)
                 {
@@ -309,7 +309,7 @@ public class CopContrlN : MonoBehaviour
                                 policeComponent = policemanObject.GetComponent<CopNPC>();
                             }
                         }
-						if (policeComponent != null && policeComponent.GetComponentInParent<CarCtrlStyleTGA>() == null)
+						if (policeComponent != null && policeComponent.GetComponentInParent<SimpleCarController>() == null)
                         {
                             policeComponent.controller = this;
                             policeComponent.selfGO.SetActive(true);
@@ -326,7 +326,7 @@ public class CopContrlN : MonoBehaviour
 
     public GameObject MakePoliceman()
     {
-        var point = MTLCtrlN.I.GetNearPoint(playerTransform, 2000f);
+        var point = SidewalkLanes.I.GetNearPoint(playerTransform, 2000f);
         if (point == null)
             return null;
 
@@ -367,7 +367,7 @@ public class CopContrlN : MonoBehaviour
         {
             if (cnpc.behaviorType != PolicemanState.Attack)
             {
-				if ((cnpc.selfTrans.position - playerTransform.position).sqrMagnitude >= 5000f && cnpc.GetComponentInParent<CarCtrlStyleTGA>() == null)
+				if ((cnpc.selfTrans.position - playerTransform.position).sqrMagnitude >= 5000f && cnpc.GetComponentInParent<SimpleCarController>() == null)
                     return cnpc;
             }
         }

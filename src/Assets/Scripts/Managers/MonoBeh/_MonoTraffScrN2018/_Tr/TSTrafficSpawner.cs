@@ -1,9 +1,9 @@
 using UnityEngine;
 
 // Трафик города: полосы (общие для всех машин) и машины трафика - дочерние объекты.
-public class TStraffSpawnItN : MonoBehaviour
+public class TSTrafficSpawner : MonoBehaviour
 {
-	public static TStraffSpawnItN I;
+	public static TSTrafficSpawner I;
 
 	public TSLaneInfo[] lanes = new TSLaneInfo[0];
 
@@ -23,9 +23,9 @@ public class TStraffSpawnItN : MonoBehaviour
 	// onlyTraffic - только машины, что едут по полосам (без погони, маршрутов и машин миссий).
 	public void ActiveAllCars(bool active, bool onlyTraffic)
 	{
-		foreach (TScarsAITraff car in GetComponentsInChildren<TScarsAITraff>(true))
+		foreach (TSTrafficAI car in GetComponentsInChildren<TSTrafficAI>(true))
 		{
-			if (car.gameObject.activeSelf == active || (onlyTraffic && !car.GetComponent<TsNavN>().enabled))
+			if (car.gameObject.activeSelf == active || (onlyTraffic && !car.GetComponent<TSNavigation>().enabled))
 			{
 				continue;
 			}

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 // Простой контроллер машины в стиле RCC: газ, тормоз и руль задают скорость Rigidbody
-public class CarCtrlStyleTGA : MonoBehaviour
+public class SimpleCarController : MonoBehaviour
 {
 	[Serializable]
 	public class WheelCar

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 // Told by AnimatorLoopBegin/AnimatorLoopEnd (animator_hacks) when the looped animation begins and ends
-public abstract class CheatKostilForAnimatorLoop : MonoBehaviour
+public abstract class AnimatorLoopListener : MonoBehaviour
 {
 	protected bool inLoop;
 
