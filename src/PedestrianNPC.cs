@@ -24,9 +24,9 @@ public class PedestrianNPC : WalkerController {
 
     //--Dynamic--
     private ActionType actionType = ActionType.Moving;
-    private float dist = 1.05F;
+    private float fightDistance = 1.05F;
 
-    private static float[] mass = { 0.5f, 0.6f, 0.7f };
+    private static float[] animationSpeeds = { 0.5f, 0.6f, 0.7f };
 
     public float MoveSpeed {
         get {
@@ -45,7 +45,7 @@ public class PedestrianNPC : WalkerController {
 
     public ParticleSystem Blood;
     private CharAbout ci;
-    private int koef;
+    private int fleeHealthDivisor;
     private HealthController hpControl;
     private MovementType moveType;
 
@@ -91,12 +91,12 @@ public class PedestrianNPC : WalkerController {
     }
 
     protected void Start() {
-        sqrDistance = dist * dist;
-        koef = !hpControl.isWoman ? 4 : 2;
-        Start1();
+        sqrDistance = fightDistance * fightDistance;
+        fleeHealthDivisor = !hpControl.isWoman ? 4 : 2;
+        SetBloodColor();
     }
 
-    private void Start1() {
+    private void SetBloodColor() {
         Blood.startColor = Color.blue;
     }
 
@@ -107,7 +107,7 @@ public class PedestrianNPC : WalkerController {
         ShootingNotifier.Instance.CheckPedestriansAfterDeath(gameObject);
 
         Blood.gameObject.SetActive(true);
-        Start1();
+        SetBloodColor();
         Vector3 tempV3 = itTF.position;
         tempV3.y = ControllerTerrain.GetHeightByRaycast(ref tempV3) + 0.2f;
         Blood.gameObject.transform.position = tempV3;
@@ -128,7 +128,7 @@ public class PedestrianNPC : WalkerController {
                 break;
             case ActionType.Fighting:
 
-                if (hpControl.HP <= (hpControl.Health / koef) && actionType != ActionType.Runaway) {
+                if (hpControl.HP <= (hpControl.Health / fleeHealthDivisor) && actionType != ActionType.Runaway) {
                     RunawayFromDanger(targTF, false);
                 }
                 break;
@@ -153,7 +153,7 @@ public class PedestrianNPC : WalkerController {
         if (actionType == ActionType.Runaway)
             return;
 
-        if (hpControl.HP <= hpControl.Health / koef) {
+        if (hpControl.HP <= hpControl.Health / fleeHealthDivisor) {
 
             if (targGO != null) {
                 RunawayFromDanger(targGO.transform, true);
@@ -302,7 +302,7 @@ public class PedestrianNPC : WalkerController {
     }
 
     private void SetAnimator(string tag, int minRange, int maxRange, float step, float baseValue = 0.0f) {
-        float animSpeed = mass[Random.Range(0, mass.Length)];
+        float animSpeed = animationSpeeds[Random.Range(0, animationSpeeds.Length)];
         animator.SetFloat(tag, animSpeed);
     }
 

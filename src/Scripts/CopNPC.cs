@@ -30,7 +30,7 @@ public class CopNPC : WalkerController
     Transform playerTransform;
     bool gunAttack;
     float sqrVisibilityRadius;
-    bool rotated;
+    bool searching;
     public bool createForPursuit;
     public GameObject PoliceIcon;
     [HideInInspector] public PoliceController controller;
@@ -154,7 +154,7 @@ public class CopNPC : WalkerController
         DisableComponents();
         StopShooting();
         StopSearching();
-        rotated = false;
+        searching = false;
         CancelInvoke("DetectEnemy");
         StopAllCoroutines();
         if (!isDisabled)
@@ -227,10 +227,10 @@ public class CopNPC : WalkerController
 
     void StopSearching()
     {
-        if (rotated)
+        if (searching)
         {
             m_Animator.SetBool("Find", false);
-            rotated = false;
+            searching = false;
             if (searchRoutine != null)
                 StopCoroutine(searchRoutine);
         }
@@ -238,7 +238,7 @@ public class CopNPC : WalkerController
 
     void StartSearching(float min, float max)
     {
-        if (!rotated)
+        if (!searching)
         {
             searchRoutine = StartCoroutine(SearchTarget(min, max));
         }
@@ -246,7 +246,7 @@ public class CopNPC : WalkerController
 
     System.Collections.IEnumerator SearchTarget(float minTime, float maxTime)
     {
-        rotated = true;
+        searching = true;
         var maxMinAngle = Random.Range(minTime, maxTime);
         m_Animator.SetBool("Find", true);
         while (maxMinAngle > 0)
@@ -254,12 +254,12 @@ public class CopNPC : WalkerController
             SearchingTarget();
             maxMinAngle -= 0.1f;
             yield return new WaitForSeconds(0.1f);
-            if (!rotated)
+            if (!searching)
                 yield break;
         }
         yield return null;
         m_Animator.SetBool("Find", false);
-        rotated = false;
+        searching = false;
         if (!createForPursuit)
             PatrolFurther();
     }

@@ -8,8 +8,8 @@ public class ShootingNotifier : MonoBehaviour {
 
     #pragma warning disable 0414 // value assigned is not used
     private float ShootSoundRadius = 350, FightingSoundRadius = 100;
-    private float k = 110224f;
-    private float p = 1, s = 1;
+    private float sqrHearingDistance = 110224f;
+    private float hearingChance = 1, shotStrength = 1;
 
     private Action<GameObject> shootsHandlers;
     private Action<GameObject> deathHandlers;
@@ -46,8 +46,8 @@ public class ShootingNotifier : MonoBehaviour {
 
     public bool CheckDistance(Transform tform1, Transform tform2) {
         var v = (tform1.position - tform2.position).sqrMagnitude;
-        p = 1 - v / (k * s);
-        if (p > 0f || UnityEngine.Random.Range(0f, 1f) >= Mathf.Abs(p))
+        hearingChance = 1 - v / (sqrHearingDistance * shotStrength);
+        if (hearingChance > 0f || UnityEngine.Random.Range(0f, 1f) >= Mathf.Abs(hearingChance))
             return true;
         else
             return false;
@@ -61,7 +61,7 @@ public class ShootingNotifier : MonoBehaviour {
             return false;
     }
     public void CheckPedestriansAfterShooting(Transform tform, float strength = 1) {
-        s = strength;
+        shotStrength = strength;
         if (shootsHandlers != null) shootsHandlers(tform.gameObject);
     }
 

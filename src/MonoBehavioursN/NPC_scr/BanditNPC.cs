@@ -158,13 +158,13 @@ public class BanditNPC : WalkerController
             MoveSpeed = walkSpeed;
             SetAnimatorState(true, walkSpeed);
 
-            StartCoroutine(GoFurtherKostil());
+            StartCoroutine(GoNextAfterFrame());
         }
 
         character.MoveControl.WasFallBack += FallBack;
     }
 
-    IEnumerator GoFurtherKostil()
+    IEnumerator GoNextAfterFrame()
     {
         yield return new WaitForEndOfFrame();
 

@@ -57,11 +57,11 @@ public class PoliceController : MonoBehaviour
 		0,10,50,100,200,400,700,100500,10000000
 	};
 
-    YieldInstruction yi;
+    YieldInstruction starsCheckWait;
 
     //Timers
     float checkItTime = 4f;
-    float crimeIntN = 30f;
+    float secondsPerStar = 30f;
 	float checkTime = 1f;
 	int timerCheck = 0;
 
@@ -180,7 +180,7 @@ public class PoliceController : MonoBehaviour
 	void AddCrimeRating()
     {
         this.rating = this.CrimeLVL != 0 ? this.ratingLevels[CrimeLVL] : 0;
-        this.crimeTime = CrimeLVL * crimeIntN;
+        this.crimeTime = CrimeLVL * secondsPerStar;
         if (CrimeLVL == 0)
             this.SetStarsToZero();
         else if (CrimeLVL >= 1)
@@ -213,8 +213,8 @@ public class PoliceController : MonoBehaviour
 
             this.crimeTime += r * 2;
 
-            if (crimeTime > CrimeLVL * crimeIntN)
-                crimeTime = CrimeLVL * crimeIntN;
+            if (crimeTime > CrimeLVL * secondsPerStar)
+                crimeTime = CrimeLVL * secondsPerStar;
         }
 	}
 	
@@ -232,10 +232,10 @@ public class PoliceController : MonoBehaviour
 
 	IEnumerator CheckStarsInTime()
 	{
-		yi = new WaitForSeconds (checkTime);
+		starsCheckWait = new WaitForSeconds (checkTime);
 		while (true) 
 		{
-			yield return yi;
+			yield return starsCheckWait;
 			CheckStars ();
 		}
 	}
@@ -258,7 +258,7 @@ public class PoliceController : MonoBehaviour
         {
             crimeTime -= checkTime;
         }
-        if (CrimeLVL != (CrimeLVL = Mathf.CeilToInt(crimeTime / crimeIntN)) && CrimeLVL > 0)
+        if (CrimeLVL != (CrimeLVL = Mathf.CeilToInt(crimeTime / secondsPerStar)) && CrimeLVL > 0)
         {
             rating = ratingLevels[CrimeLVL];
             if (ChangeStars != null)

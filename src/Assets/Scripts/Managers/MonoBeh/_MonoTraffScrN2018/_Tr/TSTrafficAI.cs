@@ -30,7 +30,7 @@ public class TSTrafficAI : MonoBehaviour
 	[HideInInspector]
 	public TSNavigation NavigateToWaypoints;
 
-	private bool RAMMING_SPEED;
+	private bool ramming;
 
 	private AIMode behaviorSelector;
 
@@ -170,7 +170,7 @@ public class TSTrafficAI : MonoBehaviour
 
 	private float currentSpeedSqr;
 
-	private float c;
+	private float brakeDeceleration;
 
 	private float brake;
 
@@ -281,8 +281,8 @@ public class TSTrafficAI : MonoBehaviour
 
 	private void Start()
 	{
-		c = 0.4f * (0f - Physics.gravity.y);
-		absMaxLookahead = speedLimit / c;
+		brakeDeceleration = 0.4f * (0f - Physics.gravity.y);
+		absMaxLookahead = speedLimit / brakeDeceleration;
 		if ((bool)playerSensor)
 		{
 			playerSensor.isTrigger = true;
@@ -468,7 +468,7 @@ public class TSTrafficAI : MonoBehaviour
 		return result;
 	}
 
-	private float GetTargetPoint5()
+	private float GetSteering()
 	{
 		float num = carSpeed / 150f;
 		if (num < 0.1f)
@@ -503,7 +503,7 @@ public class TSTrafficAI : MonoBehaviour
 		return vector3.x;
 	}
 
-	private float GetTargetPoint4()
+	private float GetWaypointSteering()
 	{
 		float num = carSpeed / 150f;
 		if (num < 0.1f)
@@ -537,7 +537,7 @@ public class TSTrafficAI : MonoBehaviour
 		return vector2.x;
 	}
 
-	private float GetTargetPoint3()
+	private float GetWaypointSteeringWithDebugRays()
 	{
 		float num = carSpeed / 150f;
 		if (num < 0.1f)
@@ -573,7 +573,7 @@ public class TSTrafficAI : MonoBehaviour
 		return vector2.x;
 	}
 
-	private float GetTargetPoint2()
+	private float GetLookAheadSteering()
 	{
 		float num = carSpeed / 150f;
 		if (num < 0.1f)
@@ -629,7 +629,7 @@ public class TSTrafficAI : MonoBehaviour
 		{
 			return;
 		}
-		steering = GetTargetPoint5();
+		steering = GetSteering();
 		if (steering < -1f)
 		{
 			steering = -1f;
@@ -900,8 +900,8 @@ public class TSTrafficAI : MonoBehaviour
 
 	private void GetMaxLockAheadDistance()
 	{
-		maxLockaheadDistance = (currentSpeedSqr - nextCarSpeedSqr) / (2f * c);
-		maxLockaheadDistanceFullStop = currentSpeedSqr / (2f * c);
+		maxLockaheadDistance = (currentSpeedSqr - nextCarSpeedSqr) / (2f * brakeDeceleration);
+		maxLockaheadDistanceFullStop = currentSpeedSqr / (2f * brakeDeceleration);
 		if (maxLockaheadDistance < 0f)
 		{
 			maxLockaheadDistance = 0f;
@@ -1179,7 +1179,7 @@ public class TSTrafficAI : MonoBehaviour
 		}
 		else
 		{
-			RAMMING_SPEED = true;
+			ramming = true;
 		}
 	}
 
@@ -1245,7 +1245,7 @@ public class TSTrafficAI : MonoBehaviour
 
 	private void Resetting()
 	{
-		if (!inTargetPoint && !RAMMING_SPEED)
+		if (!inTargetPoint && !ramming)
 		{
 			if (carController.engineRPM > carController.minEngineRPM && carController.speed < 1f)
 			{
@@ -1263,7 +1263,7 @@ public class TSTrafficAI : MonoBehaviour
 		}
 		else
 		{
-			RAMMING_SPEED = false;
+			ramming = false;
 			carController.reverseGear = false;
 			resetTime = 0f;
 		}
