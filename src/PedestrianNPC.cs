@@ -261,14 +261,14 @@ public class PedestrianNPC : WalkerController {
         SetNextStep();
     }
 
-    public void StartFighting(Transform __target) {
+    public void StartFighting(Transform target) {
         StopAllCoroutines();
         StopAllAnimations();
         moveType = MovementType.Idle;
         ci.MoveControl.Info.TypeMove = moveType;
         AI.TypeMove = moveType;
-        targTF = __target;
-        targGO = __target.gameObject;
+        targTF = target;
+        targGO = target.gameObject;
         InvokeRepeating("CheckDistance", 0f, 0.5f);
     }
 
@@ -288,15 +288,15 @@ public class PedestrianNPC : WalkerController {
         animator.SetBool("KickHand", false);
     }
 
-    public void CheckStateAfterPunch(Transform __target) {
+    public void CheckStateAfterPunch(Transform target) {
         if (actionType != ActionType.Fighting) {
             int randNum = Random.Range(0, 2);
             if (randNum == 1) {
-                StartFighting(__target);
+                StartFighting(target);
             }
             else {
                 StopFighting();
-                RunawayFromDanger(__target, false);
+                RunawayFromDanger(target, false);
             }
         }
     }

@@ -95,10 +95,10 @@ public class BanditController : MonoBehaviour
             bool isPointFree = false;
             banditsInGroup = new List<GameObject>();
             bandNum = Random.Range(2, MaxBanditsInGroup + 1);
-            int lev = livedBandits.Count;
-            if (lev + bandNum > MaxBandits)
+            int lived = livedBandits.Count;
+            if (lived + bandNum > MaxBandits)
             {
-                bandNum = MaxBandits - lev;
+                bandNum = MaxBandits - lived;
                 if (bandNum < 2) { break; }
             }
             leadersNum = bandNum / 3;
@@ -139,9 +139,9 @@ public class BanditController : MonoBehaviour
                         BanditNPC bs_script = band.GetComponent<BanditNPC>();
                         bs_script.Controller = this;
                         bs_script.Friends = new List<BanditNPC>();
-                        foreach (GameObject bnd2 in banditsInGroup)
+                        foreach (GameObject other in banditsInGroup)
                         {
-                            if (!band.Equals(bnd2)) { bs_script.Friends.Add(bnd2.GetComponent<BanditNPC>()); }
+                            if (!band.Equals(other)) { bs_script.Friends.Add(other.GetComponent<BanditNPC>()); }
                         }
                         bs_script.bandPoint = pntNum;
                         bs_script.Center = cntr;
@@ -203,7 +203,7 @@ public class BanditController : MonoBehaviour
     void CheckBanditsVisibility()
     {
         freePointsForBandits.Clear();
-        int bNum = 0;
+        int roll = 0;
         int pNum = -1;
         int bLen = livedBandits.Count;
         if (bLen > 0)
@@ -259,8 +259,8 @@ public class BanditController : MonoBehaviour
                     {
                         if (livedBandits.Count < MaxBandits)
                         {
-                            bNum = Random.Range(0, 1000) % 5;
-                            if (bNum == 0) { GeneratedGhettoBands(1, i); }
+                            roll = Random.Range(0, 1000) % 5;
+                            if (roll == 0) { GeneratedGhettoBands(1, i); }
                             else { GeneratedSimpleBands(1, i); }
                         }
                     }

@@ -209,8 +209,8 @@ public class CopNPC : WalkerController
     {
         if (actionTimer <= 0 && controller.Stars > 0)
         {
-            var dF = selfTrans.position - playerTransform.position;
-            if (dF.sqrMagnitude < 3 * sqrVisibilityRadius
+            var toPlayer = selfTrans.position - playerTransform.position;
+            if (toPlayer.sqrMagnitude < 3 * sqrVisibilityRadius
                 || controller.userInCar
                 && (selfTrans.position - controller.UserCarTransform.position).sqrMagnitude < 3 * sqrVisibilityRadius)
             {
@@ -247,12 +247,12 @@ public class CopNPC : WalkerController
     System.Collections.IEnumerator SearchTarget(float minTime, float maxTime)
     {
         searching = true;
-        var maxMinAngle = Random.Range(minTime, maxTime);
+        var timeLeft = Random.Range(minTime, maxTime);
         m_Animator.SetBool("Find", true);
-        while (maxMinAngle > 0)
+        while (timeLeft > 0)
         {
             SearchingTarget();
-            maxMinAngle -= 0.1f;
+            timeLeft -= 0.1f;
             yield return new WaitForSeconds(0.1f);
             if (!searching)
                 yield break;
@@ -615,9 +615,9 @@ public class CopNPC : WalkerController
                             targetEnemyHealth.TakeDamage(distanceGunAttackDamage, false, gameObject);
                         else
                         {
-                            var cCrLN = hit.collider.GetComponent<CarLifeControl>();
-                            if (cCrLN != null)
-                                cCrLN.SetDamage(distanceGunAttackDamage);
+                            var carLife = hit.collider.GetComponent<CarLifeControl>();
+                            if (carLife != null)
+                                carLife.SetDamage(distanceGunAttackDamage);
                         }
                     }
                 }

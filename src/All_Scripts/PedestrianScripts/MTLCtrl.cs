@@ -49,8 +49,8 @@ public sealed class SidewalkLanes : MonoBehaviour {
     }
 
     void InitSpawnQuads() {
-        float bb = Single.MinValue, yy = Single.MinValue, ff = Single.MaxValue, ll = Single.MaxValue;
-        Vector3 _p = TransEx.V3Zero;
+        float maxX = Single.MinValue, maxZ = Single.MinValue, minX = Single.MaxValue, minZ = Single.MaxValue;
+        Vector3 point = TransEx.V3Zero;
 
         float maxSizeQuad = WalkerSpawner.I.MaxRadiusSpawn;
 
@@ -58,29 +58,29 @@ public sealed class SidewalkLanes : MonoBehaviour {
         for (int i = CountLanes - 1; i >= 0; i--) {
             var _l = lanes[i];
             for (int j = _l.CountPoints - 1; j >= 0; j--) {
-                _p = _l.points[j];
-                if (_p.x > bb) { bb = _p.x; }
-                if (_p.x < ff) { ff = _p.x; }
-                if (_p.z > yy) { yy = _p.z; }
-                if (_p.z < ll) { ll = _p.z; }
+                point = _l.points[j];
+                if (point.x > maxX) { maxX = point.x; }
+                if (point.x < minX) { minX = point.x; }
+                if (point.z > maxZ) { maxZ = point.z; }
+                if (point.z < minZ) { minZ = point.z; }
             }
         }
         #endregion
-        int countX = (int)((bb - ff) / maxSizeQuad) + 1;
-        int countZ = (int)((yy - ll) / maxSizeQuad) + 1;
+        int countX = (int)((maxX - minX) / maxSizeQuad) + 1;
+        int countZ = (int)((maxZ - minZ) / maxSizeQuad) + 1;
 
         CountSpawnQuads = countX * countZ;
 
         SpawnQuads = new Vector3[CountSpawnQuads];
 
-        _p.x = ff;
+        point.x = minX;
 
         for (int x = 0; x < countX; x++) {
-            _p.z = ll;
-            _p.x = ff + maxSizeQuad * x;
+            point.z = minZ;
+            point.x = minX + maxSizeQuad * x;
             for (int z = 0; z < countZ; z++) {
-                _p.z = ll + maxSizeQuad * z;
-                SpawnQuads[x * countZ + z] = _p;
+                point.z = minZ + maxSizeQuad * z;
+                SpawnQuads[x * countZ + z] = point;
             }
         }
     }
@@ -110,40 +110,40 @@ public sealed class SidewalkLanes : MonoBehaviour {
     public LaneController LaneByPoint(Vector3 point) {
         return null;
     }
-    public LaneController RandomLane(LaneController zzz) {
+    public LaneController RandomLane(LaneController from) {
         return null;
     }
 
-    public int GetClosestPoint(Vector3 pFrom, out LaneController _lane) {
-        int numM = 0, numP = 0;
+    public int GetClosestPoint(Vector3 pFrom, out LaneController lane) {
+        int nearestLane = 0, nearestPoint = 0;
         float minDist = Single.MaxValue;
-        float cDist;
+        float sqrDistance;
         LaneController l;
         Vector3 p;
         for (int m = CountLanes - 1; m >= 0; m--) {
             l = lanes[m];
             for (int pIndex = l.CountPoints - 1; pIndex >= 0; pIndex--) {
                 p = l.points[pIndex];
-                cDist = ((p.x - pFrom.x) * (p.x - pFrom.x) + (p.y - pFrom.y) * (p.y - pFrom.y) + (p.z - pFrom.z) * (p.z - pFrom.z));
-                if (cDist < minDist) {
-                    minDist = cDist;
-                    numM = m;
-                    numP = pIndex;
+                sqrDistance = ((p.x - pFrom.x) * (p.x - pFrom.x) + (p.y - pFrom.y) * (p.y - pFrom.y) + (p.z - pFrom.z) * (p.z - pFrom.z));
+                if (sqrDistance < minDist) {
+                    minDist = sqrDistance;
+                    nearestLane = m;
+                    nearestPoint = pIndex;
                 }
             }
         }
-        _lane = lanes[numM];
-        return numP;
+        lane = lanes[nearestLane];
+        return nearestPoint;
     }
 
-    public Vector3 GetNearPoint(Transform zzz) {
+    public Vector3 GetNearPoint(Transform target) {
         return Vector3.zero;
     }
-    public Transform GetNearPoint(Transform zzz, float yyy) {
+    public Transform GetNearPoint(Transform target, float maxDistance) {
         Transform near = null;
-        float min = yyy * yyy;
+        float min = maxDistance * maxDistance;
         foreach (Transform p in points) {
-            float d = (p.position - zzz.position).sqrMagnitude;
+            float d = (p.position - target.position).sqrMagnitude;
             if (d < min) { min = d; near = p; }
         }
         return near;

@@ -45,8 +45,8 @@ public class ShootingNotifier : MonoBehaviour {
     }
 
     public bool CheckDistance(Transform tform1, Transform tform2) {
-        var v = (tform1.position - tform2.position).sqrMagnitude;
-        hearingChance = 1 - v / (sqrHearingDistance * shotStrength);
+        var sqrDistance = (tform1.position - tform2.position).sqrMagnitude;
+        hearingChance = 1 - sqrDistance / (sqrHearingDistance * shotStrength);
         if (hearingChance > 0f || UnityEngine.Random.Range(0f, 1f) >= Mathf.Abs(hearingChance))
             return true;
         else
@@ -54,8 +54,8 @@ public class ShootingNotifier : MonoBehaviour {
     }
 
     public bool CheckDistanceAfterDeath(Transform tform1, Transform tform2) {
-        var v = (tform1.position - tform2.position).sqrMagnitude;
-        if (v <= sqrFightSoundRadius)
+        var sqrDistance = (tform1.position - tform2.position).sqrMagnitude;
+        if (sqrDistance <= sqrFightSoundRadius)
             return true;
         else
             return false;

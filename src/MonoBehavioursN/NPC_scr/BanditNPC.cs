@@ -547,14 +547,14 @@ public class BanditNPC : WalkerController
                         if (UnityEngine.Random.Range(0, 100) % 2 == 0)
                             if (hit.collider.CompareTag("Player") || hit.collider.CompareTag("AI"))
                             {
-                                HealthController h = hit.collider.GetComponent<HealthController>();
-                                if (h != null)
-                                    h.TakeDamage(damage, false, gameObject);
+                                HealthController health = hit.collider.GetComponent<HealthController>();
+                                if (health != null)
+                                    health.TakeDamage(damage, false, gameObject);
                                 else
                                 {
-                                    CarLifeControl cdc = hit.collider.GetComponent<CarLifeControl>();
-                                    if (cdc != null)
-                                        cdc.SetDamage(damage);
+                                    CarLifeControl carLife = hit.collider.GetComponent<CarLifeControl>();
+                                    if (carLife != null)
+                                        carLife.SetDamage(damage);
                                 }
                             }
 
@@ -890,11 +890,11 @@ public class BanditNPC : WalkerController
             }
     }
 
-    public void DeleteBanditFromBand(BanditNPC bnd)
+    public void DeleteBanditFromBand(BanditNPC bandit)
     {
-        if (bnd != null)
+        if (bandit != null)
         {
-            int ind = Friends.IndexOf(bnd);
+            int ind = Friends.IndexOf(bandit);
             if (ind != -1)
                 Friends.RemoveAt(ind);
         }

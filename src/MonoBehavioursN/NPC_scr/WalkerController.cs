@@ -170,12 +170,12 @@ public class WalkerController : MonoBehaviour
         {
             if (Info.curPoint == 0)
             {
-                int t = lc.lanesFromStart.Length;
-                if (t > 0)
+                int count = lc.lanesFromStart.Length;
+                if (count > 0)
                 {
-                    LaneController.LaneToLane f = lc.lanesFromStart[Random.Range(0, t)];
-                    lc = f.targetLane;
-                    Info.curPoint = f.NumTargetPoint;
+                    LaneController.LaneToLane link = lc.lanesFromStart[Random.Range(0, count)];
+                    lc = link.targetLane;
+                    Info.curPoint = link.NumTargetPoint;
 
                     if (Info.curPoint == 0) Info.inverseDirection = false;
                 }
@@ -191,12 +191,12 @@ public class WalkerController : MonoBehaviour
         }
         else if (Info.curPoint == lc.CountPoints - 1)
         {
-            int t = lc.lanesFromEnd.Length;
-            if (t > 0)
+            int count = lc.lanesFromEnd.Length;
+            if (count > 0)
             {
-                LaneController.LaneToLane f = lc.lanesFromEnd[Random.Range(0, t)];
-                lc = f.targetLane;
-                Info.curPoint = f.NumTargetPoint;
+                LaneController.LaneToLane link = lc.lanesFromEnd[Random.Range(0, count)];
+                lc = link.targetLane;
+                Info.curPoint = link.NumTargetPoint;
 
                 if (Info.curPoint == lc.CountPoints - 1) Info.inverseDirection = true;
             }

@@ -4,10 +4,10 @@ public class AnimatorLoopBegin : StateMachineBehaviour
 {
 	public override void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		AnimatorLoopListener CKFAL = animator.GetComponent<AnimatorLoopListener>();
-		if (CKFAL != null)
+		AnimatorLoopListener listener = animator.GetComponent<AnimatorLoopListener>();
+		if (listener != null)
 		{
-			CKFAL.Begin();
+			listener.Begin();
 		}
 	}
 }
@@ -17,10 +17,10 @@ public class AnimatorLoopEnd : StateMachineBehaviour
 {
 	public override void OnStateExit (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		AnimatorLoopListener CKFAL = animator.GetComponent<AnimatorLoopListener>();
-		if (CKFAL != null)
+		AnimatorLoopListener listener = animator.GetComponent<AnimatorLoopListener>();
+		if (listener != null)
 		{
-			CKFAL.End();
+			listener.End();
 		}
 	}
 }

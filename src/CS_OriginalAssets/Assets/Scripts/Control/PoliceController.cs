@@ -109,10 +109,10 @@ public class PoliceController : MonoBehaviour
 
     public void DeletePolice(CopNPC police)
 	{
-		int b = livedPolicemans.IndexOf (police);
-		if (b != -1) 
+		int index = livedPolicemans.IndexOf (police);
+		if (index != -1) 
 		{
-			livedPolicemans.RemoveAt (b);
+			livedPolicemans.RemoveAt (index);
 			if (!pull.Contains (police))
 				pull.Add (police);
 		}
@@ -120,10 +120,10 @@ public class PoliceController : MonoBehaviour
 
 	IEnumerator CheckPolicemansInTime()
 	{
-		YieldInstruction yipp = new WaitForSeconds(checkItTime);
+		YieldInstruction wait = new WaitForSeconds(checkItTime);
 		while(true)
 		{
-			yield return yipp;
+			yield return wait;
 			CheckPoliceVisibility ();
 		}
 	}
@@ -133,8 +133,8 @@ public class PoliceController : MonoBehaviour
 		Vector3 tocheck = playerTransform.position;
         float dist;
 
-		int c = livedPolicemans.Count;
-		for (int i = 0; i < c;++i)
+		int count = livedPolicemans.Count;
+		for (int i = 0; i < count;++i)
 		{
 			CopNPC cn = livedPolicemans [i];
 
@@ -149,7 +149,7 @@ public class PoliceController : MonoBehaviour
                 {
                     cn.createForPursuit = false;
 					DeletePolice (cn);
-                    c--;
+                    count--;
                     i--;
                     cn.selfGO.SetActive(false);
                 }               
@@ -195,12 +195,12 @@ public class PoliceController : MonoBehaviour
     }
 
     public  bool CanAddStars = true;
-    public void AddCrimeStar(int r = 1)
+    public void AddCrimeStar(int points = 1)
     {
         if (!CanAddStars)
             return;
 
-        rating = Mathf.Clamp(rating + r, 0, 1000);
+        rating = Mathf.Clamp(rating + points, 0, 1000);
 
         int level = CheckRequests(rating);
 
@@ -211,7 +211,7 @@ public class PoliceController : MonoBehaviour
             if (rating == 0)
                 return;
 
-            this.crimeTime += r * 2;
+            this.crimeTime += points * 2;
 
             if (crimeTime > CrimeLVL * secondsPerStar)
                 crimeTime = CrimeLVL * secondsPerStar;
@@ -363,12 +363,12 @@ public class PoliceController : MonoBehaviour
 
     CopNPC FindWalkerPoliceman()
     {
-        foreach(CopNPC cnpc in livedPolicemans)
+        foreach(CopNPC cop in livedPolicemans)
         {
-            if (cnpc.behaviorType != PolicemanState.Attack)
+            if (cop.behaviorType != PolicemanState.Attack)
             {
-				if ((cnpc.selfTrans.position - playerTransform.position).sqrMagnitude >= 5000f && cnpc.GetComponentInParent<SimpleCarController>() == null)
-                    return cnpc;
+				if ((cop.selfTrans.position - playerTransform.position).sqrMagnitude >= 5000f && cop.GetComponentInParent<SimpleCarController>() == null)
+                    return cop;
             }
         }
         return null;
