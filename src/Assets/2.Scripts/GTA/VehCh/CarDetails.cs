@@ -50,9 +50,9 @@ public sealed class CarDetails : VehicleDetails
 
     public void ChangeRandomColor()
     {
-        Color s;
-        if (StaticCarData.GetRandomColorCarByID(ID, out s))
-            ModelRenderer.material.color = s;
+        Color color;
+        if (StaticCarData.GetRandomColorCarByID(ID, out color))
+            ModelRenderer.material.color = color;
         InitColor = true;
     }
     public override void SetColor(Color color)
@@ -160,7 +160,7 @@ public sealed class CarDetails : VehicleDetails
         if (occupied < Seats)
         {
             float dist = Single.MaxValue;
-            int pic = Seats;
+            int nearestDoor = Seats;
             for (int i = occupied; i < Seats; i++)
             {
                 Vector3 otherD = Doors[i].position;
@@ -169,11 +169,11 @@ public sealed class CarDetails : VehicleDetails
                 if (dist > doorDist)
                 {
                     dist = doorDist;
-                    pic = i;
+                    nearestDoor = i;
                 }
             }
 
-            return Doors[pic];
+            return Doors[nearestDoor];
         }
 
         return null;

@@ -271,10 +271,10 @@ public class TSTrafficAI : MonoBehaviour
 	{
 		if (chaseTargetV3 != null)
 		{
-			GameObject gameObject = chaseTargetV3.gameObject;
-			if (!gameObject.IsDestroyed())
+			GameObject chaseTarget = chaseTargetV3.gameObject;
+			if (!chaseTarget.IsDestroyed())
 			{
-				UnityEngine.Object.Destroy(gameObject);
+				UnityEngine.Object.Destroy(chaseTarget);
 			}
 		}
 	}
@@ -309,7 +309,7 @@ public class TSTrafficAI : MonoBehaviour
 	{
 		if (currenPoint.reservationID != NavigateToWaypoints.myID || fullStop || stopTimer > 0f)
 		{
-			float num = myTransform.InverseTransformPoint(currenPoint.point).z - (halfCarDepth - 2f);
+			float distanceToPoint = myTransform.InverseTransformPoint(currenPoint.point).z - (halfCarDepth - 2f);
 			if (!fullStop && !(stopTimer > 0f) && (bool)currenPoint.carwhoReserved && (currentConnector == null || (!currentConnector.connectorReservedByTrafficLight && currentConnector != null)))
 			{
 				nextCarSpeedSqr = currenPoint.carwhoReserved.currentSpeedSqr;
@@ -325,11 +325,11 @@ public class TSTrafficAI : MonoBehaviour
 					returningValue = 1f;
 					return;
 				}
-				Vector3 vector = currenPoint.carwhoReserved.myTransform.position - myTransform.position;
-				float num2 = vector.magnitude - halfCarDepth - currenPoint.carwhoReserved.carDepth / 2f;
-				if (num2 < num)
+				Vector3 toCar = currenPoint.carwhoReserved.myTransform.position - myTransform.position;
+				float distanceToCar = toCar.magnitude - halfCarDepth - currenPoint.carwhoReserved.carDepth / 2f;
+				if (distanceToCar < distanceToPoint)
 				{
-					num = num2;
+					distanceToPoint = distanceToCar;
 				}
 			}
 			else
@@ -344,11 +344,11 @@ public class TSTrafficAI : MonoBehaviour
 					}
 				}
 			}
-			if (num < maxLockaheadDistance + lengthMargin || fullStop || stopTimer > 0f)
+			if (distanceToPoint < maxLockaheadDistance + lengthMargin || fullStop || stopTimer > 0f)
 			{
 				if (currenPoint.reservationID != 0 || fullStop || stopTimer > 0f)
 				{
-					if (fullStop || stopTimer > 0f || (num > halfCarDepth && !NavigateToWaypoints.travelingOnConector && Time.time - changeLaneTime > timerForChangeLane))
+					if (fullStop || stopTimer > 0f || (distanceToPoint > halfCarDepth && !NavigateToWaypoints.travelingOnConector && Time.time - changeLaneTime > timerForChangeLane))
 					{
 						changeLaneTime = Time.time;
 						if (NavigateToWaypoints.lanes.Length != 0 && NavigateToWaypoints.currentLane < NavigateToWaypoints.lanes.Length)
@@ -390,7 +390,7 @@ public class TSTrafficAI : MonoBehaviour
 				}
 				if (currenPoint.reservationID != NavigateToWaypoints.myID)
 				{
-					returningValue = Mathf.Max(1f - ((((num < 0f) ? 0f : num) - maxLockaheadDistance) / lengthMargin), returningValue);
+					returningValue = Mathf.Max(1f - ((((distanceToPoint < 0f) ? 0f : distanceToPoint) - maxLockaheadDistance) / lengthMargin), returningValue);
 				}
 			}
 		}
@@ -405,25 +405,25 @@ public class TSTrafficAI : MonoBehaviour
 			position.x -= currenPoint.point.x;
 			position.y -= currenPoint.point.y;
 			position.z -= currenPoint.point.z;
-			TSBrakeSpeeds tSBrakeSpeeds = default(TSBrakeSpeeds);
-			tSBrakeSpeeds.point = currenPoint;
-			tSBrakeSpeeds.distance = position.x * position.x + position.y * position.y + position.z * position.z;
-			if (tSBrakeSpeeds.distance < sqrMaxLockaheadDistance && maxSpeedLimit > carSpeed)
+			TSBrakeSpeeds brakeSpeed = default(TSBrakeSpeeds);
+			brakeSpeed.point = currenPoint;
+			brakeSpeed.distance = position.x * position.x + position.y * position.y + position.z * position.z;
+			if (brakeSpeed.distance < sqrMaxLockaheadDistance && maxSpeedLimit > carSpeed)
 			{
 				returningValue += 1f;
 			}
-			brakeSpeeds.Add(tSBrakeSpeeds);
+			brakeSpeeds.Add(brakeSpeed);
 		}
 	}
 
 	private void CheckUpsideDown()
 	{
-		float num = myTransform.localEulerAngles.z;
+		float angle = myTransform.localEulerAngles.z;
 		if (showDebug)
 		{
-			Debug.Log("Angle:" + num);
+			Debug.Log("Angle:" + angle);
 		}
-		if (num > 60f && num < 300f)
+		if (angle > 60f && angle < 300f)
 		{
 			isUpSideDown = true;
 			upSideDownTimer += TimeManager.TimeDeltaTime;
@@ -655,18 +655,18 @@ public class TSTrafficAI : MonoBehaviour
 		else
 		{
 			this.brake = 0f;
-			float num = MAXSPEED;
+			float targetSpeed = MAXSPEED;
 			if (isSpeedLimited)
 			{
-				num = speedLimit;
+				targetSpeed = speedLimit;
 			}
-			if (num <= 0f)
+			if (targetSpeed <= 0f)
 			{
 				throttle = 0f;
 			}
 			else
 			{
-				throttle = 1f - carSpeed / num;
+				throttle = 1f - carSpeed / targetSpeed;
 				if (throttle < 0f)
 				{
 					throttle = 0f;
@@ -689,9 +689,9 @@ public class TSTrafficAI : MonoBehaviour
 		carController.SetInputParam(inputCar);
 	}
 
-	public void Enable(bool flag)
+	public void Enable(bool active)
 	{
-		if (flag)
+		if (active)
 		{
 			base.gameObject.SetActive(true);
 			Rigid.constraints = RigidbodyConstraints.None;
@@ -754,8 +754,8 @@ public class TSTrafficAI : MonoBehaviour
 		GetMaxSpeed();
 		segDistance = ((!(segDistance < 0f)) ? segDistance : 0f);
 		GetBrakeForCorners();
-		bool flag = true;
-		bool flag2 = true;
+		bool stillMine = true;
+		bool firstPass = true;
 		if (fullStop || stopTimer > 0f)
 		{
 			float nearestPlayerDistance = GetNearestPlayerDistance();
@@ -764,14 +764,14 @@ public class TSTrafficAI : MonoBehaviour
 				returningValue += 1f - (nearestPlayerDistance - maxLockaheadDistanceFullStop) / 2f;
 			}
 		}
-		float num = ((!(5f > maxLockaheadDistance)) ? maxLockaheadDistance : 5f);
+		float minSegDistance = ((!(5f > maxLockaheadDistance)) ? maxLockaheadDistance : 5f);
 		do
 		{
-			if (((segDistance > num && NavigateToWaypoints.reservedPoints.Count > 1) || !flag) && (!flag2 || currenPoint.reservationID != 0))
+			if (((segDistance > minSegDistance && NavigateToWaypoints.reservedPoints.Count > 1) || !stillMine) && (!firstPass || currenPoint.reservationID != 0))
 			{
 				break;
 			}
-			flag2 = false;
+			firstPass = false;
 			if (NavigateToWaypoints.overTaking && Time.time - changeLaneTime > 1f)
 			{
 				changeLaneTime = Time.time;
@@ -795,7 +795,7 @@ public class TSTrafficAI : MonoBehaviour
 				returningValue += (carSpeed - MAXSPEED) * 0.2f;
 			}
 		}
-		while (TryToReservePoint(ref flag));
+		while (TryToReservePoint(ref stillMine));
 		CheckIfNeedsToBrake();
 		return returningValue;
 	}
@@ -826,21 +826,21 @@ public class TSTrafficAI : MonoBehaviour
 
 	private bool GetCurrentPoint()
 	{
-		TSNavigation.TSNextLaneSelection tSNextLaneSelection = NavigateToWaypoints.nextTrackPath[nextPathIndex];
-		if (!tSNextLaneSelection.isConnector)
+		TSNavigation.TSNextLaneSelection selection = NavigateToWaypoints.nextTrackPath[nextPathIndex];
+		if (!selection.isConnector)
 		{
-			bool flag = false;
+			bool enteredConnector = false;
 			if (previousWaypointCurve >= NavigateToWaypoints.lanes[NavigateToWaypoints.nextTrackPath[nextPathIndex].nextLane].points.Length)
 			{
 				if (nextPathIndex + 1 >= NavigateToWaypoints.nextTrackPath.Count)
 				{
 					return false;
 				}
-				flag = true;
+				enteredConnector = true;
 				previousWaypointCurve = 0;
 				nextPathIndex++;
 			}
-			if (flag)
+			if (enteredConnector)
 			{
 				lane = NavigateToWaypoints.nextTrackPath[nextPathIndex].nextLane;
 				currenPoint = NavigateToWaypoints.lanes[lane].connectors[NavigateToWaypoints.nextTrackPath[nextPathIndex].nextConnector].points[previousWaypointCurve];
@@ -861,18 +861,18 @@ public class TSTrafficAI : MonoBehaviour
 		}
 		else
 		{
-			bool flag2 = false;
+			bool enteredLane = false;
 			if (previousWaypointCurve >= NavigateToWaypoints.lanes[NavigateToWaypoints.nextTrackPath[nextPathIndex].nextLane].connectors[NavigateToWaypoints.nextTrackPath[nextPathIndex].nextConnector].points.Length)
 			{
 				if (nextPathIndex + 1 >= NavigateToWaypoints.nextTrackPath.Count)
 				{
 					return false;
 				}
-				flag2 = true;
+				enteredLane = true;
 				previousWaypointCurve = 0;
 				nextPathIndex++;
 			}
-			if (flag2)
+			if (enteredLane)
 			{
 				lane = NavigateToWaypoints.nextTrackPath[nextPathIndex].nextLane;
 				currenPoint = NavigateToWaypoints.lanes[lane].points[previousWaypointCurve];
@@ -928,78 +928,78 @@ public class TSTrafficAI : MonoBehaviour
 
 	private float GetNearestPlayerDistance()
 	{
-		float num = float.MaxValue;
-		int num2 = -1;
-		for (int num3 = players.Count - 1; num3 >= 0; num3--)
+		float nearest = float.MaxValue;
+		int nearestIndex = -1;
+		for (int i = players.Count - 1; i >= 0; i--)
 		{
-			Transform transform = players[num3];
-			if (transform == null)
+			Transform player = players[i];
+			if (player == null)
 			{
-				players.RemoveAt(num3);
-				num2--;
+				players.RemoveAt(i);
+				nearestIndex--;
 				continue;
 			}
-			GameObject go = transform.gameObject;
+			GameObject go = player.gameObject;
 			if (go.IsDestroyed() || !go.activeSelf)
 			{
-				players.RemoveAt(num3);
-				num2--;
+				players.RemoveAt(i);
+				nearestIndex--;
 				continue;
 			}
 			Vector3 position = _wheelsCenter.position;
-			Vector3 position2 = transform.position;
+			Vector3 position2 = player.position;
 			position -= position2;
 			float sqrMagnitude = position.sqrMagnitude;
-			if (sqrMagnitude < num)
+			if (sqrMagnitude < nearest)
 			{
-				num = sqrMagnitude;
-				num2 = num3;
+				nearest = sqrMagnitude;
+				nearestIndex = i;
 			}
 		}
-		if (num2 >= players.Count)
+		if (nearestIndex >= players.Count)
 		{
 			EditorDebugError.AnyError(GetType(), "GetNearestPlayerDistance num >= count", true);
-			num2 = -1;
+			nearestIndex = -1;
 		}
 		if (CurrentPlayer.Info.TF == null || playerSensor == null || _wheelsCenter == null || myTransform == null)
 		{
 			EditorDebugError.AnyError(GetType(), "GetNearestPlayerDistance WHERE IS NULL", true);
-			return num;
+			return nearest;
 		}
 		RaycastHit hitInfo;
-		if (num2 < 0)
+		if (nearestIndex < 0)
 		{
 			if (stopTimer <= 0f || Vector3.SqrMagnitude(CurrentPlayer.Info.TF.position - myTransform.position) > 100f)
 			{
-				num = float.MaxValue;
+				nearest = float.MaxValue;
 			}
 			else
 			{
-				num = 2f;
+				nearest = 2f;
 			}
 		}
-		else if (Physics.BoxCast(playerSensor.transform.position, playerSensor.bounds.extents, _wheelsCenter.forward, out hitInfo, playerSensor.transform.rotation, absMaxLookahead, 1 << (players[num2].gameObject.layer & 0x1F)))
+		else if (Physics.BoxCast(playerSensor.transform.position, playerSensor.bounds.extents, _wheelsCenter.forward, out hitInfo, playerSensor.transform.rotation, absMaxLookahead, 1 << (players[nearestIndex].gameObject.layer & 0x1F)))
 		{
 			if (hitInfo.transform == null)
 			{
 				EditorDebugError.AnyError(GetType(), "GetNearestPlayerDistance raycastHit.transform IS NULL", true);
-				return num;
+				return nearest;
 			}
-			if (hitInfo.transform == players[num2])
+			if (hitInfo.transform == players[nearestIndex])
 			{
-				num = hitInfo.distance;
+				nearest = hitInfo.distance;
 				stopTimer = 5f;
 			}
 			else
 			{
-				num = float.MaxValue;
+				nearest = float.MaxValue;
 			}
 		}
 		else
 		{
-			num = float.MaxValue;
+			nearest = float.MaxValue;
 		}
-		return num;
+		return nearest;
 	}
 
 	private void OnTriggerStay(Collider colInfo)
@@ -1023,10 +1023,10 @@ public class TSTrafficAI : MonoBehaviour
 	{
 		if (colInfo.CompareTag("Player") || colInfo.CompareTag("Wreck"))
 		{
-			int num = players.IndexOf(colInfo.transform);
-			if (num != -1)
+			int index = players.IndexOf(colInfo.transform);
+			if (index != -1)
 			{
-				players.RemoveAt(num);
+				players.RemoveAt(index);
 			}
 			fullStop = false;
 			stopTimer = 5f;
@@ -1114,44 +1114,44 @@ public class TSTrafficAI : MonoBehaviour
 		{
 			return;
 		}
-		Vector3 vector = TransEx.V3Zero;
+		Vector3 targetVelocity = TransEx.V3Zero;
 		if (behaviorSelector == AIMode.Chaser)
 		{
-			Rigidbody component = movementTarget.GetComponent<Rigidbody>();
-			if (component != null)
+			Rigidbody targetBody = movementTarget.GetComponent<Rigidbody>();
+			if (targetBody != null)
 			{
-				vector = component.velocity;
-				isNextPointFinal = vector.sqrMagnitude <= 0.09f;
-				vector.y = 0f;
+				targetVelocity = targetBody.velocity;
+				isNextPointFinal = targetVelocity.sqrMagnitude <= 0.09f;
+				targetVelocity.y = 0f;
 			}
 		}
-		Vector3 vector2 = carInfo.TF.InverseTransformDirection(navigator.desiredVelocity);
-		float num = Mathf.Clamp(vector2.x, -1f, 1f);
+		Vector3 desiredVelocity = carInfo.TF.InverseTransformDirection(navigator.desiredVelocity);
+		float steer = Mathf.Clamp(desiredVelocity.x, -1f, 1f);
 		navigator.nextPosition = carInfo.TF.position;
 		navigator.SetDestination(movementTarget.position);
 		if (!carController.reverseGear)
 		{
-			float num2 = ((!ignoreWaypointNow) ? 1f : 0f);
-			steerInput = Mathf.Clamp(num * num2 + newInputSteer, -1f, 1f);
+			float waypointWeight = ((!ignoreWaypointNow) ? 1f : 0f);
+			steerInput = Mathf.Clamp(steer * waypointWeight + newInputSteer, -1f, 1f);
 		}
 		else
 		{
-			steerInput = Mathf.Clamp(0f - num - newInputSteer, -1f, 1f);
+			steerInput = Mathf.Clamp(0f - steer - newInputSteer, -1f, 1f);
 		}
-		float num3 = Vector3.Distance(navigator.transform.position, movementTarget.position);
-		if (num3 >= stopDistance || vector.sqrMagnitude > 1f)
+		float distance = Vector3.Distance(navigator.transform.position, movementTarget.position);
+		if (distance >= stopDistance || targetVelocity.sqrMagnitude > 1f)
 		{
 			float z = carInfo.TF.InverseTransformDirection(Rigid.velocity).z;
-			if (z > num3)
+			if (z > distance)
 			{
-				motorInput = Mathf.Lerp(0f, 1f, 1f - z / Vector3.Distance(navigator.transform.position, movementTarget.position + vector));
-				brakeInput = Mathf.Lerp(0f, 1f, 1f - num3 / z);
+				motorInput = Mathf.Lerp(0f, 1f, 1f - z / Vector3.Distance(navigator.transform.position, movementTarget.position + targetVelocity));
+				brakeInput = Mathf.Lerp(0f, 1f, 1f - distance / z);
 				return;
 			}
 			brakeInput = ((!(carController.speed < 25f)) ? Mathf.Lerp(0f, 0.25f, Mathf.Abs(steerInput)) : 0f);
-			if (carController.speed >= 10f && vector.magnitude < 1f)
+			if (carController.speed >= 10f && targetVelocity.magnitude < 1f)
 			{
-				motorInput = Mathf.Clamp(1f - Mathf.Abs(num), 0.5f, 1f) - Mathf.Abs(newInputSteer) * 0.5f;
+				motorInput = Mathf.Clamp(1f - Mathf.Abs(steer), 0.5f, 1f) - Mathf.Abs(newInputSteer) * 0.5f;
 			}
 			else
 			{
@@ -1274,22 +1274,22 @@ public class TSTrafficAI : MonoBehaviour
 		Vector3 forward = myTransform.forward;
 		Vector3 localPosition = myTransform.localPosition;
 		localPosition.y = carController.FrontLeft.WCTransform.position.y;
-		float num = Rigid.velocity.sqrMagnitude * 0.051f;
-		if (num < 3f)
+		float rayLength = Rigid.velocity.sqrMagnitude * 0.051f;
+		if (rayLength < 3f)
 		{
-			num = 3f;
+			rayLength = 3f;
 		}
 		newInputSteer = 0f;
 		raycasting = false;
-		float[] array = ((!carController.reverseGear) ? angles : angles2);
-		float num4 = 1f / num;
+		float[] rayAngles = ((!carController.reverseGear) ? angles : angles2);
+		float inverseRayLength = 1f / rayLength;
 		Vector3 up = myTransform.up;
 		RaycastHit hitInfo;
-		for (int num5 = array.Length - 1; num5 >= 0; num5--)
+		for (int i = rayAngles.Length - 1; i >= 0; i--)
 		{
-			if (Physics.Raycast(localPosition, Quaternion.AngleAxis(array[num5], up) * forward, out hitInfo, num, obstacleLayers, QueryTriggerInteraction.Ignore) && !(hitInfo.transform.root == base.transform) && !(hitInfo.collider.transform == CurrentPlayer.CurrentObjectPlayerControl))
+			if (Physics.Raycast(localPosition, Quaternion.AngleAxis(rayAngles[i], up) * forward, out hitInfo, rayLength, obstacleLayers, QueryTriggerInteraction.Ignore) && !(hitInfo.transform.root == base.transform) && !(hitInfo.collider.transform == CurrentPlayer.CurrentObjectPlayerControl))
 			{
-				newInputSteer += lerp_Steer[num5] * (1f - hitInfo.distance * num4);
+				newInputSteer += lerp_Steer[i] * (1f - hitInfo.distance * inverseRayLength);
 				raycasting = true;
 			}
 		}
