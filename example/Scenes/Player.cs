@@ -116,7 +116,7 @@ public static partial class Scenes
         respawn.transform.position = new Vector3(0f, 0f, 10f);
         life.PlayerRespawnPlace = respawn.transform;
         city.Life = life;
-        var black = HudImage("BlackScreen", canvasGo).AddComponent<BlackColScr>();
+        var black = HudImage("BlackScreen", canvasGo).AddComponent<BlackScreen>();
         black.Image = black.GetComponent<Image>();
         black.Image.color = Color.black;
         city.BlackScreen = black;
@@ -164,6 +164,6 @@ public partial class CityScene
     public UIPausePanel PausePanel;
     public ControllerUserDialogMessage Dialog;
     public PlayerLifeController Life;
-    public BlackColScr BlackScreen;
+    public BlackScreen BlackScreen;
     public GameController GameController;
 }

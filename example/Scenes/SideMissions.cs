@@ -1,7 +1,7 @@
 // Side missions: the quest givers and their touch zones, the mission controller, the
 // countdown timer, the giver's offer, the mission HUD, the tasks panel, the target arrows, the
 // courier course and the car-steal waypoints (the complete/failed popups are the story part's
-// CtrlQuestUIn). As a scene file would hold them: src/ classes, inspector references, blank art.
+// QuestResultUI). As a scene file would hold them: src/ classes, inspector references, blank art.
 using System.Collections.Generic;
 using SOLTAZO;
 using UnityEngine;

@@ -13,12 +13,12 @@ public static partial class Scenes
         // The dialogue clips (Missions/MissionSounds/...) are blank placeholders.
         EngineHost.RegisterArt("Missions/MissionSounds", typeof(AudioClip));
         EngineHost.RegisterPrefab(MissionPrefabs + "Mission2/Mission2Main", StoryMission2);
-        EngineHost.RegisterPrefab(MissionPrefabs + "Tutorial/MissionTutorialMain", () => new GameObject("MissionTutorialMain", typeof(QuestTutorMainN)));
+        EngineHost.RegisterPrefab(MissionPrefabs + "Tutorial/MissionTutorialMain", () => new GameObject("MissionTutorialMain", typeof(QuestTutorMain)));
         EngineHost.RegisterPrefab(MissionPrefabs + "Tutorial/MissionTutorialPart1", StoryMission1Part1);
         EngineHost.RegisterPrefab(MissionPrefabs + "Tutorial/MissionTutorialPart2", StoryMission1Part2);
         EngineHost.RegisterPrefab(MissionPrefabs + "Tutorial/MissionTutorialPart3", StoryMission1Part3);
 
-        new GameObject("Timers").AddComponent<TimCtrlN>();
+        new GameObject("Timers").AddComponent<TimerController>();
         new GameObject("Conditions").AddComponent<ConditionsController>();
         city.MainQuest = new GameObject("MainQuest").AddComponent<CtrlMainQuest>();
         GameObject canvas = city.Canvas;
@@ -27,7 +27,7 @@ public static partial class Scenes
         viewer.Panel = StoryUi("Panel", viewer.gameObject);
         viewer.DialogText = StoryUiText("Subtitles", viewer.Panel);
 
-        new GameObject("CellarPhone").AddComponent<CellarPhCtrlN>();
+        new GameObject("CellarPhone").AddComponent<CellarPhoneController>();
         var phoneGo = StoryUi("CellarPhoneUI", canvas);
         var ring = phoneGo.AddComponent<AudioSource>();
         ring.clip = Resources.Load<AudioClip>("Sounds/PhoneRing");
@@ -38,7 +38,7 @@ public static partial class Scenes
         phone.Buttons = StoryUi("Buttons", phone.MobilePhonePanel).AddComponent<UIPointerDownUpElements>();
         phone.Buttons.Elements = new[] { StoryUiImage("Answer", phone.Buttons.gameObject).GetComponent<Image>(), StoryUiImage("Reject", phone.Buttons.gameObject).GetComponent<Image>() };
 
-        var ui = StoryUi("MissionUI", canvas).AddComponent<CtrlQuestUIn>();
+        var ui = StoryUi("MissionUI", canvas).AddComponent<QuestResultUI>();
         ui.Completed = StoryUi("Completed", ui.gameObject).AddComponent<UIMissionCompletedInfo>();
         ui.Completed.RewardCoinsText = StoryUiText("Coins", ui.Completed.gameObject);
         ui.Completed.RewardAmmoText = StoryUiText("Ammo", ui.Completed.gameObject);
@@ -48,7 +48,7 @@ public static partial class Scenes
         ui.Failed.FailedText = StoryUiText("Text", ui.Failed.gameObject);
         ui.Canceled = StoryUi("Canceled", ui.gameObject).AddComponent<UIMissionCanceledInfo>();
 
-        var story = new GameObject("QuestKosiliCtrl").AddComponent<QuestKosiliCtrl>();
+        var story = new GameObject("QuestKosiliCtrl").AddComponent<StoryQuestController>();
         story.MissionUI = ui;
         story.Mission1 = MissionPrefabs + "Tutorial/MissionTutorialMain";
         story.Mission2 = MissionPrefabs + "Mission2/Mission2Main";
@@ -88,19 +88,19 @@ public static partial class Scenes
         {
             var marker = StoryUi("TargetMarkerNew", new GameObject("Markers"));
             marker.transform.SetParent(null, false);
-            var targ = marker.AddComponent<TargReworkN>();
+            var targ = marker.AddComponent<HallwayTargetMarker>();
             targ.ImageMarkers = new RectTransform[4];
             for (int i = 0; i < 4; i++)
                 targ.ImageMarkers[i] = StoryUiImage("Corner" + i, marker).GetComponent<RectTransform>();
             return marker;
         });
-        city.Player.AddComponent<HWMainCharCtrl>();
+        city.Player.AddComponent<HallwayMainCharController>();
         var root = new GameObject("Hallway");
-        var sys = root.AddComponent<CoverSysReworkedN>();
-        sys.playerHallwayControl = city.Player.GetComponent<HWMainCharCtrl>();
+        var sys = root.AddComponent<HallwayCoverSystem>();
+        sys.playerHallwayControl = city.Player.GetComponent<HallwayMainCharController>();
         sys.DefaultController = new RuntimeAnimatorController();
         sys.HallwayController = new RuntimeAnimatorController();
-        var quest = StoryChild("HallwayQuest", root).AddComponent<HWquest>();
+        var quest = StoryChild("HallwayQuest", root).AddComponent<HallwayMission>();
         CoverPoint a = StoryCoverPoint(root, new Vector3(300f, 0f, 300f), CoverType.TALL_R), b = StoryCoverPoint(root, new Vector3(304f, 0f, 300f), CoverType.TALL_L), c = StoryCoverPoint(root, new Vector3(302f, 0f, 292f), CoverType.LOW);
         a.RightNode = b;
         b.LeftNode = a;
@@ -124,7 +124,7 @@ public static partial class Scenes
         return point;
     }
 
-    static HWenemy StoryHallwayEnemy(GameObject parent, CityScene city, CoverPoint cover)
+    static HallwayEnemy StoryHallwayEnemy(GameObject parent, CityScene city, CoverPoint cover)
     {
         var go = StoryChild("HallwayEnemy", parent);
         go.transform.position = cover.transform.position;
@@ -137,9 +137,9 @@ public static partial class Scenes
         go.AddComponent<HealthController>().Health = 100;
         go.AddComponent<Animator>();
         go.AddComponent<EnemyHallwayAnimator>();
-        var gun = StoryAt("Gun", go, cover.transform.position + new Vector3(0.4f, 1.5f, 0f)).gameObject.AddComponent<GunFireReworkN>();
+        var gun = StoryAt("Gun", go, cover.transform.position + new Vector3(0.4f, 1.5f, 0f)).gameObject.AddComponent<HallwayGunFire>();
         gun.shootPoint = gun.transform;
-        var enemy = go.AddComponent<HWenemy>();
+        var enemy = go.AddComponent<HallwayEnemy>();
         enemy.weapon = gun;
         enemy.coverPoint = cover;
         enemy.targetPos = StoryAt("TargetPos", go, cover.transform.position + new Vector3(0f, 1.2f, 0f)).gameObject;
@@ -151,7 +151,7 @@ public static partial class Scenes
     static GameObject StoryMission2()
     {
         var root = new GameObject("Mission2Main");
-        var main = root.AddComponent<Quest2MainLineN>();
+        var main = root.AddComponent<Quest2MainLine>();
         main.TZBeginMission = StoryZone("TZBeginMission", root, new Vector3(30f, 0f, 0f));
         var part1 = StoryChild("Mission2Part1", root).AddComponent<Quest2part1>();
         part1.TZCar = StoryZone("TZCar", part1.gameObject, new Vector3(80f, 0f, 0f));
@@ -364,6 +364,6 @@ public static partial class Scenes
 
 public partial class CityScene
 {
-    public QuestKosiliCtrl Story;
+    public StoryQuestController Story;
     public CtrlMainQuest MainQuest;
 }

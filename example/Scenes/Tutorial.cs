@@ -47,11 +47,11 @@ public static partial class Scenes
         cover.targetPos = TutorialAt("TargetPos", player, new Vector3(0f, 1.5f, 0f)).transform;
 
         city.GameController.IsTutorial = true;
-        new GameObject("TimeControl").AddComponent<TimCtrlN>();
+        new GameObject("TimeControl").AddComponent<TimerController>();
         var dialog = TutorialUi("DialogViewer", canvas).AddComponent<DialogViewer>();
         dialog.Panel = TutorialUi("Panel", dialog.gameObject);
         dialog.DialogText = TutorialUi("Text", dialog.Panel).AddComponent<Text>();
-        var images = TutorialUi("ImageViewer", canvas).AddComponent<ImgViewScr>();
+        var images = TutorialUi("ImageViewer", canvas).AddComponent<ImageViewer>();
         images.Places = new[] { TutorialUi("BeforeGamePanel", canvas).GetComponent<RectTransform>() };
         var pool = new GameObject("BulletHitPool").AddComponent<BulletHitPoolController>();
         var effect = (GameObject)Resources.Load("Prefab/TutorialEffect");
@@ -102,8 +102,8 @@ public static partial class Scenes
         tcs.ShootButton.AddComponent<AnimationsInCanvas>();
         tcs.ButtonFireText = TutorialUi("Text", tcs.ShootButton).AddComponent<Text>();
 
-        // Level 2's cover fight (story part's CoverSysScr) and its hints.
-        var cs2 = TutorialAt("CoverFight2", part2, new Vector3(100f, 0f, 20f)).AddComponent<CoverSysScr>();
+        // Level 2's cover fight (story part's CoverSystem) and its hints.
+        var cs2 = TutorialAt("CoverFight2", part2, new Vector3(100f, 0f, 20f)).AddComponent<CoverSystem>();
         cs2.player = player;
         cs2.TPCam = cam;
         cs2.tpad = tcs.tpad;
@@ -115,7 +115,7 @@ public static partial class Scenes
         // The lessons' handler (disabled until the cutscene hands over), its hints and Zed's route.
         var handlerGo = TutorialAt("TutorialHandler", null, new Vector3(0f, -50f, 0f));
         handlerGo.AddComponent<BoxCollider>().isTrigger = true;
-        var handler = handlerGo.AddComponent<TutHandlerScr>();
+        var handler = handlerGo.AddComponent<TutorialHandler>();
         handler.enabled = false;
         handler.playerObj = player;
         handler.joy = joystick.gameObject;
@@ -140,7 +140,7 @@ public static partial class Scenes
         handler.jumpButton = TutorialUi("JumpHint", canvas).GetComponent<Image>();
         tcs.handler = handler;
 
-        var zedScr = zed.gameObject.AddComponent<ZtutorScrN>();
+        var zedScr = zed.gameObject.AddComponent<TutorialZed>();
         zedScr.enabled = false;
         zedScr.waypoints = new[] { TutorialCover(part1, new Vector3(-16f, 0f, -3f), CoverType.TALL_R).gameObject, TutorialAt("ZedExit", part1, new Vector3(-28f, 0f, 0f)) };
         zedScr.tutor = handler;
@@ -156,7 +156,7 @@ public static partial class Scenes
         rigCam.isKinematic = true;
         var noise = csCam.AddComponent<TV_NOISE>();
         noise.enabled = false;
-        var cs1 = new GameObject("CutScene1").AddComponent<CtSc_1>();
+        var cs1 = new GameObject("CutScene1").AddComponent<TutorialCutscene1>();
         cs1.Cam = csCam.transform;
         cs1.RigCamera = rigCam;
         cs1.TvNoise = noise;
@@ -202,8 +202,8 @@ public static partial class Scenes
         mission.arrow.arrowImage = mission.arrow.GetComponent<Image>();
         mission.arrow.viewCam = cam;
         mission.DA_DETKA_ETO_KOSTIL_SHELL_PERVIY_CHAS_NOCHI = cs1;
-        mission.Cutscene3 = new GameObject("CutScene3").AddComponent<CtSc_3>();
-        new GameObject("TutorialAnalytics").AddComponent<TuturAnalizeN>();
+        mission.Cutscene3 = new GameObject("CutScene3").AddComponent<TutorialCutscene3>();
+        new GameObject("TutorialAnalytics").AddComponent<TutorialAnalytics>();
 
         cs1.SkipButton = TutorialUi("Skip", canvas);
         cs1.SkipButton.AddComponent<Button>().onClick.AddListener(mission.SkipTutorial);
@@ -215,7 +215,7 @@ public static partial class Scenes
     // panel button at a time.
     static void CityTutorialPanel(CityScene city)
     {
-        var pan = TutorialUi("GoToHousePanel", city.Canvas).AddComponent<GoToHousePanN>();
+        var pan = TutorialUi("GoToHousePanel", city.Canvas).AddComponent<GoToHousePanel>();
         pan.DCManager = pan.gameObject.AddComponent<DataControlManager>();
         pan.EnterPanelUI = TutorialUi("EnterPanel", pan.gameObject).AddComponent<EnterToBuildingPanelUI>();
         pan.EnterPanelText = TutorialUi("Text", pan.EnterPanelUI.gameObject).AddComponent<Text>();
@@ -223,14 +223,14 @@ public static partial class Scenes
         pan.ExitButton = TutorialUi("Exit", pan.EnterPanelUI.gameObject).AddComponent<Button>();
         pan.EnterButton.onClick.AddListener(pan.EnterToHouse);
         pan.ExitButton.onClick.AddListener(pan.ClosePanel);
-        var tutor = new GameObject("BuildingTutorial").AddComponent<BildTutor>();
+        var tutor = new GameObject("BuildingTutorial").AddComponent<BuildingTutorial>();
         tutor.HomeDoor = city.HouseDoor;
         tutor.BuildingPanelUI = TutorialUi("BuildingPanel", city.ShopWindow.gameObject);
         TutorialUi("Other", tutor.BuildingPanelUI).AddComponent<Button>();
         tutor.StepsForTutorial = new TutorialStep[2];
         for (int i = 0; i < 2; i++)
         {
-            var element = TutorialUi("Step" + i, tutor.BuildingPanelUI).AddComponent<TutEleN>();
+            var element = TutorialUi("Step" + i, tutor.BuildingPanelUI).AddComponent<TutorialElement>();
             element.SelfButton = element.gameObject.AddComponent<Button>();
             element.AnimatedComponent = element.gameObject.AddComponent<TutorialAnimations>();
             element.AnimatedComponent.PlayOnEnable = false;
@@ -320,7 +320,7 @@ public static partial class Scenes
 
     // Level 2 (story part): the ambush cutscene on the way (Zed shot in the leg by two thugs), then the
     // cover fight it turns on: the hero's cover points in two lines, the thugs (-x, where the camera looks).
-    static void TutorialAmbush(GameObject part2, CoverSysScr cs2, TutorialCoverSystem tcs, GameObject canvas, GameObject player, GameObject cam)
+    static void TutorialAmbush(GameObject part2, CoverSystem cs2, TutorialCoverSystem tcs, GameObject canvas, GameObject player, GameObject cam)
     {
         cs2.gameObject.SetActive(false);
         cs2.ShootButton.SetActive(false);
@@ -331,15 +331,15 @@ public static partial class Scenes
         cs2.joystick = tcs.joystick;
         cs2.lookTpad = tcs.lookTpad;
         cs2.defaultStartingPointIndex = 1;
-        var thugs = new EnStrangerScr[3];
+        var thugs = new CoverEnemy[3];
         cs2.combatLines = new[]
         {
-            new CoverSysScr.CoverLine
+            new CoverSystem.CoverLine
             {
                 linePoints = new[] { TutorialCover(part2, new Vector3(96f, 0f, 16f), CoverType.TALL_L), TutorialCover(part2, new Vector3(96f, 0f, 12f), CoverType.TALL_R) },
                 lineEnemies = new[] { thugs[0] = TutorialThug(part2, cs2, canvas, new Vector3(86f, 0f, 16f)), thugs[1] = TutorialThug(part2, cs2, canvas, new Vector3(86f, 0f, 12f)) },
             },
-            new CoverSysScr.CoverLine
+            new CoverSystem.CoverLine
             {
                 linePoints = new[] { TutorialCover(part2, new Vector3(92f, 0f, 14f), CoverType.LOW) },
                 lineEnemies = new[] { thugs[2] = TutorialThug(part2, cs2, canvas, new Vector3(82f, 0f, 14f)) },
@@ -350,7 +350,7 @@ public static partial class Scenes
         var trigger = go.AddComponent<BoxCollider>();
         trigger.isTrigger = true;
         trigger.size = new Vector3(2f, 3f, 2f);
-        var cs = go.AddComponent<CtSc_2>();
+        var cs = go.AddComponent<TutorialCutscene2>();
         var csCam = TutorialAt("CutScene2Camera", part2, new Vector3(100f, 3f, 0f));
         csCam.AddComponent<Camera>();
         csCam.SetActive(false);
@@ -380,10 +380,10 @@ public static partial class Scenes
         return ai;
     }
 
-    static EnStrangerScr TutorialThug(GameObject parent, CoverSysScr cs, GameObject canvas, Vector3 position)
+    static CoverEnemy TutorialThug(GameObject parent, CoverSystem cs, GameObject canvas, Vector3 position)
     {
         var go = TutorialFoe("Thug", parent, position);
-        var thug = go.AddComponent<EnStrangerScr>();
+        var thug = go.AddComponent<CoverEnemy>();
         thug.coverPos = TutorialCover(parent, position + new Vector3(1f, 0f, 0f), CoverType.TALL_R).transform;
         thug.targetPos = TutorialAt("TargetPos", go, new Vector3(0f, 1.2f, 0f)).transform;
         thug.targeterPanel = canvas;

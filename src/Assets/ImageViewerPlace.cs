@@ -1,4 +1,4 @@
-// index of ImgViewScr.Places
+// index of ImageViewer.Places
 public enum ImageViewerPlace
 {
 	BeforeGamePanel = 0

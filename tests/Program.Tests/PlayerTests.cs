@@ -224,7 +224,7 @@ public class PlayerTests
         Assert.True(CurrentPlayer.Info.LifeControl.isLived);
         Assert.Equal(0, PoliceController.Instance.Stars);
         EngineHost.Run(1.1f);
-        Assert.False(Object.FindObjectOfType<BlackColScr>().Image.enabled);
+        Assert.False(Object.FindObjectOfType<BlackScreen>().Image.enabled);
         Assert.Empty(EngineHost.Exceptions);
     }
 

@@ -24,8 +24,8 @@ public class SideMissionsTests
     static string Text(string path) { return Ui(path).GetComponent<Text>().text; }
     static string Hud(string text) { return Text("SOLTAZOMissionUI/Panel/" + text); }
     static int Seconds(string mmss) { return (int)TimeSpan.Parse("00:" + mmss).TotalSeconds; }
-    static bool Completed { get { return QuestKosiliCtrl.I.MissionUI.Completed.gameObject.activeSelf; } }
-    static bool Failed { get { return QuestKosiliCtrl.I.MissionUI.Failed.gameObject.activeSelf; } }
+    static bool Completed { get { return StoryQuestController.I.MissionUI.Completed.gameObject.activeSelf; } }
+    static bool Failed { get { return StoryQuestController.I.MissionUI.Failed.gameObject.activeSelf; } }
     static GameObject Offer { get { return Ui("SOLTAZOQuestGiverUI/Panel"); } }
 
     // Moves the player (or the car he drives) away, then into the place: trigger zones see it come in.
@@ -103,7 +103,7 @@ public class SideMissionsTests
         EngineHost.Step();
         Assert.Equal(money + reward, PlCtrl.I.ControlMoney.Money);
         Assert.True(Completed);
-        Assert.Equal(reward.ToString(), QuestKosiliCtrl.I.MissionUI.Completed.RewardCoinsText.text);
+        Assert.Equal(reward.ToString(), StoryQuestController.I.MissionUI.Completed.RewardCoinsText.text);
         Assert.Null(Ui("SOLTAZOMissionUI/Panel"));
         Assert.NotEqual(0L, StaticData.PD.QuestGiverTimers[0]);
         EngineHost.Run(5.1f);
@@ -131,7 +131,7 @@ public class SideMissionsTests
         }
         Assert.True(Completed);
         Assert.InRange(target, 20, 50);
-        Assert.Equal(reward.ToString(), QuestKosiliCtrl.I.MissionUI.Completed.RewardCoinsText.text);
+        Assert.Equal(reward.ToString(), StoryQuestController.I.MissionUI.Completed.RewardCoinsText.text);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -199,7 +199,7 @@ public class SideMissionsTests
         }
         Walk(car, point.position);
         Assert.True(Completed);
-        Assert.Equal(ammo.ToString(), QuestKosiliCtrl.I.MissionUI.Completed.RewardAmmoText.text);
+        Assert.Equal(ammo.ToString(), StoryQuestController.I.MissionUI.Completed.RewardAmmoText.text);
         Assert.Equal(money + reward, PlCtrl.I.ControlMoney.Money);
         Assert.Equal(rifle + ammo, PlCtrl.I.ControlWeapon.GetWeaponByKind(WeaponsKinds.RifleM16).OverAllAmmo);
         Assert.Empty(EngineHost.Exceptions);
@@ -238,7 +238,7 @@ public class SideMissionsTests
         else
             UnityEngine.Object.FindObjectOfType<IconFollower>().followTarget.GetComponent<CarLifeControl>().SetDamage(100000f);
         Assert.True(Failed);
-        Assert.False(QuestKosiliCtrl.I.haveMission);
+        Assert.False(StoryQuestController.I.haveMission);
         Assert.Equal(money, PlCtrl.I.ControlMoney.Money);
         Assert.Equal(0L, StaticData.PD.QuestGiverTimers[giver]); // no cooldown after a loss
         Assert.NotNull(GameObject.Find("QuestGiver_" + giver + "/View"));
@@ -264,11 +264,11 @@ public class SideMissionsTests
         Assert.Equal((100 / Target) + "%", Text("PausePanel/TasksPanel/MissionTaskPanel/PercentProgress"));
         EngineHost.Click(Ui("PausePanel/TasksPanel/MissionTaskPanel/Restart"));
         Assert.StartsWith("0 / ", Hud("Count"));
-        Assert.True(QuestKosiliCtrl.I.haveMission);
+        Assert.True(StoryQuestController.I.haveMission);
         Assert.Null(GameObject.Find("QuestGiver_0/View"));
         EngineHost.Click(Ui("PausePanel/TasksPanel/MissionTaskPanel/Skip"));
         Assert.NotNull(Ui("PausePanel/TasksPanel/NotAvailableMission"));
-        Assert.False(QuestKosiliCtrl.I.haveMission);
+        Assert.False(StoryQuestController.I.haveMission);
         Assert.Null(Ui("SOLTAZOMissionUI/Panel"));
         Assert.False(Failed);
         Assert.NotNull(GameObject.Find("QuestGiver_0/View"));
@@ -291,7 +291,7 @@ public class SideMissionsTests
         EngineHost.Click(Ui("SOLTAZOQuestGiverUI/Panel/Cancel"));
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(Offer);
-        Assert.False(QuestKosiliCtrl.I.haveMission);
+        Assert.False(StoryQuestController.I.haveMission);
         WinRampage();
 
         EnterGiver(5); // paused: the wait counts down in real time

@@ -18,20 +18,20 @@ public class StoryCoverTests
     static Vector3 Hero => CurrentPlayer.Info.TF.position;
 
     // The tutorial's level 2, as checkpoint 6 leaves it: the hero at the warp; then he walks into the ambush.
-    static CtSc_2 ToAmbush()
+    static TutorialCutscene2 ToAmbush()
     {
         EngineHost.Reset();
         Scenes.Register();
         EngineHost.LoadScene(Scenes.Tutorial);
-        Assert.True(Until(() => TutHandlerScr.I.enabled, 40f)); // the intro hands over
+        Assert.True(Until(() => TutorialHandler.I.enabled, 40f)); // the intro hands over
         EngineHost.Step(); // the lessons' handler starts (it listens to the cover fight)
-        TutHandlerScr.I.enabled = false; // level 1's lessons are behind (they watch only level 1)
+        TutorialHandler.I.enabled = false; // level 1's lessons are behind (they watch only level 1)
         var mission = TutorialMissionController.Instance;
         mission.part1.SetActive(false);
         mission.part2.SetActive(true);
         CurrentPlayer.Info.TF.position = mission.WarpGO.transform.position;
         EngineHost.Step();
-        var cs = Object.FindObjectOfType<CtSc_2>();
+        var cs = Object.FindObjectOfType<TutorialCutscene2>();
         CurrentPlayer.Info.TF.position = cs.transform.position;
         EngineHost.Run(0.2f);
         return cs;
@@ -40,9 +40,9 @@ public class StoryCoverTests
     [Fact]
     public void AmbushShootsZedInTheLegThenTurnsOnTheCoverFight()
     {
-        CtSc_2 cs = ToAmbush();
+        TutorialCutscene2 cs = ToAmbush();
         Assert.True(cs.CutSceneCam.activeSelf && !cs.TPCam.activeSelf);
-        string shot = QuestMsgN.GetDialog(0, 5)[0].text; // Zed runs out, the thugs fire
+        string shot = QuestDialogs.GetDialog(0, 5)[0].text; // Zed runs out, the thugs fire
         Assert.True(Until(() => DialogViewer.I.DialogText.text == shot, 10f));
         EngineHost.Run(0.3f);
         Assert.True(cs.IACC[2].GetComponent<Animator>().GetBool("fire"));
@@ -60,7 +60,7 @@ public class StoryCoverTests
     static GameObject Pad => GameObject.Find("CoverTouchPad");
 
     // A tap on the cover touch pad where the thug stands on screen, then the fire button held till he falls.
-    static bool TapAndShoot(EnStrangerScr thug)
+    static bool TapAndShoot(CoverEnemy thug)
     {
         Vector2 at = Camera.main.WorldToScreenPoint(thug.targetPos.position);
         EngineHost.PointerDown(Pad, at);
@@ -78,17 +78,17 @@ public class StoryCoverTests
     [Fact]
     public void CoverFightRunsHeroToCoverThenGivesControlBackWhenLinesAreClear()
     {
-        CtSc_2 cs = ToAmbush();
+        TutorialCutscene2 cs = ToAmbush();
         Until(() => cs.CoverCombat2.activeSelf, 40f);
-        CoverSysScr fight = cs.CoverCombat2.GetComponent<CoverSysScr>();
+        CoverSystem fight = cs.CoverCombat2.GetComponent<CoverSystem>();
         Assert.True(Until(fight.IsInCombat, 5f));
-        Tutor2ndPartGraphicsController hints = TutHandlerScr.I.Pt2Tutor;
+        Tutor2ndPartGraphicsController hints = TutorialHandler.I.Pt2Tutor;
         Assert.True(hints.Hints.Length > 0 && hints.Hints.All(h => h.activeSelf)); // the lesson's hints show
         Assert.False(MobileJoystick.I.gameObject.activeInHierarchy);
         Assert.True(Until(() => Vector3.Distance(Hero, fight.combatLines[0].linePoints[1].transform.position) < 1f, 10f));
         Assert.Equal(1, fight.GetCoverIndex()); // the starting point it runs to
         Until(() => false, 1f);
-        EnStrangerScr[] thugs = fight.combatLines.SelectMany(l => l.lineEnemies).ToArray();
+        CoverEnemy[] thugs = fight.combatLines.SelectMany(l => l.lineEnemies).ToArray();
         Assert.True(Until(() => thugs[0].GetComponent<Animator>().GetBool("fire"), 6f)); // they pop out
         Assert.True(TapAndShoot(thugs[1]));
         Assert.True(TapAndShoot(thugs[0]));
@@ -112,7 +112,7 @@ public class StoryCoverTests
     public void HallwayHeroStopsShootingToReload()
     {
         City();
-        var hero = CurrentPlayer.Info.GetComponent<HWMainCharCtrl>();
+        var hero = CurrentPlayer.Info.GetComponent<HallwayMainCharController>();
         EngineHost.Step();
         hero.StartShooting();
         Assert.True(CurrentPlayer.Info.Anim.GetBool(AnimatorHashes.b_Fire));

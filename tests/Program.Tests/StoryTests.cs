@@ -32,17 +32,17 @@ public class StoryTests
     static CellarPhoneUI Phone { get { return Object.FindObjectOfType<CellarPhoneUI>(); } }
 
     // Zed's call rings 5 s after the city starts; answering plays his lines, then mission 2 starts.
-    static Quest2MainLineN AnswerZed()
+    static Quest2MainLine AnswerZed()
     {
         City();
         EngineHost.Run(5.5f, 0.1f);
         EngineHost.Click(Phone.Buttons.Elements[0].gameObject);
         EngineHost.Run(5f, 0.1f);
-        return Object.FindObjectOfType<Quest2MainLineN>();
+        return Object.FindObjectOfType<Quest2MainLine>();
     }
 
     // On foot the start zone asks for a car; in the parked car it starts part 1: Zed walks up and gets in.
-    static AboutCar ZedInCar(Quest2MainLineN mission)
+    static AboutCar ZedInCar(Quest2MainLine mission)
     {
         Transform player = CurrentPlayer.Info.TF;
         Teleport(player, mission.TZBeginMission.TF.position);
@@ -83,13 +83,13 @@ public class StoryTests
         EngineHost.Run(5.5f, 0.1f);
         EngineHost.Click(Phone.Buttons.Elements[0].gameObject);
         Assert.False(Phone.MobilePhonePanel.activeSelf);
-        Assert.Equal(QuestMsgN.GetDialog(1, 0)[0].text, Label("Subtitles").text);
-        Assert.Null(Object.FindObjectOfType<Quest2MainLineN>());
+        Assert.Equal(QuestDialogs.GetDialog(1, 0)[0].text, Label("Subtitles").text);
+        Assert.Null(Object.FindObjectOfType<Quest2MainLine>());
         EngineHost.Run(5f, 0.1f);
-        Quest2MainLineN mission = Object.FindObjectOfType<Quest2MainLineN>();
+        Quest2MainLine mission = Object.FindObjectOfType<Quest2MainLine>();
         Assert.NotNull(mission);
         Assert.True(mission.TZBeginMission.gameObject.activeSelf);
-        Assert.True(QuestKosiliCtrl.I.haveMission);
+        Assert.True(StoryQuestController.I.haveMission);
         EngineHost.Run(30f, 0.1f); // the next caller rings after the pause between calls
         Assert.True(Phone.MobilePhonePanel.activeSelf);
         Assert.Equal("Mike", Label("CallerName").text);
@@ -117,16 +117,16 @@ public class StoryTests
         EngineHost.Run(1.5f, 0.1f);
         Assert.True(Phone.MobilePhonePanel.activeSelf);
         Assert.False(ring.isPlaying); // silent
-        QuestKosiliCtrl.I.haveMission = true; // a side mission runs: answer is a reject
+        StoryQuestController.I.haveMission = true; // a side mission runs: answer is a reject
         EngineHost.Click(Phone.Buttons.Elements[0].gameObject);
         Assert.False(Phone.MobilePhonePanel.activeSelf);
         EngineHost.Run(6f, 0.1f);
-        Assert.Null(Object.FindObjectOfType<Quest2MainLineN>());
+        Assert.Null(Object.FindObjectOfType<Quest2MainLine>());
         Assert.Empty(EngineHost.Exceptions);
     }
 
     // A tap on the screen where the enemy's body is, then the attack button held till he falls.
-    static bool TapAndShoot(HWenemy enemy)
+    static bool TapAndShoot(HallwayEnemy enemy)
     {
         Vector2 at = Camera.main.WorldToScreenPoint(enemy.transform.position + Vector3.up * 0.9f);
         EngineHost.SetTouches(new Touch { position = at, phase = TouchPhase.Began });
@@ -144,7 +144,7 @@ public class StoryTests
     [Fact]
     public void Mission2RunsThroughTommyTheHallwayAndBothCutscenesToItsReward()
     {
-        Quest2MainLineN mission = AnswerZed();
+        Quest2MainLine mission = AnswerZed();
         AboutCar car = ZedInCar(mission);
         CharAbout zed = mission.Part1.Z, tommy = mission.Part2.Tommy;
         int money = PlCtrl.I.ControlMoney.Money;
@@ -155,13 +155,13 @@ public class StoryTests
         // Part 2: Jake gets out; Tommy's car drives in, he walks up and talks; he walks off.
         Assert.Null(CurrentPlayer.Info.GetCarControl.GetCurrentVehicle());
         Assert.False(UIGamePanel.I.gameObject.activeSelf || FreeLookCam.I.enabled);
-        Assert.True(Until(() => DialogViewer.I.DialogText.text == QuestMsgN.GetDialog(1, 5)[0].text, 30f));
+        Assert.True(Until(() => DialogViewer.I.DialogText.text == QuestDialogs.GetDialog(1, 5)[0].text, 30f));
         Assert.True(tommy.GO.activeSelf);
         Assert.True(Vector3.Distance(mission.Part2.CutScene.pTCar2.position, mission.Part2.CutScene.tCarObj.position) < 3f); // the car drove in
 
         // Part 3: the hallway; a swipe runs the hero to the next cover; each enemy tapped and shot.
-        CoverSysReworkedN hallway = CoverSysReworkedN.Instance;
-        HWquest quest = hallway.CurrentMission;
+        HallwayCoverSystem hallway = HallwayCoverSystem.Instance;
+        HallwayMission quest = hallway.CurrentMission;
         Assert.True(Until(() => hallway.InCombat, 30f));
         Assert.True(Until(() => Vector3.Distance(CurrentPlayer.Info.TF.position, quest.StartPoint.transform.position) < 0.1f, 10f));
         Tap(ChooseWeaponController.Instance.UIPanelInGame.ButtonsChooseWeapon.Elements[(int)ChooseWeaponButtonsInGameUI.Right].gameObject);
@@ -175,25 +175,25 @@ public class StoryTests
         Assert.True(Until(() => Vector3.Distance(CurrentPlayer.Info.TF.position, quest.CurrentCoverPoint.transform.position) < 0.1f, 10f));
         Assert.True(Until(() => Vector3.Distance(Camera.main.transform.position, quest.CurrentCoverPoint.CameraPointTransform.position) < 0.1f, 5f));
         foreach (NewCoverLine line in quest.Lines)
-            foreach (HWenemy enemy in line.EnemiesInLine)
+            foreach (HallwayEnemy enemy in line.EnemiesInLine)
                 Assert.True(TapAndShoot(enemy));
         Assert.False(hallway.InCombat);
 
         // Tommy's end: held at gunpoint, shot; then the reward.
-        Assert.True(Until(() => DialogViewer.I.DialogText.text == QuestMsgN.GetDialog(1, 6)[0].text, 5f));
+        Assert.True(Until(() => DialogViewer.I.DialogText.text == QuestDialogs.GetDialog(1, 6)[0].text, 5f));
         Assert.True(Until(() => !tommy.Anim.GetBool("Scared"), 40f));
         Assert.True(Until(() => PlayerPrefs.HasKey("COMPLETE_MISSION2"), 60f));
         Assert.Equal(money + 50000, PlCtrl.I.ControlMoney.Money);
         Assert.Equal("50000", Label("Coins").text);
         Assert.True(UIGamePanel.I.gameObject.activeSelf && FreeLookCam.I.enabled && !FlyingCamImproved.I.enabled);
-        Assert.False(QuestKosiliCtrl.I != null && QuestKosiliCtrl.I.haveMission);
+        Assert.False(StoryQuestController.I != null && StoryQuestController.I.haveMission);
         Assert.Empty(EngineHost.Exceptions);
     }
 
     [Fact]
     public void ZedDyingWithTheCarFailsMission2()
     {
-        Quest2MainLineN mission = AnswerZed();
+        Quest2MainLine mission = AnswerZed();
         AboutCar car = ZedInCar(mission);
         car.LifeControl.SetDamage(1000f);
         EngineHost.Step();
@@ -223,16 +223,16 @@ public class StoryTests
     {
         City();
         int called = 0;
-        QuestMsgN.PlayDialog(1, 2, () => called++);
+        QuestDialogs.PlayDialog(1, 2, () => called++);
         GameObject panel = Object.FindObjectOfType<DialogViewer>().Panel;
-        Assert.Equal(QuestMsgN.GetDialog(1, 2)[0].text, Label("Subtitles").text);
+        Assert.Equal(QuestDialogs.GetDialog(1, 2)[0].text, Label("Subtitles").text);
         EngineHost.Run(4.2f, 0.1f);
-        Assert.Equal(QuestMsgN.GetDialog(1, 2)[1].text, Label("Subtitles").text);
+        Assert.Equal(QuestDialogs.GetDialog(1, 2)[1].text, Label("Subtitles").text);
         EngineHost.Run(4f, 0.1f);
         Assert.False(panel.activeSelf);
         Assert.Equal(1, called);
-        QuestMsgN.PlayDialogAudio(null, () => called++); // no clips: the callback still comes
-        QuestMsgN.PlayDialog(9, 0, () => called++);      // no such dialogue: nothing
+        QuestDialogs.PlayDialogAudio(null, () => called++); // no clips: the callback still comes
+        QuestDialogs.PlayDialog(9, 0, () => called++);      // no such dialogue: nothing
         Assert.Equal(2, called);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -241,7 +241,7 @@ public class StoryTests
     public void ScreenFadesCallBackWhenBlackOrClear()
     {
         City();
-        BlackColScr fade = BlackColScr.Instance;
+        BlackScreen fade = BlackScreen.Instance;
         string log = "";
         fade.Show(1f, () => log += "shown ");
         EngineHost.Run(0.5f, 0.1f);
@@ -300,9 +300,9 @@ public class StoryTests
     {
         City();
         int fired = 0;
-        TimCtrlN.Instance.AddTimer(8f, () => fired++);
-        UIMissionCompletedInfo done = QuestKosiliCtrl.I.MissionUI.Completed;
-        QuestKosiliCtrl.I.MissionUI.Deactive();
+        TimerController.Instance.AddTimer(8f, () => fired++);
+        UIMissionCompletedInfo done = StoryQuestController.I.MissionUI.Completed;
+        StoryQuestController.I.MissionUI.Deactive();
         done.Set(100, 0);
         Assert.True(done.gameObject.activeSelf);
         Assert.False(done.RewardAmmoText.enabled);
@@ -327,7 +327,7 @@ public class StoryTests
     {
         City(false);
         EngineHost.Run(0.5f, 0.1f);
-        Assert.True(QuestKosiliCtrl.I.haveMission);
+        Assert.True(StoryQuestController.I.haveMission);
         int money = PlCtrl.I.ControlMoney.Money;
         CurrentPlayer.Info.LifeControl.TakeDamage(1000, true); // killed on the way: the part starts again
         EngineHost.Run(7f, 0.1f);
@@ -343,7 +343,7 @@ public class StoryTests
         Tap(GameObject.Find("CarButton"));
         EngineHost.Run(2f, 0.1f);
         QuestTutorP2 part2 = Object.FindObjectOfType<QuestTutorP2>();
-        Assert.Equal(QuestMsgN.GetDialog(0, 10)[0].text, Label("Subtitles").text);
+        Assert.Equal(QuestDialogs.GetDialog(0, 10)[0].text, Label("Subtitles").text);
         Assert.Equal(CameraState.FixedDirection, FreeLookCam.I.CurrentState); // turned to Zed
         EngineHost.Run(6f, 0.1f);
         Assert.False(part2.Z.GO.activeSelf);
@@ -366,9 +366,9 @@ public class StoryTests
         float y = box.position.y;
         EngineHost.Run(1f, 0.1f);
         Assert.Equal(y, box.position.y, 2); // let go: the magnet goes on without it
-        Assert.True(Until(() => !QuestKosiliCtrl.I.haveMission, 30f));
+        Assert.True(Until(() => !StoryQuestController.I.haveMission, 30f));
         Assert.Equal(money + 20000, PlCtrl.I.ControlMoney.Money);
-        Assert.Equal("20000", QuestKosiliCtrl.I.MissionUI.Completed.RewardCoinsText.text);
+        Assert.Equal("20000", StoryQuestController.I.MissionUI.Completed.RewardCoinsText.text);
         Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION1"));
         Assert.True(Until(() => Phone.MobilePhonePanel.activeSelf, 6f)); // Zed calls for mission 2
         Assert.True(Until(() => Mathf.Abs(Mathf.DeltaAngle(0f, crane.GetArrowDeviation())) < 0.5f, 10f)); // turned back

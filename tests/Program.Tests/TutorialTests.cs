@@ -29,7 +29,7 @@ public class TutorialTests
     }
 
     static string Dialog => DialogViewer.I.Panel.activeSelf ? DialogViewer.I.DialogText.text : "";
-    static string Hint => ImgViewScr.I.GetImage != null ? ImgViewScr.I.GetImage.name : "";
+    static string Hint => ImageViewer.I.GetImage != null ? ImageViewer.I.GetImage.name : "";
     static Vector3 Hero => CurrentPlayer.Info.TF.position;
 
     // The finger drags the camera pad to the left: the camera turns toward the door.
@@ -139,17 +139,17 @@ public class TutorialTests
         Load();
         var seen = new HashSet<string>();
         Until(() => seen.Add(Dialog) && Dialog == LookHint, 15f);
-        var intro = Object.FindObjectOfType<CtSc_1>();
+        var intro = Object.FindObjectOfType<TutorialCutscene1>();
         Assert.True(intro.Boom.activeSelf);
         Assert.Equal(256f, TV_NOISE.ChangeValue);
         Assert.True(intro.Sirena.enabled && intro.Signals.All(s => s.enabled) && intro.Cracks.activeSelf);
-        Assert.Contains(QuestMsgN.GetDialog(0, 0)[0].text, seen);
+        Assert.Contains(QuestDialogs.GetDialog(0, 0)[0].text, seen);
         Assert.False(MobileJoystick.I.gameObject.activeInHierarchy);
 
         LookForTheDoor();
         Until(() => seen.Add(Dialog) && MobileJoystick.I.gameObject.activeInHierarchy, 20f);
         Assert.True(intro.IACC[1].Character.RB.isKinematic && intro.IACC[0].Character.RB.isKinematic); // both fell
-        Assert.Contains(QuestMsgN.GetDialog(0, 3)[0].text, seen);
+        Assert.Contains(QuestDialogs.GetDialog(0, 3)[0].text, seen);
         Assert.False(intro.gameObject.activeSelf || intro.Cam.gameObject.activeSelf || intro.TvNoise.enabled);
         Assert.Equal(WalkHint, Dialog);
         Assert.Empty(EngineHost.Exceptions);
@@ -161,22 +161,22 @@ public class TutorialTests
         Load();
         Until(() => Dialog == LookHint, 15f);
         EngineHost.Run(2f);
-        Assert.False(TutHandlerScr.I.looktutorialComplete);
-        Assert.True(TutHandlerScr.I.LookTut.activeSelf);
+        Assert.False(TutorialHandler.I.looktutorialComplete);
+        Assert.True(TutorialHandler.I.LookTut.activeSelf);
         LookForTheDoor();
-        Assert.True(TutHandlerScr.I.looktutorialComplete);
-        Assert.False(TutHandlerScr.I.LookTut.activeSelf);
+        Assert.True(TutorialHandler.I.looktutorialComplete);
+        Assert.False(TutorialHandler.I.LookTut.activeSelf);
 
         Until(() => MobileJoystick.I.gameObject.activeInHierarchy, 20f);
         Assert.Equal("WalkTut(Clone)", Hint);
         Assert.True(WalkTo(-4f));
-        Assert.True(TutHandlerScr.I.walkTutorialP1Complete);
+        Assert.True(TutorialHandler.I.walkTutorialP1Complete);
         WalkTo(-1f);
         Assert.Equal("WalkTut(Clone)", Hint); // going back
         WalkTo(-5f);
         Assert.Equal("WalkTut2(Clone)", Hint);
         WalkTo(-8.2f);
-        Assert.True(TutHandlerScr.I.walkTutorialP2Complete);
+        Assert.True(TutorialHandler.I.walkTutorialP2Complete);
         Assert.Equal("", Hint + Dialog);
         Assert.Equal(CameraState.HANDLE, FreeLookCam.I.CurrentState);
         Assert.Empty(EngineHost.Exceptions);
@@ -187,13 +187,13 @@ public class TutorialTests
     public void HintShownOverAnotherReplacesItAndAHandedImageTimesOut()
     {
         ToWalkLesson();
-        GameObject walk = ImgViewScr.I.GetImage;
-        ImgViewScr.I.ShowImage("WalkTut2", new Vector2(0, -70), -1);
+        GameObject walk = ImageViewer.I.GetImage;
+        ImageViewer.I.ShowImage("WalkTut2", new Vector2(0, -70), -1);
         EngineHost.Step();
         Assert.True(walk == null);
         Assert.Equal("WalkTut2(Clone)", Hint);
         var handed = Object.Instantiate(PrefabsData.Get("WalkTut")).GetComponent<RectTransform>();
-        ImgViewScr.I.ShowImage(handed, Vector2.zero, 0.5f, Vector3.one);
+        ImageViewer.I.ShowImage(handed, Vector2.zero, 0.5f, Vector3.one);
         EngineHost.Run(1f);
         Assert.True(handed == null);
         Assert.Equal("", Hint);
@@ -209,9 +209,9 @@ public class TutorialTests
         Assert.False(MobileJoystick.I.gameObject.activeInHierarchy);
 
         TapOn(cops[0]); // the lesson wants the second cop first
-        Assert.False(TutHandlerScr.I.targeting);
+        Assert.False(TutorialHandler.I.targeting);
         TapOn(cops[1]);
-        Assert.True(TutHandlerScr.I.targeting);
+        Assert.True(TutorialHandler.I.targeting);
         Assert.True(Shoot(cops[1]));
         Assert.True(tcs.MoveToLeftShelvingTutor.activeSelf); // one cop of the line left: move over
         Vector3 cover = Hero;
@@ -225,7 +225,7 @@ public class TutorialTests
         Assert.True(Shoot(cops[2])); // the second line's death is heard too
 
         Assert.False(tcs.IsInCombat() || tcs.enabled);
-        Assert.True(TutHandlerScr.I.combatTutorialEnd);
+        Assert.True(TutorialHandler.I.combatTutorialEnd);
         Assert.True(MobileJoystick.I.gameObject.activeInHierarchy);
         Assert.True(WalkTo(-24f));
         Assert.Empty(EngineHost.Exceptions);
@@ -235,7 +235,7 @@ public class TutorialTests
     public void CompanionZedRunsToCoverAndFires()
     {
         ToCoverLesson();
-        var zed = GameObject.Find("Zed").GetComponent<ZtutorScrN>();
+        var zed = GameObject.Find("Zed").GetComponent<TutorialZed>();
         Assert.True(Vector3.Distance(zed.transform.position, zed.waypoints[0].transform.position) < 1f);
         var anim = zed.GetComponent<Animator>();
         Assert.True(anim.GetBool("CoverR"));
@@ -256,7 +256,7 @@ public class TutorialTests
         WalkTo(-10f);
         Assert.Equal(3, mission.activeCheckPoint.Index);
         WalkTo(-14f);
-        Assert.Equal(QuestMsgN.GetDialog(0, 4)[0].text, Dialog);
+        Assert.Equal(QuestDialogs.GetDialog(0, 4)[0].text, Dialog);
         Assert.Equal(CameraState.FixedDirection, FreeLookCam.I.CurrentState);
         WalkTo(-20f);
         Until(() => false, 3f);
@@ -277,10 +277,10 @@ public class TutorialTests
                 lines.Add(Dialog);
             return EngineHost.ActiveSceneIndex == Scenes.City;
         }, 25f));
-        Assert.Equal(new[] { QuestMsgN.GetDialog(0, 7)[0].text, QuestMsgN.GetDialog(0, 8)[0].text, QuestMsgN.GetDialog(0, 9)[0].text, QuestMsgN.GetDialog(0, 9)[1].text }, lines);
+        Assert.Equal(new[] { QuestDialogs.GetDialog(0, 7)[0].text, QuestDialogs.GetDialog(0, 8)[0].text, QuestDialogs.GetDialog(0, 9)[0].text, QuestDialogs.GetDialog(0, 9)[1].text }, lines);
         Assert.Equal(1, PlayerPrefs.GetInt("Tutorial"));
         EngineHost.Step();
-        Assert.NotNull(Object.FindObjectOfType<QuestTutorMainN>()); // the city goes on with mission 1
+        Assert.NotNull(Object.FindObjectOfType<QuestTutorMain>()); // the city goes on with mission 1
     }
 
     [Fact]
@@ -318,8 +318,8 @@ public class TutorialTests
         Scenes.Register();
         EngineHost.LoadScene(Scenes.City);
         EngineHost.Step();
-        var tutor = Object.FindObjectOfType<BildTutor>();
-        var panel = GoToHousePanN.Instance;
+        var tutor = Object.FindObjectOfType<BuildingTutorial>();
+        var panel = GoToHousePanel.Instance;
         Vector3 door = tutor.HomeDoor.transform.position;
         WalkTo(door.x, door.z);
         Assert.True(panel.EnterPanelUI.gameObject.activeSelf);

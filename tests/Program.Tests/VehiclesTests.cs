@@ -291,7 +291,7 @@ public class VehiclesTests
         Assert.False(chase); // the police give up
         Assert.Equal(100f, car.LifeControl.Life);
         Assert.Equal(Quaternion.identity, car.TF.rotation);
-        Assert.True(BlackColScr.Instance.Image.enabled); // the fade
+        Assert.True(BlackScreen.Instance.Image.enabled); // the fade
         Assert.Empty(EngineHost.Exceptions);
     }
 

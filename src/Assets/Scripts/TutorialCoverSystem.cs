@@ -26,7 +26,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 	private CoverCombatMainCharController playerControl;
 	public TargeterController targeter;
 	public GameObject player;
-	public TutHandlerScr handler;
+	public TutorialHandler handler;
 	private float gunTimer = 0f;
 	private bool waitForZed = false;
 	private bool inCombat = false;
@@ -372,7 +372,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 		if (allDead)
 		{
 			MoveToLeftShelvingTutor.SetActive(false);
-			ImgViewScr.I.DestroyImage();
+			ImageViewer.I.DestroyImage();
 			OnLineComplete();
 			TutorialMissionController.Instance.ActiveArrow(true);
 			if (KillTwoCop != null)

@@ -4,13 +4,13 @@ using UnityEngine.AI;
 using System;
 using Object = UnityEngine.Object;
 
-public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN> 
+public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLine> 
 {
 	public TriggerZone TZCar;
 	public TriggerZone TZCutscene;
 	public CharAbout   Z;
 
-	private Quest2MainLineN ctrlMngr;
+	private Quest2MainLine ctrlMngr;
 	private VehicleInfo	curCarForZ;
 	private Coroutine   ZedSeatCor;
 	private int 	 	stateTask;
@@ -36,7 +36,7 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 		return stateTask;
 	}
 
-	public void TaskStart(Quest2MainLineN task)
+	public void TaskStart(Quest2MainLine task)
 	{
 		ctrlMngr = task;
 		InitMission();
@@ -155,7 +155,7 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLineN>
 			ZVEH.LifeControlVehicle.OnDeath -= OnDeathZ;
 		}
 		CheckPointArrow.Instance.Clear();
-		QuestKosiliCtrl.I.MissionUI.Failed.Set(!StaticData.RUL ? "Z 死亡" : "Зэд погиб");
+		StoryQuestController.I.MissionUI.Failed.Set(!StaticData.RUL ? "Z 死亡" : "Зэд погиб");
 
 		UserDialogMessage.ControllerUserDialogMessage.I.OnMissionFail(() => {
 			FailMission();

@@ -7,9 +7,9 @@ public class Quest2part2 : MonoBehaviour
 	public AboutCar     CarTommy;
 	public CutSceneM2_2 CutScene;
 
-	private Quest2MainLineN ctrlMngr;
+	private Quest2MainLine ctrlMngr;
 
-	public void TaskStart(Quest2MainLineN task)
+	public void TaskStart(Quest2MainLine task)
 	{
 		ctrlMngr = task;
 		ctrlMngr.Global.Tommy = Tommy;

@@ -1,18 +1,18 @@
 using UnityEngine;
 
-// part 3 of mission 2: the hallway cover fight (CoverSysReworkedN), then Tommy's end (CutSceneM2_3)
+// part 3 of mission 2: the hallway cover fight (HallwayCoverSystem), then Tommy's end (CutSceneM2_3)
 public class Quest2part3 : MonoBehaviour
 {
 	public CutSceneM2_3 CutScene;
 
-	private Quest2MainLineN    ctrlMngr;
-	private CoverSysReworkedN  hallway;
-	private HWquest            fight;
+	private Quest2MainLine    ctrlMngr;
+	private HallwayCoverSystem  hallway;
+	private HallwayMission            fight;
 
-	public void TaskStart(Quest2MainLineN task)
+	public void TaskStart(Quest2MainLine task)
 	{
 		ctrlMngr = task;
-		hallway = CoverSysReworkedN.Instance;
+		hallway = HallwayCoverSystem.Instance;
 		fight = hallway.CurrentMission;
 		StartMission();
 	}

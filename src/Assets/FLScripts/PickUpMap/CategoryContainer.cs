@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-public class CatContNN : MonoBehaviour
+public class CategoryContainer : MonoBehaviour
 {
     public Button CategoryButton;
     public GameObject LockObject;

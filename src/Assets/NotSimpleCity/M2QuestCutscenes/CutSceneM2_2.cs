@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class CutSceneM2_2 : CSbaseNN {
+public class CutSceneM2_2 : CutsceneBase {
 	public AnimationCurve tCarGoin;
 	public Transform tCarObj, pTCar1, pTCar2;
 	public void MainStart (CharAbout Tommy, CharAbout Main, AboutCar carTommy) {
@@ -38,13 +38,13 @@ public class CutSceneM2_2 : CSbaseNN {
 			movements[1].DoMovement();
 			break;
 		case 2: 
-			QuestMsgN.PlayDialog(1,5);
+			QuestDialogs.PlayDialog(1,5);
 			var fttemp = cutsceneCam.gameObject.AddComponent<FollowTargetInUpdate>();
 			fttemp.Target = movements[0].runner.transform;
 			fttemp.CopyPosX = fttemp.CopyPosY = fttemp.CopyPosZ = true;
 			movements[0].DoMovement(()=>{});
-			TimCtrlN.Instance.AddTimer(2f, ()=>{
-				BlackColScr.Instance.Show(1.5f, ()=>{
+			TimerController.Instance.AddTimer(2f, ()=>{
+				BlackScreen.Instance.Show(1.5f, ()=>{
 					movements[0].runner.AI.TypeMove = MovementType.Idle;
 					Destroy(fttemp);
 					Progress();

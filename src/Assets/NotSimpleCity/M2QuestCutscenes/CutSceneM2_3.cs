@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class CutSceneM2_3 : CSbaseNN {
+public class CutSceneM2_3 : CutsceneBase {
 	[SerializeField]
 	RuntimeAnimatorController csAnim;
 	RuntimeAnimatorController TommyAnim;
@@ -57,49 +57,49 @@ public class CutSceneM2_3 : CSbaseNN {
 		PlCtrl.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.PISTOLS);
 		Jake.WeaponControl.PW.GunReloadAmmo();
 
-		BlackColScr.Instance.Hide(0.5f, Progress);
+		BlackScreen.Instance.Hide(0.5f, Progress);
 	}
 	public override void Act(int num) {
 		switch (num) {
 		case 0:
-			QuestMsgN.PlayDialog(1,6, Progress);
-			TimCtrlN.Instance.AddTimer(3.5f, ()=>camMoves[1].DoMovement());
+			QuestDialogs.PlayDialog(1,6, Progress);
+			TimerController.Instance.AddTimer(3.5f, ()=>camMoves[1].DoMovement());
 			break;
 		case 1:
-			BlackColScr.Instance.Show(0.5f);
-			QuestMsgN.PlayDialog(1,7, Progress);
+			BlackScreen.Instance.Show(0.5f);
+			QuestDialogs.PlayDialog(1,7, Progress);
 			break;
 		case 2:
 			AudioController.PlaySoundAtPosition(shotAudio, Z.TF.position, 0);
-			TimCtrlN.Instance.AddTimer(0.2f, ()=>{
+			TimerController.Instance.AddTimer(0.2f, ()=>{
 				AudioController.PlaySoundAtPosition(shotAudio, Z.TF.position, 0);
-				TimCtrlN.Instance.AddTimer(0.2f, ()=>{AudioController.PlaySoundAtPosition(shotAudio, Z.TF.position, 0);});
+				TimerController.Instance.AddTimer(0.2f, ()=>{AudioController.PlaySoundAtPosition(shotAudio, Z.TF.position, 0);});
 			});
 			Tommy.Anim.SetBool("Scared", false);
 			Tommy.Anim.runtimeAnimatorController = TommyAnim;
 			Tommy.MoveControl.FallBack(true);
 			Tommy.Anim.PlayInFixedTime("FallBack", -1,4);
-			TimCtrlN.Instance.AddTimer(0.5f, ()=>BloodTommy.SetActive(true));
+			TimerController.Instance.AddTimer(0.5f, ()=>BloodTommy.SetActive(true));
 			Z.IK.OnMoveRightHandToObject(false);
 			Z.IK.LookToObject(false);
 			Jake.IK.OnMoveRightHandToObject(false);
 			Jake.IK.LookToObject(false);
 			Jake.AI.LookAtTarget(movements[1].runner.transform);
-			TimCtrlN.Instance.AddTimer(1, ()=>Progress());
+			TimerController.Instance.AddTimer(1, ()=>Progress());
 			break;
 		case 3:
-			BlackColScr.Instance.Hide(1, Progress);
+			BlackScreen.Instance.Hide(1, Progress);
 			break;
 		case 4:
-			QuestMsgN.PlayDialog(1,8, Progress);
+			QuestDialogs.PlayDialog(1,8, Progress);
 			break;
 		case 5:
 			movements[1].DoMovement(Progress);
-			TimCtrlN.Instance.AddTimer(1.5f, ()=>movements[2].DoMovement(Progress));
-			TimCtrlN.Instance.AddTimer(3f, ()=>BlackColScr.Instance.Show(2));
+			TimerController.Instance.AddTimer(1.5f, ()=>movements[2].DoMovement(Progress));
+			TimerController.Instance.AddTimer(3f, ()=>BlackScreen.Instance.Show(2));
 			break;
 		case 6: 
-			BlackColScr.Instance.Hide(2);
+			BlackScreen.Instance.Hide(2);
 			cutsceneCam.Relocate(cutsceneCam.transform, -6);
 			Z.GO.SetActive(false);
 			Tommy.GO.SetActive(false);

@@ -210,8 +210,8 @@ public class WeaponController : MonoBehaviour
         {
             if (PlayerCrosshair.Instance.HAS_TARGET && !isPrepareForShooting)
             {
-                if (CoverSysReworkedN.Instance != null && CurrentPlayer.Info.GO == this.gameObject)
-                    CoverSysReworkedN.Instance.playerHallwayControl.Shooooooting(_state);
+                if (HallwayCoverSystem.Instance != null && CurrentPlayer.Info.GO == this.gameObject)
+                    HallwayCoverSystem.Instance.playerHallwayControl.Shooooooting(_state);
                 isPrepareForShooting = true;
                 StartCoroutine("ShootInHallwayMode");
             }
@@ -220,8 +220,8 @@ public class WeaponController : MonoBehaviour
         }
         else
         {
-            if (CoverSysReworkedN.Instance != null && CurrentPlayer.Info.GO == this.gameObject)
-                CoverSysReworkedN.Instance.playerHallwayControl.Shooooooting(_state);
+            if (HallwayCoverSystem.Instance != null && CurrentPlayer.Info.GO == this.gameObject)
+                HallwayCoverSystem.Instance.playerHallwayControl.Shooooooting(_state);
             StopCoroutine("ShootInHallwayMode");
             IsShoot = isPrepareForShooting = false;
             if (PlayerCrosshair.Instance.TARGET == null)

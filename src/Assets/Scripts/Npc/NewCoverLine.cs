@@ -6,7 +6,7 @@ using UnityEngine.Events;
 public class NewCoverLine
 {
     public CoverPoint[] LinePoints;
-    public HWenemy[] EnemiesInLine;
+    public HallwayEnemy[] EnemiesInLine;
 
     public event UnityAction LineIsFree;
     public event UnityAction SetLineAsActive;

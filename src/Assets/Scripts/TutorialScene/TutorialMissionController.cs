@@ -27,8 +27,8 @@ public class TutorialMissionController : MonoBehaviour
 	private CheckPoint[] CheckPoints;
 	private int current;
 
-	public CtSc_1 DA_DETKA_ETO_KOSTIL_SHELL_PERVIY_CHAS_NOCHI;
-	public CtSc_3 Cutscene3;
+	public TutorialCutscene1 DA_DETKA_ETO_KOSTIL_SHELL_PERVIY_CHAS_NOCHI;
+	public TutorialCutscene3 Cutscene3;
 
 	void Awake()
 	{

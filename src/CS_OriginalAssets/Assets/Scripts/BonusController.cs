@@ -9,7 +9,7 @@ public class BonusController : MonoBehaviour
     public static BonusController Instance;
 
     public UIBonusesPanel UIPanel;
-    public HintPan HintForBonuses;
+    public HintPanel HintForBonuses;
 
     public UIPointerDownUpElements PlusButton;
 

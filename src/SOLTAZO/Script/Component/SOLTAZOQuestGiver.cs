@@ -149,11 +149,11 @@ namespace SOLTAZO
             {
                 View.Active(false);
             }
-            else if (info.State == SOLTAZOQuestGiverState.Wait && !QuestKosiliCtrl.I.haveMission)
+            else if (info.State == SOLTAZOQuestGiverState.Wait && !StoryQuestController.I.haveMission)
             {
                 View.Active(true);
             }
-            else if (info.State == SOLTAZOQuestGiverState.Ready && !QuestKosiliCtrl.I.haveMission)
+            else if (info.State == SOLTAZOQuestGiverState.Ready && !StoryQuestController.I.haveMission)
             {
                 View.Active(true);
             }
@@ -185,7 +185,7 @@ namespace SOLTAZO
 
         void Enter()
         {
-            if (QuestKosiliCtrl.I.haveMission)
+            if (StoryQuestController.I.haveMission)
                 return;
 
             if (info.State != SOLTAZOQuestGiverState.NoReady)

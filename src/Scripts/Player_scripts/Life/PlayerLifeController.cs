@@ -28,19 +28,19 @@ public class PlayerLifeController : MonoBehaviour
 
     void DefaultRestart()
     {
-        BlackColScr.Instance.Show(1, () =>
+        BlackScreen.Instance.Show(1, () =>
         {
             DefaultRespawnAction();
             PlCtrl.I.ControlMoney.Money -= 200;
-            BlackColScr.Instance.Hide(1);
+            BlackScreen.Instance.Hide(1);
         }, true);
     }
     void DefaultContinue()
     {
-        BlackColScr.Instance.Show(1, () =>
+        BlackScreen.Instance.Show(1, () =>
         {
             DefaultRespawnAction();
-            BlackColScr.Instance.Hide(1);
+            BlackScreen.Instance.Hide(1);
         }, true);
     }
     void DefaultRespawnAction()

@@ -32,12 +32,12 @@ public class CellarPhoneUI : MonoBehaviour
 
     void OnEnable()
     {
-        CellarPhCtrlN.ViewPanel += SetPanel;
+        CellarPhoneController.ViewPanel += SetPanel;
     }
 
     void OnDisable()
     {
-        CellarPhCtrlN.ViewPanel -= SetPanel;
+        CellarPhoneController.ViewPanel -= SetPanel;
     }
     
     #region Actions
@@ -90,17 +90,17 @@ public class CellarPhoneUI : MonoBehaviour
     public void Reject()
     {
         DisablePanel();
-        CellarPhCtrlN.RejectCall();
+        CellarPhoneController.RejectCall();
     }
     public void Answer()
     {
-        if (QuestKosiliCtrl.I.haveMission)
+        if (StoryQuestController.I.haveMission)
         {
             Reject();
             return;
         }
         DisablePanel();
-        CellarPhCtrlN.AnswerToCall();
+        CellarPhoneController.AnswerToCall();
     }
     #endregion
 

@@ -102,7 +102,7 @@ public class PayAndSpray : MonoBehaviour
         else
         {
             DialogViewer.I.ManualShow(new string[] { !StaticData.RUL ? "钱不够" : "Не хватает денег" }, false, 5);
-            BlackColScr.Instance.Hide(0.5f, null, false);
+            BlackScreen.Instance.Hide(0.5f, null, false);
             UserAnalytics.PushMessageSent("USER_ACTION_EVENTS:{ Repaint Car - NoMoney }");
         }
     }
@@ -122,7 +122,7 @@ public class PayAndSpray : MonoBehaviour
         {
             AudioController.PlaySoundAtPosition(repaintSound, pos, 1, 1, -1);
         }
-        BlackColScr.Instance.Hide(3);
+        BlackScreen.Instance.Hide(3);
     }
     private void Repaint()
     {

@@ -147,7 +147,7 @@ namespace SOLTAZO
                     AmmoLeft = info.Reward.Rewards["ammo_m16"];
                 }
 
-                QuestKosiliCtrl.I.MissionUI.Completed.Set(Momney, AmmoLeft);
+                StoryQuestController.I.MissionUI.Completed.Set(Momney, AmmoLeft);
                 info.Reward.Get();
                 if (MissionComplete != null)
                     MissionComplete(info);
@@ -158,7 +158,7 @@ namespace SOLTAZO
             if (info.State == SOLTAZOMissionState.Fail)
             {
                 RemoveMission();
-                QuestKosiliCtrl.I.MissionUI.Failed.Set(string.Empty);
+                StoryQuestController.I.MissionUI.Failed.Set(string.Empty);
                 if (MissionFail != null)
                     MissionFail();
                 if (MissionEnd != null)

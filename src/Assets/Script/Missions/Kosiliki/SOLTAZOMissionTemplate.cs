@@ -19,19 +19,19 @@ namespace SOLTAZO
                 switch (value)
                 {
                     case SOLTAZOMissionState.Cancel:
-                        QuestKosiliCtrl.I.haveMission = false;
+                        StoryQuestController.I.haveMission = false;
                         EndMission();
                         break;
                     case SOLTAZOMissionState.Start:
-                        QuestKosiliCtrl.I.haveMission = true;
+                        StoryQuestController.I.haveMission = true;
                         AddMission();
                         break;
                     case SOLTAZOMissionState.Fail:
-                        QuestKosiliCtrl.I.haveMission = false;
+                        StoryQuestController.I.haveMission = false;
                         EndMission();
                         break;
                     case SOLTAZOMissionState.Complete:
-                        QuestKosiliCtrl.I.haveMission = false;
+                        StoryQuestController.I.haveMission = false;
                         EndMission();
                         break;
 

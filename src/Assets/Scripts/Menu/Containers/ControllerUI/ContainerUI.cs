@@ -31,7 +31,7 @@ public class ContainerUI : PanelElementUI {
 
 	[Header ("Generate scrollrect prefab")]
 	public GameObject CategoryPrefabButton;
-	public List<CatContNN> CategoriesContainers;
+	public List<CategoryContainer> CategoriesContainers;
 
 	[Header ("Item panel")]
 	public GameObject ItemPanel;
@@ -64,7 +64,7 @@ public class ContainerUI : PanelElementUI {
 
 
 	void Awake () {
-		CategoriesContainers = new List<CatContNN>();
+		CategoriesContainers = new List<CategoryContainer>();
 		if (!ClothesButtonText) {
 			ClothesButtonText = DressClothesButton.GetComponentInChildren <Text>();
 		}

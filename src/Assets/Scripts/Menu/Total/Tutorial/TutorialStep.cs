@@ -2,6 +2,6 @@ using System;
 
 [Serializable]
 public class TutorialStep {
-	public TutEleN HighlightedElement;
+	public TutorialElement HighlightedElement;
 	public AnimationsInCanvas.TypeAnimation ElementAnimationType = AnimationsInCanvas.TypeAnimation.SwipeImage;
 }

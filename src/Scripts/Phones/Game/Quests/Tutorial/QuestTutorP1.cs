@@ -1,14 +1,14 @@
 using UnityEngine;
 
-// Миссия 1, часть 1: под огнем полиции (PoliceShootFunnyN) добраться до машины и сесть в нее.
-public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
+// Миссия 1, часть 1: под огнем полиции (PoliceShootingEffect) добраться до машины и сесть в нее.
+public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMain>
 {
     public static QuestTutorP1 I;
 
     // Машина миссии, дальше ее берут следующие части (Global.PlayerCar).
     public AboutCar PlayerCar;
 
-    private QuestTutorMainN ctrlTutor;
+    private QuestTutorMain ctrlTutor;
 
     private int stateTask = 0;
 
@@ -26,7 +26,7 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
         hit.GetComponent<ParticleSystem>().Play();
     }
 
-    public void TaskStart(QuestTutorMainN task)
+    public void TaskStart(QuestTutorMain task)
     {
         ctrlTutor = task;
         // При перезапуске части машина прошлой попытки заменяется новой.
@@ -45,7 +45,7 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
 
         CheckPointArrow.Instance.Clear();
         CheckPointArrow.Instance.AddTarget(PlayerCar.TF);
-        BlackColScr.Instance.Hide(1.5f, null, true);
+        BlackScreen.Instance.Hide(1.5f, null, true);
     }
 
     private void OnInVehicle(VehicleInfo sender)
@@ -75,6 +75,6 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMainN>
             return;
 
         stateTask = 2;
-        BlackColScr.Instance.Show(3f, ctrlTutor.TaskFail, true);
+        BlackScreen.Instance.Show(3f, ctrlTutor.TaskFail, true);
     }
 }

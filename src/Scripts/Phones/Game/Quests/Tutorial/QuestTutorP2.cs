@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
+public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
 {
     public TriggerZone Checkpoint;
     public CharAbout Z;
@@ -15,7 +15,7 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
 
     public Transform[] ContainerDoors;
 
-    private QuestTutorMainN ctrlTutor;
+    private QuestTutorMain ctrlTutor;
     private Transform targTFn;
 
     private int stateTask = 0;
@@ -66,15 +66,15 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
 
     private void ActionOnShowBlackScreen(System.Action act, float time = -1f)
     {
-        BlackColScr.Instance.Show(time, act, true);
+        BlackScreen.Instance.Show(time, act, true);
     }
 
     private void ActionOnHideBlackScreen(System.Action act, float time = -1f)
     {
-        BlackColScr.Instance.Hide(time, act, true);
+        BlackScreen.Instance.Hide(time, act, true);
     }
 
-    public void TaskStart(QuestTutorMainN task)
+    public void TaskStart(QuestTutorMain task)
     {
         ctrlTutor = task;
         CheckPointArrow.Instance.Clear();
@@ -139,7 +139,7 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMainN>
 
     private void Z_CUTSCENE()
     {
-        QuestMsgN.PlayDialog(0, 10, delegate
+        QuestDialogs.PlayDialog(0, 10, delegate
         {
             AdGenerator.I.ShowAnyAD(true, -1);
         }, false);

@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMainN>
+public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMain>
 {
     public Transform CraneCam;
     private PickingCrane pickCran;
@@ -13,7 +13,7 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMainN>
     Transform[] DoorsTF;
     private FreeLookCam camFreeLook;
     private MobileJoystick itJoy;
-    private QuestTutorMainN ctrlTutor;
+    private QuestTutorMain ctrlTutor;
     private float floatCran;
 
 
@@ -24,7 +24,7 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMainN>
     private int stateTask = 0;
     #region Quest Logic
 
-    public void TaskStart(QuestTutorMainN task)
+    public void TaskStart(QuestTutorMain task)
     {
         camFreeLook = FreeLookCam.I;
         ctrlTutor = task;
@@ -53,11 +53,11 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMainN>
         // На машине останавливаем физику.
         ctrlTutor.Global.PlayerCar.RB.isKinematic = true;
         
-        BlackColScr.Instance.Show(1.0f, delegate
+        BlackScreen.Instance.Show(1.0f, delegate
         {
             // Выводим из машины персонажа, врага
             DeinitPlayerPt2();
-            BlackColScr.Instance.Hide(1.0f, CraneMove, true);
+            BlackScreen.Instance.Hide(1.0f, CraneMove, true);
         }, true);
     }
 
@@ -145,7 +145,7 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMainN>
 
         questEnd = true;
 
-        BlackColScr.Instance.Show(1.5f, ENDITALREADY, true);
+        BlackScreen.Instance.Show(1.5f, ENDITALREADY, true);
     }
 
     private void ENDITALREADY()
@@ -163,7 +163,7 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMainN>
         camFreeLook.SetMode(CameraState.HANDLE);
         CheckPointArrow.Instance.Clear();
 
-        BlackColScr.Instance.Hide(1.5f, delegate {
+        BlackScreen.Instance.Hide(1.5f, delegate {
             AdGenerator.I.ShowAnyAD(true, -1);
         }, true);
 

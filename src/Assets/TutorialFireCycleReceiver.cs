@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TutorialFireCycleReceiver:MonoBehaviour
+{
+
+	public void FireCycle ()
+	{
+
+	}
+}

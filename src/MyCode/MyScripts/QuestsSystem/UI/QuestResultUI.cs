@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class QuestResultUI : MonoBehaviour
+{
+    public UIMissionCompletedInfo Completed;
+    public UIMissionFailedInfo Failed;
+    public UIMissionCanceledInfo Canceled;
+
+    private PanelElementUI[] elements;
+    private int itID = -1;
+    public void Deactive()
+    {
+        if (itID != -1)
+            itID = TimerController.Instance.StopTimer(itID);
+
+        for (int i = 0; i < elements.Length; i++)
+            elements[i].Active(false);
+    }
+    void Awake()
+    {
+        elements = new PanelElementUI[] { Completed, Failed, Canceled };
+        // default settings
+        for (int i = 0; i < elements.Length; i++)
+            elements[i].ID = i;
+
+        Completed.Active(false);
+        Failed.Active(false);
+        Canceled.Active(false);
+    }
+    void OnEnable()
+    {
+        Completed.OnActive += OnActivity;
+        Failed.OnActive += OnActivity;
+        Canceled.OnActive += OnActivity;
+    }
+    void OnDisable()
+    {
+        Completed.OnActive -= OnActivity;
+        Failed.OnActive -= OnActivity;
+        Canceled.OnActive -= OnActivity;
+    }
+    private void OnActivity(int id, bool status)
+    {
+        if (!status) { return; }
+        // deactivate other element
+        for (int i = 0; i < elements.Length; i++)
+        {
+            PanelElementUI el = elements[i];
+            if (el.ID != id)
+                el.Active(false);
+        }
+        itID = TimerController.Instance.UpdateTimer(itID, 5.0f, Deactive, isTimeScale: true, isLoop: false);
+    }
+}
