@@ -15,18 +15,18 @@ public class IconsData : MonoBehaviour
     {
         if (I != null)
         {
-            int num = 0;
+            int index = 0;
 
             switch (ID)
             {
                 case "MissionKillHuman":
-                    num = 0;
+                    index = 0;
                     break;
                 case "MissionCarSteal":
-                    num = 1;
+                    index = 1;
                     break;
             }
-            return I.Icons[num];
+            return I.Icons[index];
         }
         else 
         {

@@ -23,26 +23,26 @@ public class MissionTaskPanel : MonoBehaviour
 
     void SetBtnText3()
     {
-        Text[] Text1 = panel.GetComponentsInChildren<Text>();
-        for (int i = 0; i < Text1.Length; i++)
+        Text[] texts = panel.GetComponentsInChildren<Text>();
+        for (int i = 0; i < texts.Length; i++)
         {
-            if (Text1[i] != null)
+            if (texts[i] != null)
             {
-                if (Text1[i].text.Contains("PROGRESS"))
+                if (texts[i].text.Contains("PROGRESS"))
                 {
-                    Text1[i].text = "进度";
+                    texts[i].text = "进度";
                 }
-                if (Text1[i].text.Contains("GIFTS"))
+                if (texts[i].text.Contains("GIFTS"))
                 {
-                    Text1[i].text = "奖励";
+                    texts[i].text = "奖励";
                 }
-                if (Text1[i].text.Contains("RELOAD"))
+                if (texts[i].text.Contains("RELOAD"))
                 {
-                    Text1[i].text = "重新开始";
+                    texts[i].text = "重新开始";
                 }
-                if (Text1[i].text.Contains("SKIP"))
+                if (texts[i].text.Contains("SKIP"))
                 {
-                    Text1[i].text = "跳过";
+                    texts[i].text = "跳过";
                 }
             }
         }
@@ -68,18 +68,18 @@ public class MissionTaskPanel : MonoBehaviour
         Giver.text = Info.Giver;
         Description.text = Info.Description;
 
-        int RewCont = Info.Reward.Length;
-        int RewIterator = 0;
+        int rewardCount = Info.Reward.Length;
+        int rewardIndex = 0;
 
         foreach (Text text in RewardText)
         {
-            if (RewIterator < RewCont)
+            if (rewardIndex < rewardCount)
             {
                 if (!text.IsActive())
                 {
                     text.gameObject.SetActive(true);
                 }
-                text.text = "+" + Info.Reward[RewIterator];
+                text.text = "+" + Info.Reward[rewardIndex];
             }
             else
             {
@@ -88,7 +88,7 @@ public class MissionTaskPanel : MonoBehaviour
                     text.gameObject.SetActive(false);
                 }
             }
-            ++RewIterator;
+            ++rewardIndex;
         }
 
         ProgressCount.value = Info.Progress;

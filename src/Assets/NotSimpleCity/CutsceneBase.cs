@@ -27,14 +27,14 @@ public class CutsceneBase : MonoBehaviour {
 		step = 0;
 		localstep = 0;
 	}
-	protected void Blackening (bool rly) {
-		if(rly) BlackScreen.Instance.Show(1.5f);
+	protected void Blackening (bool isOn) {
+		if(isOn) BlackScreen.Instance.Show(1.5f);
 		    else BlackScreen.Instance.Hide(0.5f);
 	}
-	protected void CutsceneMode (bool rly) {
+	protected void CutsceneMode (bool isOn) {
 		if(!isInit) Start();
-		UIGamePanel.I.gameObject.SetActive(!rly);
-		if(rly) {
+		UIGamePanel.I.gameObject.SetActive(!isOn);
+		if(isOn) {
 			PlCtrl.I.SetAIControl();
 			for (int i = 0; i < movements.Length; i++) if(movements[i].runner.LifeControl != null) movements[i].runner.LifeControl.isInvulnerable = true;
 		} else {

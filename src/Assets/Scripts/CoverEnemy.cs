@@ -150,8 +150,8 @@ public class CoverEnemy : AnimatorLoopListener
     {
         dead = true;
         transform.gameObject.layer = 11;
-        Transform[] top = GetComponentsInChildren<Transform>(true);
-        foreach (Transform t in top)
+        Transform[] children = GetComponentsInChildren<Transform>(true);
+        foreach (Transform t in children)
         {
             t.gameObject.layer = 11;
         }
@@ -169,11 +169,11 @@ public class CoverEnemy : AnimatorLoopListener
     IEnumerator StartBleed()
     {
         yield return new WaitForSeconds(1f);
-        GameObject _object = BulletHitPoolController.I.GetBloodObjectFromPool();
-        _object.transform.position = transform.position + transform.up * 0.01f;
-        _object.SetActive(true);
-        _object.GetComponent<ParticleSystem>().Stop();
-        _object.GetComponent<ParticleSystem>().Play();
+        GameObject blood = BulletHitPoolController.I.GetBloodObjectFromPool();
+        blood.transform.position = transform.position + transform.up * 0.01f;
+        blood.SetActive(true);
+        blood.GetComponent<ParticleSystem>().Stop();
+        blood.GetComponent<ParticleSystem>().Play();
     }
 
     public bool IsDead()

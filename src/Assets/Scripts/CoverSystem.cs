@@ -178,22 +178,22 @@ public class CoverSystem : MonoBehaviour
 
                             if (outOfCover)
                             {
-                                Vector3 targetTransform = selectedEnemy.GetComponent<CoverEnemy>().targetPos.position;
+                                Vector3 targetPosition = selectedEnemy.GetComponent<CoverEnemy>().targetPos.position;
                                 switch (currentCoverPoint.type)
                                 {
                                     case CoverType.TALL_R:
-                                        lookTarget = new Vector3(targetTransform.x - (playerTransform.right * 0.4f).x, playerTransform.position.y, targetTransform.z - (playerTransform.right * 0.4f).z);
+                                        lookTarget = new Vector3(targetPosition.x - (playerTransform.right * 0.4f).x, playerTransform.position.y, targetPosition.z - (playerTransform.right * 0.4f).z);
                                         break;
                                     case CoverType.TALL_L:
-                                        lookTarget = new Vector3(targetTransform.x + (playerTransform.right * 0.4f).x, playerTransform.position.y, targetTransform.z + (playerTransform.right * 0.4f).z);
+                                        lookTarget = new Vector3(targetPosition.x + (playerTransform.right * 0.4f).x, playerTransform.position.y, targetPosition.z + (playerTransform.right * 0.4f).z);
                                         break;
                                     case CoverType.TALL_B:
                                         break;
                                     case CoverType.LOW:
-                                        lookTarget = new Vector3(targetTransform.x, playerTransform.position.y, targetTransform.z);
+                                        lookTarget = new Vector3(targetPosition.x, playerTransform.position.y, targetPosition.z);
                                         break;
                                     default:
-                                        lookTarget = new Vector3(targetTransform.x, playerTransform.position.y, targetTransform.z);
+                                        lookTarget = new Vector3(targetPosition.x, playerTransform.position.y, targetPosition.z);
                                         break;
                                 }
                                 
@@ -501,9 +501,9 @@ public class CoverSystem : MonoBehaviour
         }
     }
 
-    private void SetPressed(bool __pressed)
+    private void SetPressed(bool isPressed)
     {
-        pressed = __pressed;
+        pressed = isPressed;
     }
 
     private void EnableButtonTrigger()

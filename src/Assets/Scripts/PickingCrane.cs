@@ -170,23 +170,23 @@ public class PickingCrane : MonoBehaviour {
 
 		var origPos = currCargo.transform.position;
 
-		var diff = magnet.position + (mMesh.bounds.center - mMesh.bounds.extents.y * vUp) - (currCargo.GetComponent<Collider>().bounds.extents.y * vUp + currCargo.centerOfMass);
+		var targetPosition = magnet.position + (mMesh.bounds.center - mMesh.bounds.extents.y * vUp) - (currCargo.GetComponent<Collider>().bounds.extents.y * vUp + currCargo.centerOfMass);
 
-		var tempK = currCargo.isKinematic;
+		var wasKinematic = currCargo.isKinematic;
 		currCargo.isKinematic = true;
 
 		float t = 0;
 		while(t < 0.25f) {
 			yield return null;
 			t += Time.deltaTime;
-			currCargo.transform.position = Vector3.Lerp(origPos, diff, t * 4);
+			currCargo.transform.position = Vector3.Lerp(origPos, targetPosition, t * 4);
 		}
 
 		link = magnet.gameObject.AddComponent<FixedJoint>();
 		link.connectedBody = currCargo;
 		link.breakForce = currCargo.mass * 2000;
 
-		currCargo.isKinematic = tempK;
+		currCargo.isKinematic = wasKinematic;
 
 		blockControl = false;
 
@@ -207,8 +207,8 @@ public class PickingCrane : MonoBehaviour {
 	public float GetArrowDeviation() {
 		
 
-		var shoulderForKran = shoulder.localRotation.eulerAngles.y;
-		var deviation = shoulderForKran - startAngle;
+		var shoulderAngle = shoulder.localRotation.eulerAngles.y;
+		var deviation = shoulderAngle - startAngle;
 		if (deviation < 0) {
 			deviation = 360 + deviation;
 		}

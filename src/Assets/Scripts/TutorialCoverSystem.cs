@@ -225,22 +225,22 @@ public class TutorialCoverSystem : MonoBehaviour {
 	{
 		if (outOfCover)
 		{
-			Vector3 end = selectedEnemy.GetComponent<TutorialEnemyDude>().targetPos.position;
+			Vector3 targetPosition = selectedEnemy.GetComponent<TutorialEnemyDude>().targetPos.position;
 			switch(currentCoverPoint.type)
 			{
 			case CoverType.TALL_R:
-				lookTarget = new Vector3(end.x - (playerTransform.right * 0.4f).x, playerTransform.position.y, end.z - (playerTransform.right * 0.4f).z);
+				lookTarget = new Vector3(targetPosition.x - (playerTransform.right * 0.4f).x, playerTransform.position.y, targetPosition.z - (playerTransform.right * 0.4f).z);
 				break;
 			case CoverType.TALL_L:
-				lookTarget = new Vector3(end.x + (playerTransform.right * 0.4f).x, playerTransform.position.y, end.z + (playerTransform.right * 0.4f).z);
+				lookTarget = new Vector3(targetPosition.x + (playerTransform.right * 0.4f).x, playerTransform.position.y, targetPosition.z + (playerTransform.right * 0.4f).z);
 				break;
 			case CoverType.TALL_B:
 				break;
 			case CoverType.LOW:
-				lookTarget = new Vector3(end.x, playerTransform.position.y, end.z);
+				lookTarget = new Vector3(targetPosition.x, playerTransform.position.y, targetPosition.z);
 				break;
 			default:
-				lookTarget = new Vector3(end.x, playerTransform.position.y, end.z);
+				lookTarget = new Vector3(targetPosition.x, playerTransform.position.y, targetPosition.z);
 				break;
 			}
 		}
@@ -421,12 +421,12 @@ public class TutorialCoverSystem : MonoBehaviour {
 			TutorialEnemyDude nearHit = null;
 			foreach (var hit in hits)
 			{
-				TutorialEnemyDude tut = hit.collider.gameObject.GetComponentInParent<TutorialEnemyDude>();
+				TutorialEnemyDude enemy = hit.collider.gameObject.GetComponentInParent<TutorialEnemyDude>();
 				GameObject go = hit.collider.gameObject;
-				if (nearest > hit.distance && tut != null  && go.CompareTag("Team1") && !tut.IsDead()) 
+				if (nearest > hit.distance && enemy != null  && go.CompareTag("Team1") && !enemy.IsDead()) 
 				{
 					nearest = hit.distance;
-					nearHit = tut;
+					nearHit = enemy;
 				}
 			}
 
@@ -503,16 +503,16 @@ public class TutorialCoverSystem : MonoBehaviour {
 		}
 	}
 
-	private void SetPressed(bool __pressed)
+	private void SetPressed(bool isPressed)
 	{
-		pressed = __pressed;
+		pressed = isPressed;
 		if (OnTestKostili)
 		{
 			if (ClickButtonFire != null)
 			{
-				ClickButtonFire(__pressed, selectedEnemy != null);
+				ClickButtonFire(isPressed, selectedEnemy != null);
 			}
-			if (__pressed)
+			if (isPressed)
 			{
 				TimeToPress = Time.time + 1.5f;
 			}
@@ -522,20 +522,20 @@ public class TutorialCoverSystem : MonoBehaviour {
 	#region functions for shootButton's trigger-events
 	private void EnableButtonTrigger()
 	{
-		EventTrigger.Entry entrysECP = new EventTrigger.Entry {
+		EventTrigger.Entry pointerDownEntry = new EventTrigger.Entry {
 			eventID = EventTriggerType.PointerDown
 		};
-		entrysECP.callback.RemoveAllListeners();
-		entrysECP.callback.AddListener((eventDataECP) => FireButtonDown(eventDataECP));
+		pointerDownEntry.callback.RemoveAllListeners();
+		pointerDownEntry.callback.AddListener((eventData) => FireButtonDown(eventData));
 		
-		EventTrigger.Entry entrysEC = new EventTrigger.Entry {
+		EventTrigger.Entry pointerUpEntry = new EventTrigger.Entry {
 			eventID = EventTriggerType.PointerUp
 		};
-		entrysEC.callback.RemoveAllListeners();
-		entrysEC.callback.AddListener((eventDataEC) => FireButtonUp(eventDataEC));
+		pointerUpEntry.callback.RemoveAllListeners();
+		pointerUpEntry.callback.AddListener((eventData) => FireButtonUp(eventData));
 		
-		ShootButtonEventTrigger.triggers.Add (entrysECP);
-		ShootButtonEventTrigger.triggers.Add (entrysEC);
+		ShootButtonEventTrigger.triggers.Add (pointerDownEntry);
+		ShootButtonEventTrigger.triggers.Add (pointerUpEntry);
 	}
 	
 	private void DisableButtonTrigger()

@@ -15,10 +15,10 @@ namespace SOLTAZO
 
 		void CreateAuto()
 		{
-			Vector3 poz = new Vector3(0,0,0);
+			Vector3 position = new Vector3(0,0,0);
 			Quaternion rot = new Quaternion();
 			rot.eulerAngles = new Vector3(0,270,0);
-			curVeh = StaticCarData.CreateCarByIDAtPosition(5, poz, rot).GetComponent<VehicleInfo>();
+			curVeh = StaticCarData.CreateCarByIDAtPosition(5, position, rot).GetComponent<VehicleInfo>();
 			if (curVeh.VehicleType == VehicleInfo.VehicleKind.Traffic)
 			{
 				TSNavigation nav = curVeh.GO.GetComponent<TSNavigation>();

@@ -39,15 +39,15 @@ public class BlackScreen : MonoBehaviour
     {
         OnBegin();
         Image.enabled = true;
-        Color a = defColor;
-        a.a = 0;
-        Image.color = a;
+        Color color = defColor;
+        color.a = 0;
+        Image.color = color;
         Image.enabled = true;
-        float t = 1 / _timerN;
-        while (a.a < 1)
+        float speed = 1 / _timerN;
+        while (color.a < 1)
         {
-            a.a += t * TimeManager.TimeDeltaTime;
-            Image.color = a;
+            color.a += speed * TimeManager.TimeDeltaTime;
+            Image.color = color;
             yield return yi2;
         }
         Default();
@@ -56,13 +56,13 @@ public class BlackScreen : MonoBehaviour
     {
         OnBegin();
         Image.enabled = true;
-        Color a = defColor;
-        Image.color = a;
-        float t = 1 / _timerN;
-        while (a.a > 0)
+        Color color = defColor;
+        Image.color = color;
+        float speed = 1 / _timerN;
+        while (color.a > 0)
         {
-            a.a -= t * TimeManager.TimeDeltaTime;
-            Image.color = a;
+            color.a -= speed * TimeManager.TimeDeltaTime;
+            Image.color = color;
             yield return yi2;
         }
         Default();
@@ -70,27 +70,27 @@ public class BlackScreen : MonoBehaviour
     IEnumerator ShowAndHideBlackScreen()
     {
         OnBegin();
-        Color a = defColor;
-        a.a = 0;
-        Image.color = a;
+        Color color = defColor;
+        color.a = 0;
+        Image.color = color;
         Image.enabled = true;
-        float t1 = _timerN * 0.5f;
-        float t = 1 / t1;
-        while (a.a < 1)
+        float halfDuration = _timerN * 0.5f;
+        float speed = 1 / halfDuration;
+        while (color.a < 1)
         {
-            a.a += t * TimeManager.TimeDeltaTime;
+            color.a += speed * TimeManager.TimeDeltaTime;
 
-            Image.color = a;
+            Image.color = color;
             yield return yi2;
         }
-        a.a = 1;
-        Image.color = a;
+        color.a = 1;
+        Image.color = color;
         stN = 2;
-        while (a.a > 0)
+        while (color.a > 0)
         {
-            a.a -= t * TimeManager.TimeDeltaTime;
+            color.a -= speed * TimeManager.TimeDeltaTime;
 
-            Image.color = a;
+            Image.color = color;
             yield return yi2;
         }
         Default();

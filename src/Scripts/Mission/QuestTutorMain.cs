@@ -98,10 +98,10 @@ public class QuestTutorMain : MonoBehaviour, IMission<MissionInfo>, ITaskProgres
         curIDPart = info.NextPart(curIDPart);
         if (curIDPart > -1)
         {
-            string _path;
-            if (info.Data.GetPartPath(curIDPart, out _path))
+            string path;
+            if (info.Data.GetPartPath(curIDPart, out path))
             {
-                currentPart = Instantiate(StaticMissionData.Get(_path)).GetComponent<ITask<QuestTutorMain>>();
+                currentPart = Instantiate(StaticMissionData.Get(path)).GetComponent<ITask<QuestTutorMain>>();
                 currentPart.TaskStart(this);
             }
             else

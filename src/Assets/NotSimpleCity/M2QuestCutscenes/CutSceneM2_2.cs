@@ -39,14 +39,14 @@ public class CutSceneM2_2 : CutsceneBase {
 			break;
 		case 2: 
 			QuestDialogs.PlayDialog(1,5);
-			var fttemp = cutsceneCam.gameObject.AddComponent<FollowTargetInUpdate>();
-			fttemp.Target = movements[0].runner.transform;
-			fttemp.CopyPosX = fttemp.CopyPosY = fttemp.CopyPosZ = true;
+			var follower = cutsceneCam.gameObject.AddComponent<FollowTargetInUpdate>();
+			follower.Target = movements[0].runner.transform;
+			follower.CopyPosX = follower.CopyPosY = follower.CopyPosZ = true;
 			movements[0].DoMovement(()=>{});
 			TimerController.Instance.AddTimer(2f, ()=>{
 				BlackScreen.Instance.Show(1.5f, ()=>{
 					movements[0].runner.AI.TypeMove = MovementType.Idle;
-					Destroy(fttemp);
+					Destroy(follower);
 					Progress();
 				});
 			});

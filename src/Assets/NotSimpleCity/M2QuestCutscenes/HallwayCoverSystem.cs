@@ -82,11 +82,11 @@ public class HallwayCoverSystem : MonoBehaviour
 	{
 		if (InCombat && !running && !cameraFlying && selEnemy == null)
 		{
-			Vector2 stEnTouch = tpad.PublicMotionPoint;
-			float x = stEnTouch.x - stTouchPadPos.x;
-			float y = stEnTouch.y - stTouchPadPos.y;
-			var yAbs = !(x > 0) ? x : -x;
-			if (y < 0 && y < yAbs)
+			Vector2 touchEnd = tpad.PublicMotionPoint;
+			float x = touchEnd.x - stTouchPadPos.x;
+			float y = touchEnd.y - stTouchPadPos.y;
+			var negativeAbsX = !(x > 0) ? x : -x;
+			if (y < 0 && y < negativeAbsX)
 			{
 				if (CurrentMission.CheckParentPoint())
 				{

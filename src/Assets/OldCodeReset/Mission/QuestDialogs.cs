@@ -17,8 +17,8 @@ public class QuestDialogs : MonoBehaviour {
     public int D;
     public int S;
 
-    static string AudPath(int m, int d, int s) {
-        return pthSRoot + langSuf + pthSMis + (1 + m) + pthSDia + (1 + d) + pthSSub + (1 + s); }
+    static string AudPath(int mission, int dialog, int subtitle) {
+        return pthSRoot + langSuf + pthSMis + (1 + mission) + pthSDia + (1 + dialog) + pthSSub + (1 + subtitle); }
 
     public static DialogViewer.RecordDialog[] GetDialog(int mission, int dialog) {
         if (StaticData.RUL) {
@@ -569,39 +569,39 @@ public class QuestDialogs : MonoBehaviour {
         return null;
     }
 
-    public static void PlayDialogAudio(RecordDialogAudio[] aus, Action callback = null, bool isMacro = false) {
-        if (aus == null || aus.Length == 0) { Debug.Log("Empty Dialog"); if (callback != null) callback(); return; }
+    public static void PlayDialogAudio(RecordDialogAudio[] audios, Action callback = null, bool isMacro = false) {
+        if (audios == null || audios.Length == 0) { Debug.Log("Empty Dialog"); if (callback != null) callback(); return; }
 
         float time = 0;
-        for (int i = 0; i < aus.Length; i++) {
-            AudioClip tempau = aus[i].audio;
+        for (int i = 0; i < audios.Length; i++) {
+            AudioClip clip = audios[i].audio;
             TimerController.Instance.AddTimer(time, () => {
-                AudioController.PlaySoundAtPosition(tempau, CurrentPlayer.CurrentObjectPlayerControl.position, isMacro ? 4 : 0);
+                AudioController.PlaySoundAtPosition(clip, CurrentPlayer.CurrentObjectPlayerControl.position, isMacro ? 4 : 0);
             }, isMacro);
-            if (!aus[i].isNotPausing)
-                time += aus[i].time;
+            if (!audios[i].isNotPausing)
+                time += audios[i].time;
         }
 
         if (callback != null)
             TimerController.Instance.AddTimer(time, callback);
     }
 
-    static void ShamePlayAudioPlz(AudioClip au) {
-        AudioController.PlaySoundAtPosition(au, CurrentPlayer.CurrentObjectPlayerControl.position); }
+    static void ShamePlayAudioPlz(AudioClip clip) {
+        AudioController.PlaySoundAtPosition(clip, CurrentPlayer.CurrentObjectPlayerControl.position); }
 
-    public static void PlayDialog(int m, int d, Action callback = null, bool isMacro = false) {
-        DialogViewer.RecordDialog[] dia = GetDialog(m, d);
-        if (dia == null) return;
+    public static void PlayDialog(int mission, int dialog, Action callback = null, bool isMacro = false) {
+        DialogViewer.RecordDialog[] records = GetDialog(mission, dialog);
+        if (records == null) return;
 
-        PlayDialogAudio(GetDialogAudio(m, d), callback, isMacro);
+        PlayDialogAudio(GetDialogAudio(mission, dialog), callback, isMacro);
 
-        int i = dia.Length;
-        string[] s = new string[i];
-        float[] f = new float[i];
-        for (int j = 0; j < i; j++) {
-            s[j] = dia[j].text;
-            f[j] = dia[j].time;
+        int count = records.Length;
+        string[] texts = new string[count];
+        float[] times = new float[count];
+        for (int j = 0; j < count; j++) {
+            texts[j] = records[j].text;
+            times[j] = records[j].time;
         }
-        DialogViewer.I.ManualShow(s, f, isMacro);
+        DialogViewer.I.ManualShow(texts, times, isMacro);
     }
 }

@@ -99,10 +99,10 @@ public class HallwayGunFire : MonoBehaviour
         if (Physics.Raycast(TF.position, TF.right + (UnityEngine.Random.onUnitSphere * sctr), out hit, 100f))
         {
             if (hit.collider.gameObject.layer == 11) return;
-            BulletHitSurface b = hit.collider.gameObject.GetComponent<BulletHitSurface>();
-            if (b != null)
+            BulletHitSurface surface = hit.collider.gameObject.GetComponent<BulletHitSurface>();
+            if (surface != null)
             {
-                b.Hit(hit.point, hit.normal);
+                surface.Hit(hit.point, hit.normal);
             }
         }
     }

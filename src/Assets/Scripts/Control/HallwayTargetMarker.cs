@@ -78,15 +78,15 @@ public class HallwayTargetMarker : MonoBehaviour
 
     void SetCornerPositions()
     {
-        Transform transf_target = target.transform;
+        Transform targetTransform = target.transform;
         Vector3 worldUp = Vector3.up;
-        Vector3 sideVector = Vector3.Cross(transf_target.position - combatCam.transform.position, worldUp).normalized;
+        Vector3 sideVector = Vector3.Cross(targetTransform.position - combatCam.transform.position, worldUp).normalized;
 
         Vector3[] corners = new Vector3[4];
-        corners[0] = combatCam.WorldToScreenPoint(transf_target.position - sideVector * offset_w + worldUp * offset_h * 0.3f);
-        corners[1] = combatCam.WorldToScreenPoint(transf_target.position + sideVector * offset_w + worldUp * offset_h * 0.3f);
-        corners[2] = combatCam.WorldToScreenPoint(transf_target.position - sideVector * offset_w - worldUp * offset_h * 0.4f);
-        corners[3] = combatCam.WorldToScreenPoint(transf_target.position + sideVector * offset_w - worldUp * offset_h * 0.4f);
+        corners[0] = combatCam.WorldToScreenPoint(targetTransform.position - sideVector * offset_w + worldUp * offset_h * 0.3f);
+        corners[1] = combatCam.WorldToScreenPoint(targetTransform.position + sideVector * offset_w + worldUp * offset_h * 0.3f);
+        corners[2] = combatCam.WorldToScreenPoint(targetTransform.position - sideVector * offset_w - worldUp * offset_h * 0.4f);
+        corners[3] = combatCam.WorldToScreenPoint(targetTransform.position + sideVector * offset_w - worldUp * offset_h * 0.4f);
 
         if (corners[0].x < corners[2].x)
             corners[0].x = corners[2].x;

@@ -50,11 +50,11 @@ namespace SOLTAZO
             else if (info.State == SOLTAZOQuestGiverState.Wait)
             {
                 SOLTAZOQuestGiverControl.Change += Show;
-                TimeSpan howTime = TimeSpan.FromSeconds(info.SecondsDelay).Subtract(DateTime.UtcNow.Subtract(info.BeginTimeDelay));
-                if (howTime.TotalSeconds > 0)
+                TimeSpan timeLeft = TimeSpan.FromSeconds(info.SecondsDelay).Subtract(DateTime.UtcNow.Subtract(info.BeginTimeDelay));
+                if (timeLeft.TotalSeconds > 0)
                 {
-                    OnChangeTime(howTime);
-                    SOLTAZOTimeController.I.ActivateTimer(howTime, true);
+                    OnChangeTime(timeLeft);
+                    SOLTAZOTimeController.I.ActivateTimer(timeLeft, true);
                     SOLTAZOTimeController.I.TimedEvent += OnChangeTime;
                     SOLTAZOTimeController.I.TimerEnd += OnTimerEnd;
                 }

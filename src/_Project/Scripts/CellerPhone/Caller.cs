@@ -15,8 +15,8 @@ public class Caller
     public int Part;
     public UnityAction StartTalkingEvent, EndTalkingEvent, RejectTalkingEvent;
 
-    public Caller(string __name)
+    public Caller(string name)
     {
-        npcName = __name;
+        npcName = name;
     }
 } 

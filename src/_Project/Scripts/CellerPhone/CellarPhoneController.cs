@@ -112,9 +112,9 @@ public class CellarPhoneController : MonoBehaviour
             if (currentCaller.EndTalkingEvent != null)
                 currentCaller.EndTalkingEvent();
 
-            int num = CallersList.IndexOf(currentCaller);
-            if (num != -1)
-                CallersList.RemoveAt(num);
+            int index = CallersList.IndexOf(currentCaller);
+            if (index != -1)
+                CallersList.RemoveAt(index);
 
             currentCaller = CallersList.Count > 0 ? CallersList[0] : null;
             ResetTimer();
@@ -130,11 +130,11 @@ public class CellarPhoneController : MonoBehaviour
             UserAnalytics.PushMessageSent("USER_ACTION_EVENTS:{ PhoneCall reject }");
             if (CallersList.Count > 1)
             {
-                int num = CallersList.IndexOf(currentCaller);
+                int index = CallersList.IndexOf(currentCaller);
 
-                if (num != -1)
+                if (index != -1)
                 {
-                    CallersList.RemoveAt(num);
+                    CallersList.RemoveAt(index);
                     CallersList.Add(currentCaller);
                 }
 

@@ -196,8 +196,8 @@ namespace SOLTAZO
         /// <returns>Сгенерированне описание миссии</returns>
         public static SOLTAZOMissionInfo GetNewMission(int IDgiver, SOLTAZOTypeMission[] type)
         {
-            int noNum = UnityEngine.Random.Range(0, type.Length);
-            numMission = type[noNum];
+            int index = UnityEngine.Random.Range(0, type.Length);
+            numMission = type[index];
             return SOLTAZOMissionGeneration.GetInfo(numMission, IDgiver);
         }
 

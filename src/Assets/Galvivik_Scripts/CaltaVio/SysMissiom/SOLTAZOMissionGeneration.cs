@@ -89,11 +89,11 @@ namespace SOLTAZO
 
             newInfo.TargetCount = UnityEngine.Random.Range(2, 5) * 5;
 
-            float koffDif = 1.0f + (newInfo.Difficulty / 10.0f);
+            float difficultyFactor = 1.0f + (newInfo.Difficulty / 10.0f);
 
-            newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * newInfo.TargetCount * koffDif * koffDif));
+            newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * newInfo.TargetCount * difficultyFactor * difficultyFactor));
 
-            int Timer = Mathf.CeilToInt((10f / koffDif) * newInfo.TargetCount) + 30;
+            int Timer = Mathf.CeilToInt((10f / difficultyFactor) * newInfo.TargetCount) + 30;
 
             newInfo.TargetTimer = Timed ? new TimeSpan(0, 0, Timer) : TimeSpan.Zero;
             newInfo.CurrentTimer = newInfo.TargetTimer;
@@ -122,11 +122,11 @@ namespace SOLTAZO
 
             newInfo.TargetCount = UnityEngine.Random.Range(20, 51);
 
-            float koffDif = 1.0f + (newInfo.Difficulty / 10.0f);
+            float difficultyFactor = 1.0f + (newInfo.Difficulty / 10.0f);
 
-            newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * newInfo.TargetCount * koffDif * koffDif));
+            newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * newInfo.TargetCount * difficultyFactor * difficultyFactor));
 
-            int Timer = Mathf.CeilToInt((5f / koffDif) * newInfo.TargetCount) + 60;
+            int Timer = Mathf.CeilToInt((5f / difficultyFactor) * newInfo.TargetCount) + 60;
 
             newInfo.TargetTimer = Timed ? new TimeSpan(0, 0, Timer) : TimeSpan.Zero;
             newInfo.CurrentTimer = newInfo.TargetTimer;
@@ -155,13 +155,13 @@ namespace SOLTAZO
 
             newInfo.TargetCount = 1;
 
-            float koffDif = 1.0f + (newInfo.Difficulty / 10.0f);
+            float difficultyFactor = 1.0f + (newInfo.Difficulty / 10.0f);
 
             int Targets = UnityEngine.Random.Range(6, 9) * 5;
 
-            newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * Targets * koffDif * koffDif));
+            newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * Targets * difficultyFactor * difficultyFactor));
 
-            int Timer = Mathf.CeilToInt((10f / koffDif) * Targets);
+            int Timer = Mathf.CeilToInt((10f / difficultyFactor) * Targets);
 
             newInfo.TargetTimer = Timed ? new TimeSpan(0, 0, Timer) : TimeSpan.Zero;
             newInfo.CurrentTimer = newInfo.TargetTimer;
@@ -222,12 +222,12 @@ namespace SOLTAZO
             newInfo.Difficulty = UnityEngine.Random.Range(0, 11);
             newInfo.TargetCount = 1;
 
-            float koffDif = 1.0f + (newInfo.Difficulty / 10.0f);
+            float difficultyFactor = 1.0f + (newInfo.Difficulty / 10.0f);
             int Checkpoints = UnityEngine.Random.Range(1, 2) * 4;
 
-            newInfo.Reward.Add("money", Mathf.CeilToInt(50.0f * Checkpoints * koffDif * koffDif));
+            newInfo.Reward.Add("money", Mathf.CeilToInt(50.0f * Checkpoints * difficultyFactor * difficultyFactor));
 
-            int Timer = 30 + Mathf.CeilToInt((10f / koffDif) * Checkpoints);
+            int Timer = 30 + Mathf.CeilToInt((10f / difficultyFactor) * Checkpoints);
 
             newInfo.TargetTimer = new TimeSpan(0, 0, Timer);
             newInfo.CurrentTimer = newInfo.TargetTimer;
@@ -255,11 +255,11 @@ namespace SOLTAZO
 
             newInfo.TargetCount = UnityEngine.Random.Range(900, 1400);
 
-            float koffDif = 1.0f + (newInfo.Difficulty / 10.0f);
+            float difficultyFactor = 1.0f + (newInfo.Difficulty / 10.0f);
 
-            newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * newInfo.TargetCount * koffDif * koffDif) / 82);
+            newInfo.Reward.Add("money", Mathf.CeilToInt(10.0f * newInfo.TargetCount * difficultyFactor * difficultyFactor) / 82);
 
-            int Timer = Mathf.CeilToInt((10f / koffDif) * (newInfo.TargetCount / 32));
+            int Timer = Mathf.CeilToInt((10f / difficultyFactor) * (newInfo.TargetCount / 32));
 
             newInfo.TargetTimer = Timed ? new TimeSpan(0, 0, Timer) : TimeSpan.Zero;
             newInfo.CurrentTimer = newInfo.TargetTimer;

@@ -25,11 +25,11 @@ namespace SOLTAZO
             curVeh = StaticCarData.CreateCarByIDAtPosition(UnityEngine.Random.Range(1, 8), pos, rot).GetComponent<VehicleInfo>();
             if (curVeh.VehicleType == VehicleInfo.VehicleKind.Traffic)
             {
-                TSNavigation T1 = curVeh.GO.GetComponent<TSNavigation>();
-                TSTrafficAI T2 = curVeh.GO.GetComponent<TSTrafficAI>();
+                TSNavigation navigation = curVeh.GO.GetComponent<TSNavigation>();
+                TSTrafficAI trafficAI = curVeh.GO.GetComponent<TSTrafficAI>();
 
-                T1.enabled = false;
-                T2.enabled = false;
+                navigation.enabled = false;
+                trafficAI.enabled = false;
             }
             
             curVeh.TF.position = WaypointsCars.I.GetWaypoint().position;
@@ -132,8 +132,8 @@ namespace SOLTAZO
 
             bool haveCar = false;
             Vector3 pos = new Vector3(-327, 21, 694);
-            Collider[] cs = Physics.OverlapSphere(pos, 5f);
-            foreach (var item in cs)
+            Collider[] colliders = Physics.OverlapSphere(pos, 5f);
+            foreach (var item in colliders)
             {
                 if (item.gameObject.tag == "TrafficCar")
                 {

@@ -45,9 +45,9 @@ public class QuestResultUI : MonoBehaviour
         // deactivate other element
         for (int i = 0; i < elements.Length; i++)
         {
-            PanelElementUI el = elements[i];
-            if (el.ID != id)
-                el.Active(false);
+            PanelElementUI element = elements[i];
+            if (element.ID != id)
+                element.Active(false);
         }
         itID = TimerController.Instance.UpdateTimer(itID, 5.0f, Deactive, isTimeScale: true, isLoop: false);
     }

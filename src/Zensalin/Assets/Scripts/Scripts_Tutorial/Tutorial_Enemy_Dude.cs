@@ -157,8 +157,8 @@ public class TutorialEnemyDude : AnimatorLoopListener {
 	void Death(GameObject whatever){
 		dead = true;
 		transform.gameObject.layer = 11;
-		foreach (Transform a in GetComponentsInChildren<Transform>(true)) {
-			a.gameObject.layer = 11;
+		foreach (Transform child in GetComponentsInChildren<Transform>(true)) {
+			child.gameObject.layer = 11;
 		}
 		selfTargetMarker.SetActive (false);
 		if (deathListeners != null) deathListeners();

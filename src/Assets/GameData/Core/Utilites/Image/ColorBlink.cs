@@ -38,13 +38,13 @@ public class ColorBlink : MonoBehaviour
 
 	IEnumerator ChangeColor( float time )
 	{
-		bool q = true;
+		bool showColor = true;
 		yi = new WaitForSeconds(time);
 		while(true)
 		{
 			yield return yi;
-			crntImg.color = !q? clrStart : color;
-			q = !q;
+			crntImg.color = !showColor? clrStart : color;
+			showColor = !showColor;
 		}
 	}
 }

@@ -43,15 +43,15 @@ public class BuildingTutorial : MonoBehaviour, ITutorialScheme {
 
 	void LockButtons (Button unlockedButton, bool unlockAll = false) {
 		if (LockedObjects.Count > 0) {
-			bool flag;
-            foreach (Button b in LockedObjects) {
-                if (b) {
+			bool isEnabled;
+            foreach (Button button in LockedObjects) {
+                if (button) {
 					if (unlockAll) {
-						flag = true;
+						isEnabled = true;
 					}else {
-						flag = unlockedButton && b.Equals(unlockedButton);
+						isEnabled = unlockedButton && button.Equals(unlockedButton);
 					}
-					b.enabled = flag;
+					button.enabled = isEnabled;
 				}
 			}
 		}

@@ -6,23 +6,23 @@ using UnityEngine.Events;
 public class TutorialAnimations : AnimationsInCanvas {
 
 	protected override IEnumerator AnimSwipeImage() {
-        float oldTimeScale = Time.timeScale, sbam = 0f, spap = 0f;
+        float oldTimeScale = Time.timeScale, betweenTime = 0f, playTime = 0f;
 		while (true) {
 			if (ListSpriteSwipeImage.Length == 0) {
 				break;
 			}
 			if (RandomSpeed) {
-				sbam = Random.Range(MinSpeedBetweenAnim, MaxSpeedBetweenAnim);
-                spap = Random.Range(MinSpeedPlayAnim, MaxSpeedPlayAnim);
-                YI_SpeedBetweenAnim = new WaitForSeconds(sbam * oldTimeScale);
-                YI_SpeedPlayAnim = new WaitForSeconds(spap * oldTimeScale);
+				betweenTime = Random.Range(MinSpeedBetweenAnim, MaxSpeedBetweenAnim);
+                playTime = Random.Range(MinSpeedPlayAnim, MaxSpeedPlayAnim);
+                YI_SpeedBetweenAnim = new WaitForSeconds(betweenTime * oldTimeScale);
+                YI_SpeedPlayAnim = new WaitForSeconds(playTime * oldTimeScale);
 			}
 			Target.sprite = ListSpriteSwipeImage[0];
 
             if (oldTimeScale > 0.0f) {
                 yield return YI_SpeedBetweenAnim;
             }else {
-				float t1 = Time.realtimeSinceStartup + (!RandomSpeed ? SpeedBetweenAnim : sbam);
+				float t1 = Time.realtimeSinceStartup + (!RandomSpeed ? SpeedBetweenAnim : betweenTime);
 				while (Time.realtimeSinceStartup < t1) {
 					yield return null;
 				}
@@ -33,7 +33,7 @@ public class TutorialAnimations : AnimationsInCanvas {
                 if (oldTimeScale > 0.0f) {
                     yield return YI_SpeedPlayAnim;
                 }else {
-					float t1 = Time.realtimeSinceStartup + (!RandomSpeed ? SpeedPlayAnim : spap);
+					float t1 = Time.realtimeSinceStartup + (!RandomSpeed ? SpeedPlayAnim : playTime);
 					while (Time.realtimeSinceStartup < t1) {
 						yield return null;
 					}
@@ -45,17 +45,17 @@ public class TutorialAnimations : AnimationsInCanvas {
 		}
 	}
 	protected override IEnumerator AnimImageFlashColor() {
-        float oldTimeScale = Time.timeScale, sbam = 0f, spap = 0f;
+        float oldTimeScale = Time.timeScale, betweenTime = 0f, playTime = 0f;
 		while (true) {
             if (RandomSpeed) {
-                YI_SpeedBetweenAnim = new WaitForSeconds(sbam = Random.Range(MinSpeedBetweenAnim, MaxSpeedBetweenAnim));
-                YI_SpeedPlayAnim = new WaitForSeconds(spap = Random.Range(MinSpeedPlayAnim, MaxSpeedPlayAnim));
+                YI_SpeedBetweenAnim = new WaitForSeconds(betweenTime = Random.Range(MinSpeedBetweenAnim, MaxSpeedBetweenAnim));
+                YI_SpeedPlayAnim = new WaitForSeconds(playTime = Random.Range(MinSpeedPlayAnim, MaxSpeedPlayAnim));
             }
 
             if (oldTimeScale > 0.0f) {
                 yield return YI_SpeedBetweenAnim;
             }else {
-				float t1 = Time.realtimeSinceStartup + (!RandomSpeed ? SpeedBetweenAnim : sbam);
+				float t1 = Time.realtimeSinceStartup + (!RandomSpeed ? SpeedBetweenAnim : betweenTime);
 				while (Time.realtimeSinceStartup < t1) {
 					yield return null;
 				}
@@ -66,7 +66,7 @@ public class TutorialAnimations : AnimationsInCanvas {
             if (oldTimeScale > 0.0f) {
                 yield return YI_SpeedPlayAnim;
             }else {
-				float t1 = Time.realtimeSinceStartup + (!RandomSpeed ? SpeedPlayAnim : spap);
+				float t1 = Time.realtimeSinceStartup + (!RandomSpeed ? SpeedPlayAnim : playTime);
 				while (Time.realtimeSinceStartup < t1) {
 					yield return null;
 				}

@@ -94,24 +94,24 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
     private void InitDefault()
     {
         PoliceController.Instance.SetStarsToZero();
-        AboutCar temp = ctrlTutor.Global.PlayerCar;
+        AboutCar car = ctrlTutor.Global.PlayerCar;
 
-        if (temp.GO.activeSelf)
+        if (car.GO.activeSelf)
         {
             ctrlTutor.Global.PlayerCar.LifeControl.SetDefault();
         }
         else
         {
-            temp.GO.SetActive(true);
+            car.GO.SetActive(true);
         }
 
-        temp.Controller.canControl = false;
-        temp.LifeControl.Immortal = false;
-        temp.TF.position = CarStartPos.position;
-        temp.TF.rotation = CarStartPos.rotation;
-        temp.Controller.FullStop();
-        temp.LifeControl.OnDeath -= OnDeathCar;
-        temp.LifeControl.OnDeath += OnDeathCar;
+        car.Controller.canControl = false;
+        car.LifeControl.Immortal = false;
+        car.TF.position = CarStartPos.position;
+        car.TF.rotation = CarStartPos.rotation;
+        car.Controller.FullStop();
+        car.LifeControl.OnDeath -= OnDeathCar;
+        car.LifeControl.OnDeath += OnDeathCar;
 
         Vector3 lookAt = Z.TF.position;
         lookAt.y = FreeLookCam.I.thisTrans.position.y;

@@ -92,8 +92,8 @@ public class HallwayEnemy : MonoBehaviour
 						InnerState = ActionState.HIDE ;
 					}
 					
-					Vector3 posE = playerTransform.position; posE.y = tform.position.y;
-					tform.rotation = Quaternion.Lerp( tform.rotation , Quaternion.LookRotation(posE - tform.position) , Time.deltaTime*2 ) ;
+					Vector3 playerPosition = playerTransform.position; playerPosition.y = tform.position.y;
+					tform.rotation = Quaternion.Lerp( tform.rotation , Quaternion.LookRotation(playerPosition - tform.position) , Time.deltaTime*2 ) ;
 					break;
 				case ActionState.RELOAD_GUN:      
 					if(weapon)weapon.StopShootingEffect();
@@ -164,11 +164,11 @@ public class HallwayEnemy : MonoBehaviour
 	IEnumerator StartBleed()
 	{
 		yield return yi;
-		GameObject isVisiblePrefab = BulletHitPoolController.I.GetBloodObjectFromPool();
+		GameObject blood = BulletHitPoolController.I.GetBloodObjectFromPool();
 		
-		isVisiblePrefab.transform.position = tform.position + tform.up * 0.01f;
-		isVisiblePrefab.SetActive(true);
-		ParticleSystem ps = isVisiblePrefab.GetComponent<ParticleSystem>();
+		blood.transform.position = tform.position + tform.up * 0.01f;
+		blood.SetActive(true);
+		ParticleSystem ps = blood.GetComponent<ParticleSystem>();
 		ps.Stop();
 		ps.Play();
 	}
