@@ -127,14 +127,14 @@ public static partial class Scenes
         handler.checkPointJump = TutorialAt("Jump", part1, new Vector3(-30f, 0f, 0f)).transform;
         handler.MoveTouchpad = joystick;
         handler.playerControl = cover;
-        handler.TCS = tcs;
-        handler.CS2 = cs2;
-        handler.Pt2Tutor = TutorialUi("Part2Hints", canvas).AddComponent<Tutor2ndPartGraphicsController>();
-        handler.Pt2Tutor.enabled = false;
-        handler.Pt2Tutor.Hints = new[] { TutorialUi("SwipeHint", handler.Pt2Tutor.gameObject), TutorialUi("TapAndFireHint", handler.Pt2Tutor.gameObject) };
-        foreach (GameObject hint in handler.Pt2Tutor.Hints)
+        handler.CoverLesson = tcs;
+        handler.Part2CoverFight = cs2;
+        handler.Part2Hints = TutorialUi("Part2Hints", canvas).AddComponent<Tutor2ndPartGraphicsController>();
+        handler.Part2Hints.enabled = false;
+        handler.Part2Hints.Hints = new[] { TutorialUi("SwipeHint", handler.Part2Hints.gameObject), TutorialUi("TapAndFireHint", handler.Part2Hints.gameObject) };
+        foreach (GameObject hint in handler.Part2Hints.Hints)
             hint.SetActive(false);
-        handler.TED = enemies;
+        handler.LessonEnemies = enemies;
         handler.LookTut = TutorialUi("LookTut", canvas);
         handler.LookTut.SetActive(false);
         handler.jumpButton = TutorialUi("JumpHint", canvas).GetComponent<Image>();
@@ -171,8 +171,8 @@ public static partial class Scenes
             cs1.Positions[i] = TutorialAt("Position" + i, part1, spots[i]).transform;
         cs1.Signals = new[] { TutorialSignal(part1, new Vector3(-2f, 3f, 8f)), TutorialSignal(part1, new Vector3(2f, 3f, 8f)) };
         cs1.IACC = new[] { cop, mate, player.GetComponent<ImprovedAICharacterControl>(), zed };
-        cs1.PS = TutorialAt("CopFire", cop.gameObject, Vector3.up).AddComponent<ParticleSystem>();
-        cs1.PS2 = TutorialAt("ZedFire", zed.gameObject, Vector3.up).AddComponent<ParticleSystem>();
+        cs1.CopFire = TutorialAt("CopFire", cop.gameObject, Vector3.up).AddComponent<ParticleSystem>();
+        cs1.ZedFire = TutorialAt("ZedFire", zed.gameObject, Vector3.up).AddComponent<ParticleSystem>();
         cs1.MiscPS = new[] { TutorialAt("Smoke", part1, new Vector3(0f, 0f, 8f)).AddComponent<ParticleSystem>() };
         cs1.ShootM4 = Resources.Load<AudioClip>("Sounds/ShootM4");
         cs1.Sirena = TutorialAt("Siren", part1, new Vector3(0f, 3f, 8f)).AddComponent<AudioSource>();
@@ -180,7 +180,7 @@ public static partial class Scenes
         cs1.BoomAS = cs1.Boom.AddComponent<AudioSource>();
         cs1.Cracks = TutorialUi("Cracks", canvas);
         cs1.Cracks.SetActive(false);
-        cs1.TH = handler;
+        cs1.Handler = handler;
         cs1.GameObjectForActiveBetweenParts = new[] { hud.gameObject };
         cs1.Rec = TutorialUi("Rec", canvas);
         cs1.Blocker = TutorialAt("Blocker", part1, new Vector3(4f, 1f, 0f));
@@ -201,13 +201,13 @@ public static partial class Scenes
         mission.arrow = TutorialUi("CheckPointArrow", canvas).AddComponent<GUICheckPointFinder>();
         mission.arrow.arrowImage = mission.arrow.GetComponent<Image>();
         mission.arrow.viewCam = cam;
-        mission.DA_DETKA_ETO_KOSTIL_SHELL_PERVIY_CHAS_NOCHI = cs1;
+        mission.Cutscene1 = cs1;
         mission.Cutscene3 = new GameObject("CutScene3").AddComponent<TutorialCutscene3>();
         new GameObject("TutorialAnalytics").AddComponent<TutorialAnalytics>();
 
         cs1.SkipButton = TutorialUi("Skip", canvas);
         cs1.SkipButton.AddComponent<Button>().onClick.AddListener(mission.SkipTutorial);
-        TutorialUi("Restart", canvas).AddComponent<Button>().onClick.AddListener(mission.RESTART);
+        TutorialUi("Restart", canvas).AddComponent<Button>().onClick.AddListener(mission.Restart);
     }
 
     // The building-panel tutorial at the home door (the shops' house door; its building panel sits in

@@ -11,11 +11,11 @@ public class ImageViewer:MonoBehaviour
 	public RectTransform[] Places;
 	RectTransform image;
 	float tmpTimer;
-	bool isElem;
+	bool isShowing;
 
 	public void ShowImage (string nameImage, float time, ImageViewerPlace place = ImageViewerPlace.BeforeGamePanel)
 	{
-		if (!isElem) {
+		if (!isShowing) {
 			if (time < 0) {
 				enabled = false;
 			} else {
@@ -60,9 +60,9 @@ public class ImageViewer:MonoBehaviour
 
 	public void DestroyImage ()
 	{
-		if (isElem) {
+		if (isShowing) {
 			enabled = false;
-			isElem = false;
+			isShowing = false;
 			if (OnImageWasShown != null)
 				OnImageWasShown ();
 			Destroy (image.gameObject);
@@ -71,7 +71,7 @@ public class ImageViewer:MonoBehaviour
 
 	public void SetImagePosition (Vector2 pos)
 	{
-		if (isElem) {
+		if (isShowing) {
 			image.localPosition = new Vector3 (pos.x, pos.y, 0);
 		}
 	}
@@ -80,13 +80,13 @@ public class ImageViewer:MonoBehaviour
 	//Properties
 	public bool IsShowing {
 		get {
-			return isElem;
+			return isShowing;
 		}
 	}
 
 	public GameObject GetImage {
 		get { 
-			return isElem ? image.gameObject : null;
+			return isShowing ? image.gameObject : null;
 		}
 	}
 
@@ -98,7 +98,7 @@ public class ImageViewer:MonoBehaviour
 
 	void Update ()
 	{
-		if (isElem) {
+		if (isShowing) {
 			if (tmpTimer > 0) {
 				tmpTimer -= TimeManager.TimeDeltaTime;
 			} else {
@@ -135,10 +135,10 @@ public class ImageViewer:MonoBehaviour
 		img.localScale = localScale;
 		img.localPosition = new Vector3 (pos.x, pos.y, 0);
 
-		if (isElem && image != img)
+		if (isShowing && image != img)
 			Destroy (image.gameObject);
 		image = img;
-		isElem = true;
+		isShowing = true;
 
 	}
 }

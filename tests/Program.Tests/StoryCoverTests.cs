@@ -82,7 +82,7 @@ public class StoryCoverTests
         Until(() => cs.CoverCombat2.activeSelf, 40f);
         CoverSystem fight = cs.CoverCombat2.GetComponent<CoverSystem>();
         Assert.True(Until(fight.IsInCombat, 5f));
-        Tutor2ndPartGraphicsController hints = TutorialHandler.I.Pt2Tutor;
+        Tutor2ndPartGraphicsController hints = TutorialHandler.I.Part2Hints;
         Assert.True(hints.Hints.Length > 0 && hints.Hints.All(h => h.activeSelf)); // the lesson's hints show
         Assert.False(MobileJoystick.I.gameObject.activeInHierarchy);
         Assert.True(Until(() => Vector3.Distance(Hero, fight.combatLines[0].linePoints[1].transform.position) < 1f, 10f));

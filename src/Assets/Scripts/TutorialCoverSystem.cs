@@ -45,7 +45,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 	public Text ButtonFireText;
 	private float TimeToPress;
 	private bool isSendHold = false;
-	public bool OnTestKostili = false;
+	public bool TrackShootEvents = false;
 	[HideInInspector]
 	public bool pressed = false;
 	private bool running = true;
@@ -117,7 +117,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 	
 	void Update()
 	{
-		if (!OnTestKostili)
+		if (!TrackShootEvents)
 			return;
 		if (!pressed)
 		{
@@ -142,7 +142,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 			GetEnemyByRaycast(tpad.GetPrevPoint());
 			bool result = selectedEnemy != null;
 			ButtonFireText.enabled = result;
-			if (OnTestKostili && ClickChooseCop != null)
+			if (TrackShootEvents && ClickChooseCop != null)
 			{
 				ClickChooseCop(result);
 			}
@@ -245,7 +245,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 			}
 		}
 		playerTransform.rotation = Quaternion.Lerp(playerTransform.rotation, Quaternion.LookRotation(lookTarget - playerTransform.position), Time.fixedDeltaTime * 4);
-		if (OnTestKostili && !outOfCover && PlayerBeginShoot != null)
+		if (TrackShootEvents && !outOfCover && PlayerBeginShoot != null)
 		{
 			PlayerBeginShoot();
 		}
@@ -506,7 +506,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 	private void SetPressed(bool isPressed)
 	{
 		pressed = isPressed;
-		if (OnTestKostili)
+		if (TrackShootEvents)
 		{
 			if (ClickButtonFire != null)
 			{

@@ -24,7 +24,7 @@ public class TutorialZed : AnimatorLoopListener
 
 	float timer = 0;
 	private float gunTimer = 0f;
-	public float gunCD = 0.3333f;
+	public float gunCooldown = 0.3333f;
 
 	public Gunfire shootModule;
 	public AudioSource shotSound;
@@ -82,7 +82,7 @@ public class TutorialZed : AnimatorLoopListener
 				{
 					if (gunTimer <= 0 && Vector3.Angle(target.position - transform.position, shootModule.transform.right) < 10)
 					{
-						gunTimer = gunCD;
+						gunTimer = gunCooldown;
 					}
 				}
 			}

@@ -22,12 +22,12 @@ public class TutorialMissionController : MonoBehaviour
 	public event UnityAction eDoor;
 	public event UnityAction ePart2;
 	public event UnityAction eSkipLevel;
-	public event UnityAction ENDENDEND;
+	public event UnityAction eLevelEnd;
 
 	private CheckPoint[] CheckPoints;
 	private int current;
 
-	public TutorialCutscene1 DA_DETKA_ETO_KOSTIL_SHELL_PERVIY_CHAS_NOCHI;
+	public TutorialCutscene1 Cutscene1;
 	public TutorialCutscene3 Cutscene3;
 
 	void Awake()
@@ -40,7 +40,7 @@ public class TutorialMissionController : MonoBehaviour
 		InitCheckPoints();
 
 		OnLevelEnd += Cutscene3.StartCS;
-		Cutscene3.OnEnd += ENDLEVEL;
+		Cutscene3.OnEnd += EndLevel;
 	}
 
 	void InitCheckPoints()
@@ -112,7 +112,7 @@ public class TutorialMissionController : MonoBehaviour
 
 		if (activeCheckPoint.Index == 3)
 		{
-			DA_DETKA_ETO_KOSTIL_SHELL_PERVIY_CHAS_NOCHI.Misc2(4, 1);
+			Cutscene1.PlayDialog(4, 1);
 			FreeLookCam.I.LookAtDirection = TransEx.V3Back;
 			FreeLookCam.I.SetMode(CameraState.FixedDirection);
 		}
@@ -142,18 +142,18 @@ public class TutorialMissionController : MonoBehaviour
 		}
 	}
 
-	void ENDLEVEL()
+	void EndLevel()
 	{
-		StartCoroutine(Wait2());
+		StartCoroutine(EndLevelNextFrame());
 	}
 
-	IEnumerator Wait2()
+	IEnumerator EndLevelNextFrame()
 	{
 		yield return null;
-		ENDLEVEL2();
+		LoadMainScene();
 	}
 
-	public void RESTART ()
+	public void Restart ()
 	{
 		StaticData.SavePlayerData();
 		GameObject tmp = Instantiate(Resources.Load("UI/LoadingPanel", typeof(GameObject))) as GameObject;
@@ -164,11 +164,11 @@ public class TutorialMissionController : MonoBehaviour
 		loadingPanel.StartLoading(async, true);
 	}
 
-	void ENDLEVEL2()
+	void LoadMainScene()
 	{
-		if (ENDENDEND != null)
+		if (eLevelEnd != null)
 		{
-			ENDENDEND();
+			eLevelEnd();
 		}
 
 		PlayerPrefs.SetInt("Tutorial", 1);
@@ -189,6 +189,6 @@ public class TutorialMissionController : MonoBehaviour
 		UserAnalytics.PushMessageSent("Событие на сцене tutorial: пропустил сцену");
 		if (eSkipLevel != null)
 			eSkipLevel();
-		ENDLEVEL();
+		EndLevel();
 	}
 }

@@ -25,7 +25,7 @@ public class TutorialHandler : MonoBehaviour
 	public bool targeting;
 	public bool moving;
 
-	public Tutor2ndPartGraphicsController Pt2Tutor;
+	public Tutor2ndPartGraphicsController Part2Hints;
 
 	public Image jumpButton;
 
@@ -50,15 +50,15 @@ public class TutorialHandler : MonoBehaviour
 	public CoverCombatMainCharController playerControl;
 
 
-	public TutorialCoverSystem TCS;
-	public CoverSystem CS2;
+	public TutorialCoverSystem CoverLesson;
+	public CoverSystem Part2CoverFight;
 
 	[HideInInspector]
 	public bool shooting;
 	GameObject tempGO;
 
-	public TutorialEnemyDude[] TED;
-	int currentTED = 0;
+	public TutorialEnemyDude[] LessonEnemies;
+	int currentLessonEnemy = 0;
     public GameObject LookTut;
 
 	UnityAction looktutorialCompleteCallback;
@@ -116,14 +116,14 @@ public class TutorialHandler : MonoBehaviour
 	}
 
 	private void EventFirstMoveInCoverSystem() {
-		CS2.ReachTargetCover -= EventFirstMoveInCoverSystem;
+		Part2CoverFight.ReachTargetCover -= EventFirstMoveInCoverSystem;
 		if (firstMoveInCoverSystemCallback != null) {
 			firstMoveInCoverSystemCallback();
 		}
 	}
 
 	private void EndPart2Tutorial() {
-		CS2.OnCombatEnd -= EndPart2Tutorial;
+		Part2CoverFight.OnCombatEnd -= EndPart2Tutorial;
 		if (endPart2TutorialCallback != null) {
 			endPart2TutorialCallback();
 		}
@@ -131,7 +131,7 @@ public class TutorialHandler : MonoBehaviour
 
 	void EndCombatTutorial ()
 	{
-		TCS.OnCombatEnd -= EndCombatTutorial;
+		CoverLesson.OnCombatEnd -= EndCombatTutorial;
 
 		combatTutorialEnd = true;
 	}
@@ -166,20 +166,20 @@ public class TutorialHandler : MonoBehaviour
 
 	void Start () 
 	{
-		TCS.OnCombatStart += CombatTutorial;
+		CoverLesson.OnCombatStart += CombatTutorial;
 
-		CS2.OnCombatStart += LowCoverTutor;
-		CS2.OnCombatEnd += GetOutOfCover;
+		Part2CoverFight.OnCombatStart += LowCoverTutor;
+		Part2CoverFight.OnCombatEnd += GetOutOfCover;
 
-		CS2.ReachTargetCover += EventFirstMoveInCoverSystem;
-		CS2.OnCombatEnd += EndPart2Tutorial;
+		Part2CoverFight.ReachTargetCover += EventFirstMoveInCoverSystem;
+		Part2CoverFight.OnCombatEnd += EndPart2Tutorial;
 
-		TCS.OnCombatEnd += EndCombatTutorial;
+		CoverLesson.OnCombatEnd += EndCombatTutorial;
 
 	}
 
 	private void OnDestroy() {
-		CS2.ReachTargetCover -= EventFirstMoveInCoverSystem;
+		Part2CoverFight.ReachTargetCover -= EventFirstMoveInCoverSystem;
 	}
 
 	void Update () 
@@ -260,7 +260,7 @@ public class TutorialHandler : MonoBehaviour
 		{
 				if (targeting)
 				{
-					if (!shooting && !TED[currentTED].highlighted)
+					if (!shooting && !LessonEnemies[currentLessonEnemy].highlighted)
 					{
 						if (!imageUp)
 						{
@@ -294,7 +294,7 @@ public class TutorialHandler : MonoBehaviour
 
 	void CombatTutorial ()
 	{
-		TCS.OnCombatStart -= CombatTutorial;
+		CoverLesson.OnCombatStart -= CombatTutorial;
 
 		combatTutorialStart = true;
 		if (combatTutorialCallback != null) {
@@ -317,7 +317,7 @@ public class TutorialHandler : MonoBehaviour
 		ImageViewer.I.DestroyImage();
 
 		shooting = true;
-		currentTED += 1;
+		currentLessonEnemy += 1;
 		imageUp = false;
 	}
 
@@ -327,7 +327,7 @@ public class TutorialHandler : MonoBehaviour
 
 		moving = true;
 		imageUp = false;
-        TCS.OnCombatStart -= CombatTutorial;
+        CoverLesson.OnCombatStart -= CombatTutorial;
 		if (moveTutCompleteCallback != null) {
 			moveTutCompleteCallback();
 		}
@@ -347,11 +347,11 @@ public class TutorialHandler : MonoBehaviour
     #endregion
 
     private void LowCoverTutor() {
-	Pt2Tutor.enabled = true;
+	Part2Hints.enabled = true;
     }
 
     private void GetOutOfCover() {
-	Pt2Tutor.enabled = false;
+	Part2Hints.enabled = false;
     }
 
     void LowCoverTutorComplete ()

@@ -14,13 +14,13 @@ public class TutorialCutscene1 : MonoBehaviour {
     public TV_NOISE TvNoise;
     public SpriteRenderer SpriteForNotSupport;
     public ImprovedAICharacterControl[] IACC;
-    public ParticleSystem PS, PS2;
+    public ParticleSystem CopFire, ZedFire;
     public ParticleSystem[] MiscPS;
     public AudioClip ShootM4;
     public CameraFilterPack_TV_80 TV80;
     public AudioSource Sirena;
     public GameObject Cracks;
-    public TutorialHandler TH;
+    public TutorialHandler Handler;
     public GameObject[] GameObjectForActiveBetweenParts;
     public GameObject SkipButton, Rec, Blocker;
     public AudioSource BoomAS;
@@ -32,7 +32,7 @@ public class TutorialCutscene1 : MonoBehaviour {
         SpriteForNotSupport.enabled = true;
     }
 
-    void Misc() {
+    void SetUpCutScene() {
         for (int k = 1; k < 4; k++) IACC[k].gameObject.SetActive(false);
         for (int k = 0; k < GameObjectForActiveBetweenParts.Length; k++) GameObjectForActiveBetweenParts[k].SetActive(false);
         AudioController.RegisterSource(BoomAS, false);
@@ -41,19 +41,19 @@ public class TutorialCutscene1 : MonoBehaviour {
     }
 
     void StartPart1() {
-        TH.OnLooktutorialComplete += StartPart2;
+        Handler.OnLooktutorialComplete += StartPart2;
 
-        Misc();
+        SetUpCutScene();
         IACC[1].WasReachedTarget += Action2;
         IACC[0].SetTarget(Positions[0]);
         IACC[0].WasReachedTarget += Action1;
     }
 
     void StartPart2() {
-        TH.OnLooktutorialComplete -= StartPart2;
+        Handler.OnLooktutorialComplete -= StartPart2;
         Cam.gameObject.SetActive(true);
         for (int k = 0; k < GameObjectForActiveBetweenParts.Length; k++) GameObjectForActiveBetweenParts[k].SetActive(false);
-        TH.enabled = false;
+        Handler.enabled = false;
         StartCoroutine("Act2");
     }
 
@@ -85,7 +85,7 @@ public class TutorialCutscene1 : MonoBehaviour {
     void Action3() {
         DialogViewer.I.OnDialogWasShown -= Action3;
         for (int k = 0; k < GameObjectForActiveBetweenParts.Length; k++) GameObjectForActiveBetweenParts[k].SetActive(true);
-        TH.enabled = true;
+        Handler.enabled = true;
         Rec.SetActive(false);
         Cam.gameObject.SetActive(false);
         CurrentPlayer.CurrentObjectPlayerControl = CurrentPlayer.Info.TF;
@@ -117,7 +117,7 @@ public class TutorialCutscene1 : MonoBehaviour {
     void ActionEnd() {
         IACC[2].WasReachedTarget -= ActionEnd;
         for (int k = 0; k < GameObjectForActiveBetweenParts.Length; k++) GameObjectForActiveBetweenParts[k].SetActive(true);
-        TH.enabled = true;
+        Handler.enabled = true;
         Cam.gameObject.SetActive(false);
         CurrentPlayer.CurrentObjectPlayerControl = CurrentPlayer.Info.TF;
         PlCtrl.I.SetUserControl();
@@ -168,7 +168,7 @@ public class TutorialCutscene1 : MonoBehaviour {
             }
             SpriteForNotSupport.enabled = false;
         }
-        Misc2(0, 0);
+        PlayDialog(0, 0);
         DialogViewer.I.OnDialogWasShown += Action3;
     }
 
@@ -180,7 +180,7 @@ public class TutorialCutscene1 : MonoBehaviour {
         Cam.rotation = Positions[6].rotation;
         TvNoise.enabled = false;
         TV80.enabled = false;
-        Misc2(1, 1);
+        PlayDialog(1, 1);
         yield return new WaitForSeconds(1.5f);
         IACC[0].Character.AI.TypeMove = MovementType.Run;
         IACC[0].WasReachedTarget += Action4;
@@ -191,8 +191,8 @@ public class TutorialCutscene1 : MonoBehaviour {
         IACC[0].LookAtTarget(IACC[1].transform);
         IACC[0].Character.Anim.SetBool("FireStay", true);
         yield return new WaitForSeconds(0.25f);
-        PS.loop = true;
-        PS.Play();
+        CopFire.loop = true;
+        CopFire.Play();
         for (int k = 0; k < 3; k++) {
             AudioController.PlaySoundAtPosition(ShootM4, IACC[0].Character.TF.position);
             if (k == 2) break;
@@ -202,7 +202,7 @@ public class TutorialCutscene1 : MonoBehaviour {
         IACC[1].Character.Anim.SetTrigger("FallGround");
         IACC[1].Character.RB.isKinematic = true;
         StartCoroutine(DeathUnit());
-        PS.Stop();
+        CopFire.Stop();
         IACC[3].LookAtTarget(IACC[0].transform);
         Action5();
     }
@@ -211,8 +211,8 @@ public class TutorialCutscene1 : MonoBehaviour {
         IACC[0].LookAtTarget(IACC[3].transform);
         IACC[3].Character.Anim.SetBool("FireStay", true);
         yield return new WaitForSeconds(0.25f);
-        PS2.loop = true;
-        PS2.Play();
+        ZedFire.loop = true;
+        ZedFire.Play();
         for (int k = 0; k < 3; k++) {
             AudioController.PlaySoundAtPosition(ShootM4, IACC[3].Character.TF.position);
             if (k == 2) break;
@@ -222,11 +222,11 @@ public class TutorialCutscene1 : MonoBehaviour {
         IACC[0].Character.Anim.SetTrigger("FallGround");
         IACC[0].Character.RB.isKinematic = true;
         StartCoroutine(DeathCop());
-        PS.Stop();
-        PS2.Stop();
+        CopFire.Stop();
+        ZedFire.Stop();
         yield return new WaitForSeconds(1f);
         IACC[3].Character.Anim.SetBool("FireStay", false);
-        Misc2(2, 1);
+        PlayDialog(2, 1);
         DialogViewer.I.OnDialogWasShown += Action6;
     }
 
@@ -236,11 +236,11 @@ public class TutorialCutscene1 : MonoBehaviour {
         yield return new WaitForSeconds(0.1f);
         IACC[3].Move();
         yield return new WaitForSeconds(0.5f);
-        Misc2(3, 1);
+        PlayDialog(3, 1);
         DialogViewer.I.OnDialogWasShown += Action7;
     }
 
-    public void Misc2(int n, int k) { QuestDialogs.PlayDialog(0, n, null, false); }
+    public void PlayDialog(int n, int k) { QuestDialogs.PlayDialog(0, n, null, false); }
 
     IEnumerator Start2() {
         yield break;

@@ -25,7 +25,7 @@ public class TutorialEnemyDude : AnimatorLoopListener {
 
     private float coverTimer;
     private float reloadTimer;
-    private float shotCD = 1f;
+    private float shotCooldown = 1f;
 
     private CoverType cover;
     private Gunfire weapon;
@@ -104,8 +104,8 @@ public class TutorialEnemyDude : AnimatorLoopListener {
 			PopOut ();
 		} else if (coverTimer > 0) {
             coverTimer -= Time.deltaTime;
-			if (shotCD > 0)
-				shotCD -= Time.deltaTime;
+			if (shotCooldown > 0)
+				shotCooldown -= Time.deltaTime;
 			else
 				if (weapon.currentAmmo > 0)
 					coverTimer += 0.015f;

@@ -25,7 +25,7 @@ public class TutorialAnalytics : MonoBehaviour
         TutorialCoverSystem.I.KillTwoCop += Event_OnKillTwoCop_End;
         TutorialMissionController.Instance.eDoor += Event_Door_End;
         TutorialMissionController.Instance.ePart2 += Event_Part2_Begin;
-        TutorialMissionController.Instance.ENDENDEND += Event_Level_End;
+        TutorialMissionController.Instance.eLevelEnd += Event_Level_End;
         TutorialMissionController.Instance.eSkipLevel += Event_SkipLevel_End;
 
         TestTimeThisMission.SetTime();
@@ -77,7 +77,7 @@ public class TutorialAnalytics : MonoBehaviour
         TutorialCoverSystem.I.PlayerBeginShoot += Event_PlayerBeginShoot;
         TutorialCoverSystem.I.HoldButtonFire += Event_HoldButtonFire;
         TutorialCoverSystem.I.KillTwoCop += Event_TESTOnKillTwoCop_End;
-        TutorialCoverSystem.I.OnTestKostili = true;
+        TutorialCoverSystem.I.TrackShootEvents = true;
     }
 
     // выбор цели
@@ -141,7 +141,7 @@ public class TutorialAnalytics : MonoBehaviour
         TutorialCoverSystem.I.PlayerBeginShoot -= Event_PlayerBeginShoot;
         TutorialCoverSystem.I.HoldButtonFire -= Event_HoldButtonFire;
 
-        TutorialCoverSystem.I.OnTestKostili = false;
+        TutorialCoverSystem.I.TrackShootEvents = false;
     }
 
     void Event_Door_End()
@@ -158,7 +158,7 @@ public class TutorialAnalytics : MonoBehaviour
 
     void Event_Level_End()
     {
-        TutorialMissionController.Instance.ENDENDEND -= Event_Level_End;
+        TutorialMissionController.Instance.eLevelEnd -= Event_Level_End;
         Event_TimeToCompleteLevel();
         ShowAdWithAnalytics("Событие на сцене tutorial: переход на game сцену", false, false, true);
     }

@@ -9,7 +9,7 @@ public class ColorBlink : MonoBehaviour
 	public Color color;
 	private Color clrStart;
 
-	private YieldInstruction yi;
+	private YieldInstruction wait;
 	public float timer = 1f; 
 
 	void Awake()
@@ -39,10 +39,10 @@ public class ColorBlink : MonoBehaviour
 	IEnumerator ChangeColor( float time )
 	{
 		bool showColor = true;
-		yi = new WaitForSeconds(time);
+		wait = new WaitForSeconds(time);
 		while(true)
 		{
-			yield return yi;
+			yield return wait;
 			crntImg.color = !showColor? clrStart : color;
 			showColor = !showColor;
 		}
