@@ -182,10 +182,10 @@ public static partial class Scenes
         part.CarTommy = car.GetComponent<AboutCar>();
 
         var m2 = StoryChild("CutSceneM2_2", part.gameObject).AddComponent<CutSceneM2_2>();
-        m2.tCarObj = StoryAt("TommyCarProp", m2.gameObject, new Vector3(140f, 0f, 5f));
-        StoryChild("Body", m2.tCarObj.gameObject).AddComponent<MeshRenderer>();
-        m2.pTCar1 = StoryAt("CarFrom", m2.gameObject, new Vector3(140f, 0f, 5f));
-        m2.pTCar2 = StoryAt("CarTo", m2.gameObject, new Vector3(115f, 0f, 5f));
+        m2.tommyCar = StoryAt("TommyCarProp", m2.gameObject, new Vector3(140f, 0f, 5f));
+        StoryChild("Body", m2.tommyCar.gameObject).AddComponent<MeshRenderer>();
+        m2.tommyCarFrom = StoryAt("CarFrom", m2.gameObject, new Vector3(140f, 0f, 5f));
+        m2.tommyCarTo = StoryAt("CarTo", m2.gameObject, new Vector3(115f, 0f, 5f));
         m2.camMoves = StoryCamMoves(m2.gameObject, 3, new Vector3(105f, 3f, -5f));
         m2.movements = new[] { StorySteps(m2.gameObject, false, new Vector3(108f, 0f, 3f), new Vector3(104f, 0f, 1f), new Vector3(120f, 0f, 5f)), StorySteps(m2.gameObject, false, new Vector3(100f, 0f, 0f)) };
         m2.stepLength = new[] { 1, 1, 1, 1, 1 };

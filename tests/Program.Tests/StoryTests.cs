@@ -157,7 +157,7 @@ public class StoryTests
         Assert.False(UIGamePanel.I.gameObject.activeSelf || FreeLookCam.I.enabled);
         Assert.True(Until(() => DialogViewer.I.DialogText.text == QuestDialogs.GetDialog(1, 5)[0].text, 30f));
         Assert.True(tommy.GO.activeSelf);
-        Assert.True(Vector3.Distance(mission.Part2.CutScene.pTCar2.position, mission.Part2.CutScene.tCarObj.position) < 3f); // the car drove in
+        Assert.True(Vector3.Distance(mission.Part2.CutScene.tommyCarTo.position, mission.Part2.CutScene.tommyCar.position) < 3f); // the car drove in
 
         // Part 3: the hallway; a swipe runs the hero to the next cover; each enemy tapped and shot.
         HallwayCoverSystem hallway = HallwayCoverSystem.Instance;

@@ -9,10 +9,10 @@ public class BlackScreen : MonoBehaviour
     public static BlackScreen Instance;
     public Image Image;
     Color defColor;
-    YieldInstruction yi2 = new WaitForEndOfFrame();
-    float _timerN;
+    YieldInstruction waitFrame = new WaitForEndOfFrame();
+    float duration;
     Coroutine current;
-    int stN;
+    int state;
 
     private void Awake()
     {
@@ -43,12 +43,12 @@ public class BlackScreen : MonoBehaviour
         color.a = 0;
         Image.color = color;
         Image.enabled = true;
-        float speed = 1 / _timerN;
+        float speed = 1 / duration;
         while (color.a < 1)
         {
             color.a += speed * TimeManager.TimeDeltaTime;
             Image.color = color;
-            yield return yi2;
+            yield return waitFrame;
         }
         Default();
     }
@@ -58,12 +58,12 @@ public class BlackScreen : MonoBehaviour
         Image.enabled = true;
         Color color = defColor;
         Image.color = color;
-        float speed = 1 / _timerN;
+        float speed = 1 / duration;
         while (color.a > 0)
         {
             color.a -= speed * TimeManager.TimeDeltaTime;
             Image.color = color;
-            yield return yi2;
+            yield return waitFrame;
         }
         Default();
     }
@@ -74,24 +74,24 @@ public class BlackScreen : MonoBehaviour
         color.a = 0;
         Image.color = color;
         Image.enabled = true;
-        float halfDuration = _timerN * 0.5f;
+        float halfDuration = duration * 0.5f;
         float speed = 1 / halfDuration;
         while (color.a < 1)
         {
             color.a += speed * TimeManager.TimeDeltaTime;
 
             Image.color = color;
-            yield return yi2;
+            yield return waitFrame;
         }
         color.a = 1;
         Image.color = color;
-        stN = 2;
+        state = 2;
         while (color.a > 0)
         {
             color.a -= speed * TimeManager.TimeDeltaTime;
 
             Image.color = color;
-            yield return yi2;
+            yield return waitFrame;
         }
         Default();
     }
@@ -102,9 +102,9 @@ public class BlackScreen : MonoBehaviour
         {
             StopCoroutine(current);
         }
-        Image.enabled = stN == 1;
-        if (stN == 1) Image.color = defColor;
-        stN = 0;
+        Image.enabled = state == 1;
+        if (state == 1) Image.color = defColor;
+        state = 0;
         OnEnd();
         if (CallBack != null)
             CallBack();
@@ -112,15 +112,15 @@ public class BlackScreen : MonoBehaviour
 
     void PlayState(int newState, float time, bool force, IEnumerator cor, Action act)
     {
-        if (force && stN != 0)
+        if (force && state != 0)
             Default();
-        if (stN == 0)
+        if (state == 0)
         {
             CallBack = act;
-            stN = newState;
+            state = newState;
             if (time > 0)
             {
-                _timerN = time;
+                duration = time;
                 current = StartCoroutine(cor);
             }
             else

@@ -79,7 +79,7 @@ public class QuestTutorMain : MonoBehaviour, IMission<MissionInfo>, ITaskProgres
         PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(200);
 
         StoryQuestController.I.MissionUI.Completed.Set(20000, 200);
-        StoryQuestController.I.COMPLETE_MISSION(1);
+        StoryQuestController.I.CompleteMission(1);
         StoryQuestController.I.haveMission = false;
     }
 

@@ -32,18 +32,18 @@ public class Quest2MainLine : MonoBehaviour
 
 		TZBeginMission.Active(true);
 		CheckPointArrow.Instance.AddTarget(TZBeginMission.TF);
-		TZBeginMission.Enter += On_TZBeginMission;
+		TZBeginMission.Enter += OnEnterBeginMissionZone;
 		GlobalEventInGame.PlayerIsDeath += OnDeathPlayer;
 		PlayerLifeController.I.SetManualRespawnActions(null, OnRespawnPlayer, OnRespawnPlayer);
 	}
 
-	private void On_TZBeginMission()
+	private void OnEnterBeginMissionZone()
 	{
 		var car = (VehicleInfo)CurrentPlayer.CurrentObjectPlayerControl.GetComponent<AboutCar>();
 		if(PlCtrl.I.CarControl.IsPlayerCar(car))
 		{
 			CheckPointArrow.Instance.Clear();
-			TZBeginMission.Enter -= On_TZBeginMission;
+			TZBeginMission.Enter -= OnEnterBeginMissionZone;
 			TZBeginMission.Active(false);
 			partID = 1;
 			Part1.TaskStart(this);
@@ -152,7 +152,7 @@ public class Quest2MainLine : MonoBehaviour
 		PlCtrl.I.ControlMoney.Money += 50000;
 		PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(300);
 		StoryQuestController.I.MissionUI.Completed.Set(50000, 300);
-		StoryQuestController.I.COMPLETE_MISSION(2);
+		StoryQuestController.I.CompleteMission(2);
 		Destroy(this.gameObject);
 	}
 

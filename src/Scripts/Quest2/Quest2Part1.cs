@@ -14,7 +14,7 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLine>
 	private VehicleInfo	curCarForZ;
 	private Coroutine   ZedSeatCor;
 	private int 	 	stateTask;
-	private VehicleInfo     ZVEH;
+	private VehicleInfo     zedCar;
 	private string[]     msg = new string[1];
 	private string[]     msgZ = new string[1];
 
@@ -62,9 +62,9 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLine>
 			Z.TF.SetParent(ctrlMngr.transform);
 			Z.GetCarControl.InVehicle -= On_Z_EnterToCar;
 		}
-		if(ZVEH != null)
+		if(zedCar != null)
 		{
-			ZVEH.LifeControlVehicle.OnDeath -= OnDeathZ;
+			zedCar.LifeControlVehicle.OnDeath -= OnDeathZ;
 		}
 	}
 	
@@ -125,7 +125,7 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLine>
 		StopAllCoroutines();
 		veh.LifeControlVehicle.OnDeath -= OnDeathZ;
 		veh.LifeControlVehicle.OnDeath += OnDeathZ;
-		ZVEH = veh;
+		zedCar = veh;
 		CheckPointArrow.Instance.AddTarget(TZCar.TF);
 	}
 
@@ -150,9 +150,9 @@ public class Quest2part1 : MonoBehaviour, ITask<Quest2MainLine>
 
 	private void OnDeathZ(GameObject sender)
 	{
-		if(ZVEH != null)
+		if(zedCar != null)
 		{
-			ZVEH.LifeControlVehicle.OnDeath -= OnDeathZ;
+			zedCar.LifeControlVehicle.OnDeath -= OnDeathZ;
 		}
 		CheckPointArrow.Instance.Clear();
 		StoryQuestController.I.MissionUI.Failed.Set(!StaticData.RUL ? "Z 死亡" : "Зэд погиб");

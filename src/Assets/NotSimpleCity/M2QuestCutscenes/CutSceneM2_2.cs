@@ -2,10 +2,10 @@ using System;
 using UnityEngine;
 
 public class CutSceneM2_2 : CutsceneBase {
-	public AnimationCurve tCarGoin;
-	public Transform tCarObj, pTCar1, pTCar2;
+	public AnimationCurve tommyCarCurve;
+	public Transform tommyCar, tommyCarFrom, tommyCarTo;
 	public void MainStart (CharAbout Tommy, CharAbout Main, AboutCar carTommy) {
-		tCarObj.GetComponentInChildren<MeshRenderer>(true).material.color = carTommy.Details.ModelRenderer.material.color;
+		tommyCar.GetComponentInChildren<MeshRenderer>(true).material.color = carTommy.Details.ModelRenderer.material.color;
 		gameObject.SetActive(true);
 		movements[0].runner = Tommy;
 		movements[1].runner = Main;
@@ -24,8 +24,8 @@ public class CutSceneM2_2 : CutsceneBase {
 		PlCtrl.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.FISTS);
 
 		camMoves[0].DoMovement();
-		tCarObj.rotation = pTCar1.rotation;
-		StartCoroutine(LerpMove(tCarObj, pTCar1, pTCar2, 1, tCarGoin));
+		tommyCar.rotation = tommyCarFrom.rotation;
+		StartCoroutine(LerpMove(tommyCar, tommyCarFrom, tommyCarTo, 1, tommyCarCurve));
 	}
 	public override void Act(int num) {
 		switch (num) {

@@ -3,22 +3,22 @@ using UnityEngine;
 
 public class QuestDialogs : MonoBehaviour {
 
-    static string pthSRoot = "Missions/MissionSounds";
-    static string langSuf { get { return StaticData.RUL ? pthSRu : pthSEn; } }
-    static string pthSEn = "/ENG";
-    static string pthSRu = "/RUS";
+    static string soundsRoot = "Missions/MissionSounds";
+    static string languageFolder { get { return StaticData.RUL ? russianFolder : englishFolder; } }
+    static string englishFolder = "/ENG";
+    static string russianFolder = "/RUS";
 
-    static string pthSMis = "_M";
-    static string pthSDia = "_D";
-    static string pthSSub = "_S";
+    static string missionTag = "_M";
+    static string dialogTag = "_D";
+    static string subtitleTag = "_S";
 
-    public static int[] DinM = new int[] { 11, 11, 22 };
-    public int M;
-    public int D;
-    public int S;
+    public static int[] DialogsInMission = new int[] { 11, 11, 22 };
+    public int Mission;
+    public int Dialog;
+    public int Subtitle;
 
-    static string AudPath(int mission, int dialog, int subtitle) {
-        return pthSRoot + langSuf + pthSMis + (1 + mission) + pthSDia + (1 + dialog) + pthSSub + (1 + subtitle); }
+    static string AudioPath(int mission, int dialog, int subtitle) {
+        return soundsRoot + languageFolder + missionTag + (1 + mission) + dialogTag + (1 + dialog) + subtitleTag + (1 + subtitle); }
 
     public static DialogViewer.RecordDialog[] GetDialog(int mission, int dialog) {
         if (StaticData.RUL) {
@@ -586,7 +586,7 @@ public class QuestDialogs : MonoBehaviour {
             TimerController.Instance.AddTimer(time, callback);
     }
 
-    static void ShamePlayAudioPlz(AudioClip clip) {
+    static void PlayAudio(AudioClip clip) {
         AudioController.PlaySoundAtPosition(clip, CurrentPlayer.CurrentObjectPlayerControl.position); }
 
     public static void PlayDialog(int mission, int dialog, Action callback = null, bool isMacro = false) {

@@ -10,7 +10,7 @@ public class StoryQuestController : MonoBehaviour
 
     public bool haveMission;
 
-    public void COMPLETE_MISSION(int id) {
+    public void CompleteMission(int id) {
         PlayerPrefs.SetString("COMPLETE_MISSION"+id, "1");
         UserAnalytics.PushMessageSent("CHECKPOINTS:{ Mission_" + id + " - Complete } ");
         CheckState();
@@ -43,7 +43,7 @@ public class StoryQuestController : MonoBehaviour
         newCaller.ID = 1;
         newCaller.Part = 0;
         CellarPhoneController.I.AddCallerToList(newCaller);
-        newCaller.EndTalkingEvent += CreateMISSION2;
+        newCaller.EndTalkingEvent += CreateMission2;
     }
 
     void OnMissionFail()
@@ -51,7 +51,7 @@ public class StoryQuestController : MonoBehaviour
         CheckState();
     }
 
-    public void CreateMISSION2()
+    public void CreateMission2()
     {
 		MissionUI.Deactive();
         GameObject newMission = Instantiate(Resources.Load(Mission2)) as GameObject;
@@ -59,7 +59,7 @@ public class StoryQuestController : MonoBehaviour
         newMission.GetComponent<Quest2MainLine>().StartMission();
     }
 
-	void CreateMISSION1()
+	void CreateMission1()
     {
 		MissionUI.Deactive();
         Instantiate(Resources.Load(Mission1));
@@ -84,7 +84,7 @@ public class StoryQuestController : MonoBehaviour
         else
         {
             currentMission = 1;
-            CreateMISSION1();
+            CreateMission1();
         }
     }
 }

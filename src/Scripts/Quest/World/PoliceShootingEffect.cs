@@ -2,21 +2,21 @@ using UnityEngine;
 
 public class PoliceShootingEffect : MonoBehaviour 
 {
-    public Transform What;
+    public Transform HitPoint;
     public GameObject PiuPiuGO;
     public AudioSource AS;
     public ParticleSystem PS;
 
-    int i_as;
+    int audioSourceID;
 
     void OnEnable ()
     {
-        i_as = AudioController.RegisterSource(AS, false);
+        audioSourceID = AudioController.RegisterSource(AS, false);
         timer = Random.Range(1f,2f);
     }
     void OnDisable ()
     {
-        AudioController.UnRegisterSource(i_as);
+        AudioController.UnRegisterSource(audioSourceID);
     }
 
     public void PiuPiu ()
@@ -25,16 +25,16 @@ public class PoliceShootingEffect : MonoBehaviour
 
     float timerBetween = 0f;
     float timer = 0f;
-    int countPiu = 0;
+    int shotsLeft = 0;
     void Update ()
     {
-        if (countPiu > 0f)
+        if (shotsLeft > 0f)
         {
             if (timerBetween <= 0)
             {
-                countPiu --;
+                shotsLeft --;
                 AS.PlayOneShot(AS.clip, 1f);
-                QuestTutorP1.I.SetVisualHit(What.position);
+                QuestTutorP1.I.SetVisualHit(HitPoint.position);
                 PS.Stop();
                 PS.Play(true);
                 timerBetween = PS.duration + Random.Range(0.05f, 0.01f);
@@ -49,7 +49,7 @@ public class PoliceShootingEffect : MonoBehaviour
             if (timer <= 0f)
             {
                 timer = Random.Range(1f,2f);
-                countPiu = Random.Range(1,3);
+                shotsLeft = Random.Range(1,3);
             }
             else
             {

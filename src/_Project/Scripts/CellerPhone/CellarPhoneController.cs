@@ -19,7 +19,7 @@ public class CellarPhoneController : MonoBehaviour
     bool inAction;
     public bool InAction { get { return inAction; } set { } }
     Coroutine BetweenCallsCoroutine;
-    YieldInstruction yi;
+    YieldInstruction betweenCallsWait;
 
     void Awake()
     {
@@ -165,10 +165,10 @@ public class CellarPhoneController : MonoBehaviour
     
     IEnumerator PauseBetweenCalls(float time)
     {
-        yi = new WaitForSeconds(time);
+        betweenCallsWait = new WaitForSeconds(time);
 
         hasCaller = true;
-        yield return yi;
+        yield return betweenCallsWait;
         CallToMobile();
         hasCaller = false;
     }

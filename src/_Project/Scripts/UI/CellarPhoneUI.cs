@@ -11,7 +11,7 @@ public class CellarPhoneUI : MonoBehaviour
 
     AudioSource PhoneAudioSource;
     string defaultName = "-";
-    YieldInstruction yi = new WaitForSeconds(10f);
+    YieldInstruction ringInterval = new WaitForSeconds(10f);
     Coroutine ringingCoroutine;
 
     void Awake()
@@ -70,7 +70,7 @@ public class CellarPhoneUI : MonoBehaviour
         while (MobilePhonePanel.activeSelf)
         {
             if (StaticData.PD.Sound == 1) Ringing(true);
-            yield return yi;
+            yield return ringInterval;
         }
     }
 

@@ -7,11 +7,11 @@ public class QuestResultUI : MonoBehaviour
     public UIMissionCanceledInfo Canceled;
 
     private PanelElementUI[] elements;
-    private int itID = -1;
+    private int timerID = -1;
     public void Deactive()
     {
-        if (itID != -1)
-            itID = TimerController.Instance.StopTimer(itID);
+        if (timerID != -1)
+            timerID = TimerController.Instance.StopTimer(timerID);
 
         for (int i = 0; i < elements.Length; i++)
             elements[i].Active(false);
@@ -49,6 +49,6 @@ public class QuestResultUI : MonoBehaviour
             if (element.ID != id)
                 element.Active(false);
         }
-        itID = TimerController.Instance.UpdateTimer(itID, 5.0f, Deactive, isTimeScale: true, isLoop: false);
+        timerID = TimerController.Instance.UpdateTimer(timerID, 5.0f, Deactive, isTimeScale: true, isLoop: false);
     }
 }

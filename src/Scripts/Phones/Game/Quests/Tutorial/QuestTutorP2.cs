@@ -16,7 +16,7 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
     public Transform[] ContainerDoors;
 
     private QuestTutorMain ctrlTutor;
-    private Transform targTFn;
+    private Transform carTransform;
 
     private int stateTask = 0;
 
@@ -37,7 +37,7 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
 
     private void StartMoveToContainer()
     {
-        CheckPointArrow.Instance.AddTarget(targTFn);
+        CheckPointArrow.Instance.AddTarget(carTransform);
 
         PlCtrl.I.CarControl.InVehicle += ChangeArrowTargetCP;
         PlCtrl.I.CarControl.OutVehicle += ChangeArrowTargetCar;
@@ -47,10 +47,10 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
 
     private void ChangeArrowTargetCP(VehicleInfo sender)
     {
-        if (sender.TF == targTFn)
+        if (sender.TF == carTransform)
         {
             Checkpoint.Active(true);
-            CheckPointArrow.Instance.Remove(targTFn);
+            CheckPointArrow.Instance.Remove(carTransform);
             CheckPointArrow.Instance.AddTarget(Checkpoint.TF);
         }
     }
@@ -59,7 +59,7 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
     {
         Checkpoint.Active(false);
         CheckPointArrow.Instance.Remove(Checkpoint.TF);
-        CheckPointArrow.Instance.AddTarget(targTFn);
+        CheckPointArrow.Instance.AddTarget(carTransform);
     }
 
     #region Quest Logic
@@ -85,9 +85,9 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
         ctrlTutor.Global.ContainerDoors = ContainerDoors;
         foreach (var it in ContainerDoors)
             it.SetParent(Container.transform, true);
-        targTFn = ctrlTutor.Global.PlayerCar.TF;
+        carTransform = ctrlTutor.Global.PlayerCar.TF;
         InitDefault();
-        ActionOnHideBlackScreen(Z_CUTSCENE, 1.5f);
+        ActionOnHideBlackScreen(PlayZedCutscene, 1.5f);
     }
 
     // Стандратный сброс
@@ -137,7 +137,7 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
         TaskBreak();
     }
 
-    private void Z_CUTSCENE()
+    private void PlayZedCutscene()
     {
         QuestDialogs.PlayDialog(0, 10, delegate
         {

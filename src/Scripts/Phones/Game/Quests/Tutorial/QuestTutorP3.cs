@@ -4,21 +4,21 @@ using UnityEngine;
 public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMain>
 {
     public Transform CraneCam;
-    private PickingCrane pickCran;
+    private PickingCrane crane;
 
     // Места, куда нужно переместить Кран и игрока для миссии.
     public Transform CameraPosCrane;
     public Transform PlayerPosCrane;
-    GameObject Cont;
-    Transform[] DoorsTF;
+    GameObject container;
+    Transform[] containerDoors;
     private FreeLookCam camFreeLook;
-    private MobileJoystick itJoy;
+    private MobileJoystick joystick;
     private QuestTutorMain ctrlTutor;
-    private float floatCran;
+    private float craneDeviation;
 
 
-    private float cranHG;
-    private bool contOnsomeN = false;
+    private float craneHeight;
+    private bool isContainerGrabbed = false;
     private bool questEnd = false;
 
     private int stateTask = 0;
@@ -28,11 +28,11 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMain>
     {
         camFreeLook = FreeLookCam.I;
         ctrlTutor = task;
-        itJoy = MobileJoystick.I;
-        pickCran = ctrlTutor.Global.Crane.GetComponent<PickingCrane>();
-        Cont = ctrlTutor.Global.Container;
-        Cont.tag = "Box";
-        DoorsTF = ctrlTutor.Global.ContainerDoors;
+        joystick = MobileJoystick.I;
+        crane = ctrlTutor.Global.Crane.GetComponent<PickingCrane>();
+        container = ctrlTutor.Global.Container;
+        container.tag = "Box";
+        containerDoors = ctrlTutor.Global.ContainerDoors;
         Cutscene3();
     }
 
@@ -66,69 +66,69 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMain>
         ctrlTutor.Global.PlayerCar.GO.SetActive(false);
 
         // Смена камеры управления на краном
-        pickCran.gameObject.SetActive(true);
+        crane.gameObject.SetActive(true);
         CurrentPlayer.Info.TF.position = PlayerPosCrane.position;
         CurrentPlayer.Info.TF.rotation = PlayerPosCrane.rotation;
         CraneCam.position = CameraPosCrane.position;
         CraneCam.rotation = CameraPosCrane.rotation;
-        itJoy.Hide();
+        joystick.Hide();
         camFreeLook.SetMode(CameraState.HANDLE);
         camFreeLook.TurnOff();
         CraneCam.gameObject.SetActive(true);
 
-        foreach (Transform trans in DoorsTF)
+        foreach (Transform trans in containerDoors)
             trans.localRotation = TransEx.RotZero;
     }
 
 
     private void CraneMove()
     {
-        pickCran.OnPickedUp += GrabbedContainer;
+        crane.OnPickedUp += GrabbedContainer;
         StartCoroutine("RotateCrane");
     }
 
     private IEnumerator RotateCrane()
     {
-        Cont.GetComponent<Rigidbody>().isKinematic = false;
+        container.GetComponent<Rigidbody>().isKinematic = false;
         while (true)
         {
-            floatCran = pickCran.GetArrowDeviation();
+            craneDeviation = crane.GetArrowDeviation();
 
-            if (floatCran < 180f)
+            if (craneDeviation < 180f)
             {
-                if (contOnsomeN == false)
+                if (isContainerGrabbed == false)
                 {
-                    pickCran.Move(-1, 0);
+                    crane.Move(-1, 0);
                 }
                 else
                 {
-                    if (pickCran.MagnetHeight < -3f)
+                    if (crane.MagnetHeight < -3f)
                     {
-                        pickCran.Move(2, 0.2f);
+                        crane.Move(2, 0.2f);
                     }
                     else
                     {
-                        pickCran.Move(0, 0.2f);
+                        crane.Move(0, 0.2f);
                     }
 
                 }
             }
-            else if (floatCran >= 180f && pickCran.MagnetHeight >= -12f)
+            else if (craneDeviation >= 180f && crane.MagnetHeight >= -12f)
             {
-                pickCran.Move(-1, 0);
+                crane.Move(-1, 0);
             }
-            if ((questEnd == false) && floatCran >= 180f && pickCran.MagnetHeight < -4f)
+            if ((questEnd == false) && craneDeviation >= 180f && crane.MagnetHeight < -4f)
             {
                 EndCraneMove();
             }
 
             yield return new WaitForEndOfFrame();
 
-            if (floatCran >= 180f && pickCran.MagnetHeight < -12f)
+            if (craneDeviation >= 180f && crane.MagnetHeight < -12f)
             {
-                pickCran.Drop();
-                Cont.SetActive(false);
-                pickCran.Reset();
+                crane.Drop();
+                container.SetActive(false);
+                crane.Reset();
                 StopCoroutine("RotateCrane");
             }
         }
@@ -136,19 +136,19 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMain>
 
     private void GrabbedContainer()
     {
-        contOnsomeN = true;
+        isContainerGrabbed = true;
     }
 
     private void EndCraneMove()
     {
-        pickCran.OnPickedUp -= GrabbedContainer;
+        crane.OnPickedUp -= GrabbedContainer;
 
         questEnd = true;
 
-        BlackScreen.Instance.Show(1.5f, ENDITALREADY, true);
+        BlackScreen.Instance.Show(1.5f, FinishCraneTask, true);
     }
 
-    private void ENDITALREADY()
+    private void FinishCraneTask()
     {
         // выходим из машины
         PlCtrl.I.CarControl.GetOutOfVehicle();
@@ -156,10 +156,10 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMain>
         CraneCam.gameObject.SetActive(false);
         // Смена камеры управления на персонажа
         camFreeLook.TurnOn();
-        pickCran.gameObject.transform.SetParent(null);
+        crane.gameObject.transform.SetParent(null);
         CurrentPlayer.Info.RB.useGravity = true;
         CurrentPlayer.Info.CLD.enabled = true;
-        itJoy.Show();
+        joystick.Show();
         camFreeLook.SetMode(CameraState.HANDLE);
         CheckPointArrow.Instance.Clear();
 
