@@ -3,14 +3,14 @@ using UnityEngine;
 public class IconFollower : MonoBehaviour
 {
 	public Transform followTarget;
-	Transform it;
+	Transform selfTransform;
 	bool initDone;
 
-	public void InitScr(Transform tf)
+	public void Init(Transform tf)
 	{
 		followTarget = tf;
-		it = GetComponent<Transform>();
-		it.position = followTarget.position;
+		selfTransform = GetComponent<Transform>();
+		selfTransform.position = followTarget.position;
 		initDone = true;
 	}
 
@@ -24,6 +24,6 @@ public class IconFollower : MonoBehaviour
 			return;
 		}
 
-		it.position = Vector3.MoveTowards(it.position, followTarget.position, 3f);
+		selfTransform.position = Vector3.MoveTowards(selfTransform.position, followTarget.position, 3f);
     }
 }

@@ -18,10 +18,10 @@ public class MissionTaskPanel : MonoBehaviour
     public void Init(TasksPanelUI Panel)
     {
         panel = Panel;
-        SetBtnText3();
+        TranslateButtonTexts();
     }
 
-    void SetBtnText3()
+    void TranslateButtonTexts()
     {
         Text[] texts = panel.GetComponentsInChildren<Text>();
         for (int i = 0; i < texts.Length; i++)
@@ -109,7 +109,7 @@ public class MissionTaskPanel : MonoBehaviour
                 Timer.gameObject.SetActive(false);
             }
         }
-        SetBtnText3();
+        TranslateButtonTexts();
     }
 
     public void Skip()

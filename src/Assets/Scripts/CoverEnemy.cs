@@ -29,7 +29,7 @@ public class CoverEnemy : AnimatorLoopListener
     Gunfire weapon;
     Animator anim;
 
-    int lineN;
+    int lineIndex;
 
     public event UnityAction OnDeath;
 
@@ -59,7 +59,7 @@ public class CoverEnemy : AnimatorLoopListener
     // Update is called once per frame
     void Update()
     {
-        if (!dead && coverSystem.IsInCombat() && coverSystem.GetCurrentLine() == lineN)
+        if (!dead && coverSystem.IsInCombat() && coverSystem.GetCurrentLine() == lineIndex)
         {
             if (!marked)
             {
@@ -205,12 +205,12 @@ public class CoverEnemy : AnimatorLoopListener
 
     public void SetLine(int index)
     {
-        lineN = index;
+        lineIndex = index;
     }
 
     public int GetLine()
     {
-        return lineN;
+        return lineIndex;
     }
 
 

@@ -68,7 +68,7 @@ public class PickingCrane : MonoBehaviour {
 
 	static Vector3 vRight = Vector3.right;
 	static Vector3 vUp = Vector3.up;
-	static Vector3 vForw = Vector3.forward;
+	static Vector3 vForward = Vector3.forward;
 
 	void Update () {
 
@@ -143,7 +143,7 @@ public class PickingCrane : MonoBehaviour {
 			MagnetHeight = currPos;
 			magnet.localPosition = currPos * vUp;
 			rope.localPosition = currPos * vUp / 2;
-			rope.localScale = Mathf.Abs (rope.localPosition.y / 3.110673f) * vUp + vRight + vForw;
+			rope.localScale = Mathf.Abs (rope.localPosition.y / 3.110673f) * vUp + vRight + vForward;
 		}
 
 	}

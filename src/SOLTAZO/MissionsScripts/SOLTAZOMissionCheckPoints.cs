@@ -10,33 +10,33 @@ namespace SOLTAZO
 			info = _info;
 		}
 
-		VehicleInfo curVeh;
-		IconFollower iconTF;
+		VehicleInfo car;
+		IconFollower icon;
 
 		void CreateAuto()
 		{
 			Vector3 position = new Vector3(0,0,0);
 			Quaternion rot = new Quaternion();
 			rot.eulerAngles = new Vector3(0,270,0);
-			curVeh = StaticCarData.CreateCarByIDAtPosition(5, position, rot).GetComponent<VehicleInfo>();
-			if (curVeh.VehicleType == VehicleInfo.VehicleKind.Traffic)
+			car = StaticCarData.CreateCarByIDAtPosition(5, position, rot).GetComponent<VehicleInfo>();
+			if (car.VehicleType == VehicleInfo.VehicleKind.Traffic)
 			{
-				TSNavigation nav = curVeh.GO.GetComponent<TSNavigation>();
-				TSTrafficAI aiTraff = curVeh.GO.GetComponent<TSTrafficAI>();
+				TSNavigation nav = car.GO.GetComponent<TSNavigation>();
+				TSTrafficAI aiTraff = car.GO.GetComponent<TSTrafficAI>();
 				nav.enabled = false;
 				aiTraff.enabled = false;
 			}
-			curVeh.transform.position = CheckpointsCars.I.MainCheckPoint.transform.position;
+			car.transform.position = CheckpointsCars.I.MainCheckPoint.transform.position;
 
 			var tempIcon = (UnityEngine.Object.Instantiate(PrefabsData.Get("Icon")) as GameObject).transform;
 			tempIcon.localScale = Vector3.one * 30;
-			this.iconTF = tempIcon.gameObject.GetComponent<IconFollower>();
-			iconTF.InitScr(curVeh.transform);
-			if (!curVeh.GO.activeSelf)
+			this.icon = tempIcon.gameObject.GetComponent<IconFollower>();
+			icon.Init(car.transform);
+			if (!car.GO.activeSelf)
 			{
-				curVeh.GO.SetActive(true);
+				car.GO.SetActive(true);
 			}
-			curVeh.GO.AddComponent<FlippedCarDamage>();
+			car.GO.AddComponent<FlippedCarDamage>();
 		}
 
 		protected override void AddMission()
@@ -48,14 +48,14 @@ namespace SOLTAZO
 			}
 
 			CreateAuto();
-			CheckPointArrow.Instance.AddTarget(curVeh.TF);
-			curVeh.LifeControlVehicle.OnDeath += CarDestroyed;
+			CheckPointArrow.Instance.AddTarget(car.TF);
+			car.LifeControlVehicle.OnDeath += CarDestroyed;
 
 
 			CheckpointsCars.I.MainCheckPoint.Enter += AddTime;
 			CheckpointsCars.I.Finish += CompleteMission;
-			PlCtrl.I.CarControl.InVehicle += EnterVeh;
-			PlCtrl.I.CarControl.OutVehicle += ExitVeh;
+			PlCtrl.I.CarControl.InVehicle += EnterVehicle;
+			PlCtrl.I.CarControl.OutVehicle += ExitVehicle;
 			CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
 
 			OnChange();
@@ -77,9 +77,9 @@ namespace SOLTAZO
 			FailMission();
 		}
 
-		void ExitVeh(VehicleInfo sender)
+		void ExitVehicle(VehicleInfo sender)
 		{
-			if (sender == curVeh)
+			if (sender == car)
 			{
 				CheckPointArrow.Instance.Remove(CheckpointsCars.I.MainCheckPoint.transform);
 				CheckPointArrow.Instance.AddTarget(sender.TF);
@@ -87,9 +87,9 @@ namespace SOLTAZO
 			}
 		}
 
-		void EnterVeh(VehicleInfo sender)
+		void EnterVehicle(VehicleInfo sender)
 		{
-			if (sender == curVeh)
+			if (sender == car)
 			{
 				CheckPointArrow.Instance.Remove(sender.TF);
 				CheckpointsCars.I.ActivateMainCheckPoint();
@@ -113,19 +113,19 @@ namespace SOLTAZO
 
 		protected override void EndMission()
 		{
-			if (curVeh != null)
+			if (car != null)
 			{
-				curVeh.LifeControlVehicle.OnDeath -= CarDestroyed;
+				car.LifeControlVehicle.OnDeath -= CarDestroyed;
 			}
 			CheckPointArrow.Instance.Clear();
 			CheckpointsCars.I.MainCheckPoint.Enter -= AddTime;
 			CheckpointsCars.I.Finish -= CompleteMission;
-			PlCtrl.I.CarControl.InVehicle -= EnterVeh;
-			PlCtrl.I.CarControl.OutVehicle -= ExitVeh;
+			PlCtrl.I.CarControl.InVehicle -= EnterVehicle;
+			PlCtrl.I.CarControl.OutVehicle -= ExitVehicle;
 			PlCtrl.I.CarControl.GetOutOfVehicle();
 			CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
-			if (curVeh != null)
-				UnityEngine.Object.Destroy(curVeh.GO);
+			if (car != null)
+				UnityEngine.Object.Destroy(car.GO);
 
 			if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
 			{

@@ -22,7 +22,7 @@ public class HallwayCoverSystem : MonoBehaviour
 	FreeLookCam FreeLook;
 
 	TouchPad tpad;
-	Vector2 stTouchPadPos;
+	Vector2 touchStartPosition;
 
 	Transform selEnemy;
 	public FlyingCamImproved FlyingCamera;
@@ -32,7 +32,7 @@ public class HallwayCoverSystem : MonoBehaviour
 	Animator plAnimator;
 	Transform playerTransform;
 	ImprovedAICharacterControl plCharControl;
-	PlayerCrosshair PCrosshair;
+	PlayerCrosshair crosshair;
     HallwayEnemy currEnemy;
 	float gunTime;
 
@@ -54,7 +54,7 @@ public class HallwayCoverSystem : MonoBehaviour
 		plAnimator = CurrentPlayer.Info.Anim;
 		playerTransform = CurrentPlayer.Info.TF;
 		plCharControl = CurrentPlayer.Info.AI;
-		PCrosshair = PlayerCrosshair.Instance;
+		crosshair = PlayerCrosshair.Instance;
 
 		tpad = TouchPad.I;
 
@@ -75,7 +75,7 @@ public class HallwayCoverSystem : MonoBehaviour
 
 	void OnStartTouch()
 	{
-		stTouchPadPos = tpad.PublicMotionPoint;
+		touchStartPosition = tpad.PublicMotionPoint;
 	}
 
 	void OnEndTouch()
@@ -83,8 +83,8 @@ public class HallwayCoverSystem : MonoBehaviour
 		if (InCombat && !running && !cameraFlying && selEnemy == null)
 		{
 			Vector2 touchEnd = tpad.PublicMotionPoint;
-			float x = touchEnd.x - stTouchPadPos.x;
-			float y = touchEnd.y - stTouchPadPos.y;
+			float x = touchEnd.x - touchStartPosition.x;
+			float y = touchEnd.y - touchStartPosition.y;
 			var negativeAbsX = !(x > 0) ? x : -x;
 			if (y < 0 && y < negativeAbsX)
 			{
@@ -243,7 +243,7 @@ public class HallwayCoverSystem : MonoBehaviour
 		running = isRunning;
 
 		tpad.enabled = !isRunning;
-		PCrosshair.enabled = !isRunning;
+		crosshair.enabled = !isRunning;
 		UIGamePanel.I.AttackButton.Button.ActiveClickable(0, !isRunning);
 	}
 

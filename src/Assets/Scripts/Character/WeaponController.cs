@@ -211,7 +211,7 @@ public class WeaponController : MonoBehaviour
             if (PlayerCrosshair.Instance.HAS_TARGET && !isPrepareForShooting)
             {
                 if (HallwayCoverSystem.Instance != null && CurrentPlayer.Info.GO == this.gameObject)
-                    HallwayCoverSystem.Instance.playerHallwayControl.Shooooooting(_state);
+                    HallwayCoverSystem.Instance.playerHallwayControl.SetShooting(_state);
                 isPrepareForShooting = true;
                 StartCoroutine("ShootInHallwayMode");
             }
@@ -221,7 +221,7 @@ public class WeaponController : MonoBehaviour
         else
         {
             if (HallwayCoverSystem.Instance != null && CurrentPlayer.Info.GO == this.gameObject)
-                HallwayCoverSystem.Instance.playerHallwayControl.Shooooooting(_state);
+                HallwayCoverSystem.Instance.playerHallwayControl.SetShooting(_state);
             StopCoroutine("ShootInHallwayMode");
             IsShoot = isPrepareForShooting = false;
             if (PlayerCrosshair.Instance.TARGET == null)

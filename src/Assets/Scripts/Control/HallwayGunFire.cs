@@ -16,7 +16,7 @@ public class HallwayGunFire : MonoBehaviour
     private bool isEffectStarted;
     public event UnityAction ReloadingEvent;
 
-    private float sctr = 0.075f;
+    private float scatter = 0.075f;
 
     void Awake ()
     {
@@ -72,7 +72,7 @@ public class HallwayGunFire : MonoBehaviour
     {
         RaycastHit hit;
 
-        Ray shot = new Ray(shootPoint.position, shootPoint.forward + (UnityEngine.Random.onUnitSphere * sctr));
+        Ray shot = new Ray(shootPoint.position, shootPoint.forward + (UnityEngine.Random.onUnitSphere * scatter));
         if (Physics.Raycast(shot, out hit, propertiesWeapon.Info.MaxDistance))
         {
             GameObject other = hit.collider.gameObject;
@@ -96,7 +96,7 @@ public class HallwayGunFire : MonoBehaviour
     public void NoRaycastShot(int posKey)
     {
         RaycastHit hit;
-        if (Physics.Raycast(TF.position, TF.right + (UnityEngine.Random.onUnitSphere * sctr), out hit, 100f))
+        if (Physics.Raycast(TF.position, TF.right + (UnityEngine.Random.onUnitSphere * scatter), out hit, 100f))
         {
             if (hit.collider.gameObject.layer == 11) return;
             BulletHitSurface surface = hit.collider.gameObject.GetComponent<BulletHitSurface>();

@@ -12,7 +12,7 @@ namespace SOLTAZO
         public IContactEnter View;
         [SerializeField]
         SOLTAZOQuestGiverInfo info;
-        Coroutine cor;
+        Coroutine delayCoroutine;
         public event UnityAction<SOLTAZOQuestGiver> Change;
         public SOLTAZOQuestGiverInfo Info { get { return info; } }
         public SOLTAZOQuestGiverState State { set
@@ -55,10 +55,10 @@ namespace SOLTAZO
 
         void StopDelay()
         {
-            if (cor != null)
+            if (delayCoroutine != null)
             {
-                StopCoroutine(cor);
-                cor = null;
+                StopCoroutine(delayCoroutine);
+                delayCoroutine = null;
             }
         }
 
@@ -87,7 +87,7 @@ namespace SOLTAZO
                         else
                         {
                             TimeSpan delay = new TimeSpan(timeDelayTick - (currentTime - timeLastBeginTimeDelay));
-                            cor = StartCoroutine(WaitDelay((float)delay.TotalSeconds));
+                            delayCoroutine = StartCoroutine(WaitDelay((float)delay.TotalSeconds));
                             State = SOLTAZOQuestGiverState.Wait;
                             StaticData.PD.SaveOneElement("QuestGiverTimers");
                         }
@@ -132,7 +132,7 @@ namespace SOLTAZO
                         StopDelay();
                         info.BeginTimeDelay = DateTime.UtcNow;
                         StaticData.PD.QuestGiverTimers[info.ID] = info.BeginTimeDelay.Ticks;
-                        cor = StartCoroutine(WaitDelay(info.SecondsDelay));
+                        delayCoroutine = StartCoroutine(WaitDelay(info.SecondsDelay));
                         State = SOLTAZOQuestGiverState.Wait;
                     }
                     break;
@@ -201,7 +201,7 @@ namespace SOLTAZO
                 yield return new WaitForEndOfFrame();
                 second -= Time.unscaledDeltaTime;
             }
-            cor = null;
+            delayCoroutine = null;
             State = SOLTAZOQuestGiverState.EmptyMission;
         }
 

@@ -63,7 +63,7 @@ namespace SOLTAZO
                 if (PanelAvailable.activeSelf)
                     PanelAvailable.SetActive(false);
             }
-            SetBtnText3();
+            TranslateButtonTexts();
         }
 
         void OnTimerEnd()
@@ -90,10 +90,10 @@ namespace SOLTAZO
         void Awake()
         {
             SOLTAZOQuestGiverControl.Entered += Show;
-            SetBtnText3();
+            TranslateButtonTexts();
         }
 
-        void SetBtnText3()
+        void TranslateButtonTexts()
         {
             var btnTexts = PanelSOLTAZOQuestGiverUI.GetComponentsInChildren<Text>();
             for (int i = 0; i < btnTexts.Length; i++)

@@ -31,7 +31,7 @@ namespace SOLTAZO
             MissionFail = null;
         }
 
-        static SOLTAZOTypeMission numMission;
+        static SOLTAZOTypeMission missionType;
 
         public static bool GetTaskInfo(ref MissionTaskInfo Info)
         {
@@ -197,8 +197,8 @@ namespace SOLTAZO
         public static SOLTAZOMissionInfo GetNewMission(int IDgiver, SOLTAZOTypeMission[] type)
         {
             int index = UnityEngine.Random.Range(0, type.Length);
-            numMission = type[index];
-            return SOLTAZOMissionGeneration.GetInfo(numMission, IDgiver);
+            missionType = type[index];
+            return SOLTAZOMissionGeneration.GetInfo(missionType, IDgiver);
         }
 
 

@@ -47,7 +47,7 @@ namespace SOLTAZO
                     break;
 
                 case SOLTAZOTypeMission.Rampage:
-                    Ramage(ref newInfo);
+                    Rampage(ref newInfo);
                     break;
 
                 case SOLTAZOTypeMission.CrushTruck:
@@ -243,7 +243,7 @@ namespace SOLTAZO
             newInfo.AddInfo =  RUL ? "Доставь автомобиль с грузом" : "送到指定的地点";
         }
 
-        static void Ramage(ref SOLTAZOMissionInfo newInfo)
+        static void Rampage(ref SOLTAZOMissionInfo newInfo)
         {
             newInfo.Giver = "任务";
 

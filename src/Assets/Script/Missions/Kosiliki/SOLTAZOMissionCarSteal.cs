@@ -5,9 +5,9 @@ namespace SOLTAZO
 {
     public class SOLTAZOMissionCarSteal : SOLTAZOMissionTemplate
     {
-        private VehicleInfo curVeh;
+        private VehicleInfo car;
 
-        private IconFollower iconTF;
+        private IconFollower icon;
 
         public SOLTAZOMissionCarSteal(SOLTAZOMissionInfo _info)
         {
@@ -22,28 +22,28 @@ namespace SOLTAZO
             Quaternion rot = new Quaternion();
             rot.eulerAngles = new Vector3(0, 270, 0);
 
-            curVeh = StaticCarData.CreateCarByIDAtPosition(UnityEngine.Random.Range(1, 8), pos, rot).GetComponent<VehicleInfo>();
-            if (curVeh.VehicleType == VehicleInfo.VehicleKind.Traffic)
+            car = StaticCarData.CreateCarByIDAtPosition(UnityEngine.Random.Range(1, 8), pos, rot).GetComponent<VehicleInfo>();
+            if (car.VehicleType == VehicleInfo.VehicleKind.Traffic)
             {
-                TSNavigation navigation = curVeh.GO.GetComponent<TSNavigation>();
-                TSTrafficAI trafficAI = curVeh.GO.GetComponent<TSTrafficAI>();
+                TSNavigation navigation = car.GO.GetComponent<TSNavigation>();
+                TSTrafficAI trafficAI = car.GO.GetComponent<TSTrafficAI>();
 
                 navigation.enabled = false;
                 trafficAI.enabled = false;
             }
             
-            curVeh.TF.position = WaypointsCars.I.GetWaypoint().position;
+            car.TF.position = WaypointsCars.I.GetWaypoint().position;
 
             Transform myIconMarker = (GameObject.Instantiate(PrefabsData.Get("Icon")) as GameObject).transform;
             myIconMarker.localScale = Vector3.one * 30;
 
-            iconTF = myIconMarker.gameObject.GetComponent<IconFollower>();
+            icon = myIconMarker.gameObject.GetComponent<IconFollower>();
 
-            iconTF.InitScr(curVeh.transform);
+            icon.Init(car.transform);
 
-            if (!curVeh.GO.activeSelf) curVeh.GO.SetActive(true);
+            if (!car.GO.activeSelf) car.GO.SetActive(true);
 
-            curVeh.GO.AddComponent<FlippedCarDamage>();
+            car.GO.AddComponent<FlippedCarDamage>();
         }
 
 
@@ -57,9 +57,9 @@ namespace SOLTAZO
 
             CreateAuto();
 
-            CheckPointArrow.Instance.AddTarget(curVeh.TF);
+            CheckPointArrow.Instance.AddTarget(car.TF);
 
-            curVeh.LifeControlVehicle.OnDeath += CarDestroyed;
+            car.LifeControlVehicle.OnDeath += CarDestroyed;
             WaypointsCars.I.MainCheckPoint.Enter += CompleteMission;
             PlCtrl.I.CarControl.InVehicle += EnterVehicle;
             PlCtrl.I.CarControl.OutVehicle += ExitVehicle;
@@ -75,16 +75,16 @@ namespace SOLTAZO
 
         private void ExitVehicle(VehicleInfo sender)
         {
-            if (sender == curVeh)
+            if (sender == car)
             {
-                CheckPointArrow.Instance.AddTarget(curVeh.TF);
+                CheckPointArrow.Instance.AddTarget(car.TF);
                 WaypointsCars.I.InActiveMainCheckPoint();
             }
         }
 
         private void EnterVehicle(VehicleInfo sender)
         {
-            if (sender == curVeh)
+            if (sender == car)
             {
                 CheckPointArrow.Instance.Remove(sender.transform);
                 WaypointsCars.I.ActiveMainCheckPoint();
@@ -107,9 +107,9 @@ namespace SOLTAZO
 
         protected override void EndMission()
         {
-            if (curVeh != null)
+            if (car != null)
             {
-                curVeh.LifeControlVehicle.OnDeath -= CarDestroyed;
+                car.LifeControlVehicle.OnDeath -= CarDestroyed;
             }
 
             CheckPointArrow.Instance.Clear();
@@ -121,8 +121,8 @@ namespace SOLTAZO
 
             CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
 
-            if (curVeh != null)
-                GameObject.Destroy(curVeh.GO);
+            if (car != null)
+                GameObject.Destroy(car.GO);
 
             if (info.TypeMissionMod == SOLTAZOTypeMissionMod.Timed)
             {

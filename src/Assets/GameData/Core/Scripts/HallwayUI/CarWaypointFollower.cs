@@ -8,7 +8,7 @@ public class CarWaypointFollower : MonoBehaviour
 	public Transform Prev;
 	public Transform Cur;
 	public Transform Next;
-	int currP= 0;
+	int currentPos= 0;
 	int prevPos = 0;
 	int nextPos = 0;
 
@@ -31,13 +31,13 @@ public class CarWaypointFollower : MonoBehaviour
 		}
 		if(actualPoint + 1 == Points.Length )actualPoint -= 1;
 		prevPos = actualPoint;
-		currP = actualPoint + 1;
+		currentPos = actualPoint + 1;
 
-		Cur = Points[currP];
+		Cur = Points[currentPos];
 		Prev = Points[prevPos];
 	}
 
-	float GetTargetPoint3()
+	float GetSteer()
 	{
 		Transform res = Prev;
 		Vector3 relativePoint;
@@ -70,11 +70,11 @@ public class CarWaypointFollower : MonoBehaviour
 
 		if( d3 > d1 && d2 < 4)
 		{				
-			if(currP + 1 != Points.Length )
+			if(currentPos + 1 != Points.Length )
 			{
-				prevPos = currP;
-				currP ++;
-				Cur = Points[currP] ;
+				prevPos = currentPos;
+				currentPos ++;
+				Cur = Points[currentPos] ;
 				Prev = Points[prevPos] ;
 			}
 		}
@@ -83,13 +83,13 @@ public class CarWaypointFollower : MonoBehaviour
 		{
 			if(prevPos-1 != -1 )
 			{
-				currP = prevPos ;
+				currentPos = prevPos ;
 				prevPos -- ;
-				Cur = Points[currP] ;
+				Cur = Points[currentPos] ;
 				Prev = Points[prevPos] ;
 			}
 		}
-		car.steerInput = GetTargetPoint3();
+		car.steerInput = GetSteer();
 
 
 		if (car.steerInput < -1f) {car.steerInput = -1f; }

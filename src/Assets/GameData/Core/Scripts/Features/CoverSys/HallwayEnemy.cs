@@ -15,13 +15,13 @@ public class HallwayEnemy : MonoBehaviour
 	private GameObject selfTargetMarker;
 	public GameObject targeterPanel;
 
-	private HallwayTargetMarker TFtarg;
+	private HallwayTargetMarker targetMarker;
 	[HideInInspector]public HealthController selfHealther;
 
 	public GameObject targetPos;	
 	Transform tform;
 	Transform playerTransform;
-	CapsuleCollider itColl;
+	CapsuleCollider capsule;
 
 	ActionState InnerState = ActionState.RELOAD_GUN;
 
@@ -32,7 +32,7 @@ public class HallwayEnemy : MonoBehaviour
 	public CoverPoint coverPoint;
 	public CoverPoint positionPointTemp;
 
-	Transform covPos;
+	Transform coverTransform;
 
 	
 	
@@ -44,7 +44,7 @@ public class HallwayEnemy : MonoBehaviour
 	void Awake()
 	{
 		selfHealther = this.GetComponent<HealthController>();
-		itColl = this.GetComponent<CapsuleCollider>();
+		capsule = this.GetComponent<CapsuleCollider>();
 		if(!weapon)weapon = GetComponentInChildren<HallwayGunFire>();
 		tform = gameObject.transform;
 	}
@@ -58,7 +58,7 @@ public class HallwayEnemy : MonoBehaviour
 
 		if(coverPoint)
 		{
-			covPos = coverPoint.selfTransform;
+			coverTransform = coverPoint.selfTransform;
 			coverType = coverPoint.type;
 		}
 		else 
@@ -140,8 +140,8 @@ public class HallwayEnemy : MonoBehaviour
 		if(selfTargetMarker) selfTargetMarker.SetActive(false);
 		if(OnDeath != null)OnDeath();
 		
-		itColl.enabled = false;
-		if(TFtarg)TFtarg.gameObject.SetActive(false);
+		capsule.enabled = false;
+		if(targetMarker)targetMarker.gameObject.SetActive(false);
 		
 		
 
@@ -160,10 +160,10 @@ public class HallwayEnemy : MonoBehaviour
 		}
 	}
 
-	YieldInstruction yi = new WaitForSeconds(1f);
+	YieldInstruction bleedDelay = new WaitForSeconds(1f);
 	IEnumerator StartBleed()
 	{
-		yield return yi;
+		yield return bleedDelay;
 		GameObject blood = BulletHitPoolController.I.GetBloodObjectFromPool();
 		
 		blood.transform.position = tform.position + tform.up * 0.01f;
@@ -175,7 +175,7 @@ public class HallwayEnemy : MonoBehaviour
 	
 	public void DisableEnemy()
 	{
-		if(TFtarg)TFtarg.gameObject.SetActive(false);
+		if(targetMarker)targetMarker.gameObject.SetActive(false);
 		gameObject.SetActive(false);
 	}
 	
@@ -195,11 +195,11 @@ public class HallwayEnemy : MonoBehaviour
 		if(selfHealther.isLived)
 		{
 			transform.position = coverPoint.selfTransform.position;
-			itColl.enabled = true;
+			capsule.enabled = true;
 			inCover = false;
 			State = EnemyHallwayState.PREPARE;
 			InnerState = ActionState.HIDE;
-			if(TFtarg)TFtarg.gameObject.SetActive(true);
+			if(targetMarker)targetMarker.gameObject.SetActive(true);
 			selfHealther.OnDeath += Death;
 		}
 	}
@@ -207,8 +207,8 @@ public class HallwayEnemy : MonoBehaviour
 	public void StopHighLight()
 	{
 		highlighted = false;
-		if(!TFtarg)TFtarg = selfTargetMarker.GetComponent<HallwayTargetMarker>();
-		if(TFtarg)TFtarg.highlighted = false;
+		if(!targetMarker)targetMarker = selfTargetMarker.GetComponent<HallwayTargetMarker>();
+		if(targetMarker)targetMarker.highlighted = false;
 	}
 	
 	//Extra event for weapon animation
@@ -233,23 +233,23 @@ public class HallwayEnemy : MonoBehaviour
 		selfTargetMarker = Instantiate(PrefabsData.Get("TargetMarkerNew"));
 		selfTargetMarker.transform.SetParent(targeterPanel.transform);
 		selfTargetMarker.transform.localScale = Vector3.one;
-		TFtarg = selfTargetMarker.GetComponent<HallwayTargetMarker>();
-		TFtarg.combatCam = Camera.main;
+		targetMarker = selfTargetMarker.GetComponent<HallwayTargetMarker>();
+		targetMarker.combatCam = Camera.main;
 	}
 
 	public void SetMarker()
 	{
-		if(!TFtarg || !selfTargetMarker)
+		if(!targetMarker || !selfTargetMarker)
 		{
 			CreateMarker();
 		}
-		TFtarg.target = targetPos.gameObject;
-		TFtarg.highlighted = highlighted;
+		targetMarker.target = targetPos.gameObject;
+		targetMarker.highlighted = highlighted;
 	}
 
 	public void SetMarkerVisibility(bool isVisible)
 	{
-		if(TFtarg)TFtarg.gameObject.SetActive( isVisible );
+		if(targetMarker)targetMarker.gameObject.SetActive( isVisible );
 	}
 
 	void StartReload()

@@ -40,7 +40,7 @@ public class HallwayMainCharController : AnimatorLoopListener
 		NoCover();
 	}
 
-	public void Shooooooting(bool state)
+	public void SetShooting(bool state)
 	{
 		if(state) StartShooting();
 		else StopShooting();
