@@ -16,7 +16,7 @@ public class ShopCar : CarModel, IShopModel
         if (GetStatus(Currency) == StatusModelShop.CanBuy && ControllerShopCars.I.Buy(1, this.Type))
         {
             if (Currency == CurrencyType.MONEY)
-                PlCtrl.I.ControlMoney.Money -= PriceMoney;
+                PlayerController.I.ControlMoney.Money -= PriceMoney;
             return true;
         }
         return false;
@@ -28,7 +28,7 @@ public class ShopCar : CarModel, IShopModel
             return StatusModelShop.Unavailable;
         if (IsBought())
             return StatusModelShop.Bought;
-        return Currency == CurrencyType.MONEY ? (PlCtrl.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
+        return Currency == CurrencyType.MONEY ? (PlayerController.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
     }
 
     public bool IsBought()
@@ -103,7 +103,7 @@ public sealed class ControllerShopCars : ControllerShop<ShopCarCategory, ShopCar
         if (aboutCar == null)
             return false;
 
-        PlCtrl.I.CarControl.ForceSeatInVehicle(aboutCar);
+        PlayerController.I.CarControl.ForceSeatInVehicle(aboutCar);
         UI.Active(false);
 
         return true;

@@ -17,7 +17,7 @@ public class ShopCloth : ClothModel, IShopModel
         if (GetStatus(Currency) == StatusModelShop.CanBuy)
         {
             if (Currency == CurrencyType.MONEY)
-                PlCtrl.I.ControlMoney.Money -= PriceMoney;
+                PlayerController.I.ControlMoney.Money -= PriceMoney;
             ClothesController.I.AddClothesAndSetInSlot(this.Type);
             ControllerHouse.I.Clothes.AddItem(this.Type);
             return true;
@@ -31,7 +31,7 @@ public class ShopCloth : ClothModel, IShopModel
             return StatusModelShop.Unavailable;
         if (IsBought())
             return StatusModelShop.Bought;
-        return Currency == CurrencyType.MONEY ? (PlCtrl.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
+        return Currency == CurrencyType.MONEY ? (PlayerController.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
     }
 
     public bool IsBought()

@@ -18,8 +18,8 @@ public class ShopWeapon : WeaponModel, IShopModel
         if (GetStatus(Currency) == StatusModelShop.CanBuy)
         {
             if (Currency == CurrencyType.MONEY)
-                PlCtrl.I.ControlMoney.Money -= PriceMoney;
-            PlCtrl.I.ControlWeapon.AddWeaponAmmo(this.Type, this.AddCountAmmo);
+                PlayerController.I.ControlMoney.Money -= PriceMoney;
+            PlayerController.I.ControlWeapon.AddWeaponAmmo(this.Type, this.AddCountAmmo);
             ControllerHouse.I.Weapons.AddItem(this.Type);
             return true;
         }
@@ -32,12 +32,12 @@ public class ShopWeapon : WeaponModel, IShopModel
             return StatusModelShop.Unavailable;
         if (IsBought())
             return StatusModelShop.Bought;
-        return Currency == CurrencyType.MONEY ? (PlCtrl.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
+        return Currency == CurrencyType.MONEY ? (PlayerController.I.ControlMoney.Money >= PriceMoney ? StatusModelShop.CanBuy : StatusModelShop.NoEnoughMoney) : StatusModelShop.NoCanBuyForCurrency;
     }
 
     public bool IsBought()
     {
-        return PlCtrl.I.ControlWeapon.IsFullAmmo(this.Type);
+        return PlayerController.I.ControlWeapon.IsFullAmmo(this.Type);
     }
 
     #region Interface

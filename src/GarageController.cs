@@ -110,7 +110,7 @@ public class GarageController : MonoBehaviour
         VehicleActionWithGarage?.Invoke(vehicle.ID.ID, nextSlotID, true);
         nextSlotID++;
 
-        PlCtrl.I.CarControl.GetOutOfVehicle();
+        PlayerController.I.CarControl.GetOutOfVehicle();
 
         Destroy(vehicle.GO, 0);
         return StatusPackInGarage.OK;
@@ -155,7 +155,7 @@ public class GarageController : MonoBehaviour
     {
         switch ((CategoryVehicle)info.ID.Type)
         {
-            case CategoryVehicle.CAR: PlCtrl.I.CarControl.GetOutOfVehicle(); break;
+            case CategoryVehicle.CAR: PlayerController.I.CarControl.GetOutOfVehicle(); break;
             default: break;
         }
     }
@@ -164,7 +164,7 @@ public class GarageController : MonoBehaviour
     {
         switch ((CategoryVehicle)vehicle.ID.Type)
         {
-            case CategoryVehicle.CAR: PlCtrl.I.CarControl.ForceSeatInVehicle(vehicle.GO.GetComponent<AboutCar>()); break;
+            case CategoryVehicle.CAR: PlayerController.I.CarControl.ForceSeatInVehicle(vehicle.GO.GetComponent<AboutCar>()); break;
             default: break;
         }
     }

@@ -16,7 +16,7 @@ public class MoneyCash : DropObject {
             CountMoney = (int)Random.Range(CountMoney * MultiMin, CountMoney * MultiMax);
         // Add
         if (CountMoney > 0)
-            PlCtrl.I.ControlMoney.Money += CountMoney;
+            PlayerController.I.ControlMoney.Money += CountMoney;
         // Message
         (Instantiate(
             PrefabsData.Get("TakenMoneyView"),

@@ -489,9 +489,9 @@ public class UIShopAndHousePanel : PanelElementUI
     {
         storeCntrl = control;
         SetTypeObject(MyObjectType.SHOP);
-        PlCtrl.I.ControlMoney.Change -= OnChangeMoney;
-        PlCtrl.I.ControlMoney.Change += OnChangeMoney;
-        OnChangeMoney(PlCtrl.I.ControlMoney.Money);
+        PlayerController.I.ControlMoney.Change -= OnChangeMoney;
+        PlayerController.I.ControlMoney.Change += OnChangeMoney;
+        OnChangeMoney(PlayerController.I.ControlMoney.Money);
         SetSelection(selector);
     }
 
@@ -565,9 +565,9 @@ public class UIShopAndHousePanel : PanelElementUI
     private new void OnDisable()
     {
         ModelView.Active(false);
-        if (!PlCtrl.I.gameObject.IsDestroyed())
+        if (!PlayerController.I.gameObject.IsDestroyed())
         {
-            PlCtrl.I.ControlMoney.Change -= OnChangeMoney;
+            PlayerController.I.ControlMoney.Change -= OnChangeMoney;
         }
     }
 
@@ -621,7 +621,7 @@ public class UIShopAndHousePanel : PanelElementUI
 
     public void OnClickFreeAd()
     {
-        PlCtrl.I.ControlMoney.Money+=300;
+        PlayerController.I.ControlMoney.Money+=300;
     }
     
     private void NoAction()
@@ -641,7 +641,7 @@ public class UIShopAndHousePanel : PanelElementUI
             yesAction();
 
         }
-        PlCtrl.I.ControlMoney.Money +=200;
+        PlayerController.I.ControlMoney.Money +=200;
     }
 
     void FreeMoneyButtonDown()

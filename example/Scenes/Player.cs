@@ -10,7 +10,7 @@ public static partial class Scenes
     static partial void CityPlayer(CityScene city)
     {
         // The controller object first: the player's components look up CurrentPlayer.Info when enabled.
-        var plCtrl = new GameObject("PlayerController").AddComponent<PlCtrl>();
+        var plCtrl = new GameObject("PlayerController").AddComponent<PlayerController>();
 
         var player = new GameObject("Player");
         player.tag = "Player";
@@ -158,7 +158,7 @@ public static partial class Scenes
 public partial class CityScene
 {
     public GameObject Player;
-    public PlCtrl PlayerControl;
+    public PlayerController PlayerControl;
     public FreeLookCam CameraRig;
     public GameObject Canvas;
     public UIPausePanel PausePanel;

@@ -64,7 +64,7 @@ public class TutorialCutscene2:MonoBehaviour
 		camPosCurrent = CamPositions [0];
 
 	
-		PlCtrl.I.SetAIControl ();
+		PlayerController.I.SetAIControl ();
 
 		IACC [1].enabled = true;
 		TPCam.SetActive (false);
@@ -163,7 +163,7 @@ public class TutorialCutscene2:MonoBehaviour
 		yield return new WaitForSeconds (5f);
 		TPCam.transform.position = Positions [5].position;
 		TPCam.transform.rotation = Positions [5].rotation;
-		PlCtrl.I.SetUserControl ();
+		PlayerController.I.SetUserControl ();
 		FreeLookCam.I.LookAtDirection = TransEx.V3Left;
 		FreeLookCam.I.SetMode (CameraState.FixedDirection);
 		

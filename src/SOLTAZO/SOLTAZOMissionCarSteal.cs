@@ -61,8 +61,8 @@ namespace SOLTAZO
 
             car.LifeControlVehicle.OnDeath += CarDestroyed;
             WaypointsCars.I.MainCheckPoint.Enter += CompleteMission;
-            PlCtrl.I.CarControl.InVehicle += EnterVehicle;
-            PlCtrl.I.CarControl.OutVehicle += ExitVehicle;
+            PlayerController.I.CarControl.InVehicle += EnterVehicle;
+            PlayerController.I.CarControl.OutVehicle += ExitVehicle;
             CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
 
             OnChange();
@@ -115,9 +115,9 @@ namespace SOLTAZO
             CheckPointArrow.Instance.Clear();
             WaypointsCars.I.InActiveMainCheckPoint();
             WaypointsCars.I.MainCheckPoint.Enter -= CompleteMission;
-            PlCtrl.I.CarControl.InVehicle -= EnterVehicle;
-            PlCtrl.I.CarControl.OutVehicle -= ExitVehicle;
-            PlCtrl.I.CarControl.GetOutOfVehicle();
+            PlayerController.I.CarControl.InVehicle -= EnterVehicle;
+            PlayerController.I.CarControl.OutVehicle -= ExitVehicle;
+            PlayerController.I.CarControl.GetOutOfVehicle();
 
             CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
 

@@ -221,11 +221,11 @@ namespace SOLTAZO
                 switch (key)
                 {
                     case "money":
-                        PlCtrl.I.ControlMoney.Money += Rewards[key];
+                        PlayerController.I.ControlMoney.Money += Rewards[key];
                         break;
 
                     case "ammo_m16":
-                        PlCtrl.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.RifleM16, Rewards[key]);
+                        PlayerController.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.RifleM16, Rewards[key]);
                         break;
 
                     case "gold":

@@ -21,7 +21,7 @@ namespace SOLTAZO
                 case 1:
                     pred = (arg) =>
                         arg.Killer != null && !arg.Victim.CompareTag("Player")
-                        && PlCtrl.I.CarControl.IsPlayerCar(arg.Killer.GetComponent<AboutCar>()) && arg.Killer.CompareTag("Player")
+                        && PlayerController.I.CarControl.IsPlayerCar(arg.Killer.GetComponent<AboutCar>()) && arg.Killer.CompareTag("Player")
                         ;
                     break;
             }

@@ -74,8 +74,8 @@ namespace UserDialogMessage
 
         void InitMessages()
         {
-            PlCtrl.I.PlayerTarget.LifeControl.OnChangeHealth += OnChangeHealth;
-            PlCtrl.I.PlayerTarget.LifeControl.OnChangeArmor += OnChangeArmor;
+            PlayerController.I.PlayerTarget.LifeControl.OnChangeHealth += OnChangeHealth;
+            PlayerController.I.PlayerTarget.LifeControl.OnChangeArmor += OnChangeArmor;
             healthParams = new UserDialogMessageControllerParams()
             {
                 UIParams = new UserDialogMessageUIParams(){

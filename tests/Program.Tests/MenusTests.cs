@@ -80,7 +80,7 @@ public class MenusTests
     public void ReloadSavesShowsTheLoadingPanelAndRestartsTheCityRunning()
     {
         Load(Scenes.City);
-        PlCtrl.I.ControlMoney.Money = 321;
+        PlayerController.I.ControlMoney.Money = 321;
         Tap("PauseButton");
         Tap("PausePanel/Tabs/SettingsTab");
         GameController before = GameController.Instance;
@@ -122,7 +122,7 @@ public class MenusTests
     public void MenuButtonSavesAndPlayStartsTheTutorialFirstThenTheCity()
     {
         Load(Scenes.City);
-        PlCtrl.I.ControlMoney.Money = 77;
+        PlayerController.I.ControlMoney.Money = 77;
         Tap("PauseButton");
         Tap("PausePanel/Tabs/Menu");
         Assert.Equal(Scenes.MainMenu, EngineHost.ActiveSceneIndex);

@@ -79,7 +79,7 @@ public class PlayerTests
         City();
         var goal = new GameObject("Goal").transform;
         goal.position = new Vector3(0f, 0f, 8f);
-        PlCtrl.I.SetAIControl();
+        PlayerController.I.SetAIControl();
         CurrentPlayer.Info.AI.SetTarget(goal);
         EngineHost.PointerDown(GameObject.Find("Joystick"));
         EngineHost.SetTouches(Finger(-100f, 0f)); // the stick is ignored
@@ -157,8 +157,8 @@ public class PlayerTests
     {
         City(money: 500);
         int shown = -1;
-        PlCtrl.I.ControlMoney.Change += m => shown = m;
-        PlCtrl.I.ControlMoney.Money += 250;
+        PlayerController.I.ControlMoney.Change += m => shown = m;
+        PlayerController.I.ControlMoney.Money += 250;
         Assert.Equal(750, shown);
         Assert.Equal(750, StaticData.PD.Money);
     }
@@ -169,9 +169,9 @@ public class PlayerTests
         City(hp: 100, armor: 20);
         HealthController life = CurrentPlayer.Info.LifeControl;
         int hp = -1, armor = -1, taken = -1;
-        PlCtrl.I.ControlHealth.ChangeHealth += (v, m) => hp = v;
-        PlCtrl.I.ControlHealth.ChangeArmor += (v, m) => armor = v;
-        PlCtrl.I.ControlHealth.OnTakeDamage += d => taken = d;
+        PlayerController.I.ControlHealth.ChangeHealth += (v, m) => hp = v;
+        PlayerController.I.ControlHealth.ChangeArmor += (v, m) => armor = v;
+        PlayerController.I.ControlHealth.OnTakeDamage += d => taken = d;
         life.TakeDamage(30);
         Assert.Equal(new[] { 90, 0, 30 }, new[] { hp, armor, taken });
         Assert.Equal(90, StaticData.PD.CurrentHealth);
@@ -218,7 +218,7 @@ public class PlayerTests
         Assert.Equal(1f, Time.timeScale);
         EngineHost.Click(dlg.CancelButton.gameObject);
         EngineHost.Run(1.1f);
-        Assert.Equal(300, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(300, PlayerController.I.ControlMoney.Money);
         Assert.True((GameObject.Find("PlayerRespawnPlace").transform.position - Hero.position).magnitude < 0.1f);
         Assert.Equal(100, CurrentPlayer.Info.LifeControl.HP);
         Assert.True(CurrentPlayer.Info.LifeControl.isLived);
@@ -238,7 +238,7 @@ public class PlayerTests
         EngineHost.Click(dlg.CancelButton.gameObject);
         EngineHost.Run(1.2f);
         Assert.True(dlg.Panel.activeSelf);
-        Assert.Equal(150, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(150, PlayerController.I.ControlMoney.Money);
         Assert.Equal(0, CurrentPlayer.Info.LifeControl.HP);
         Assert.Empty(EngineHost.Exceptions);
     }
@@ -262,24 +262,24 @@ public class PlayerTests
     {
         string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "partb-" + System.Guid.NewGuid().ToString("N"));
         City(path: path);
-        PlCtrl.I.ControlMoney.Money = 1234;
+        PlayerController.I.ControlMoney.Money = 1234;
         CurrentPlayer.Info.LifeControl.TakeDamage(40, true);
         EngineHost.Run(9.5f);
         Assert.NotEqual("1234", PlayerPrefs.GetString("PD.Money", ""));
         EngineHost.Run(0.6f); // every 10 s
         Assert.Equal("1234", PlayerPrefs.GetString("PD.Money", ""));
         City(path: path);
-        Assert.Equal(1234, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(1234, PlayerController.I.ControlMoney.Money);
         Assert.Equal(60, CurrentPlayer.Info.LifeControl.HP);
-        PlCtrl.I.ControlMoney.Money = 55;
+        PlayerController.I.ControlMoney.Money = 55;
         EngineHost.Quit();
         City(path: path);
-        Assert.Equal(55, PlCtrl.I.ControlMoney.Money);
-        PlCtrl.I.ControlMoney.Money = 77;
+        Assert.Equal(55, PlayerController.I.ControlMoney.Money);
+        PlayerController.I.ControlMoney.Money = 77;
         GameMenu.Instance.OnMenu();
         EngineHost.Step();
         Assert.Equal(Scenes.MainMenu, EngineHost.ActiveSceneIndex);
         City(path: path);
-        Assert.Equal(77, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(77, PlayerController.I.ControlMoney.Money);
     }
 }

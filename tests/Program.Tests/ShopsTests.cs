@@ -99,7 +99,7 @@ public class ShopsTests
         Tap(W.ButtonsStore.BuyButtonsTrigger);
         Assert.Equal("800", W.ShopHead.Money.text);
         Assert.Equal(ammo + 30, StaticData.PD.CountAmmoWeapons[0]);
-        Assert.Equal(PlCtrl.I.ControlWeapon.ViewCountAmmo(WeaponsKinds.DefaultPistol), W.Items.InfoItems.Count.text);
+        Assert.Equal(PlayerController.I.ControlWeapon.ViewCountAmmo(WeaponsKinds.DefaultPistol), W.Items.InfoItems.Count.text);
         Assert.Equal("Glock", ControllerHouse.I.Weapons.GetItem((int)WeaponsSubTypes.PISTOLS, (int)WeaponsKinds.DefaultPistol).Name); // listed in the house
         EngineHost.Run(11f, 0.1f); // the autosave
         Assert.Equal("800", PlayerPrefs.GetString("PD.Money"));
@@ -144,7 +144,7 @@ public class ShopsTests
 
         City(path: Application.persistentDataPath); // the game started again
         Assert.Equal("Wild Tiger(Clone)", Head.GetChild(0).name);
-        Assert.Equal(750, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(750, PlayerController.I.ControlMoney.Money);
         Assert.Empty(EngineHost.Exceptions);
     }
 

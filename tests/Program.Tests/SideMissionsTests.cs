@@ -19,7 +19,7 @@ public class SideMissionsTests
         EngineHost.Run(17f, 0.25f); // the ad nodes load (the giver shows one)
     }
 
-    static GameObject Player { get { return PlCtrl.I.PlayerTarget.gameObject; } }
+    static GameObject Player { get { return PlayerController.I.PlayerTarget.gameObject; } }
     static GameObject Ui(string path) { return GameObject.Find("Canvas/" + path); }
     static string Text(string path) { return Ui(path).GetComponent<Text>().text; }
     static string Hud(string text) { return Text("SOLTAZOMissionUI/Panel/" + text); }
@@ -78,7 +78,7 @@ public class SideMissionsTests
         Walk(Player.transform, car.position + new Vector3(2f, 0f, 0f));
         EngineHost.Click(GameObject.Find("CarButton"));
         EngineHost.Step();
-        Assert.True(PlCtrl.I.CarControl.IsPlayerCar(car.GetComponent<AboutCar>()));
+        Assert.True(PlayerController.I.CarControl.IsPlayerCar(car.GetComponent<AboutCar>()));
         return car;
     }
 
@@ -95,13 +95,13 @@ public class SideMissionsTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(Offer);
         Assert.Null(GameObject.Find("QuestGiver_5/View")); // the givers hide while a mission runs
-        int target = Target, money = PlCtrl.I.ControlMoney.Money;
+        int target = Target, money = PlayerController.I.ControlMoney.Money;
         Walk(Player.transform, Vector3.zero);
         Kill(target - 1, Player);
         Assert.Equal((target - 1) + " / " + target, Hud("Count"));
         Kill(1, Player);
         EngineHost.Step();
-        Assert.Equal(money + reward, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(money + reward, PlayerController.I.ControlMoney.Money);
         Assert.True(Completed);
         Assert.Equal(reward.ToString(), StoryQuestController.I.MissionUI.Completed.RewardCoinsText.text);
         Assert.Null(Ui("SOLTAZOMissionUI/Panel"));
@@ -139,7 +139,7 @@ public class SideMissionsTests
     public void RampageCountsTheDamageThePlayerDeals()
     {
         City();
-        int reward = Accept(5), money = PlCtrl.I.ControlMoney.Money;
+        int reward = Accept(5), money = PlayerController.I.ControlMoney.Money;
         var victim = Victim(5000);
         victim.TakeDamage(500, true, new GameObject("Bandit"));
         Assert.StartsWith("0 / ", Hud("Count"));
@@ -147,7 +147,7 @@ public class SideMissionsTests
         Assert.StartsWith("300 / ", Hud("Count"));
         victim.TakeDamage(1400, true, Player);
         Assert.True(Completed);
-        Assert.Equal(money + reward, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(money + reward, PlayerController.I.ControlMoney.Money);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -155,7 +155,7 @@ public class SideMissionsTests
     public void StolenCarDrivenToTheDropOffWins()
     {
         City();
-        int reward = Accept(2), money = PlCtrl.I.ControlMoney.Money;
+        int reward = Accept(2), money = PlayerController.I.ControlMoney.Money;
         var arrows = Ui("CheckPointArrows").transform;
         Assert.Equal(1, arrows.childCount); // the arrow points at the car, hidden while paused
         EngineHost.Click(GameObject.Find("PauseButton"));
@@ -168,7 +168,7 @@ public class SideMissionsTests
         Assert.NotNull(dropOff);
         Walk(car, dropOff.transform.position);
         Assert.True(Completed);
-        Assert.Equal(money + reward, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(money + reward, PlayerController.I.ControlMoney.Money);
         EngineHost.Step();
         Assert.True(car == null);
         Assert.Null(UnityEngine.Object.FindObjectOfType<IconFollower>());
@@ -187,7 +187,7 @@ public class SideMissionsTests
         EngineHost.Run(start, 0.25f); // the countdown ends: lost, and the giver offers it again
         Assert.True(Failed);
         int reward = Accept(4);
-        int money = PlCtrl.I.ControlMoney.Money, rifle = PlCtrl.I.ControlWeapon.GetWeaponByKind(WeaponsKinds.RifleM16).OverAllAmmo;
+        int money = PlayerController.I.ControlMoney.Money, rifle = PlayerController.I.ControlWeapon.GetWeaponByKind(WeaponsKinds.RifleM16).OverAllAmmo;
         var car = EnterMissionCar(); // the car waits at the start: the first checkpoint is reached at once
         var point = CheckpointsCars.I.MainCheckPoint.transform;
         for (int i = 1; i < 4; i++)
@@ -200,8 +200,8 @@ public class SideMissionsTests
         Walk(car, point.position);
         Assert.True(Completed);
         Assert.Equal(ammo.ToString(), StoryQuestController.I.MissionUI.Completed.RewardAmmoText.text);
-        Assert.Equal(money + reward, PlCtrl.I.ControlMoney.Money);
-        Assert.Equal(rifle + ammo, PlCtrl.I.ControlWeapon.GetWeaponByKind(WeaponsKinds.RifleM16).OverAllAmmo);
+        Assert.Equal(money + reward, PlayerController.I.ControlMoney.Money);
+        Assert.Equal(rifle + ammo, PlayerController.I.ControlWeapon.GetWeaponByKind(WeaponsKinds.RifleM16).OverAllAmmo);
         Assert.Empty(EngineHost.Exceptions);
     }
 
@@ -209,7 +209,7 @@ public class SideMissionsTests
     public void SurvivalIsWonByLastingTheTimeAtTheGivenStars()
     {
         City();
-        int reward = Accept(3), money = PlCtrl.I.ControlMoney.Money;
+        int reward = Accept(3), money = PlayerController.I.ControlMoney.Money;
         int stars = Target, time = Seconds(Hud("Timer"));
         Assert.Equal(stars, PoliceController.Instance.Stars);
         Walk(Player.transform, new Vector3(5f, 0f, 0f)); // into the parked car and far from the police
@@ -220,7 +220,7 @@ public class SideMissionsTests
         Assert.False(Completed);
         EngineHost.Run(6f, 0.5f);
         Assert.True(Completed);
-        Assert.Equal(money + reward, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(money + reward, PlayerController.I.ControlMoney.Money);
         Assert.DoesNotContain(EngineHost.Exceptions, e => e.StackTrace.Contains("SOLTAZO")); // traffic crashes are not the missions'
     }
 
@@ -232,14 +232,14 @@ public class SideMissionsTests
     {
         City();
         Accept(giver);
-        int money = PlCtrl.I.ControlMoney.Money;
+        int money = PlayerController.I.ControlMoney.Money;
         if (how == "death")
             CurrentPlayer.Info.LifeControl.TakeDamage(1000, true);
         else
             UnityEngine.Object.FindObjectOfType<IconFollower>().followTarget.GetComponent<CarLifeControl>().SetDamage(100000f);
         Assert.True(Failed);
         Assert.False(StoryQuestController.I.haveMission);
-        Assert.Equal(money, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(money, PlayerController.I.ControlMoney.Money);
         Assert.Equal(0L, StaticData.PD.QuestGiverTimers[giver]); // no cooldown after a loss
         Assert.NotNull(GameObject.Find("QuestGiver_" + giver + "/View"));
         Assert.Empty(EngineHost.Exceptions);

@@ -49,7 +49,7 @@ public class StoryTests
         Assert.Equal("需要一辆车", Label("Subtitles").text);
         Teleport(player, Vector3.zero);
         var car = GameObject.Find("Alfa Town").GetComponent<AboutCar>();
-        PlCtrl.I.CarControl.ForceSeatInVehicle(car);
+        PlayerController.I.CarControl.ForceSeatInVehicle(car);
         Teleport(car.TF, mission.TZBeginMission.TF.position);
         Assert.True(mission.Part1.Z.GO.activeSelf);
         EngineHost.Run(6f, 0.1f);
@@ -147,7 +147,7 @@ public class StoryTests
         Quest2MainLine mission = AnswerZed();
         AboutCar car = ZedInCar(mission);
         CharAbout zed = mission.Part1.Z, tommy = mission.Part2.Tommy;
-        int money = PlCtrl.I.ControlMoney.Money;
+        int money = PlayerController.I.ControlMoney.Money;
         Teleport(car.TF, mission.Part1.TZCar.TF.position);
         Assert.Null(zed.GetCarControl.GetCurrentVehicle());
         Teleport(car.TF, mission.Part1.TZCutscene.TF.position);
@@ -183,7 +183,7 @@ public class StoryTests
         Assert.True(Until(() => DialogViewer.I.DialogText.text == QuestDialogs.GetDialog(1, 6)[0].text, 5f));
         Assert.True(Until(() => !tommy.Anim.GetBool("Scared"), 40f));
         Assert.True(Until(() => PlayerPrefs.HasKey("COMPLETE_MISSION2"), 60f));
-        Assert.Equal(money + 50000, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(money + 50000, PlayerController.I.ControlMoney.Money);
         Assert.Equal("50000", Label("Coins").text);
         Assert.True(UIGamePanel.I.gameObject.activeSelf && FreeLookCam.I.enabled && !FlyingCamImproved.I.enabled);
         Assert.False(StoryQuestController.I != null && StoryQuestController.I.haveMission);
@@ -328,7 +328,7 @@ public class StoryTests
         City(false);
         EngineHost.Run(0.5f, 0.1f);
         Assert.True(StoryQuestController.I.haveMission);
-        int money = PlCtrl.I.ControlMoney.Money;
+        int money = PlayerController.I.ControlMoney.Money;
         CurrentPlayer.Info.LifeControl.TakeDamage(1000, true); // killed on the way: the part starts again
         EngineHost.Run(7f, 0.1f);
         Assert.True(CurrentPlayer.Info.LifeControl.isLived);
@@ -367,7 +367,7 @@ public class StoryTests
         EngineHost.Run(1f, 0.1f);
         Assert.Equal(y, box.position.y, 2); // let go: the magnet goes on without it
         Assert.True(Until(() => !StoryQuestController.I.haveMission, 30f));
-        Assert.Equal(money + 20000, PlCtrl.I.ControlMoney.Money);
+        Assert.Equal(money + 20000, PlayerController.I.ControlMoney.Money);
         Assert.Equal("20000", StoryQuestController.I.MissionUI.Completed.RewardCoinsText.text);
         Assert.Equal("1", PlayerPrefs.GetString("COMPLETE_MISSION1"));
         Assert.True(Until(() => Phone.MobilePhonePanel.activeSelf, 6f)); // Zed calls for mission 2

@@ -11,7 +11,7 @@ public class WeaponsTests
         : kind == "Bandit" ? BanditController.Instance.livedBandits[0].gameObject : GameObject.Find("Pedestrian1");
     static HealthController ManLife => Man().GetComponent<HealthController>();
     static HealthController[] Men(string kind) => System.Array.FindAll(Object.FindObjectsOfType<HealthController>(), h => h.name.StartsWith(kind));
-    static PlCtrl.WeaponControl Control => PlCtrl.I.ControlWeapon;
+    static PlayerController.WeaponControl Control => PlayerController.I.ControlWeapon;
     static UIPanelChooseWeaponInGame Hud => ChooseWeaponController.Instance.UIPanelInGame;
     static GameObject AttackButton => UIGamePanel.I.AttackButton.Button.Elements[0].gameObject;
     static PropertiesWeapon Pistol => Control.GetWeaponByKind(WeaponsKinds.DefaultPistol);
@@ -199,7 +199,7 @@ public class WeaponsTests
     public void PickupsGiveMoneyAndAmmo()
     {
         City(pistol: 50, rifle: 300);
-        PlCtrl.I.ControlMoney.Money = 0;
+        PlayerController.I.ControlMoney.Money = 0;
         Tap(ChooseWeaponButtonsInGameUI.Left);
         TapOn(Man());
         EngineHost.PointerDown(AttackButton);
@@ -212,7 +212,7 @@ public class WeaponsTests
         EngineHost.Step();
         EngineHost.Step();
         Assert.Null(GameObject.Find("Money(Clone)"));
-        int got = PlCtrl.I.ControlMoney.Money;
+        int got = PlayerController.I.ControlMoney.Money;
         Assert.InRange(got, 50, 150);
         Assert.Equal("+" + got, Object.FindObjectOfType<TakenMoneyView>().Label.text);
 

@@ -11,7 +11,7 @@ public static class CurrentPlayer
 
     public static CharAbout Info
     {
-        get { return PlCtrl.I != null ? PlCtrl.I.PlayerTarget : null; }
+        get { return PlayerController.I != null ? PlayerController.I.PlayerTarget : null; }
     }
 
     // Тело игрока или машина, которой он управляет

@@ -1,9 +1,9 @@
 using System;
 using UnityEngine;
 
-public class PlCtrl : MonoBehaviour
+public class PlayerController : MonoBehaviour
 {
-    public static PlCtrl I;
+    public static PlayerController I;
     public CharAbout PlayerTarget;
 
     public HealthControl ControlHealth = new HealthControl();

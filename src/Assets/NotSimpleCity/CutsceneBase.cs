@@ -35,10 +35,10 @@ public class CutsceneBase : MonoBehaviour {
 		if(!isInit) Start();
 		UIGamePanel.I.gameObject.SetActive(!isOn);
 		if(isOn) {
-			PlCtrl.I.SetAIControl();
+			PlayerController.I.SetAIControl();
 			for (int i = 0; i < movements.Length; i++) if(movements[i].runner.LifeControl != null) movements[i].runner.LifeControl.isInvulnerable = true;
 		} else {
-			PlCtrl.I.SetUserControl();
+			PlayerController.I.SetUserControl();
 			for (int i = 0; i < movements.Length; i++) if(movements[i].runner.LifeControl != null) movements[i].runner.LifeControl.isInvulnerable = false;
 			if(EndCutScene != null) EndCutScene();
 		}

@@ -21,12 +21,12 @@ public partial class ChooseWeaponController : MonoBehaviour {
 
     public void ChooseNextWeapon()
     {
-        PlCtrl.I.ControlWeapon.ChooseNextSubTypeWeapon();
+        PlayerController.I.ControlWeapon.ChooseNextSubTypeWeapon();
     }
 
     public void ChoosePrevWeapon()
     {
-        PlCtrl.I.ControlWeapon.ChoosePrevSubTypeWeapon();
+        PlayerController.I.ControlWeapon.ChoosePrevSubTypeWeapon();
     }
 
     void OnClickChooseWeaponUI(int id, bool state)
@@ -129,9 +129,9 @@ public partial class ChooseWeaponController : MonoBehaviour {
 
     void Start()
     {
-        OnChangeWeapon(PlCtrl.I.ControlWeapon.Weapon);
+        OnChangeWeapon(PlayerController.I.ControlWeapon.Weapon);
         UIPanelInPause.OnActive += ActiveChooseWeaponPanelUI;
-        PlCtrl.I.CarControl.ActivityVehicle += OnActivityCar;
+        PlayerController.I.CarControl.ActivityVehicle += OnActivityCar;
         AttackButton.SetHands();
         OnCloseChoosePanel();
     }

@@ -150,7 +150,7 @@ public class CoverSystem : MonoBehaviour
             joystick.SetActive(true);
             lookTpad.SetActive(true);
             playerCharacterControl.WasReachedTarget -= ReachedPoint;
-            PlCtrl.I.SetUserControl();
+            PlayerController.I.SetUserControl();
             FreeLookCam.I.SetMode(CameraState.HANDLE);
             
             TutorialMissionController.Instance.ActiveArrow (true);
@@ -300,7 +300,7 @@ public class CoverSystem : MonoBehaviour
         {
             currentCoverPoint = combatLines[currentLineIndex].linePoints[currentCoverIndex];
             combatStarted = true;
-            PlCtrl.I.SetAIControl();
+            PlayerController.I.SetAIControl();
             playerCharacterControl.SetTarget(combatLines[currentLineIndex].linePoints[defaultStartingPointIndex].gameObject.transform);
             currentCoverIndex = defaultStartingPointIndex;
             this.GetComponent<BoxCollider>().enabled = false;

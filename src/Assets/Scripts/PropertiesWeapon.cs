@@ -298,7 +298,7 @@ public class PropertiesWeapon : MonoBehaviour {
     private void ContinueAction()
     {
         ShowInterstitialAd1();
-        PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(30);
+        PlayerController.I.ControlWeapon.AddWeaponAllAmmo(30);
         AdGenerator.I.ShowAnyAD(true, 1);
 
         if (continueAction != null)

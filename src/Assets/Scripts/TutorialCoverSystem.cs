@@ -216,7 +216,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 			joystick.SetActive(true);
 			lookTpad.SetActive(true);
 			playerCharacterControl.WasReachedTarget -= ReachedPoint;
-			PlCtrl.I.SetUserControl();
+			PlayerController.I.SetUserControl();
 			this.enabled = false;
 		}
 	}
@@ -399,7 +399,7 @@ public class TutorialCoverSystem : MonoBehaviour {
 		{
 			currentCoverPoint = combatLines[currentLineIndex].linePoints[currentCoverIndex];
 			combatStarted = true;
-			PlCtrl.I.SetAIControl();
+			PlayerController.I.SetAIControl();
 			playerCharacterControl.SetTarget(combatLines[currentLineIndex].linePoints[currentCoverIndex].gameObject.transform);
 			currentCoverIndex = 0;
 			GetComponent<BoxCollider>().enabled = false;

@@ -22,7 +22,7 @@ public class UIPanelChooseWeaponInPause : PanelElementUI
 
     void OnClickWeapon(WeaponsSubTypes subType)
     {
-        PlCtrl.I.ControlWeapon.ChooseWeapon(subType);
+        PlayerController.I.ControlWeapon.ChooseWeapon(subType);
         Active(false);
     }
 

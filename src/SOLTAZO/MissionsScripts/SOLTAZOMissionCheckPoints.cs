@@ -54,8 +54,8 @@ namespace SOLTAZO
 
 			CheckpointsCars.I.MainCheckPoint.Enter += AddTime;
 			CheckpointsCars.I.Finish += CompleteMission;
-			PlCtrl.I.CarControl.InVehicle += EnterVehicle;
-			PlCtrl.I.CarControl.OutVehicle += ExitVehicle;
+			PlayerController.I.CarControl.InVehicle += EnterVehicle;
+			PlayerController.I.CarControl.OutVehicle += ExitVehicle;
 			CurrentPlayer.Info.LifeControl.OnDeath += PlayerIsDead;
 
 			OnChange();
@@ -120,9 +120,9 @@ namespace SOLTAZO
 			CheckPointArrow.Instance.Clear();
 			CheckpointsCars.I.MainCheckPoint.Enter -= AddTime;
 			CheckpointsCars.I.Finish -= CompleteMission;
-			PlCtrl.I.CarControl.InVehicle -= EnterVehicle;
-			PlCtrl.I.CarControl.OutVehicle -= ExitVehicle;
-			PlCtrl.I.CarControl.GetOutOfVehicle();
+			PlayerController.I.CarControl.InVehicle -= EnterVehicle;
+			PlayerController.I.CarControl.OutVehicle -= ExitVehicle;
+			PlayerController.I.CarControl.GetOutOfVehicle();
 			CurrentPlayer.Info.LifeControl.OnDeath -= PlayerIsDead;
 			if (car != null)
 				UnityEngine.Object.Destroy(car.GO);

@@ -134,7 +134,7 @@ public class PlayerCrosshair : MonoBehaviour
         bool find = false;
         RaycastHit hit;
         Transform next = null;
-        if (PlCtrl.I.ControlWeapon.Weapon.CurrentTypeWeapon != WeaponsSubTypes.FISTS)
+        if (PlayerController.I.ControlWeapon.Weapon.CurrentTypeWeapon != WeaponsSubTypes.FISTS)
         {
             weapRng = 100;
             float wR = weapRng * weapRng;
@@ -212,7 +212,7 @@ public class PlayerCrosshair : MonoBehaviour
 
     private void CheckTargets(Vector3 pos)
     {
-        if (PlCtrl.I.ControlWeapon.Weapon.CurrentTypeWeapon != WeaponsSubTypes.FISTS)
+        if (PlayerController.I.ControlWeapon.Weapon.CurrentTypeWeapon != WeaponsSubTypes.FISTS)
         {
             Ray castRay = MotionCamera.ScreenPointToRay(pos);
             weapRng = 100;

@@ -75,8 +75,8 @@ public class QuestTutorMain : MonoBehaviour, IMission<MissionInfo>, ITaskProgres
             Destroy(Global.PlayerCar.GO);
         }
         Destroy(gameObject);
-        PlCtrl.I.ControlMoney.Money += 20000;
-        PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(200);
+        PlayerController.I.ControlMoney.Money += 20000;
+        PlayerController.I.ControlWeapon.AddWeaponAllAmmo(200);
 
         StoryQuestController.I.MissionUI.Completed.Set(20000, 200);
         StoryQuestController.I.CompleteMission(1);

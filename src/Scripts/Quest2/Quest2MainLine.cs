@@ -40,7 +40,7 @@ public class Quest2MainLine : MonoBehaviour
 	private void OnEnterBeginMissionZone()
 	{
 		var car = (VehicleInfo)CurrentPlayer.CurrentObjectPlayerControl.GetComponent<AboutCar>();
-		if(PlCtrl.I.CarControl.IsPlayerCar(car))
+		if(PlayerController.I.CarControl.IsPlayerCar(car))
 		{
 			CheckPointArrow.Instance.Clear();
 			TZBeginMission.Enter -= OnEnterBeginMissionZone;
@@ -149,8 +149,8 @@ public class Quest2MainLine : MonoBehaviour
 		Part2.TaskRelease();
 		Part3.TaskRelease();
 
-		PlCtrl.I.ControlMoney.Money += 50000;
-		PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(300);
+		PlayerController.I.ControlMoney.Money += 50000;
+		PlayerController.I.ControlWeapon.AddWeaponAllAmmo(300);
 		StoryQuestController.I.MissionUI.Completed.Set(50000, 300);
 		StoryQuestController.I.CompleteMission(2);
 		Destroy(this.gameObject);

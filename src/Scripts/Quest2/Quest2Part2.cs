@@ -14,7 +14,7 @@ public class Quest2part2 : MonoBehaviour
 		ctrlMngr = task;
 		ctrlMngr.Global.Tommy = Tommy;
 		ctrlMngr.Global.CarTommy = CarTommy;
-		PlCtrl.I.CarControl.GetOutOfVehicle();
+		PlayerController.I.CarControl.GetOutOfVehicle();
 		StartMission();
 	}
 

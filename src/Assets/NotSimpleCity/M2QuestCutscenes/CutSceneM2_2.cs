@@ -21,7 +21,7 @@ public class CutSceneM2_2 : CutsceneBase {
 		FlyingCamImproved.I.ChangePivot(0,1.5f,0);
 		FlyingCamImproved.I.ChangeClippingPlanes(1f, -1f);
 		FlyingCamImproved.I.FlySpeed = 1;
-		PlCtrl.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.FISTS);
+		PlayerController.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.FISTS);
 
 		camMoves[0].DoMovement();
 		tommyCar.rotation = tommyCarFrom.rotation;

@@ -54,7 +54,7 @@ public class CutSceneM2_3 : CutsceneBase {
 		shJ.SetParent(Jake.transform);
 		Jake.IK.MoveRightHandToNewObject(aimTarget, aimTarget,1);
 		Jake.IK.SetLookAtToNewObject(aimTarget);
-		PlCtrl.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.PISTOLS);
+		PlayerController.I.ControlWeapon.ChooseWeapon(WeaponsSubTypes.PISTOLS);
 		Jake.WeaponControl.PW.GunReloadAmmo();
 
 		BlackScreen.Instance.Hide(0.5f, Progress);

@@ -155,7 +155,7 @@ public class HallwayCoverSystem : MonoBehaviour
 			if (CurrentMission.StartPoint)
 			{
 				CurrentMission.SetStartPoint();
-				PlCtrl.I.SetAIControl();
+				PlayerController.I.SetAIControl();
 				plCharControl.Agent.enabled = true;
 				plCharControl.SetTarget(CurrentMission.CurrentCoverPoint.selfTransform);
 				CurrentPlayer.Info.TF.position = CurrentMission.StartPoint.selfTransform.position + Vector3.forward;
@@ -212,7 +212,7 @@ public class HallwayCoverSystem : MonoBehaviour
 		tpad.StartTouch -= OnStartTouch;
 		tpad.EndTouch -= OnEndTouch;
 		SetCombatMode(false);
-		PlCtrl.I.SetUserControl();
+		PlayerController.I.SetUserControl();
 		playerHallwayControl.OnEndShootingAnimation -= StopShooting;
 		plAnimator.runtimeAnimatorController = DefaultController;
 		CurrentPlayer.Info.WeaponControl.ShootingMode = WeaponMode.CUSTOM;

@@ -30,7 +30,7 @@ public class HouseWeapon : WeaponModel, IHouseModel
 
 	public bool IsUsed()
 	{
-		return PlCtrl.I.ControlWeapon.AvailableWeapon(Type);
+		return PlayerController.I.ControlWeapon.AvailableWeapon(Type);
 	}
 
 	Model IHouseModel.GetModel 

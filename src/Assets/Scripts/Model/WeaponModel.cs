@@ -17,7 +17,7 @@ public class WeaponModel : Model
 	
 	public override string GetCount()
 	{
-		return PlCtrl.I.ControlWeapon.ViewCountAmmo(Type);
+		return PlayerController.I.ControlWeapon.ViewCountAmmo(Type);
 	}
 
 	public override void Init()

@@ -23,9 +23,9 @@ public class ClothModel2 : IModel
 		get{ return bought; }
 		set
 		{
-			if(price > 0 && PlCtrl.I.ControlMoney.Money >= price) 
+			if(price > 0 && PlayerController.I.ControlMoney.Money >= price) 
 			{
-				PlCtrl.I.ControlMoney.Money -= price;
+				PlayerController.I.ControlMoney.Money -= price;
 				bought = value;
 				if(bought)
 				{

@@ -27,11 +27,11 @@ public class WeaponModel2 : IModel
 		get{ return bought; }
 		set
 		{
-			if(PW != null && price > 0 && PlCtrl.I.ControlMoney.Money >= price) 
+			if(PW != null && price > 0 && PlayerController.I.ControlMoney.Money >= price) 
 			{
 				if(!PW.FullAmmo){
 				
-					PlCtrl.I.ControlMoney.Money -= price;
+					PlayerController.I.ControlMoney.Money -= price;
 					bought = value;
 					if(bought)
 					{

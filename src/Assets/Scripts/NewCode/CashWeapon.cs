@@ -14,7 +14,7 @@ public class WeaponCash : DropObject
         Burn(false);
         if (ammo > 0)
         {
-            PlCtrl.I.ControlWeapon.AddWeaponAmmo(TypeWeapon, ammo);
+            PlayerController.I.ControlWeapon.AddWeaponAmmo(TypeWeapon, ammo);
         }
         Destroy(gameObject);
     }

@@ -28,14 +28,14 @@ public class EnvironmentSoundComponent : MonoBehaviour
 
     private void OnEnable()
     {
-        PlCtrl.I.CarControl.InVehicle += OnGetInVehicle;
-        PlCtrl.I.CarControl.OutVehicle += OnGetOutOfVehicle;
+        PlayerController.I.CarControl.InVehicle += OnGetInVehicle;
+        PlayerController.I.CarControl.OutVehicle += OnGetOutOfVehicle;
     }
 
     private void OnDisable()
     {
-        PlCtrl.I.CarControl.InVehicle -= OnGetInVehicle;
-        PlCtrl.I.CarControl.OutVehicle -= OnGetOutOfVehicle;
+        PlayerController.I.CarControl.InVehicle -= OnGetInVehicle;
+        PlayerController.I.CarControl.OutVehicle -= OnGetOutOfVehicle;
         
     }
 }

@@ -10,7 +10,7 @@ public class TutorialCutscene3 : MonoBehaviour
 
 	public void StartCS()
 	{
-		PlCtrl.I.SetAIControl();
+		PlayerController.I.SetAIControl();
 		line = 7;
 		DialogViewer.I.OnDialogWasShown += NextLine;
 		NextLine();

@@ -120,7 +120,7 @@ public class TutorialCutscene1 : MonoBehaviour {
         Handler.enabled = true;
         Cam.gameObject.SetActive(false);
         CurrentPlayer.CurrentObjectPlayerControl = CurrentPlayer.Info.TF;
-        PlCtrl.I.SetUserControl();
+        PlayerController.I.SetUserControl();
         Blocker.GetComponent<BoxCollider>().enabled = true;
         gameObject.SetActive(false);
         EndCutScene?.Invoke();
@@ -173,7 +173,7 @@ public class TutorialCutscene1 : MonoBehaviour {
     }
 
     IEnumerator Act2() {
-        PlCtrl.I.SetAIControl();
+        PlayerController.I.SetAIControl();
         IACC[2].LookAtTarget(Positions[3]);
         IACC[3].LookAtTarget(Positions[3]);
         Cam.position = Positions[6].position;

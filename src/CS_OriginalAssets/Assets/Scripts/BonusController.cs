@@ -140,7 +140,7 @@ public class BonusController : MonoBehaviour
 
 	public void AddAmmo()
 	{
-		PlCtrl.I.ControlWeapon.AddWeaponAllAmmo (50);
+		PlayerController.I.ControlWeapon.AddWeaponAllAmmo (50);
 		UserAnalytics.PushMessageSent ("BONUS_EVENTS:{ +50 ammo all weapons }");
 		StartTimer ();
 	}
@@ -167,7 +167,7 @@ public class BonusController : MonoBehaviour
 		{
 			if(CurrentPlayer.CurrentObjectPlayerControl == bonus.BonusObject.transform)
 			{
-				PlCtrl.I.CarControl.GetOutOfVehicle ();
+				PlayerController.I.CarControl.GetOutOfVehicle ();
 			}
 
 			bonus.BonusObject.GetComponent<Rigidbody> ().isKinematic = true;

@@ -67,7 +67,7 @@ public class StoryQuestController : MonoBehaviour
 
     void CheckState()
     {
-        PlCtrl.I.ControlWeapon.AddWeaponAllAmmo(30);
+        PlayerController.I.ControlWeapon.AddWeaponAllAmmo(30);
 
         if (PlayerPrefs.HasKey("COMPLETE_MISSION1"))
         {

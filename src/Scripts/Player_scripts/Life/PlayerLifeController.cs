@@ -31,7 +31,7 @@ public class PlayerLifeController : MonoBehaviour
         BlackScreen.Instance.Show(1, () =>
         {
             DefaultRespawnAction();
-            PlCtrl.I.ControlMoney.Money -= 200;
+            PlayerController.I.ControlMoney.Money -= 200;
             BlackScreen.Instance.Hide(1);
         }, true);
     }
@@ -83,9 +83,9 @@ public class PlayerLifeController : MonoBehaviour
 
     void RestartAction()
     {
-        if(PlCtrl.I.ControlMoney.Money >= 200)
+        if(PlayerController.I.ControlMoney.Money >= 200)
         {
-            PlCtrl.I.ControlMoney.Money -= 0;
+            PlayerController.I.ControlMoney.Money -= 0;
             restartAction();
         }
         else
@@ -144,7 +144,7 @@ public class PlayerLifeController : MonoBehaviour
     {
         GlobalEventInGame.PlayerIsDeath += OnDeathPlayer;
         GlobalEventInGame.PlayerRespawn += OnRespawnPlayer;
-        PlCtrl.I.ControlHealth.OnTakeDamage += OnTakeDamage;
+        PlayerController.I.ControlHealth.OnTakeDamage += OnTakeDamage;
         SetManualRespawnActions(UIDeathPlayer);
     }
 

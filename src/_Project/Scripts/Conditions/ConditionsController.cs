@@ -64,7 +64,7 @@ public class ConditionsController : MonoBehaviour
     #region Check functions
     bool CheckMoneyInCash(int arg)
     {
-       return PlCtrl.I.ControlMoney.Money >= arg;
+       return PlayerController.I.ControlMoney.Money >= arg;
     }
     bool CheckMissionComplete(int arg)
     {

@@ -39,7 +39,7 @@ public class TestConditions : MonoBehaviour
         {
             #region MONEY
             case ConditionType.MONEY:
-                PlCtrl.I.ControlMoney.Change += CheckMoney;
+                PlayerController.I.ControlMoney.Change += CheckMoney;
                 break;
             #endregion
             case ConditionType.GUN_AVAILABLE:
@@ -64,7 +64,7 @@ public class TestConditions : MonoBehaviour
     {
         if (Conditions(1000))
         {
-            PlCtrl.I.ControlMoney.Change -= CheckMoney;
+            PlayerController.I.ControlMoney.Change -= CheckMoney;
             Caller caller = new Caller("X");
             bool isRus = StaticData.RUL;
             caller.dialogText = new string[]

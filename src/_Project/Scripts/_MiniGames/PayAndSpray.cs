@@ -93,9 +93,9 @@ public class PayAndSpray : MonoBehaviour
     }
     private void OnMoneyPaint1()
     {
-        if (PlCtrl.I.ControlMoney.Money >= 1000)
+        if (PlayerController.I.ControlMoney.Money >= 1000)
         {
-            PlCtrl.I.ControlMoney.Money -= 1000;
+            PlayerController.I.ControlMoney.Money -= 1000;
             AcceptRepaint();
             UserAnalytics.PushMessageSent("USER_ACTION_EVENTS:{ Repaint Car - OnMoneyPaint }");
         }

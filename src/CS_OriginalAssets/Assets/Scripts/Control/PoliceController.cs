@@ -93,8 +93,8 @@ public class PoliceController : MonoBehaviour
 		StartCoroutine (CheckStarsInTime());
 		StartCoroutine (CheckPolicemansInTime());
 
-		PlCtrl.I.CarControl.InVehicle += OnInVehicle;
-		PlCtrl.I.CarControl.OutVehicle += OnOutVehicle;
+		PlayerController.I.CarControl.InVehicle += OnInVehicle;
+		PlayerController.I.CarControl.OutVehicle += OnOutVehicle;
     }
 
     void OnInVehicle(VehicleInfo curVeh)

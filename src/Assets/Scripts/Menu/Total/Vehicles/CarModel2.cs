@@ -17,8 +17,8 @@ public class CarModel2 : IModel {
 	public bool isBuy {
 		get { return bought; } 
 		set {
-			if (price > 0 && PlCtrl.I.ControlMoney.Money >= price) {
-				PlCtrl.I.ControlMoney.Money -= price;
+			if (price > 0 && PlayerController.I.ControlMoney.Money >= price) {
+				PlayerController.I.ControlMoney.Money -= price;
 				bought = value;
 				if (bought && ChangeModelEvent != null) {
 					ChangeModelEvent();

@@ -35,7 +35,7 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMain>
         ctrlTutor.Global.PlayerCar = PlayerCar;
         PlayerCar.TF.SetParent(null, true);
         PlayerCar.LifeControl.OnDeath += OnDeathCar;
-        PlCtrl.I.CarControl.InVehicle += OnInVehicle;
+        PlayerController.I.CarControl.InVehicle += OnInVehicle;
         // Сброс значений игрока, если прошлая попытка закончилась его смертью
         if (!CurrentPlayer.Info.LifeControl.isLived)
         {
@@ -64,7 +64,7 @@ public class QuestTutorP1 : MonoBehaviour, ITask<QuestTutorMain>
 
     public void TaskRelease()
     {
-        PlCtrl.I.CarControl.InVehicle -= OnInVehicle;
+        PlayerController.I.CarControl.InVehicle -= OnInVehicle;
         PlayerCar.LifeControl.OnDeath -= OnDeathCar;
         Destroy(gameObject);
     }

@@ -29,8 +29,8 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
     {
         Checkpoint.Enter -= EndPart;
         CheckPointArrow.Instance.Remove(Checkpoint.TF);
-        PlCtrl.I.CarControl.InVehicle -= ChangeArrowTargetCP;
-        PlCtrl.I.CarControl.OutVehicle -= ChangeArrowTargetCar;
+        PlayerController.I.CarControl.InVehicle -= ChangeArrowTargetCP;
+        PlayerController.I.CarControl.OutVehicle -= ChangeArrowTargetCar;
         UserAnalytics.PushMessageSent("CHECKPOINTS:{ Mission_1_Part_2 - Complete } ");
         ctrlTutor.TaskComplete();
     }
@@ -39,8 +39,8 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
     {
         CheckPointArrow.Instance.AddTarget(carTransform);
 
-        PlCtrl.I.CarControl.InVehicle += ChangeArrowTargetCP;
-        PlCtrl.I.CarControl.OutVehicle += ChangeArrowTargetCar;
+        PlayerController.I.CarControl.InVehicle += ChangeArrowTargetCP;
+        PlayerController.I.CarControl.OutVehicle += ChangeArrowTargetCar;
         Checkpoint.Enter += EndPart;
     }
 
@@ -162,8 +162,8 @@ public class QuestTutorP2 : MonoBehaviour, ITask<QuestTutorMain>
 
     public void TaskRelease()
     {
-        PlCtrl.I.CarControl.InVehicle -= ChangeArrowTargetCP;
-        PlCtrl.I.CarControl.OutVehicle -= ChangeArrowTargetCar;
+        PlayerController.I.CarControl.InVehicle -= ChangeArrowTargetCP;
+        PlayerController.I.CarControl.OutVehicle -= ChangeArrowTargetCar;
         ctrlTutor.Global.PlayerCar.LifeControl.OnDeath -= OnDeathCar;
         Destroy(gameObject);
     }

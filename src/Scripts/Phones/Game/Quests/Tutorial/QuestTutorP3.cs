@@ -151,7 +151,7 @@ public class QuestTutorP3 : MonoBehaviour, ITask<QuestTutorMain>
     private void FinishCraneTask()
     {
         // выходим из машины
-        PlCtrl.I.CarControl.GetOutOfVehicle();
+        PlayerController.I.CarControl.GetOutOfVehicle();
         UIGamePanel.I.gameObject.SetActive(true);
         CraneCam.gameObject.SetActive(false);
         // Смена камеры управления на персонажа
