@@ -48,7 +48,7 @@ public static partial class Scenes
         ui.Failed.FailedText = StoryUiText("Text", ui.Failed.gameObject);
         ui.Canceled = StoryUi("Canceled", ui.gameObject).AddComponent<UIMissionCanceledInfo>();
 
-        var story = new GameObject("QuestKosiliCtrl").AddComponent<StoryQuestController>();
+        var story = new GameObject("StoryQuestController").AddComponent<StoryQuestController>();
         story.MissionUI = ui;
         story.Mission1 = MissionPrefabs + "Tutorial/MissionTutorialMain";
         story.Mission2 = MissionPrefabs + "Mission2/Mission2Main";

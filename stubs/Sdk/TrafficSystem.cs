@@ -1,4 +1,4 @@
-// Stand-in for the Traffic System asset's lane data (TSLaneInfo, TSLaneConnector, TSPoints): plain serialized data; written from this project's caller (TScarsAITraff).
+// Stand-in for the Traffic System asset's lane data (TSLaneInfo, TSLaneConnector, TSPoints): plain serialized data; written from this project's caller (TSTrafficAI).
 using System;
 using UnityEngine;
 
@@ -25,7 +25,7 @@ public class TSPoints
     public int rightParalelLaneIndex = -1;
     [SerializeField] UnityEngine.Object reservedBy;
 
-    // The car (a TScarsAITraff of the game) holding this point. The asset types it as the game's class;
+    // The car (a TSTrafficAI of the game) holding this point. The asset types it as the game's class;
     // this library cannot name it, so it is dynamic. An empty slot reads as a fake-null object, so the
     // game's `(bool)p.carwhoReserved` and `p.carwhoReserved == null` work as on a destroyed object.
     public dynamic carwhoReserved
